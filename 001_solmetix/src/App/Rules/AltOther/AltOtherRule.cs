@@ -1,0 +1,23 @@
+namespace App.Rules.AltOther
+{
+    using App.Attributes;
+    using CardNameCleaning;
+    using Licensing2;
+    using System.ComponentModel;
+
+    /// <summary>
+    /// Rule "SK" inherits everything from CardNameCleaner and adds no behaviour.
+    /// </summary>
+    [RuleCode("SK"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    internal class AltOtherRule : CardNameCleaner
+    {
+        static AltOtherRule()
+        {
+            LicenseManager.Validate(typeof(AltOtherRule));
+        }
+
+        public AltOtherRule()
+        {
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace App.Rules.AltSpare
+{
+    using App.Attributes;
+    using CardNameCleaning;
+    using Licensing2;
+    using System.ComponentModel;
+
+    /// <summary>
+    /// Rule "PE" inherits everything from CardNameCleaner and adds no behaviour.
+    /// </summary>
+    [RuleCode("PE"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    internal class AltSpareRule : CardNameCleaner
+    {
+        static AltSpareRule()
+        {
+            LicenseManager.Validate(typeof(AltSpareRule));
+        }
+
+        public AltSpareRule()
+        {
+        }
+    }
+}

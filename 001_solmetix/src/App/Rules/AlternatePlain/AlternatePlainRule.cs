@@ -1,0 +1,23 @@
+namespace App.Rules.AlternatePlain
+{
+    using App.Attributes;
+    using CardNameCleaning;
+    using Licensing2;
+    using System.ComponentModel;
+
+    /// <summary>
+    /// Rule "NT" inherits its behaviour from CardNameCleaner, not from CleanupCardRule.
+    /// </summary>
+    [RuleCode("NT"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    internal class AlternatePlainRule : CardNameCleaner
+    {
+        static AlternatePlainRule()
+        {
+            LicenseManager.Validate(typeof(AlternatePlainRule));
+        }
+
+        public AlternatePlainRule()
+        {
+        }
+    }
+}

@@ -1,0 +1,34 @@
+namespace App.Rules.Cleanup
+{
+    using AG;
+    using App.Extensions;
+    using App.Rules.Core;
+    using Licensing2;
+    using System.ComponentModel;
+
+    /// <summary>
+    /// Shared base for rules whose only cleaning step is reformatting the digits through
+    /// FormatIdNumber.
+    /// </summary>
+    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    internal class CleanupCardRule : CardRuleBase
+    {
+        static CleanupCardRule()
+        {
+            LicenseManager.Validate(typeof(CleanupCardRule));
+        }
+
+        public CleanupCardRule()
+        {
+        }
+
+        /// <summary>
+        /// Always returns true; a null number is passed on to FormatIdNumber unchanged.
+        /// </summary>
+        public override bool TryCleanNumber(IdentityCardPresenter card, ref string number)
+        {
+            number = number.FormatIdNumber();
+            return true;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace App.Rules.ExtraStandard
+{
+    using App.Attributes;
+    using App.Rules.Cleanup;
+    using Licensing2;
+    using System.ComponentModel;
+
+    /// <summary>
+    /// Rule registered under code "TN"; it adds nothing to the cleanup behaviour it inherits.
+    /// </summary>
+    [RuleCode("TN"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    internal class ExtraStandardRule : CleanupCardRule
+    {
+        static ExtraStandardRule()
+        {
+            LicenseManager.Validate(typeof(ExtraStandardRule));
+        }
+
+        public ExtraStandardRule()
+        {
+        }
+    }
+}

@@ -1,0 +1,23 @@
+namespace App.Rules.Plain
+{
+    using App.Attributes;
+    using App.Rules.Cleanup;
+    using Licensing2;
+    using System.ComponentModel;
+
+    /// <summary>
+    /// Rule registered under code "NC"; it adds nothing to the cleanup behaviour it inherits.
+    /// </summary>
+    [RuleCode("NC"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    internal class PlainRule : CleanupCardRule
+    {
+        static PlainRule()
+        {
+            LicenseManager.Validate(typeof(PlainRule));
+        }
+
+        public PlainRule()
+        {
+        }
+    }
+}

@@ -1,0 +1,25 @@
+namespace App.Validation
+{
+    using Licensing2;
+    using System.ComponentModel;
+    using System.Linq;
+    using System.Text.RegularExpressions;
+
+    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    internal static class PatternValidator
+    {
+        static PatternValidator()
+        {
+            LicenseManager.Validate(typeof(PatternValidator));
+        }
+
+        /// <summary>
+        /// True only when every value is "D", three digits, a dash, four digits, a dash and five
+        /// digits; an empty array gives true.
+        /// </summary>
+        public static bool AllValid(string[] values)
+        {
+            return values.All<string>(value => Regex.IsMatch(value, "(^[D][0-9]{3}[-][0-9]{4}[-][0-9]{5}$)", RegexOptions.Compiled));
+        }
+    }
+}

@@ -1,0 +1,144 @@
+namespace DLParsers.Parsers
+{
+    using System;
+    using System.ComponentModel;
+    using System.Diagnostics;
+    using System.Text.RegularExpressions;
+    using AG;
+    using DLParsers.Common;
+    using cWP;
+    using LogEngine;
+    using GV7;
+    using TALNOZO;
+
+    /// <summary>
+    /// Defines AAMVA DL/ID 2000 AR parser.
+    /// </summary>
+    [GVw("AAMVA DL/ID 2000 AR", Priority = 2, Guid = "{63D25EC2-A3E7-41FE-BACA-809FC2FF36C9}")]
+    [LicenseProvider(typeof(BuildLicFileLicenseProvider))]
+    internal sealed class AAMVA_DLID_2000_AR_Parser : ParserBase, IParser
+    {
+        /// <summary>
+        /// Static constructor for BuildLicFileLicenseProvider.
+        /// </summary>
+        static AAMVA_DLID_2000_AR_Parser()
+        {
+            // this is needed for BuildLicFileLicenseProvider.
+            LicenseManager.Validate(typeof(AAMVA_DLID_2000_AR_Parser));
+        }
+
+        /// <inheritdoc/>
+        public ParserResult Parse(string input, string encoding)
+        {
+            PreParse();
+
+            try
+            {
+                // The pattern has no Multiline option, so ^ matches only at the very start of the
+                // input and the match needs a header immediately followed by DL or ID and DA.
+                // Group 3 is the text between DL/ID and DA.
+                var matchResult = Regex.Match(input, @"@\n\x1e\r(.*)^(DL|ID)(.*)^DA(.*)", RegexOptions.Compiled);
+                if (matchResult.Success)
+                {
+                    mainOne = matchResult.Groups[1].Value;
+                    // Group 2 is only "DL" or "ID", so Substring(2) is empty and mainTwo is always
+                    // exactly "DL". The ';' check in Validate then reads index 0 of "DL" and
+                    // fails.
+                    mainTwo = "DL" + matchResult.Groups[2].Value.Substring(2);
+                    mainThree = matchResult.Groups[3].Value;
+                }
+                else
+                {
+                    Logger.Error(GetType().FullName + " parser parsing error: cant get inputMatch");
+                    return null;
+                }
+
+                // The order is mainOne, mainTwo, mainThree. The base Validate inspects index 1 and
+                // index 0, so swapping these entries changes which text is checked.
+                if (!Validate(new[] { mainOne, mainTwo, mainThree }))
+                {
+                    Logger.Error(GetType().FullName + " Parse/Validate error");
+                    return null;
+                }
+
+                // Each Extract method adds its own key at most once. A derived override that adds
+                // a key already added by another would make Dictionary.Add throw, which ends in a
+                // null result.
+                ExtractDOB();
+                ExtractIIN();
+                ExtractSSN();
+                ExtractLicenseNumber();
+                ExtractIssueDate();
+                ExtractCityInner();
+                ExtractStreetAddress();
+                ExtractZip();
+                ExtractGender();
+                ExtractExpirationDate();
+                ExtractPostalCode();
+                ExtractCity();
+                ExtractAddress();
+                ExtractNextFeatures1();
+                ExtractNextFeatures2();
+                ExtractNextFeatures3();
+                ExtractNextFeatures4();
+
+                return ProcessResult();
+            }
+            catch (Exception ex)
+            {
+                Logger.Error($"{GetType().FullName} parser parsing error. Exception: {ex}");
+                // Debug.IndentLevel is passed back to itself, so the current level is kept
+                // unchanged.
+                ParserBase.SetIndentLevel(Debug.IndentLevel, ex);
+                return null;
+            }
+        }
+
+        /// <inheritdoc />
+        protected override bool Validate(string[] splittedInput)
+        {
+            // Unlike the base version this requires more than one entry. The checks after it
+            // otherwise match the base class.
+            if (splittedInput.Length <= 1)
+            {
+                Logger.Error($"{GetType().FullName} parser parsing error: a input length is {splittedInput.Length}");
+                return false;
+            }
+            if (splittedInput[1][0] != ';')
+            {
+                Logger.Error($"{GetType().FullName} parser parsing error: first symbol on second line is '{splittedInput[1][0]}', but expected ';'");
+                return false;
+            }
+            if (splittedInput[1][1] != '6')
+            {
+                Logger.Error($"{GetType().FullName} parser parsing error: first symbol on second line is '{splittedInput[1][1]}', but device code must be 6");
+                return false;
+            }
+            if (splittedInput[1].Substring(1, 3) != "636")
+            {
+                Logger.Error(GetType().FullName + " parser parsing error: Second line contains " + splittedInput[1].Substring(1, 3) + " country code doesn't match 636 code");
+                return false;
+            }
+            // Parse always passes three entries, so this only matters if Validate is called with a
+            // different array.
+            if (splittedInput.Length < 3)
+            {
+                Logger.Error($"{GetType().FullName} parser parsing error: a input length is {splittedInput.Length}, but expected at least 3");
+                return false;
+            }
+            var phoneRegex = FieldValueValidator.PhoneRegex;
+            if (!Regex.Match(splittedInput[0], phoneRegex).Success)
+            {
+                Logger.Error($"{GetType().FullName} parser parsing error: main1 regex error");
+                return false;
+            }
+            var lineWithoutLicenceNumbers = FieldValueValidator.NonLicenseNumbers;
+            if (Regex.Match(splittedInput[0], lineWithoutLicenceNumbers).Success)
+            {
+                Logger.Error($"{GetType().FullName} parser parsing error: null l1str");
+                return false;
+            }
+            return true;
+        }
+    }
+}

@@ -1,0 +1,189 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Linq;
+using System.Text.RegularExpressions;
+
+namespace ItA
+{
+    [TtP.IVz("Guatemala", Priority = 1, Guid = "{7F5356D8-0AEB-40FA-AD73-9916337A21B1}", CountryCode = "GTM")]
+    [LicenseProviderAttribute(typeof(TALNOZO.jBN))]
+    internal partial class Wtr : cWP.zz
+    {
+        /// <summary>
+        /// Dictionary.Add throws on a repeated key, so each instance yields a result only on its
+        /// first Parse.
+        /// </summary>
+        protected Dictionary<string, string> fields = new Dictionary<string, string>();
+
+        static Wtr()
+        {
+            LicenseManager.Validate(typeof(Wtr));
+        }
+
+        private Wtr.sQq ParseHeader(string line)
+        {
+            // Only the last-name group is passed on; the first group is matched but not used.
+            var match = Regex.Match(line,
+                @"1120XX(?<last>[^\d\x20]+(\s*[^\d\x20]+)*)\d+?\x20[^\x20]+?\x20+(\s*[MEF])\s+(?<first>.*?)\s{3}");
+            if (!match.Success)
+            {
+                return null;
+            }
+
+            // The next step reads from the captured last-name text, not from the whole line.
+            string rest = match.Groups["last"].Value;
+            return new Wtr.sQq(x => ParseFirstName(rest));
+        }
+
+        private Wtr.sQq ParseNumber(string line)
+        {
+            var match = Regex.Match(line, "(?<from>[0-9]+?)(?<until>[0-9 ]+?/[0-9 ]+?/[0-9 ]+?)\\s");
+            if (!match.Success)
+            {
+                return null;
+            }
+
+            string number = match.Groups["from"].Value;
+            string rest = match.Groups["until"].Value;
+            fields.Add(zS.W8.Mky, number);
+            // The date captured after the number is handed to AddDefaults, which ignores it and
+            // ends the chain.
+            return new Wtr.sQq(x => AddDefaults(rest));
+        }
+
+        private Wtr.sQq ParseFirstDate(string line)
+        {
+            // Lazy digit groups split the leading run so the first group takes a single character;
+            // PadToTwo then turns it into two characters.
+            var match = Regex.Match(line, @"^(?<date>[0-9 ]+?)(?<dob>[0-9 ]+?)(?<gender>\x20|\d|[MF])\s+");
+            if (!match.Success)
+            {
+                return null;
+            }
+
+            string date = PadToTwo(match.Groups["date"].Value);
+            string dob = PadToTwo(match.Groups["dob"].Value);
+            string gender = match.Groups["gender"].Value;
+            // Stored as gender + padded second group + padded first group, e.g. "M", "3", "12"
+            // gives "M1203".
+            fields.Add(zS.W8.Pkn, gender + dob + date);
+            string rest = match.Groups[oBd.YBA.lby(22780)].Value;
+            return new Wtr.sQq(x => ParseNumber(rest));
+        }
+
+        private Wtr.sQq ParseFirstName(string line)
+        {
+            var match = Regex.Match(line, "^(?<first>.+?)\\s{5}");
+            if (!match.Success)
+            {
+                return null;
+            }
+
+            string firstName = match.Groups["first"].Value;
+            fields.Add(zS.W8.Tkh, firstName);
+            string rest = match.Groups[oBd.YBA.lby(22780)].Value;
+            return new Wtr.sQq(x => ParseLastName(rest));
+        }
+
+        private Wtr.sQq ParseLastName(string line)
+        {
+            // Skips exactly 32 characters, then expects VEND before the last name.
+            var match = Regex.Match(line, string.Format("^.{{32}}{0}\\s+(?<nameLast>.*?)\\s{{3}}", "VEND"));
+            if (!match.Success)
+            {
+                return null;
+            }
+
+            string lastName = match.Groups["nameLast"].Value;
+            // Drops a trailing "/e" in any letter case from the last name.
+            lastName = Regex.Replace(lastName, "/e$", "", RegexOptions.IgnoreCase);
+            fields.Add(zS.W8.Ykc, lastName);
+            string rest = match.Groups[oBd.YBA.lby(22780)].Value;
+            return new Wtr.sQq(x => ParseFullName(rest));
+        }
+
+        private Wtr.sQq ParseFullName(string line)
+        {
+            var match = Regex.Match(line,
+                @"^.{32}(?<name>.+?)(?:\s{3}\s+|\s{3})\d{12,}\x20+([A-Z\(\)\x20]*)\x20+[A-Z0-9]+?\s{7}",
+                RegexOptions.IgnoreCase);
+            if (!match.Success)
+            {
+                return null;
+            }
+
+            string name = match.Groups["name"].Value;
+            // Carets act as name separators and are rewritten as "/".
+            name = name.Replace("^", "/").Trim();
+            fields.Add(zS.W8.HkI, name);
+            string rest = match.Groups[oBd.YBA.lby(22780)].Value;
+            return new Wtr.sQq(x => ParseSecondDate(rest));
+        }
+
+        private Wtr.sQq ParseSecondDate(string line)
+        {
+            var match = Regex.Match(line, @"^(?<date>[0-9 ]+?)(?<dob>[0-9 ]+?)(?<gender>\x20|\d|[MF])\s+");
+            if (!match.Success)
+            {
+                return null;
+            }
+
+            string date = PadToTwo(match.Groups["date"].Value);
+            string dob = PadToTwo(match.Groups["dob"].Value);
+            string gender = match.Groups["gender"].Value;
+            fields.Add(zS.W8.rkC, gender + dob + date);
+            string rest = match.Groups[oBd.YBA.lby(22780)].Value;
+            // Date steps run second date then first date, then the number; the order sets which
+            // key gets which date.
+            return new Wtr.sQq(x => ParseFirstDate(rest));
+        }
+
+        private string PadToTwo(string value)
+        {
+            if (value.Length != 2)
+            {
+                return "0" + value;
+            }
+
+            return value;
+        }
+
+        /// <summary>
+        /// Returning null ends the step loop; the defaults are added only when every earlier step
+        /// matched.
+        /// </summary>
+        private Wtr.sQq AddDefaults(string line)
+        {
+            fields.Add(zS.W8.xkS, "PURCHASE");
+            fields.Add(zS.W8.ykL, "STANDARD");
+            fields.Add("ixNumber", "3");
+            return null;
+        }
+
+        public AG.ParserResult Parse(string source, string data)
+        {
+            try
+            {
+                for (Wtr.sQq step = new Wtr.sQq(ParseHeader); step != null; step = step.Invoke(data))
+                {
+                }
+
+                // A chain that stopped after three or fewer fields is rejected.
+                if (fields.Count <= 3)
+                {
+                    return null;
+                }
+
+                var presenter = new AG.IdentityCardPresenter(fields, "");
+                return presenter != null && fields.Count > 0
+                    ? new AG.ParserResult(presenter, fields.Keys.ToArray(), new string[0])
+                    : null;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
+        }
+    }
+}

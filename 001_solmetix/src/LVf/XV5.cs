@@ -1,0 +1,483 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
+using AG;
+using aVn;
+using Yn;
+using zS;
+
+
+namespace LVf
+{
+    [GV7.GVw("AAMVA DL/ID 2000", Priority = 2, Guid = "{C6314828-E84B-4DEC-AD3D-59E0242E085F}")]
+    [System.ComponentModel.LicenseProviderAttribute(typeof(TALNOZO.jBN))]
+
+    internal sealed class XV5 : WVp.lVt, cWP.zz
+    {
+        public ParserResult Parse(string rawText, string path)
+        {
+            m9d();
+
+            try
+            {
+                // Drops pieces of one character or less and pieces that are empty once the two
+                // filler strings are removed. This way trailing separators do not count as extra
+                // segments.
+                var segments =
+                    Regex.Split(rawText, oBd.YBA.lby(10618))
+                         .Where(a => a.Length > 1)
+                         .Where(b => !string.IsNullOrEmpty(b.Replace(oBd.YBA.lby(5378), "").Replace(oBd.YBA.lby(3596), "")))
+                         .ToArray();
+
+                // Exactly one meaningful segment is accepted. Several segments, or one that fails
+                // the header check, reject the whole input.
+                if (segments.Length > 1 || !N9h(segments))
+                {
+                    Yn.xC.MQz(string.Format(oBd.YBA.lby(18850), GetType().FullName, segments.Length));
+                    return null;
+                }
+
+                V1c = segments[0];
+
+                // Each extractor reads V1c and adds at most one entry to R1T. A throw from any of
+                // them, such as int.Parse on non-digits, falls to the catch and discards the whole
+                // result.
+                K5X();
+                m9I();
+                T95();
+                D5P();
+                j5r();
+                Y5n();
+                c5M();
+                r99();
+                c5j();
+                j9i();
+                P9q();
+                H9z();
+                s53();
+                O9S();
+                N9Y();
+                u92();
+                r9e();
+
+                return m54();
+            }
+            catch (Exception ex)
+            {
+                Yn.xC.MQz(string.Format(oBd.YBA.lby(15444), GetType().FullName, ex));
+                j1g(System.Diagnostics.Debug.IndentLevel, ex);
+                return null;
+            }
+        }
+
+        protected override bool N9h(string[] segments)
+        {
+            if (segments.Length < 1)
+            {
+                Yn.xC.MQz(string.Format(oBd.YBA.lby(16930), GetType().FullName, segments.Length));
+                return false;
+            }
+
+            // The first segment must begin with the same prefix that j5r stores as its code.
+            if (!segments[0].StartsWith(oBd.YBA.lby(18940)))
+                return false;
+
+            Yn.xC.MQz(GetType().FullName + oBd.YBA.lby(18948) + (segments[0].Length >= 2 ? segments[0].Substring(0, 2) : segments[0]) + oBd.YBA.lby(19018));
+            return true;
+        }
+
+        #region parsers
+
+        protected override void r99()
+        {
+            //date of expiry
+            var match = Regex.Match(V1c, oBd.YBA.lby(19046));
+
+            if(match.Success)
+            {
+            string year = match.Groups[1].Value;
+            string month = match.Groups[2].Value;
+            string altMonth = match.Groups[3].Value;
+            string day = match.Groups[4].Value;
+
+            int iMonth = int.Parse(month);
+
+            // Zero months and years are rejected. A month above 12 is kept only for the markers
+            // 77, 88 and 99, which the branches below handle.
+            if (int.Parse(month) == 0 || int.Parse(year) == 0 || iMonth > 12 && iMonth != 77 && iMonth != 88 && iMonth != 99)
+                return;
+            
+            int year2;
+            if (Int32.TryParse(year, out year2))
+            {
+                GregorianCalendar cal = new GregorianCalendar();
+                // ToFourDigitYear follows TwoDigitYearMax. With 2049, "49" becomes 2049 and "50"
+                // becomes 1950. The override is applied only within 99 to 9999, the range the
+                // calendar accepts.
+                if (Yn.xC.Isy() >= 99 && Yn.xC.Isy() <= 9999)
+                    cal.TwoDigitYearMax = Yn.xC.Isy();
+                int fullYear = cal.ToFourDigitYear(year2);
+                year = fullYear.ToString();
+            }
+            else
+            {
+                int century = DateTime.Now.Year / 100;
+                year = century.ToString() + year;
+            }            
+
+            if(month == oBd.YBA.lby(14356))
+            {
+                // This marker means no expiry, recorded as DateTime.MaxValue in the shared date
+                // format.
+                R1T.Add(W8.Pkn, DateTime.MaxValue.ToString(oBd.YBA.lby(7002)));
+                return;
+            }
+            else if(month == oBd.YBA.lby(14364))
+            {
+                DateTime dt;
+                if (DateTimeExtension.TryParseExact(year + altMonth + 1, oBd.YBA.lby(7002), null, System.Globalization.DateTimeStyles.None, out dt))
+                {
+                    // The date is pushed one month past the parsed year and altMonth.
+                    dt = dt.AddMonths(1);
+                    R1T.Add(W8.Pkn, dt.ToString(oBd.YBA.lby(7002)));
+                    return;
+                }
+            }
+            else if(month == oBd.YBA.lby(14372))
+            {
+                // The day is checked against the month's real length before parsing, so the result
+                // is a valid calendar date.
+                day = DateTimeExtension.ValidateDaysInMonth(year, altMonth, day);
+
+                DateTime dt;
+                if (DateTimeExtension.TryParseExact(year + altMonth + day, oBd.YBA.lby(7002), null, System.Globalization.DateTimeStyles.None, out dt))
+                {
+                    R1T.Add(W8.Pkn, dt.ToString(oBd.YBA.lby(7002)));
+                    return;
+                }
+                }
+            else
+                {
+                    day = DateTimeExtension.ValidateDaysInMonth(year, month, day);
+
+                    DateTime dt;
+                    if (DateTimeExtension.TryParseExact(year + month + day, oBd.YBA.lby(7002), null, System.Globalization.DateTimeStyles.None, out dt))
+                    {
+                        R1T.Add(W8.Pkn, dt.ToString(oBd.YBA.lby(7002)));
+                        return;
+                    }
+                }
+                    
+            }
+
+            // This is reached only when no branch stored a date, which marks the expiry as
+            // missing.
+            g9O(W8.Pkn);
+        }
+
+        protected override void j9i()
+        {
+            //Gender
+            Match match = Regex.Match(V1c, oBd.YBA.lby(19148));
+
+            if (match.Success)
+            {
+                
+                // The fields in this group are read by fixed position. Gender is the single
+                // character at offset 18, and a blank there counts as missing.
+                string field = match.Groups[oBd.YBA.lby(14714)].Value;
+
+                if (field.Length > 18)
+                {
+                    var val = field.Substring(18, 1).Trim();
+                            if (!string.IsNullOrEmpty(val))
+                    {
+                                R1T.Add(W8.ak6, val);
+                        return;
+                    }
+                }
+            }
+
+            g9O(W8.ak6);
+        }
+
+        protected override void O9S()
+        {
+            //eyes
+            Match match = Regex.Match(V1c, oBd.YBA.lby(19148));
+
+            if (match.Success)
+            {
+                // Eye colour is read from offsets 19 to 21 and must pass H9t. Unlike sex, a
+                // missing value here is not reported through g9O.
+                string field = match.Groups[oBd.YBA.lby(14714)].Value;
+
+                if (field.Length > 19)
+                {
+                    var val = field.Substring(19,3).Trim();
+
+                    if (!string.IsNullOrEmpty(val) && H9t(val))
+                    {
+                        R1T.Add(W8.Hk3, val);
+                        return;
+                    }
+                }
+            }
+        }
+
+        protected override void N9Y()
+        {
+            //Height
+            Match match = Regex.Match(V1c, oBd.YBA.lby(19148));
+
+            if (match.Success)
+            {
+                // Height is read from offsets 22 to 24 and must pass D97. It is not reported as
+                // missing when absent.
+                string field = match.Groups[oBd.YBA.lby(14714)].Value;
+
+                if (field.Length > 22)
+                {
+                    var val = field.Substring(22, 3).Trim();
+                    if (!string.IsNullOrEmpty(val) && D97(val))
+                    {
+                        R1T.Add(W8.zkx, val);
+                        return;
+                    }
+                }
+            }
+        }
+
+        protected override void u92()
+        {
+            //Hair
+            Match match = Regex.Match(V1c, oBd.YBA.lby(19148));
+
+            if (match.Success)
+            {
+                // Hair colour is read from offsets 28 to 30 and must pass C9Q.
+                string field = match.Groups[oBd.YBA.lby(14714)].Value;
+
+                if (field.Length > 28)
+                {
+                    var val = field.Substring(28, 3).Trim();
+                    if (!string.IsNullOrEmpty(val) && C9Q(val))
+                    {
+                        R1T.Add(W8.okw, val);
+                        return;
+                    }
+                }
+            }
+        }
+
+        protected override void r9e()
+        {
+            //Weight
+            Match match = Regex.Match(V1c, oBd.YBA.lby(19148));
+
+            if (match.Success)
+            {
+                // Weight is read from offsets 25 to 27 and must pass X9W.
+                string field = match.Groups[oBd.YBA.lby(14714)].Value;
+
+                if (field.Length > 25)
+                {
+                    var val = field.Substring(25, 3).Trim();
+                    if (!string.IsNullOrEmpty(val) && X9W(val))
+                    {
+                        R1T.Add(W8.rko, val);
+                        return;
+                    }
+                }
+            }
+        }
+
+        protected override void P9q()
+        {
+            //last name
+            Match match = Regex.Match(V1c, oBd.YBA.lby(19148));
+
+            if (match.Success)
+            {
+                // The last name is read from offsets 14 to 17 of the same fixed-width group.
+                string field = match.Groups[oBd.YBA.lby(14714)].Value;
+
+                if (field.Length > 14)
+                {
+                    var val = field.Substring(14, 4).Trim();
+
+                    if (!string.IsNullOrEmpty(val))
+                    {
+                        R1T.Add(W8.Nkr, val);
+                        return;
+                    }
+                }
+            }
+        }
+
+        protected override void H9z()
+        {
+            //first name
+            Match match = Regex.Match(V1c, oBd.YBA.lby(19148));
+
+            if (match.Success)
+            {
+                // The first name is read from offsets 4 to 13 of the same group.
+                string field = match.Groups[oBd.YBA.lby(14714)].Value;
+
+                if (field.Length > 4)
+                {
+                    var val = field.Substring(4,10).Trim();
+
+                    if(!string.IsNullOrEmpty(val))
+                    {
+                        R1T.Add(W8.rkd, val);
+                            return;
+                    }
+                }
+            }
+        }
+
+        protected override void s53()
+        {
+            Match match = Regex.Match(V1c, oBd.YBA.lby(19148));
+
+            if (match.Success)
+            {
+                string field = match.Groups[oBd.YBA.lby(14714)].Value;
+
+                if (field.Length > 2)
+                {
+
+                    // Two characters are read at offset 2.
+                    var val = field.Substring(2,2).Trim();
+
+                    if (!string.IsNullOrEmpty(val))
+
+                    {
+                        R1T.Add(W8.PkY, val);
+                        return;
+                    }
+                }
+            }
+
+            g9O(W8.PkY);
+        }
+
+        protected override void K5X()
+        {
+            Match match = Regex.Match(V1c, oBd.YBA.lby(19250));
+
+            if (match.Success)
+            {
+                var value = match.Groups[1].Value.Trim();
+                if (!string.IsNullOrEmpty(value))
+                {
+                    R1T.Add(oBd.YBA.lby(2448), value);
+                    return;
+                }
+            }
+
+            g9O(W8.Mky);
+        }
+
+        protected override void c5M()
+        {
+            Match match = Regex.Match(V1c, oBd.YBA.lby(19318));
+
+            if (match.Success)
+            {
+                string value = match.Groups[1].Value;
+
+                if (!string.IsNullOrEmpty(value))
+                {
+                    R1T.Add(W8.hkF, value);
+                    return;
+                }
+            }
+
+            g9O(W8.hkF);
+        }
+
+        protected override void c5j()
+        {
+                Match match = Regex.Match(V1c, oBd.YBA.lby(19358));
+
+                if (match.Success)
+                {
+                string postalCode = match.Groups[oBd.YBA.lby(8946)].Value.Trim();
+
+                if (!string.IsNullOrEmpty(postalCode))
+                {
+                    // A 9-digit value gets the separator after its fifth character, so "123456789"
+                    // becomes "12345" and "6789" joined by it. Other lengths are stored as they
+                    // are.
+                    if (postalCode.Length == 9)
+                        postalCode = postalCode.Insert(5, oBd.YBA.lby(6996) /*probably a valid zip, insert hyphen for consistency*/);
+
+                    R1T.Add(W8.rkb, postalCode);
+                        return;
+                        }
+                }
+
+                g9O(W8.rkb);
+        }
+
+        protected override void j5r()
+        {
+            // The code stored here is the same prefix that N9h requires, so it is present on every
+            // record that reaches this point.
+            if (V1c.StartsWith(oBd.YBA.lby(18940)))
+            {
+                string code = oBd.YBA.lby(18940);
+                R1T.Add(W8.rkt, code);
+                return;
+            }
+
+            g9O(W8.rkt);
+        }
+
+        protected override void D5P()
+        {
+            //date of birth
+            Match match = Regex.Match(V1c, oBd.YBA.lby(19462));
+
+            if (match.Success)
+            {
+                string year = match.Groups[oBd.YBA.lby(15240)].Value;
+                string month = match.Groups[oBd.YBA.lby(11078)].Value;
+                string altMonth = match.Groups[oBd.YBA.lby(15252)].Value;
+                string day = match.Groups[4].Value;
+                string rawDate = year + month + day;
+                
+                // When the month slot holds a value above 12 but the alternative slot is a real
+                // month, the alternative is used for the year, month, day string.
+                if (Int32.Parse(month) > 12 && Int32.Parse(altMonth) <= 12)
+                    rawDate = year + altMonth + day;
+                
+                DateTime output;
+                //Try to parse the extracted raw date
+                if (DateTimeExtension.TryParseExact(rawDate, oBd.YBA.lby(7002), null, System.Globalization.DateTimeStyles.None, out output))
+                {
+                    R1T.Add(W8.rkC, output.ToString(oBd.YBA.lby(7002)));
+                    return;
+                }
+            }
+
+            g9O(W8.rkC);
+        }
+
+        #endregion
+
+        public XV5()
+        {
+            EBU.TBZ.SLV0fFIsptsZtjvFft17();
+        }
+
+        static XV5()
+        {
+            System.ComponentModel.LicenseManager.Validate(typeof(XV5));
+        }
+    }
+}

@@ -1,0 +1,57 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using Licensing2;
+using Messages;
+
+namespace Pdf417LookupTables
+{
+    /// <summary>
+    /// Builds tables from the same resources as CodeTable, keyed on the first column.
+    /// </summary>
+    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    internal class AlternateCodeTable : Pdf417Parsing.Pdf417ParserBase
+    {
+        public AlternateCodeTable(int iOffsetToData, int iIdealNumberOfSubsfiles)
+            : base(iOffsetToData, iIdealNumberOfSubsfiles)
+        {
+            if (iOffsetToData <= 0)
+                throw new ArgumentException(StringPool.ResourceStrings.TvA(40532));
+
+            PrimaryCodes = this.ParseTable(MessageStrings.Message03());
+            SecondaryCodes = this.ParseTable(MessageStrings.Message04());
+        }
+
+        /// <summary>
+        /// Reads each tab-separated line as key then value, after trimming. Empty lines are
+        /// skipped, and a duplicate key throws ArgumentException.
+        /// </summary>
+        private Dictionary<string, string> ParseTable(string strIn)
+        {
+            Dictionary<string, string> dict;
+
+            if (string.IsNullOrEmpty(strIn))
+                throw new ArgumentException(StringPool.ResourceStrings.TvA(22562));
+
+            dict = new Dictionary<string, string>();
+            string[] astr = strIn.Split('\n');
+            foreach (string strLine in astr)
+            {
+                if (string.IsNullOrEmpty(strLine))
+                    continue;
+
+                string[] astrTabSpace = strLine.Split('\t');
+
+                if (astrTabSpace.Length >= 2)
+                    dict.Add(astrTabSpace[0].Trim(), astrTabSpace[1].Trim());
+            }
+
+            return (dict);
+        }
+
+        static AlternateCodeTable()
+        {
+            LicenseManager.Validate(typeof(AlternateCodeTable));
+        }
+    }
+}

@@ -1,0 +1,271 @@
+using AG.Constants;
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text.RegularExpressions;
+
+namespace Plugins.TravelDocuments.DocumentMRtd1
+{
+	/// <summary>
+	/// The static constructor validates the licence once per type; if that fails, every later use
+	/// of the class throws TypeInitializationException.
+	/// </summary>
+	[System.ComponentModel.LicenseProvider(typeof(TALNOZO.jBN))]
+	[JVV.wV6("Travel Document MRtd1", Priority = 1, Guid = "{8E4E5D76-B09B-4188-A4AD-AFED449B0721}")]
+	internal class TravelDocumentMrtd1Parser : H6j.H6y
+	{
+		protected string Line1;
+		protected string Line2;
+		protected string Line3;
+
+		public override AG.ParserResult Parse(string source, string rawData)
+		{
+			try
+			{
+				var lines = m29(rawData);
+				if (!l6n.P6C.L27(lines))
+				{
+					return null;
+				}
+				// This parser needs at least three separate lines. Unlike the other parsers, it
+				// never splits the raw text by length.
+				if (lines.Length < 3)
+				{
+					return null;
+				}
+				this.Line1 = lines[0];
+				this.Line2 = lines[1];
+				this.Line3 = lines[2];
+
+				// ParseCardType must run first, because it can clear w2Q and end the parse. Its
+				// result also decides what is passed to the presenter.
+				ParseCardType();
+				if (!this.w2Q)
+				{
+					return null;
+				}
+				ParseLastName();
+				ParsePreviousLastName();
+				ParseBirthDate();
+				ParseFirstName();
+				ParseExpiryDate();
+				ParseLicenseNumber();
+				ParseNames();
+				
+			// The presenter receives WP0 here instead of a fixed card type constant.
+			var identity = new AG.IdentityCardPresenter(this.r2s, this.WP0);
+				if (identity != null && r2s.Count > 0)
+				{
+					var properties = r2s.Keys.ToArray();
+					var parseInfo = new AG.ParserResult(identity, properties, new string[0]);
+					return parseInfo;
+				}
+				return null;
+			}
+			catch (System.Exception e)
+			{
+				D2k(System.Diagnostics.Debug.IndentLevel, e);
+				return null;
+			}
+		}
+		/// <summary>
+		/// The first pattern that matches adds the names and returns, so the second pattern is used
+		/// only when the first fails.
+		/// </summary>
+		private void ParseNames()
+		{
+			if (!oBd.YBA.Ubc(364))
+			{
+				Match match = Regex.Match(Line3, @"^(.*)0(.)(.{7}).*");
+				if (match.Success)
+				{
+					String lnameb = match.Groups["lnamea"].Value.Replace("<", " ");
+					String fname = match.Groups["fname"].Value;
+					String lname = match.Groups["lnameb"].Value.Trim(new char[] { '<' }).Replace("<", " ");
+					this.r2s.Add(dVD.XVW.A1Q, lnameb);
+					this.r2s.Add(dVD.XVW.g1s, fname);
+					this.r2s.Add(dVD.XVW.P1J, lname);
+					return;
+				}
+
+				match = Regex.Match(Line3, @"^.{2}(.*)<<(.*)<(.*)<<<.*");
+				if (match.Success)
+				{
+					String lname = match.Groups["lnamea"].Value.Replace("<", " ");
+					String fname = match.Groups["fname"].Value;
+					String mname = match.Groups["lnameb"].Value.Trim(new char[] { '<' }).Replace("<", " ");
+
+					this.r2s.Add(dVD.XVW.A1Q, lname);
+					this.r2s.Add(dVD.XVW.g1s, fname);
+					this.r2s.Add(dVD.XVW.P1J, mname);
+
+				}
+			}
+		}
+
+		private void ParseLicenseNumber()
+		{
+			Match match = Regex.Match(Line1, @"[0-9/.]{5}(?<IDGBRNUMBER>.*)");
+			if (match.Success)
+			{
+				String idnumber = match.Groups["IDGBRNUMBER"].Value.Replace("<", " ");
+
+				this.r2s.Add(dVD.XVW.R1k, idnumber);
+
+			}
+		}
+
+
+		private void ParseExpiryDate()
+		{
+			if (!oBd.YBA.Ubc(368))
+			{
+				Match match = Regex.Match(Line2, @"^(?<year>.*)0(?<NATION>.)(?<month>.{2})(?<day>.{2})(?<SEX>.).*");
+				if (match.Success)
+				{
+					string year = match.Groups["year"].Value;
+					string month = match.Groups["month"].Value;
+					string day = match.Groups["day"].Value;
+					int num;
+					if (int.TryParse(year, out num))
+					{
+						GregorianCalendar gc = new GregorianCalendar();
+						if (Yn.xC.Isy() >= 99 && Yn.xC.Isy() <= 9999)
+							gc.TwoDigitYearMax = Yn.xC.Isy();
+
+						// With TwoDigitYearMax set to 2049, "45" becomes 2045 and "60" becomes
+						// 1960. Non-numeric years take the literal "19" prefix below instead.
+						year = gc.ToFourDigitYear(num).ToString();
+
+					}
+					else
+					{
+						year = "19" + year;
+					}
+
+					String cardExpiryDate = year + month + day;
+					this.r2s.Add(dVD.XVW.e19, cardExpiryDate);
+
+				}
+			}
+		}
+
+		private void ParseFirstName()
+		{
+			Match match = Regex.Match(Line2, @".{12}[A-Z\<]{3}.{7}.{1}([a-zA-Z0-9\<].*)");
+			if (match.Success)
+			{
+				string value = match.Groups["FirstName"].Value.Trim(new char[] { '<' });
+				if (!string.IsNullOrEmpty(value))
+				{
+					r2s.Add(dVD.XVW.b17, value);
+				}
+			}
+		}
+
+		private void ParseBirthDate()
+		{
+			if (oBd.YBA.Ubc(372))
+			{
+				Match match = Regex.Match(Line2, @"^(.{2})(.{2})(.{2})0.(.{7}).*");
+				if (match.Success)
+				{
+					// int.Parse throws on non-digits, and the exception in Parse then returns null
+					// for the document.
+					int birthYear = int.Parse(match.Groups["year"].Value);
+					string month = match.Groups["month"].Value;
+					string day = match.Groups["day"].Value;
+					// Years default to 19xx and move to 20xx when 19xx would be over 100 years
+					// back. In 2025, "22" becomes 2022.
+					int cYear = 1900 + birthYear;
+					if (DateTime.Now.Year - cYear > 100)
+						cYear = 2000 + birthYear;
+					String dateb = cYear.ToString() + month + day;
+					this.r2s.Add(dVD.XVW.B2z, dateb);
+
+				}
+			}
+		}
+
+		private void ParsePreviousLastName()
+		{
+			if (!oBd.YBA.Ubc(376))
+			{
+				Match match = Regex.Match(this.Line1, @"<<(.*)");
+				if (match.Success)
+				{
+					string name = match.Groups["Name"].Value.Trim(new char[] { '<' });
+					if (match.Groups["LastName"].Value == "<")
+					{
+						match = Regex.Match(this.Line1, @"TE<<<<<<([A-Z\<]*)");
+						if (match.Success)
+						{
+							string addname = match.Groups["ln"].Value.Trim(new char[] { '<' });
+							string last = match.Groups["LastName"].Value;
+
+							name = name + addname;
+						}
+					}
+					this.r2s.Add(dVD.XVW.t2v, name);
+				}
+			}
+
+		}
+
+		private void ParseLastName()
+		{
+
+			Match match = Regex.Match(this.Line1, @".{5}([A-Z\<]*)");
+			if (match.Success)
+			{
+				String lname = match.Groups["ln"].Value.Replace("<", " ");
+				this.r2s.Add(dVD.XVW.T2B, lname);
+			}
+
+		}
+
+		private void ParseCardType()
+		{
+			if (!oBd.YBA.Ubc(380))
+			{
+				// The branches are tried in order. A numeric-prefix line containing "00" is
+				// classed first, then a line starting with "VET", and anything else is rejected
+				// through w2Q.
+				Match match = Regex.Match(this.Line1, @"[0-9/.]{5}(.*)(00).*");
+				if (match.Success)
+				{
+					string countryb = match.Groups["countryb"].Value;
+					string countrya = match.Groups["countrya"].Value;
+
+
+					this.r2s.Add(dVD.XVW.o2K, countryb + countrya);
+					this.r2s.Add(IdentityProperties.IDENTITY_PROPERTY_KEY_CARD_TYPE_ID, IdentityCardType.ACUITY_CARD_TYPE_DRIVERS_LICENSE_DETAILED);
+					Yn.xC.MQz(GetType().FullName + " : docType> ACUITY_CARD_TYPE_TRAVEL_DOCUMENT_MRTD1");
+				}
+
+				else if (this.Line1.StartsWith("VET"))
+				{
+					Yn.xC.MQz(GetType().FullName + " : Veteran Identity Card");
+					this.r2s.Add(IdentityProperties.IDENTITY_PROPERTY_KEY_CARD_TYPE_ID, IdentityCardType.ACUITY_CARD_TYPE_VIC_VA);
+					return;
+				}
+
+				else
+				{
+					Yn.xC.MQz(GetType().FullName + " : Nationality is not GBR.");
+					this.w2Q = false;
+				}
+			}
+		}
+
+		public TravelDocumentMrtd1Parser()
+		{
+			EBU.TBZ.SLV0fFIsptsZtjvFft17();
+		}
+
+		static TravelDocumentMrtd1Parser()
+		{
+			System.ComponentModel.LicenseManager.Validate(typeof(TravelDocumentMrtd1Parser));
+		}
+	}
+}

@@ -1,0 +1,133 @@
+using System.ComponentModel;
+using System.Text.RegularExpressions;
+using AG;
+using AG.Functional;
+using oBd;
+using W6R;
+using M6L;
+using TALNOZO;
+using EBU;
+
+namespace jWA
+{
+	[LicenseProvider(typeof(jBN))]
+	[V6T("AL")]
+	internal class EWr : e6N
+	{
+		static EWr()
+		{
+			LicenseManager.Validate(typeof(EWr));
+		}
+
+		public EWr()
+		{
+			TBZ.SLV0fFIsptsZtjvFft17();
+		}
+
+		/// <summary>
+		/// Postal codes of length 7 or 8 pass; for the second document type an 8-character code has
+		/// its first two characters rewritten by zMP.
+		/// </summary>
+		public override bool g9D(IdentityCardPresenter presenter, ref string newPostalCode)
+		{
+			if (YBA.Ubc(264))
+			{
+				return newPostalCode.Length == 8;
+			}
+			// A missing document type is treated as the first type.
+			string documentType = IDCardHelper.Return<string>(presenter.DocumentType, YBA.lby(3168));
+			if (documentType == YBA.lby(3168))
+			{
+				return newPostalCode.Length == 7 || newPostalCode.Length == 8;
+			}
+			if (documentType == YBA.lby(3752))
+			{
+				if (newPostalCode.Length == 8)
+				{
+					newPostalCode = zMP(newPostalCode.Substring(0, 2)) + newPostalCode.Substring(2, newPostalCode.Length - 2);
+					return true;
+				}
+				return newPostalCode.Length == 7;
+			}
+			// Any other document type rejects the postal code.
+			return false;
+		}
+
+		public override bool n9G(IdentityCardPresenter presenter, ref string newLastName)
+		{
+			Match match = Regex.Match(presenter.mJA(new string[]
+			{
+				YBA.lby(2436)
+			}), YBA.lby(10342));
+			if (match.Success)
+			{
+				newLastName = match.Groups[YBA.lby(10494)].Value;
+				return true;
+			}
+			// The fallback for each name part calls the base last-name handler.
+			return base.n9G(presenter, ref newLastName);
+		}
+
+		public override bool O9g(IdentityCardPresenter presenter, ref string newFirstName)
+		{
+			Match match = Regex.Match(presenter.mJA(new string[]
+			{
+				YBA.lby(2436)
+			}), YBA.lby(10342));
+			if (match.Success)
+			{
+				newFirstName = match.Groups[YBA.lby(10502)].Value;
+				return true;
+			}
+			return base.n9G(presenter, ref newFirstName);
+		}
+
+		public override bool L9N(IdentityCardPresenter presenter, ref string newMiddleName)
+		{
+			Match match = Regex.Match(presenter.mJA(new string[]
+			{
+				YBA.lby(2436)
+			}), YBA.lby(10342));
+			if (match.Success)
+			{
+				newMiddleName = match.Groups[YBA.lby(10510)].Value;
+				return true;
+			}
+			return base.n9G(presenter, ref newMiddleName);
+		}
+
+		public override bool o9R(IdentityCardPresenter presenter, ref string newValue)
+		{
+			Match match = Regex.Match(presenter.mJA(new string[]
+			{
+				YBA.lby(2436)
+			}), YBA.lby(10342));
+			if (match.Success)
+			{
+				newValue = match.Groups[YBA.lby(7714)].Value;
+				return true;
+			}
+			return base.n9G(presenter, ref newValue);
+		}
+
+		public override bool U9p(IdentityCardPresenter presenter, ref string newValue)
+		{
+			Match match = Regex.Match(presenter.mJA(new string[]
+			{
+				YBA.lby(2436)
+			}), YBA.lby(10342));
+			if (match.Success)
+			{
+				newValue = match.Groups[YBA.lby(10518)].Value;
+				return true;
+			}
+			return base.n9G(presenter, ref newValue);
+		}
+
+		/// <summary>
+		/// Five comma-separated groups; first and last name must be non-empty, the others may be
+		/// empty.
+		/// </summary>
+		private const string NamePattern = "^(?<fn>[^,]+),(?<mn>[^,]*),(?<poutix>[^,]*),(?<ln>[^,]+),(?<suffix>[^,]*)$";
+	}
+}

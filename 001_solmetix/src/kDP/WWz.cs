@@ -1,0 +1,48 @@
+using System.ComponentModel;
+using AG;
+using oBd;
+using W6R;
+using M6L;
+using TALNOZO;
+using EBU;
+
+namespace kDP
+{
+	[V6T("KS")]
+	[LicenseProvider(typeof(jBN))]
+	internal class WWz : e6N
+	{
+		public override bool g9D(IdentityCardPresenter presenter, ref string newPostalCode)
+		{
+			if (!YBA.Ubc(300))
+			{
+				newPostalCode = eMm(presenter.mJA(new string[]
+				{
+					YBA.lby(2448),
+					YBA.lby(8698)
+				}));
+				if (newPostalCode.Length < 9)
+				{
+					return false;
+				}
+				// Requires exactly 10 characters.
+				if (newPostalCode.Length != 10)
+				{
+					return false;
+				}
+			}
+			newPostalCode = zMP(newPostalCode.Substring(0, 2)) + newPostalCode.Substring(2, newPostalCode.Length - 2);
+			return true;
+		}
+
+		public WWz()
+		{
+			TBZ.SLV0fFIsptsZtjvFft17();
+		}
+
+		static WWz()
+		{
+			LicenseManager.Validate(typeof(WWz));
+		}
+	}
+}

@@ -1,0 +1,42 @@
+using System;
+using System.ComponentModel;
+using AG;
+using oBd;
+using W6R;
+using M6L;
+using TALNOZO;
+using EBU;
+
+namespace pWY
+{
+	[LicenseProvider(typeof(jBN))]
+	[V6T("AK")]
+	internal class hWd : e6N
+	{
+		static hWd()
+		{
+			LicenseManager.Validate(typeof(hWd));
+		}
+
+		public hWd()
+		{
+			TBZ.SLV0fFIsptsZtjvFft17();
+		}
+
+		public override bool B9f(IdentityCardPresenter presenter, ref string newAddress)
+		{
+			string text = presenter.mJA(new string[]
+			{
+				YBA.lby(10534)
+			});
+			// Replaces only when the alternate field has a value and the address starts with the
+			// expected prefix.
+			if (!string.IsNullOrEmpty(text) && newAddress.StartsWith(YBA.lby(8134)))
+			{
+				newAddress = text;
+				return true;
+			}
+			return false;
+		}
+	}
+}

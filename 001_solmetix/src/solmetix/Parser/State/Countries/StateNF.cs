@@ -1,0 +1,24 @@
+using AG;
+using sWS;
+
+namespace solmetix.Parser.State.Countries
+{
+    /// <summary>
+    /// Registered under NF; a name must have at least ten characters once whitespace is removed.
+    /// </summary>
+    [StateCode("NF")]
+    class StateNF : HW8
+    {
+        public override bool NameCorrection(IdentityCardPresenter fields, ref string fullName)
+        {
+            fullName = RemoveWhitespace(fields.mJA(new string[] { "5004", "5003" }));
+
+            if (fullName.Length < 10)
+                return false;
+
+            fullName = BeautifyFirst4NameChars(fullName.Substring(0, 2)) + fullName.Substring(2, fullName.Length - 2);
+
+            return true;
+        }
+    }
+}
