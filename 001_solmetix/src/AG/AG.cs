@@ -6,7 +6,7 @@ namespace AG
     /// <summary>
     /// Sets the version of the AAMVA and the year of issue
     /// </summary>
-    [System.ComponentModel.LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+    [System.ComponentModel.LicenseProvider(typeof(TALNOZO.jBN))]
     public class AAMVAVersion
     {
         private string version;
@@ -46,7 +46,7 @@ namespace AG
     /// <summary>
     /// Barcode Parameters (Serie, Size, Rows, Columns)
     /// </summary>
-    [System.ComponentModel.LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+    [System.ComponentModel.LicenseProvider(typeof(TALNOZO.jBN))]
     public class BarcodeParameters
     {
         private string serie;
@@ -96,7 +96,7 @@ namespace AG
     /// <summary>
     /// Analyzer: Driver license target by state: Checks if the AAMVA version is compatible with the issuance year of the card
     /// </summary>
-    [System.ComponentModel.LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+    [System.ComponentModel.LicenseProvider(typeof(TALNOZO.jBN))]
     public class CheckAAMVAVersionForState : LicenseAnalysis.ILicenseAnalyzer
     {
         //weighing of this analyzer on Document Validation.
@@ -311,7 +311,7 @@ namespace AG
     /// <summary>
     /// Analyzer: Driver license target by state: Checks if a value in IDS/PDS barcodes are within the pattern/structure
     /// </summary>
-    [System.ComponentModel.LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+    [System.ComponentModel.LicenseProvider(typeof(TALNOZO.jBN))]
     public class CheckClassificationCode : LicenseAnalysis.ILicenseAnalyzer
     {
         //weighing of this analyzer on Document Validation.
@@ -444,7 +444,7 @@ namespace AG
     /// <summary>
     /// Analyzer: Driver license target by state: Checks the logic of the dates in IDS/PDS
     /// </summary>
-    [System.ComponentModel.LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+    [System.ComponentModel.LicenseProvider(typeof(TALNOZO.jBN))]
     public class CheckDates : LicenseAnalysis.ILicenseAnalyzer
     {
         //weighing of this analyzer on Document Validation.
@@ -554,7 +554,7 @@ namespace AG
     /// Analyzer: If a fields is null then fails this check, otherwise returns success.
     /// </summary>
     /// <remarks>Verifies if is there any empty field or not (License Verification)</remarks>
-    [System.ComponentModel.LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+    [System.ComponentModel.LicenseProvider(typeof(TALNOZO.jBN))]
     public class CheckEmpty
     {
         /// <summary>
@@ -624,7 +624,7 @@ namespace AG
     /// <summary>
     /// Analyzer: Driver license target by state: Checks if a value in IDS/PDS barcodes are within the pattern/structure
     /// </summary>
-    [System.ComponentModel.LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+    [System.ComponentModel.LicenseProvider(typeof(TALNOZO.jBN))]
     public class CheckEndorsementsCode : LicenseAnalysis.ILicenseAnalyzer
     {
         //weighing of this analyzer on Document Validation.

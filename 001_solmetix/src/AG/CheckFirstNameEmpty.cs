@@ -1,12 +1,11 @@
 using System.ComponentModel;
 using AG.IDFormatValidity;
 using LicenseAnalysis;
-using Licensing2;
 using Lookup;
 
 namespace AG
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     public class CheckFirstNameEmpty : ILicenseAnalyzer
     {
         private readonly bool isWarning;

@@ -2,12 +2,11 @@ using System;
 using System.ComponentModel;
 using AG.IDFormatValidity;
 using LicenseAnalysis;
-using Licensing2;
 using Lookup;
 
 namespace AG
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     public class CheckGender : ILicenseAnalyzer
     {
         private readonly bool isWarning;

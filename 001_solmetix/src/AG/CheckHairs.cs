@@ -3,12 +3,11 @@ using System.ComponentModel;
 using System.Linq;
 using AG.IDFormatValidity;
 using LicenseAnalysis;
-using Licensing2;
 using Messages;
 
 namespace AG
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     public class CheckHairs : ILicenseAnalyzer
     {
         public LicenseAnalyzerResult Run(ISupportedFields analyzeableObject, string issuedBy,

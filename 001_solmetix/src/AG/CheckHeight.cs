@@ -4,13 +4,12 @@ using System.Linq;
 using System.ComponentModel;
 using AG.IDFormatValidity;
 using LicenseAnalysis;
-using Licensing2;
 using Messages;
 using NPI;
 
 namespace AG
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     public class CheckHeight : ILicenseAnalyzer
     {
         private readonly bool isWarning;

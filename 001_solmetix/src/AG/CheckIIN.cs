@@ -8,7 +8,7 @@ namespace AG
 	/// Provides validation of the information segment.
 	/// Information Segment: The issuing jurisdiction shall uniquely identify the issuer of the identification card in the Issuer Identification Number (IIN) field of the DL/ID Card .
 	/// </summary>
-	[System.ComponentModel.LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+	[System.ComponentModel.LicenseProvider(typeof(TALNOZO.jBN))]
 	public class CheckIIN : LicenseAnalysis.ILicenseAnalyzer
 	{
 		#region --- constants ---

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using AG.IDFormatValidity;
 using ADLT.Common;
 using LicenseAnalysis;
-using Licensing2;
 using Metadata;
 
 namespace AG
@@ -17,7 +16,7 @@ namespace AG
     //     Returns IsValid = true when at least one of the principal fields holds a value.
     //     Returns IsValid = false, with an issue and an error code, when all of them are missing.
     // </summary>
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     public class CheckImportantFields : ILicenseAnalyzer
     {
         #region Properties

@@ -7,7 +7,7 @@ namespace AG
 	/// Provides validation of the information segment.
 	/// Information Segment: Applicant's postal code. 
 	/// </summary>
-	[System.ComponentModel.LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+	[System.ComponentModel.LicenseProvider(typeof(TALNOZO.jBN))]
 	public class CheckPostalCode : LicenseAnalysis.ILicenseAnalyzer
 	{
 		#region --- constants ---

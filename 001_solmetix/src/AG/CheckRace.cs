@@ -8,7 +8,7 @@ namespace AG
 	/// Provides validation of the information segment.
 	/// Information Segment: Applicant's race as defined by AAMVA. If an element contains a value that is not defined in this document, that field should be treated as if it was not present on the DL/ID Card.
 	/// </summary>
-	[System.ComponentModel.LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+	[System.ComponentModel.LicenseProvider(typeof(TALNOZO.jBN))]
 	public class CheckRace : LicenseAnalysis.ILicenseAnalyzer
 	{
 		#region --- constants ---

@@ -6,7 +6,7 @@ namespace AG
 	/// Provides validation of the information segment.
 	/// Information Segment: Codes associated with restrictions levied on the DL/ID Card holder. If no element of this type is present, assume no restriction.
 	/// </summary>
-	[System.ComponentModel.LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+	[System.ComponentModel.LicenseProvider(typeof(TALNOZO.jBN))]
 	public class CheckRestrictionCodes : LicenseAnalysis.ILicenseAnalyzer
 	{
 		#region --- constants ---

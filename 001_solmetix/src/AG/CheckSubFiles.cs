@@ -8,7 +8,7 @@ namespace AG
     /// <summary>
     /// Provides validation of sub-file.
     /// </summary>
-    [System.ComponentModel.LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+    [System.ComponentModel.LicenseProvider(typeof(TALNOZO.jBN))]
     public class CheckSubFiles : LicenseAnalysis.ILicenseAnalyzer
     {
         #region --- constants  ---

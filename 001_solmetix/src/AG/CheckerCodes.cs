@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text;
 using AG.IDFormatValidity;
-using Licensing2;
 using NPI;
 
 namespace AG
@@ -13,7 +12,7 @@ namespace AG
     /// The static constructor runs the hardware licence check before first use, so an unlicensed
     /// machine fails when the type is first touched.
     /// </summary>
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     public class CheckerCodes
     {
         /// <summary>

@@ -2,11 +2,10 @@ using System.Text.RegularExpressions;
 using System.ComponentModel;
 using StringPool;
 using LicenseAnalysis;
-using Licensing2;
 
 namespace AG
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     public class ChekFormatPartsOfName : ILicenseAnalyzer
     {
         readonly bool NotMasterVia;

@@ -7,7 +7,7 @@ namespace AG
     /// <summary>
     /// Any reference to this type fails to compile.
     /// </summary>
-    [LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [Obsolete("Use IdentityCardPresenter", true)]
     public class AamvaProxy : IdentityCardPresenter
     {
@@ -22,7 +22,7 @@ namespace AG
     }
 
     /// <summary>Mark a class property, method or argument with an address type</summary>
-    [LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     public class AddressAttribute : Attribute
     {
         static AddressAttribute () { LicenseManager.Validate(typeof(AddressAttribute)); }

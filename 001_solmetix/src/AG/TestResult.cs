@@ -3,7 +3,7 @@ using System.ComponentModel;
 
 namespace AG
 {
-    [LicenseProviderAttribute(typeof(Licensing2.HardwareLicenseProvider))]
+    [LicenseProviderAttribute(typeof(TALNOZO.jBN))]
     public class TestResult
     {
         #region Поля и свойства

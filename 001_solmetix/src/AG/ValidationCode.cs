@@ -2,7 +2,7 @@ using System.ComponentModel;
 
 namespace AG
 {
-    [LicenseProviderAttribute(typeof(Licensing2.HardwareLicenseProvider))]
+    [LicenseProviderAttribute(typeof(TALNOZO.jBN))]
     public class ValidationCode
     {
         #region Поля и свойства

@@ -1,4 +1,3 @@
-using Licensing2;
 using System.ComponentModel;
 
 namespace AG
@@ -7,7 +6,7 @@ namespace AG
     /// One reported problem. Code is the integer parsed from the check's error code, and Wight
     /// carries the check's weight. The string fields start as "" rather than null.
     /// </summary>
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     public class ValidationError
     {
         int _Code;

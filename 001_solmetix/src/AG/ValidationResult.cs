@@ -1,4 +1,3 @@
-using Licensing2;
 using System.ComponentModel;
 using System.Collections.Generic;
 
@@ -9,7 +8,7 @@ namespace AG
     /// constructor, so BuildValidationResult can add to them and set fields without null checks,
     /// unless a caller assigns null through a setter.
     /// </summary>
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     public class ValidationResult
     {
         System.Collections.Generic.List<ValidationError> _ValidationErrors;

@@ -7,7 +7,7 @@ using EBU;
 namespace BW0
 {
 	[V6T("AB")]
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	internal class HWO : HW8
 	{
 		static HWO()

@@ -1,14 +1,13 @@
 using System;
 using System.ComponentModel;
 using AG;
-using Licensing2;
 namespace BankCardParsing
 {
     /// <summary>
     /// Only one instance is allowed per class, and subclasses do not inherit it, so each parser
     /// class has to declare its own attribute.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Class, Inherited = false, AllowMultiple = false), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [AttributeUsage(AttributeTargets.Class, Inherited = false, AllowMultiple = false), LicenseProvider(typeof(TALNOZO.jBN))]
     internal sealed class BankCardParserAttribute : Attribute, IParserAttribute
     {
         private readonly string version;

@@ -2,10 +2,9 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Licensing2;
 namespace BankCardValidation
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class BankCardInfo
     {
         private readonly string value;

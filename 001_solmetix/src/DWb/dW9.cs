@@ -11,7 +11,7 @@ using y6J;
 namespace DWb
 {
 	[V6T("CA")]
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	internal class dW9 : e6N
 	{
 		static dW9()

@@ -9,11 +9,10 @@ using I66;
 using IdParser;
 using App.Parsing;
 using App.Validation;
-using Licensing2;
 
 namespace DriversLicense
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [I66.ParserInfo("Enhanced Drivers License", Priority = 2, Guid = "{8BC8A554-9719-4ED9-A457-C209E40F5A38}")]
     class EnhancedDriversLicenseParser : TokenParserBase
     {

@@ -7,7 +7,7 @@ using EBU;
 namespace IW7
 {
 	[V6T("DC")]
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	internal class zWw : e6N
 	{
 		static zWw()

@@ -11,7 +11,7 @@ namespace IdParser
     using DocumentParsing;
     using ValidationOrchestration;
 
-    [System.ComponentModel.LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+    [System.ComponentModel.LicenseProvider(typeof(TALNOZO.jBN))]
     [System.ComponentModel.Description("idparser-full-dotnet")]
     class IdCardParser
     {
@@ -50,7 +50,7 @@ namespace IdParser
 
         public static Version Version { get { return (typeof(IdCardParser).Assembly.GetName().Version); } }
 
-        [System.ComponentModel.LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+        [System.ComponentModel.LicenseProvider(typeof(TALNOZO.jBN))]
         internal class ParserInfo : IComparable<ParserInfo>
         {
             private string countryCode;

@@ -7,7 +7,6 @@ using App.Attributes;
 using App.Models;
 using App.Rules.Cleanup;
 using App.Rules.Core;
-using Licensing2;
 
 namespace JurisdictionAS
 {
@@ -15,7 +14,7 @@ namespace JurisdictionAS
     /// Adds no overrides, so all card handling comes from CleanupCardRule. Only the rule code and
     /// the licence check are specific to this class.
     /// </summary>
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [RuleCode("AS")]
     internal class AsCardRule : CleanupCardRule
     {
@@ -32,7 +31,7 @@ namespace JurisdictionAS
 namespace JurisdictionAZ
 {
     [RuleCode("AZ")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class AzCardRule : CleanupCardRule
     {
         /// <summary>
@@ -75,7 +74,7 @@ namespace JurisdictionAZ
 namespace JurisdictionAR
 {
     [RuleCode("AR")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class ArCardRule : CleanupCardRule
     {
         static ArCardRule()
@@ -87,7 +86,7 @@ namespace JurisdictionAR
 
 namespace JurisdictionBC
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [RuleCode("BC")]
     internal class BcCardRule : CardNameCleaning.CardNameCleaner
     {
@@ -101,7 +100,7 @@ namespace JurisdictionBC
 namespace JurisdictionCA
 {
     [RuleCode("CA")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class CaCardRule : CleanupCardRule
     {
         /// <summary>
@@ -140,7 +139,7 @@ namespace JurisdictionCA
 
 namespace CardNameCleaning
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class CardNameCleaner : CardRuleBase
     {
         /// <summary>
@@ -187,7 +186,7 @@ namespace CardNameCleaning
 namespace JurisdictionCO
 {
     [RuleCode("CO")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class CoCardRule : CleanupCardRule
     {
         /// <summary>
@@ -307,7 +306,7 @@ namespace JurisdictionCO
 namespace JurisdictionCT
 {
     [RuleCode("CT")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class CtCardRule : CleanupCardRule
     {
         static CtCardRule()
@@ -320,7 +319,7 @@ namespace JurisdictionCT
 namespace JurisdictionDE
 {
     [RuleCode("DE")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class DeCardRule : CleanupCardRule
     {
         static DeCardRule()
@@ -333,7 +332,7 @@ namespace JurisdictionDE
 namespace JurisdictionDC
 {
     [RuleCode("DC")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class DcCardRule : CleanupCardRule
     {
         static DcCardRule()
@@ -346,7 +345,7 @@ namespace JurisdictionDC
 namespace JurisdictionFL
 {
     [RuleCode("FL")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class FlCardRule : CleanupCardRule
     {
         /// <summary>
@@ -379,7 +378,7 @@ namespace JurisdictionFL
 namespace JurisdictionGA
 {
     [RuleCode("GA")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class GaCardRule : CleanupCardRule
     {
         static GaCardRule()
@@ -391,7 +390,7 @@ namespace JurisdictionGA
 
 namespace JurisdictionGU
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [RuleCode("GU")]
     internal class GuCardRule : CleanupCardRule
     {
@@ -405,7 +404,7 @@ namespace JurisdictionGU
 namespace JurisdictionHI
 {
     [RuleCode("HI")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class HiCardRule : CleanupCardRule
     {
         /// <summary>
@@ -441,7 +440,7 @@ namespace JurisdictionHI
 namespace JurisdictionID
 {
     [RuleCode("ID")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class IdCardRule : CleanupCardRule
     {
         static IdCardRule()
@@ -453,7 +452,7 @@ namespace JurisdictionID
 
 namespace JurisdictionIL
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [RuleCode("IL")]
     internal class IlCardRule : CleanupCardRule
     {
@@ -499,7 +498,7 @@ namespace JurisdictionIL
 
 namespace JurisdictionIN
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [RuleCode("IN")]
     internal class InCardRule : CleanupCardRule
     {
@@ -537,7 +536,7 @@ namespace JurisdictionIN
 namespace JurisdictionIA
 {
     [RuleCode("IA")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class IaCardRule : CleanupCardRule
     {
         static IaCardRule()
@@ -550,7 +549,7 @@ namespace JurisdictionIA
 namespace JurisdictionKS
 {
     [RuleCode("KS")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class KsCardRule : CleanupCardRule
     {
         /// <summary>
@@ -585,7 +584,7 @@ namespace JurisdictionKS
 
 namespace JurisdictionKY
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [RuleCode("KY")]
     internal class KyCardRule : CleanupCardRule
     {
@@ -616,7 +615,7 @@ namespace JurisdictionKY
 
 namespace JurisdictionLB
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [RuleCode("LB")]
     internal class LbCardRule : CardNameCleaning.CardNameCleaner
     {
@@ -646,7 +645,7 @@ namespace JurisdictionLB
 namespace JurisdictionLA
 {
     [RuleCode("LA")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class LaCardRule : CleanupCardRule
     {
         static LaCardRule()
@@ -659,7 +658,7 @@ namespace JurisdictionLA
 namespace JurisdictionME
 {
     [RuleCode("ME")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class MeCardRule : CleanupCardRule
     {
         static MeCardRule()
@@ -672,7 +671,7 @@ namespace JurisdictionME
 namespace JurisdictionMB
 {
     [RuleCode("MB")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class MbCardRule : CardNameCleaning.CardNameCleaner
     {
         static MbCardRule()
@@ -685,7 +684,7 @@ namespace JurisdictionMB
 namespace JurisdictionMD
 {
     [RuleCode("MD")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class MdCardRule : CleanupCardRule
     {
         /// <summary>
@@ -715,7 +714,7 @@ namespace JurisdictionMD
 
 namespace JurisdictionMA
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [RuleCode("MA")]
     internal class MaCardRule : CleanupCardRule
     {
@@ -752,7 +751,7 @@ namespace JurisdictionMA
 namespace JurisdictionMI
 {
     [RuleCode("MI")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class MiCardRule : CleanupCardRule
     {
         /// <summary>
@@ -782,7 +781,7 @@ namespace JurisdictionMI
 
 namespace JurisdictionMN
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [RuleCode("MN")]
     internal class MnCardRule : CleanupCardRule
     {
@@ -825,7 +824,7 @@ namespace JurisdictionMN
 namespace JurisdictionMS
 {
     [RuleCode("MS")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class MsCardRule : CleanupCardRule
     {
         static MsCardRule()
@@ -838,7 +837,7 @@ namespace JurisdictionMS
 namespace JurisdictionMO
 {
     [RuleCode("MO")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class MoCardRule : CleanupCardRule
     {
         static MoCardRule()
@@ -850,7 +849,7 @@ namespace JurisdictionMO
 
 namespace JurisdictionMT
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [RuleCode("MT")]
     internal class MtCardRule : CleanupCardRule
     {
@@ -866,7 +865,7 @@ namespace NameParsing
     /// <summary>
     /// Splits a full name into first, middle and last name.
     /// </summary>
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal static class NameSplitter
     {
         /// <summary>
@@ -995,7 +994,7 @@ namespace NameParsing
 namespace JurisdictionNE
 {
     [RuleCode("NE")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class NeCardRule : CleanupCardRule
     {
         /// <summary>
@@ -1027,7 +1026,7 @@ namespace JurisdictionNE
 
 namespace JurisdictionNV
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [RuleCode("NV")]
     internal class NvCardRule : CleanupCardRule
     {
@@ -1040,7 +1039,7 @@ namespace JurisdictionNV
 
 namespace JurisdictionNB
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [RuleCode("NB")]
     internal class NbCardRule : CardNameCleaning.CardNameCleaner
     {
@@ -1053,7 +1052,7 @@ namespace JurisdictionNB
 
 namespace JurisdictionNF
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [RuleCode("NF")]
     internal class NfCardRule : CardNameCleaning.CardNameCleaner
     {

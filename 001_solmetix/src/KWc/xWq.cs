@@ -6,7 +6,7 @@ using EBU;
 
 namespace KWc
 {
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	[V6T("DE")]
 	internal class xWq : e6N
 	{

@@ -6,7 +6,7 @@ namespace LegacyParsers
     /// With error set to true, any reference to this type is a compile error, not just a warning.
     /// </summary>
     [Obsolete("Use CommonParser", true)]
-    [System.ComponentModel.LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+    [System.ComponentModel.LicenseProvider(typeof(TALNOZO.jBN))]
     internal class LegacyParser : IdParser.IdCardParser
     {
         public LegacyParser()

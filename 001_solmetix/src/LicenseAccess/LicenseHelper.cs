@@ -6,16 +6,16 @@ namespace LicenseAccess
     {
         public static LicenseStatus GetStatus()
         {
-            return LicenseCoordinator.LicenseService.GPe();
+            return ne8.Reb.mpZ();
         }
 
         /// <summary>
-        /// Fetches the status through GPe on every call, so the override rules in GetLicenseType
+        /// Fetches the status through GPe on every call, so the override rules in iee
         /// apply.
         /// </summary>
-        public static TimerAction.LicenseType GetLicenseType()
+        public static LeN.XeU GetLicenseType()
         {
-            return LicenseCoordinator.LicenseService.GPe().GetLicenseType();
+            return ne8.Reb.mpZ().iee();
         }
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Web.Services.Protocols;
 using System.Web.Services.Description;
 
-using Licensing;
+using ProtectedLicenseProvider = TALNOZO.jBN;
 
 namespace LicenseModels
 {
@@ -35,10 +35,10 @@ namespace LicenseModels
 		bool _Validated;
 		string _HardwareID;
 		System.Collections.SortedList _HardwareIDs;
-		TimerAction.LicenseType _LicenseType;
-		TimerAction.LicenseType _SecondaryLicenseType;
-		TimerAction.LicenseType _TertiaryLicenseType;
-		HostLocations.LicenseSource _LicenseSource;
+		LeN.XeU _LicenseType;
+		LeN.XeU _SecondaryLicenseType;
+		LeN.XeU _TertiaryLicenseType;
+		Storage.ResourceLocation _LicenseSource;
 		bool _FloatingEnabled;
 		string _LicenseServer;
 		bool _FloatingLicense;
@@ -52,18 +52,18 @@ namespace LicenseModels
 		bool _Local;
 
 		/// <summary>
-		/// Takes effect only when overrideType is one of the types checked in GetLicenseType.
+		/// Takes effect only when BOA is one of the types checked in iee.
 		/// </summary>
-		internal bool useOverrideType;
+		internal bool dON;
 
-		internal TimerAction.LicenseType overrideType;
+		internal LeN.XeU BOA;
 
 		internal LicenseStatus()
 		{
 			// Uses local time at construction, so a new status has an expiration of now rather
 			// than a future date.
 			_InternalExpirationDate = DateTime.Now;
-			_HardwareID = ProtectedLicenseProvider.DefaultSettings.i6UWGyN15c;
+			_HardwareID = ProtectedLicenseProvider.EBv.bWv;
 			// Starts as an empty list, so GetCache returns null only after SetCache stores null.
 			_HardwareIDs = new System.Collections.SortedList();
 			// Both server fields start from the same resource string.
@@ -79,7 +79,7 @@ namespace LicenseModels
         {
             return FloatingLicense;
         }
-        public void SetFloatingLicense(bool value)
+        public void WO1(bool value)
         {
             FloatingLicense = value;
         }
@@ -87,7 +87,7 @@ namespace LicenseModels
         {
             return _ServerAddress;
         }
-        public void SetServerAddress(string value)
+        public void yeL(string value)
         {
             _ServerAddress = value;
         }
@@ -96,49 +96,49 @@ namespace LicenseModels
 		/// The override wins only when it is enabled and names one of these four types; any other
 		/// override value falls back to the stored type.
 		/// </summary>
-		public TimerAction.LicenseType GetLicenseType()
+		public LeN.XeU iee()
 		{
-			if (useOverrideType)
+			if (dON)
 			{
-				if (overrideType == TimerAction.LicenseType.MasterEncode || 
-					overrideType == TimerAction.LicenseType.NetPublish || 
-					overrideType == TimerAction.LicenseType.NetPublish2 ||
-					overrideType == TimerAction.LicenseType.dedico)
-					return overrideType;
+				if (BOA == LeN.XeU.MasterEncode || 
+					BOA == LeN.XeU.NetPublish || 
+					BOA == LeN.XeU.NetPublish2 ||
+					BOA == LeN.XeU.dedico)
+					return BOA;
 			}
 			return _LicenseType;
 		}
 		/// <summary>
-		/// Does not clear an active override, so GetLicenseType may not return the value set here.
+		/// Does not clear an active override, so iee may not return the value set here.
 		/// </summary>
-		public void SetLicenseType(TimerAction.LicenseType value)
+		public void Oef(LeN.XeU value)
 		{
 			_LicenseType = value;
 		}
 
-		public TimerAction.LicenseType GetSecondaryLicenseType()
+		public LeN.XeU GetSecondaryLicenseType()
 		{
 			return _SecondaryLicenseType;
 		}
-		public void SetSecondaryLicenseType(TimerAction.LicenseType value)
+		public void EeN(LeN.XeU value)
 		{
 			_SecondaryLicenseType = value;
 		}
 
-		public TimerAction.LicenseType GetTertiaryLicenseType()
+		public LeN.XeU GetTertiaryLicenseType()
 		{
 			return _TertiaryLicenseType;
 		}
-		public void SetTertiaryLicenseType(TimerAction.LicenseType value)
+		public void xeq(LeN.XeU value)
 		{
 			_TertiaryLicenseType = value;
 		}
 
-		public HostLocations.LicenseSource GetLicenseSource()
+		public Storage.ResourceLocation Jea()
 		{
 			return _LicenseSource;
 		}
-		public void SetLicenseSource(HostLocations.LicenseSource value)
+		public void weE(Storage.ResourceLocation value)
 		{
 			_LicenseSource = value;
 		}
@@ -147,7 +147,7 @@ namespace LicenseModels
 		{
 			return _FloatingEnabled;
 		}
-		public void SetFloatingEnabled(bool value)
+		public void bOR(bool value)
 		{
 			_FloatingEnabled = value;
 		}
@@ -178,7 +178,7 @@ namespace LicenseModels
 		{
 			return _Expired;
 		}
-		public void SetExpired(bool value)
+		public void pfs(bool value)
 		{
 			_Expired = value;
 		}
@@ -187,7 +187,7 @@ namespace LicenseModels
 		{
 			return _Trial;
 		}
-		public void SetTrial(bool value)
+		public void gfS(bool value)
 		{
 			_Trial = value;
 		}
@@ -206,7 +206,7 @@ namespace LicenseModels
 		{
 			return _DaysRemaining;
 		}
-		public void SetDaysRemaining(int value)
+		public void tfD(int value)
 		{
 			_DaysRemaining = value;
 		}
@@ -228,7 +228,7 @@ namespace LicenseModels
 		{
 			return _ExecutionLimit;
 		}
-		public void SetExecutionLimit(int value)
+		public void If0(int value)
 		{
 			_ExecutionLimit = value;
 		}
@@ -237,7 +237,7 @@ namespace LicenseModels
 		{
 			return _Offline;
 		}
-		public void SetOffline(bool value)
+		public void jf5(bool value)
 		{
 			_Offline = value;
 		}
@@ -246,7 +246,7 @@ namespace LicenseModels
 		{
 			return _Network;
 		}
-		public void SetNetwork(bool value)
+		public void Ufc(bool value)
 		{
 			_Network = value;
 		}
@@ -265,7 +265,7 @@ namespace LicenseModels
 		{
 			return _RuntimeLicense;
 		}
-		public void SetRuntimeLicense(bool value)
+		public void jfT(bool value)
 		{
 			_RuntimeLicense = value;
 		}
@@ -280,7 +280,7 @@ namespace LicenseModels
 		{
 			return _InstanceLimit;
 		}
-		public void SetInstanceLimit(int value)
+		public void ffb(int value)
 		{
 			_InstanceLimit = value;
 		}
@@ -295,7 +295,7 @@ namespace LicenseModels
 		{
 			return _Locked;
 		}
-		public void SetLocked(bool value)
+		public void JfW(bool value)
 		{
 			_Locked = value;
 		}
@@ -304,7 +304,7 @@ namespace LicenseModels
 		{
 			return _Silent;
 		}
-		public void SetSilent(bool value)
+		public void Ofn(bool value)
 		{
 			_Silent = value;
 		}
@@ -315,22 +315,22 @@ namespace LicenseModels
 		/// </summary>
 		public string GetLicenseData()
 		{
-			lock (ProtectedLicenseProvider.SyncRoot)
+			lock (ProtectedLicenseProvider.Rxr)
 			{
 				try
 				{
-					ProtectedLicenseProvider.f9lixNuIGi(true);
-					ProtectedLicenseProvider.LicenseRecord record = null;
+					ProtectedLicenseProvider.T3u(true);
+					ProtectedLicenseProvider.iBq record = null;
 					// These run in this order on one record reference. Any of them may replace it,
 					// so the null check comes after all three.
-					ProtectedLicenseProvider.DHsiN2m0yn(ref record, null, true);
-					ProtectedLicenseProvider.r6oi0MQGtq(ref record, GetType(), null);
-					ProtectedLicenseProvider.FLyiQ0RSm3(ref record, null, true);
+					ProtectedLicenseProvider.e3Y(ref record, null, true);
+					ProtectedLicenseProvider.r3r(ref record, GetType(), null);
+					ProtectedLicenseProvider.h3b(ref record, null, true);
 					if (record == null)
-						record = new ProtectedLicenseProvider.LicenseRecord();
+						record = new ProtectedLicenseProvider.iBq();
 					// Swaps one resource string for another. SetLicenseData applies the opposite
 					// swap before storing.
-					string id = record.zdcm7JIXUU.Replace(Hashing.ResourceStrings.QuITZc9km(51522), Hashing.ResourceStrings.QuITZc9km(33240));
+					string id = record.licensee.Replace(Hashing.ResourceStrings.QuITZc9km(51522), Hashing.ResourceStrings.QuITZc9km(33240));
 					return id;
 				}
 				catch { }
@@ -345,22 +345,22 @@ namespace LicenseModels
 		/// </summary>
 		public void SetLicenseData(string value)
 		{
-			lock (ProtectedLicenseProvider.SyncRoot)
+			lock (ProtectedLicenseProvider.Rxr)
 			{
 				try
 				{
-					ProtectedLicenseProvider.f9lixNuIGi(true);
-					ProtectedLicenseProvider.LicenseRecord record = null;
-					ProtectedLicenseProvider.DHsiN2m0yn(ref record, null, true);
-					ProtectedLicenseProvider.r6oi0MQGtq(ref record, GetType(), null);
-					ProtectedLicenseProvider.FLyiQ0RSm3(ref record, null, true);
+					ProtectedLicenseProvider.T3u(true);
+					ProtectedLicenseProvider.iBq record = null;
+					ProtectedLicenseProvider.e3Y(ref record, null, true);
+					ProtectedLicenseProvider.r3r(ref record, GetType(), null);
+					ProtectedLicenseProvider.h3b(ref record, null, true);
 					if (record == null)
-						record = new ProtectedLicenseProvider.LicenseRecord();
+						record = new ProtectedLicenseProvider.iBq();
 
-					record.zdcm7JIXUU = value.Replace(Hashing.ResourceStrings.QuITZc9km(33240), Hashing.ResourceStrings.QuITZc9km(51522));
+					record.licensee = value.Replace(Hashing.ResourceStrings.QuITZc9km(33240), Hashing.ResourceStrings.QuITZc9km(51522));
 
 					// Saved under the same GetType() used for loading.
-					ProtectedLicenseProvider.dNUiBXEsEi(ref record, GetType(), true, null);
+					ProtectedLicenseProvider.g3x(ref record, GetType(), true, null);
 				}
 				catch { }
 			}
@@ -370,7 +370,7 @@ namespace LicenseModels
 		{
 			return _Validated;
 		}
-		public void SetValidated(bool value)
+		public void neV(bool value)
 		{
 			_Validated = value;
 		}
@@ -388,7 +388,7 @@ namespace LicenseModels
 		/// <summary>
 		/// Returns the live list, not a copy, so changes made by the caller alter this status.
 		/// </summary>
-		public System.Collections.SortedList GetCache()
+		public System.Collections.SortedList ofN()
 		{
 			return _HardwareIDs;
 		}
@@ -401,7 +401,7 @@ namespace LicenseModels
 		{
 			return _Registered;
 		}
-		public void SetRegistered(bool value)
+		public void afp(bool value)
 		{
 			_Registered = value;
 		}
@@ -410,7 +410,7 @@ namespace LicenseModels
 		{
 			return _Activated;
 		}
-		public void SetActivated(bool value)
+		public void jfz(bool value)
 		{
 			_Activated = value;
 		}
@@ -419,7 +419,7 @@ namespace LicenseModels
 		{
 			return _Synced;
 		}
-		public void SetSynced(bool value)
+		public void aOk(bool value)
 		{
 			_Synced = value;
 		}
@@ -428,7 +428,7 @@ namespace LicenseModels
 		{
 			return _Ready;
 		}
-		public void SetReady(bool value)
+		public void bfK(bool value)
 		{
 			_Ready = value;
 		}
@@ -437,7 +437,7 @@ namespace LicenseModels
 		{
 			return _Demo;
 		}
-		public void SetDemo(bool value)
+		public void Dfu(bool value)
 		{
 			_Demo = value;
 		}
@@ -446,7 +446,7 @@ namespace LicenseModels
 		{
 			return _Evaluated;
 		}
-		public void SetEvaluated(bool value)
+		public void TOJ(bool value)
 		{
 			_Evaluated = value;
 		}
@@ -455,7 +455,7 @@ namespace LicenseModels
 		{
 			return _Local;
 		}
-		public void SetLocal(bool value)
+		public void fO4(bool value)
 		{
 			_Local = value;
 		}

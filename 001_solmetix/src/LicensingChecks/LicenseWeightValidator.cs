@@ -7,7 +7,6 @@ using System.Linq;
 using Messages;
 using StringPool;
 using LicenseAnalysis;
-using Licensing2;
 
 namespace LicensingChecks
 {
@@ -16,7 +15,7 @@ namespace LicensingChecks
     /// LicenseManager.Validate with this provider; the first use of the type fails if that check
     /// throws.
     /// </summary>
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     class LicenseWeightValidator : ILicenseAnalyzer
     {
         readonly bool IsWarning;

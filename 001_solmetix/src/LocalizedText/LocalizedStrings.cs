@@ -4,7 +4,7 @@ namespace LocalizedText
     /// The license provider is consulted by the LicenseManager.Validate call in the static
     /// constructor below, so it governs every use of this class.
     /// </summary>
-    [System.ComponentModel.LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+    [System.ComponentModel.LicenseProvider(typeof(TALNOZO.jBN))]
     internal static class LocalizedStrings
     {
         /// <summary>

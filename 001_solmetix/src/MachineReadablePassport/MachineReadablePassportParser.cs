@@ -9,7 +9,6 @@ using I66;
 using IdParser;
 using App.Parsing;
 using App.Validation;
-using Licensing2;
 
 namespace MachineReadablePassport
 {
@@ -17,7 +16,7 @@ namespace MachineReadablePassport
     /// Handles two-line passport scans. The static constructor validates the licence once per type
     /// before the first instance is used.
     /// </summary>
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [I66.ParserInfo("Machine Readable Passport", Priority = 1, Guid = "{1BB011C0-B872-46D7-927F-CC04E55A77CA}")]
     class MachineReadablePassportParser : TokenParserBase
     {

@@ -8,7 +8,7 @@ namespace Messages {
     // with the /str option, or rebuild your VS project.
     [global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "16.0.0.0")]
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-    [global::System.ComponentModel.LicenseProviderAttribute(typeof(Licensing2.HardwareLicenseProvider))]
+    [global::System.ComponentModel.LicenseProviderAttribute(typeof(TALNOZO.jBN))]
     internal class MessageStrings {
         
         private static global::System.Resources.ResourceManager resourceMan;

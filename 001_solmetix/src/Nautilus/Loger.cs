@@ -7,7 +7,7 @@ namespace Nautilus
 /// <summary>
 /// Utils for Log SolmeTix 
 /// </summary>
-[LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+[LicenseProvider(typeof(TALNOZO.jBN))]
     public static class Loger
     {
         

@@ -1,6 +1,5 @@
 using cC0;
 using Licensing.Core;
-using Licensing2;
 using System;
 using System.ComponentModel;
 
@@ -9,7 +8,7 @@ namespace Nautilus
     /// <summary>
     /// Represents the status of the solmetix PDF417 license.
     /// </summary>
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     public class SolmetixLicenseStatus
     {
         private string licenseStatus;

@@ -5,7 +5,7 @@ namespace Nautilus
 /// <summary>
 /// Verification result for a device
 /// </summary>
-[LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+[LicenseProvider(typeof(TALNOZO.jBN))]
 public class VerificationResult
 {
 	private string _Code;

@@ -10,7 +10,7 @@ using EBU;
 namespace OWo
 {
 	[V6T("CO")]
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	internal class UWM : e6N
 	{
 		public override bool g9D(IdentityCardPresenter presenter, ref string newPostalCode)

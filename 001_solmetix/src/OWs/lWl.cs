@@ -6,7 +6,7 @@ using EBU;
 
 namespace OWs
 {
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	[V6T("IA")]
 	internal class lWl : e6N
 	{

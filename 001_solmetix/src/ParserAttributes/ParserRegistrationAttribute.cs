@@ -7,7 +7,7 @@ namespace ParserAttributes
     /// registration. AllowMultiple = false allows only one registration per class.
     /// </summary>
     [System.AttributeUsage(System.AttributeTargets.Class, Inherited = false, AllowMultiple = false)]
-    [System.ComponentModel.LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+    [System.ComponentModel.LicenseProvider(typeof(TALNOZO.jBN))]
     internal sealed class ParserRegistrationAttribute : System.Attribute, AG.IParserAttribute
     {
         private readonly string version;

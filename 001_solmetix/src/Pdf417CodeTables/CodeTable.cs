@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Licensing2;
 using Messages;
 
 namespace Pdf417CodeTables
@@ -9,7 +8,7 @@ namespace Pdf417CodeTables
     /// <summary>
     /// Builds lookup tables keyed on the first column of each resource line.
     /// </summary>
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class CodeTable : Pdf417Parsing.Pdf417ParserBase
     {
         public CodeTable(int iOffsetToData, int iIdealNumberOfSubsfiles)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Licensing2;
 using Messages;
 
 namespace Pdf417FieldTables
@@ -10,7 +9,7 @@ namespace Pdf417FieldTables
     /// Builds its own reverse lookup tables. The base constructor already throws for a non-positive
     /// offset, so the check below is never reached.
     /// </summary>
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class InvertedCodeTable : Pdf417Parsing.Pdf417ParserBase
     {
         public InvertedCodeTable(int iOffsetToData, int iIdealNumberOfSubsfiles)

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
-using Licensing2;
 using Messages;
 
 namespace Pdf417NameTables
@@ -9,7 +8,7 @@ namespace Pdf417NameTables
     /// <summary>
     /// Builds tables from the same resources as CodeTable, keyed on the first column.
     /// </summary>
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class ClassCodeTable : Pdf417Parsing.Pdf417ParserBase
     {
         public ClassCodeTable(int iOffsetToData, int iIdealNumberOfSubsfiles)

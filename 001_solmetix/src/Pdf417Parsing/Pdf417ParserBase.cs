@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
 using IdParser;
-using Licensing2;
 using Messages;
 using NPI;
 
@@ -14,7 +13,7 @@ namespace Pdf417Parsing
     /// Every concrete parser also validates its own type, so the licence check runs once per type
     /// on first use.
     /// </summary>
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal abstract class Pdf417ParserBase
     {
         protected readonly int StartIndex;

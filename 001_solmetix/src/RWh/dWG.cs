@@ -7,7 +7,7 @@ using EBU;
 namespace RWh
 {
 	[V6T("ID")]
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	internal class dWG : e6N
 	{
 		static dWG()

@@ -10,7 +10,7 @@ using EBU;
 namespace SWg
 {
 	[V6T("IL")]
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	internal class QWX : e6N
 	{
 		public override bool g9D(IdentityCardPresenter presenter, ref string newPostalCode)

@@ -1,12 +1,11 @@
 using System;
 using System.ComponentModel;
 using System.Text.RegularExpressions;
-using Licensing2;
 using VCI;
 
 namespace SubfileParsing
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class SubfileInfo
     {
         private string code;

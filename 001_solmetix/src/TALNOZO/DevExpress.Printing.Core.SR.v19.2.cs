@@ -6,7 +6,6 @@ using EBU;
 using oBd;
 
 namespace TALNOZO {
-	[DesignTimeVisible(false)]
 	internal partial class jBN : LicenseProvider {
 		private class LicenseEnumerator : System.Collections.Generic.IEnumerator<KBK>, IEnumerator, IDisposable {
 			private readonly RBh source;
@@ -168,8 +167,8 @@ namespace TALNOZO {
 					if(ne8.Reb.mpZ().dON == true) {
 						ne8.Reb.mpZ().BOA = LeN.XeU.oem;
 					} else {
-						if(ne8.Reb.mpZ().Jea() == WeH.aeR.HDD) ne8.Reb.mpZ().EeN(LeN.XeU.oem);
-						if(ne8.Reb.mpZ().Jea() == WeH.aeR.ExternalAssembly) ne8.Reb.mpZ().xeq(LeN.XeU.oem);
+						if(ne8.Reb.mpZ().Jea() == Storage.ResourceLocation.HDD) ne8.Reb.mpZ().EeN(LeN.XeU.oem);
+						if(ne8.Reb.mpZ().Jea() == Storage.ResourceLocation.ExternalAssembly) ne8.Reb.mpZ().xeq(LeN.XeU.oem);
 					}
 					Stop();
 					ne8.Reb.hOK();
@@ -374,8 +373,8 @@ namespace TALNOZO {
 					if(ne8.Reb.mpZ().dON == true) {
 						ne8.Reb.mpZ().BOA = LeN.XeU.oem;
 					} else {
-						if(ne8.Reb.mpZ().Jea() == WeH.aeR.HDD) ne8.Reb.mpZ().EeN(LeN.XeU.oem);
-						if(ne8.Reb.mpZ().Jea() == WeH.aeR.ExternalAssembly) ne8.Reb.mpZ().xeq(LeN.XeU.oem);
+						if(ne8.Reb.mpZ().Jea() == Storage.ResourceLocation.HDD) ne8.Reb.mpZ().EeN(LeN.XeU.oem);
+						if(ne8.Reb.mpZ().Jea() == Storage.ResourceLocation.ExternalAssembly) ne8.Reb.mpZ().xeq(LeN.XeU.oem);
 					}
 					StopTimer();
 					// JOV is given this session's Id before the shared hOK call, which
@@ -432,8 +431,8 @@ namespace TALNOZO {
 						} else {
 							ne8.Reb.mpZ().Oef(LeN.XeU.htm);
 						}
-						if(ne8.Reb.mpZ().Jea() == WeH.aeR.HDD) ne8.Reb.mpZ().EeN(ne8.Reb.mpZ().iee());
-						if(ne8.Reb.mpZ().Jea() == WeH.aeR.ExternalAssembly) ne8.Reb.mpZ().xeq(ne8.Reb.mpZ().iee());
+						if(ne8.Reb.mpZ().Jea() == Storage.ResourceLocation.HDD) ne8.Reb.mpZ().EeN(ne8.Reb.mpZ().iee());
+						if(ne8.Reb.mpZ().Jea() == Storage.ResourceLocation.ExternalAssembly) ne8.Reb.mpZ().xeq(ne8.Reb.mpZ().iee());
 						if(settings.rme) {
 							if(settings.zmP == true) {
 								if(Yws) ExitTimer.Timer = new System.Threading.Timer(new System.Threading.TimerCallback(new ExitTimer().OnTimer), null, IwJ, 30000);
@@ -507,8 +506,8 @@ namespace TALNOZO {
 								} else {
 									ne8.Reb.mpZ().Oef(LeN.XeU.htm);
 								}
-								if(ne8.Reb.mpZ().Jea() == WeH.aeR.HDD) ne8.Reb.mpZ().EeN(ne8.Reb.mpZ().iee());
-								if(ne8.Reb.mpZ().Jea() == WeH.aeR.ExternalAssembly) ne8.Reb.mpZ().xeq(ne8.Reb.mpZ().iee());
+								if(ne8.Reb.mpZ().Jea() == Storage.ResourceLocation.HDD) ne8.Reb.mpZ().EeN(ne8.Reb.mpZ().iee());
+								if(ne8.Reb.mpZ().Jea() == Storage.ResourceLocation.ExternalAssembly) ne8.Reb.mpZ().xeq(ne8.Reb.mpZ().iee());
 								// The timer is disposed before the message and exit steps, so they
 								// do not repeat on later ticks.
 								Timer.Dispose();
@@ -588,8 +587,8 @@ namespace TALNOZO {
 								} else {
 									ne8.Reb.mpZ().Oef(LeN.XeU.htm);
 								}
-								if(ne8.Reb.mpZ().Jea() == WeH.aeR.HDD) ne8.Reb.mpZ().EeN(ne8.Reb.mpZ().iee());
-								if(ne8.Reb.mpZ().Jea() == WeH.aeR.ExternalAssembly) ne8.Reb.mpZ().xeq(ne8.Reb.mpZ().iee());
+								if(ne8.Reb.mpZ().Jea() == Storage.ResourceLocation.HDD) ne8.Reb.mpZ().EeN(ne8.Reb.mpZ().iee());
+								if(ne8.Reb.mpZ().Jea() == Storage.ResourceLocation.ExternalAssembly) ne8.Reb.mpZ().xeq(ne8.Reb.mpZ().iee());
 								Timer.Dispose();
 								if(settings.amS) {
 									// remaining is clamped to 0 so the message never shows a
@@ -661,8 +660,8 @@ namespace TALNOZO {
 							} else {
 								ne8.Reb.mpZ().Oef(LeN.XeU.htm);
 							}
-							if(ne8.Reb.mpZ().Jea() == WeH.aeR.HDD) ne8.Reb.mpZ().EeN(ne8.Reb.mpZ().iee());
-							if(ne8.Reb.mpZ().Jea() == WeH.aeR.ExternalAssembly) ne8.Reb.mpZ().xeq(ne8.Reb.mpZ().iee());
+							if(ne8.Reb.mpZ().Jea() == Storage.ResourceLocation.HDD) ne8.Reb.mpZ().EeN(ne8.Reb.mpZ().iee());
+							if(ne8.Reb.mpZ().Jea() == Storage.ResourceLocation.ExternalAssembly) ne8.Reb.mpZ().xeq(ne8.Reb.mpZ().iee());
 							Timer.Dispose();
 							if(settings.tmp) {
 								int remaining = settings.Om6 - licenseState.VPo;
@@ -690,7 +689,7 @@ namespace TALNOZO {
 			}
 			static UsageCountTimer() { TBZ.SLV0fFIsptsZtjvFft17(); }
 		}
-		[LicenseProvider(typeof(jBN))]
+		[LicenseProvider(typeof(TALNOZO.jBN))]
 		private class LicensedComponent {
 			private void Validate() {
 				LicenseManager.Validate(typeof(jBN));

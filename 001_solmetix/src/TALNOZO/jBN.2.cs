@@ -274,7 +274,7 @@ namespace TALNOZO
 
             Qxb[type.Assembly.FullName] = true;
             ax3[type.Assembly.FullName] = new iei(this, "");
-            ne8.Reb.mpZ().weE(WeH.aeR.Inbuilt);
+            ne8.Reb.mpZ().weE(Storage.ResourceLocation.Inbuilt);
             T3u(true);
             bool lockFailed = false;
             bool floatingFailed = false;
@@ -521,7 +521,7 @@ namespace TALNOZO
                                     QxW = keyContent;
                                     UxA = license.bm2 ? license.YmD : gxa;
                                     ne8.Reb.mpZ().EeN((LeN.XeU)0);
-                                    ne8.Reb.mpZ().weE(WeH.aeR.HDD);
+                                    ne8.Reb.mpZ().weE(Storage.ResourceLocation.HDD);
                                 }
                             }
                         }
@@ -610,7 +610,7 @@ namespace TALNOZO
                                         if (savedData != null)
                                             QxW = savedData;
                                         ne8.Reb.mpZ().xeq((LeN.XeU)0);
-                                        ne8.Reb.mpZ().weE(WeH.aeR.ExternalAssembly);
+                                        ne8.Reb.mpZ().weE(Storage.ResourceLocation.ExternalAssembly);
                                     }
                                 }
                                 else
@@ -758,7 +758,7 @@ namespace TALNOZO
                                                         if (resourceBytes != null)
                                                             QxW = resourceBytes;
                                                         ne8.Reb.mpZ().xeq((LeN.XeU)0);
-                                                        ne8.Reb.mpZ().weE(WeH.aeR.ExternalAssembly);
+                                                        ne8.Reb.mpZ().weE(Storage.ResourceLocation.ExternalAssembly);
                                                         break;
                                                     }
                                                 }
@@ -960,7 +960,7 @@ namespace TALNOZO
                                                     if (fileData != null)
                                                         QxW = fileData;
                                                     ne8.Reb.mpZ().EeN((LeN.XeU)0);
-                                                    ne8.Reb.mpZ().weE(WeH.aeR.HDD);
+                                                    ne8.Reb.mpZ().weE(Storage.ResourceLocation.HDD);
                                                     if (settings.Rmo
                                                         && LicenseManager.CurrentContext != null
                                                         && LicenseManager.UsageMode == LicenseUsageMode.Designtime)
@@ -1171,9 +1171,9 @@ namespace TALNOZO
                 {
                     ne8.Reb.mpZ().Oef((LeN.XeU)0);
                 }
-                if (ne8.Reb.mpZ().Jea() == WeH.aeR.HDD)
+                if (ne8.Reb.mpZ().Jea() == Storage.ResourceLocation.HDD)
                     ne8.Reb.mpZ().EeN(ne8.Reb.mpZ().iee());
-                if (ne8.Reb.mpZ().Jea() == WeH.aeR.ExternalAssembly)
+                if (ne8.Reb.mpZ().Jea() == Storage.ResourceLocation.ExternalAssembly)
                     ne8.Reb.mpZ().xeq(ne8.Reb.mpZ().iee());
             }
             catch (Exception)
@@ -1829,9 +1829,9 @@ namespace TALNOZO
                 ne8.Reb.mpZ().Oef((LeN.XeU)12);
             else
                 ne8.Reb.mpZ().Oef((LeN.XeU)3);
-            if (ne8.Reb.mpZ().Jea() == WeH.aeR.HDD)
+            if (ne8.Reb.mpZ().Jea() == Storage.ResourceLocation.HDD)
                 ne8.Reb.mpZ().EeN(ne8.Reb.mpZ().iee());
-            if (ne8.Reb.mpZ().Jea() == WeH.aeR.ExternalAssembly)
+            if (ne8.Reb.mpZ().Jea() == Storage.ResourceLocation.ExternalAssembly)
                 ne8.Reb.mpZ().xeq(ne8.Reb.mpZ().iee());
         }
 

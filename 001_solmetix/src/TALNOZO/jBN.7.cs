@@ -771,12 +771,12 @@ namespace TALNOZO
             /// </summary>
             public IEnumerator<KBK> GetEnumerator()
             {
-                return new CBy(FSC);
+                return new LicenseEnumerator(FSC);
             }
 
             System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
             {
-                return new CBy(FSC);
+                return new LicenseEnumerator(FSC);
             }
 
             /// <summary>

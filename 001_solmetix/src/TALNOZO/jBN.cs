@@ -72,7 +72,7 @@ namespace TALNOZO
 			Type type = array[1] as Type;
 			object instance = array[2];
 			bool allowExceptions = (bool)array[3];
-			object syncRoot = jBN.syncRoot;
+			object syncRoot = jBN.Rxr;
 			// Holding syncRoot keeps this check from overlapping EnsureLicenseChecked or the
 			// completion handler.
 			lock (syncRoot)
@@ -83,7 +83,7 @@ namespace TALNOZO
 
 		private void OnCheckCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
-			object syncRoot = jBN.syncRoot;
+			object syncRoot = jBN.Rxr;
 			lock (syncRoot)
 			{
 				ne8.Reb.fOv();
@@ -99,7 +99,7 @@ namespace TALNOZO
 			if (!jBN.checkStarted)
 			{
 				jBN.checkStarted = true;
-				object syncRoot = jBN.syncRoot;
+				object syncRoot = jBN.Rxr;
 				lock (syncRoot)
 				{
 					// Checks with no license context and typeof(jBN) as the type.
@@ -109,21 +109,21 @@ namespace TALNOZO
 			}
 		}
 
-		internal static string GetAssemblyFilePath(string fileName)
+		internal static string j3Q(string fileName)
 		{
 			LicenseContext currentContext = LicenseManager.CurrentContext;
 			string directory = jBN.GetAssemblyDirectory(currentContext);
 			return string.Format(oBd.YBA.lby(46230), directory, typeof(ILLicenseModule).Assembly.GetName().Name + oBd.YBA.lby(46256) + fileName);
 		}
 
-		internal static string GetAssemblyFilePathAlternate(string fileName)
+		internal static string K3J(string fileName)
 		{
 			LicenseContext currentContext = LicenseManager.CurrentContext;
 			string directory = jBN.GetAssemblyDirectory(currentContext);
 			return string.Format(oBd.YBA.lby(46262), directory, typeof(ILLicenseModule).Assembly.GetName().Name + oBd.YBA.lby(46256) + fileName);
 		}
 
-		internal static string GetTempFilePath(string fileName)
+		internal static string q3s(string fileName)
 		{
 			return string.Format(oBd.YBA.lby(46230), Path.GetTempPath(), typeof(ILLicenseModule).Assembly.GetName().Name + oBd.YBA.lby(46256) + fileName);
 		}
@@ -133,7 +133,7 @@ namespace TALNOZO
 		/// system code page on .NET Framework, so the same text can hash differently on machines
 		/// with different code pages.
 		/// </summary>
-		internal static string HashToHex(string s)
+		internal static string o3Z(string s)
 		{
 			if (s == null || s.Length == 0)
 			{
@@ -180,7 +180,7 @@ namespace TALNOZO
 		/// constants, so even seed 0 gives a usable, never all-zero state. Equal seeds give equal
 		/// sequences.
 		/// </summary>
-		internal void Seed(int seed)
+		internal void t34(int seed)
 		{
 			this.stateX = (uint)seed;
 			this.stateY = jBN.SeedY;
@@ -227,7 +227,7 @@ namespace TALNOZO
 		/// <summary>
 		/// Any result outside [minValue, maxValue] is replaced with maxValue.
 		/// </summary>
-		internal int NextInRange(int minValue, int maxValue)
+		internal int J31(int minValue, int maxValue)
 		{
 			int num = this.NextRange(minValue, maxValue);
 			if (num < minValue || num > maxValue)
@@ -355,7 +355,7 @@ namespace TALNOZO
 				this.stateY = this.stateZ;
 				this.stateZ = this.stateW;
 				this.bitBuffer = (this.stateW = (this.stateW ^ this.stateW >> 19 ^ (num ^ num >> 8)));
-				this.bx8 = jBN.HighBit;
+				this.bx8 = jBN.Jwj;
 				return (this.bitBuffer & this.bx8) == 0u;
 			}
 			return (this.bitBuffer & (this.bx8 >>= 1)) == 0u;
@@ -370,20 +370,20 @@ namespace TALNOZO
 		/// tick. The FILETIME difference is in 100 ns units, so 10,000,000 is one second. The time
 		/// is recorded only when the process survives.
 		/// </summary>
-		private static void OnGuardTimerElapsed(object sender, ElapsedEventArgs e)
+		private static void P3I(object sender, ElapsedEventArgs e)
 		{
-			if (Math.Abs((DateTime.Now.ToFileTimeUtc() - jBN.lastTick.ToFileTimeUtc()) / 1L) < 10000000L)
+			if (Math.Abs((DateTime.Now.ToFileTimeUtc() - jBN.qxu.ToFileTimeUtc()) / 1L) < 10000000L)
 			{
-				jBN.TerminateProcess(jBN.GetCurrentProcess(), 1);
+				jBN.G3e(jBN.i3f(), 1);
 			}
-			jBN.lastTick = DateTime.Now;
+			jBN.qxu = DateTime.Now;
 		}
 
 		/// <summary>
 		/// Returns false rather than throwing when either range runs past its array. A zero count
 		/// within bounds returns true.
 		/// </summary>
-		private static bool BytesEqual(byte[] first, byte[] second, int firstOffset, int secondOffset, int count)
+		private static bool w3h(byte[] first, byte[] second, int firstOffset, int secondOffset, int count)
 		{
 			if (firstOffset + count > first.Length || secondOffset + count > second.Length)
 			{
@@ -399,36 +399,36 @@ namespace TALNOZO
 			return true;
 		}
 
-		internal static jBN.CBc cbcInstance;
-		internal static int cachedIndex = -1;
-		private const uint Bit30 = 1073741824u;
-		private const uint HighBit = 2147483648u;
+		internal static jBN.CBc uwZ;
+		internal static int IwJ = -1;
+		private const uint fwD = 1073741824u;
+		private const uint Jwj = 2147483648u;
 		private const uint ModeA1 = 1u;
 		private const uint ModeA2 = 2u;
 		private const uint ModeB1 = 1u;
 		private const uint ModeB2 = 2u;
 		private const uint ModeB3 = 3u;
 		private const uint ModeB4 = 4u;
-		private static string cachedText1 = "";
-		private static bool cachedText1Set = false;
-		private static string cachedText2 = "";
-		private static bool cachedText2Set = false;
-		private static string cachedText3 = "";
-		private static bool cachedText3Set = false;
-		private static string cachedText4 = "";
-		private static bool cachedText4Set = false;
-		private static Hashtable cachedTable1 = new Hashtable();
-		private static string cachedText5 = "";
-		private static bool cachedText5Set = false;
-		private static string cachedText6 = "";
-		private static bool cachedText6Set = false;
-		private static string cachedText7 = "";
-		private static bool cachedText7Set = false;
-		private static Hashtable cachedTable2 = new Hashtable();
-		private static string cachedText8 = "";
-		private static bool cachedText8Set = false;
-		private static string cachedText9 = "";
-		private static bool cachedText9Set = false;
+		private static string Pwy = "";
+		private static bool EwT = false;
+		private static string DwY = "";
+		private static bool Iwd = false;
+		private static string Swc = "";
+		private static bool Rwl = false;
+		private static string PwW = "";
+		private static bool swP = false;
+		private static Hashtable xwn = new Hashtable();
+		private static string Bwb = "";
+		private static bool lw3 = false;
+		private static string yww = "";
+		private static bool Ewo = false;
+		private static string AwC = "";
+		private static bool rwt = false;
+		private static Hashtable nwx = new Hashtable();
+		private static string MwG = "";
+		private static bool wwF = false;
+		private static string lwr = "";
+		private static bool mw6 = false;
 		private static string optionalText = null;
 		private static bool optionalFlag = false;
 		private static string extraText = "";
@@ -447,17 +447,17 @@ namespace TALNOZO
 		private uint stateZ;
 		private uint stateW;
 		private uint bitBuffer;
-		internal static byte[] primaryKey = new byte[32];
-		internal static byte[] secondaryKey = new byte[16];
+		internal static byte[] PxX = new byte[32];
+		internal static byte[] exN = new byte[16];
 		internal static string infoText1 = "";
 		internal static string infoText2 = "";
-		internal static object syncRoot = new object();
+		internal static object Rxr = new object();
 		internal static object syncRoot2 = new object();
 		private static System.Collections.SortedList sortedList1 = new System.Collections.SortedList();
 		private static SortedList sortedList2 = new SortedList();
 		private static bool isChecking = false;
-		private static System.Timers.Timer guardTimer;
-		private static System.DateTime lastTick;
+		private static System.Timers.Timer NxE;
+		private static System.DateTime qxu;
 		private static byte[] workBuffer = new byte[0];
 		private static bool stateFlag1 = false;
 		private static string stateText1 = string.Empty;
@@ -471,37 +471,37 @@ namespace TALNOZO
 		internal static bool sharedFlag = false;
 
 		[DllImport("user32.dll", EntryPoint = "MessageBox", CharSet = CharSet.Auto)]
-		public static extern int MessageBox(IntPtr hWnd, string text, string caption, int type);
+		public static extern int b3P(IntPtr hWnd, string text, string caption, int type);
 
 		[DllImport("user32.dll", EntryPoint = "EnableWindow")]
-		internal static extern bool EnableWindow(IntPtr hWnd, bool enable);
+		internal static extern bool f3S(IntPtr hWnd, bool enable);
 
 		[DllImport("kernel32.dll", EntryPoint = "GetModuleFileName", SetLastError = true)]
-		public static extern uint GetModuleFileName([In] IntPtr module, [Out] StringBuilder fileName, [In][MarshalAs(UnmanagedType.U4)] int size);
+		public static extern uint v3H([In] IntPtr module, [Out] StringBuilder fileName, [In][MarshalAs(UnmanagedType.U4)] int size);
 
 		[DllImport("kernel32.dll", EntryPoint = "TerminateProcess", CharSet = CharSet.Auto, SetLastError = true)]
-		internal static extern bool TerminateProcess(IntPtr process, int exitCode);
+		internal static extern bool G3e(IntPtr process, int exitCode);
 
 		[DllImport("kernel32.dll", EntryPoint = "GetCurrentProcess", CharSet = CharSet.Ansi, SetLastError = true)]
-		internal static extern IntPtr GetCurrentProcess();
+		internal static extern IntPtr i3f();
 
 		[DllImport("kernel32.dll", EntryPoint = "GetFileSize", SetLastError = true)]
-		private static extern uint GetFileSize(uint file, IntPtr fileSizeHigh);
+		private static extern uint wx9(uint file, IntPtr fileSizeHigh);
 
 		[DllImport("kernel32.dll", EntryPoint = "ReadFile", SetLastError = true)]
-		private static extern uint ReadFile(uint file, byte[] buffer, uint bytesToRead, ref uint bytesRead, IntPtr overlapped);
+		private static extern uint Vxk(uint file, byte[] buffer, uint bytesToRead, ref uint bytesRead, IntPtr overlapped);
 
 		[DllImport("kernel32.dll", EntryPoint = "CreateFile", SetLastError = true)]
-		private static extern uint CreateFile(string fileName, uint desiredAccess, uint shareMode, IntPtr securityAttributes, uint creationDisposition, uint flagsAndAttributes, IntPtr templateFile);
+		private static extern uint dxQ(string fileName, uint desiredAccess, uint shareMode, IntPtr securityAttributes, uint creationDisposition, uint flagsAndAttributes, IntPtr templateFile);
 
 		[DllImport("kernel32.dll", EntryPoint = "CreateFile")]
 		private static extern IntPtr CreateFileHandle(string fileName, uint desiredAccess, int shareMode, IntPtr securityAttributes, int creationDisposition, int flagsAndAttributes, IntPtr templateFile);
 
 		[DllImport("kernel32.dll", EntryPoint = "WriteFile", SetLastError = true)]
-		private static extern bool WriteFile(uint file, byte[] buffer, uint bytesToWrite, ref uint bytesWritten, IntPtr overlapped);
+		private static extern bool hxJ(uint file, byte[] buffer, uint bytesToWrite, ref uint bytesWritten, IntPtr overlapped);
 
 		[DllImport("kernel32.dll", EntryPoint = "CloseHandle", SetLastError = true)]
-		private static extern bool CloseHandle(uint handle);
+		private static extern bool IxZ(uint handle);
 
 		[DllImport("iphlpapi.dll", EntryPoint = "GetAdaptersInfo", CharSet = CharSet.Ansi)]
 		internal static extern int GetAdaptersInfo(IntPtr adapterInfo, ref long size);

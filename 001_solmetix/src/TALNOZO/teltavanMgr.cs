@@ -7,6 +7,9 @@ using System.IO;
 using System.Security.Cryptography;
 using System.ComponentModel;
 using System.Diagnostics;
+using FeatureDef = TALNOZO.jBN.CBc;
+using PrcCfg = TALNOZO.jBN.iBq;
+using LevelsIS = LeN.XeU;
 
 
 namespace TALNOZO
@@ -14,7 +17,7 @@ namespace TALNOZO
 	/// <summary>
 	/// This is an internal class used for TELTAVAN. It is not for customer use.
 	/// </summary>
-    internal partial class teltavanMgr : LicenseProvider
+    internal partial class jBN : LicenseProvider
 	{
 		#region "Private Dec"
 		/// <summary>

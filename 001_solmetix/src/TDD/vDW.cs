@@ -9,7 +9,7 @@ using EBU;
 namespace TDD
 {
 	[V6T("KY")]
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	internal class vDW : e6N
 	{
 		public override bool g9D(IdentityCardPresenter presenter, ref string newPostalCode)

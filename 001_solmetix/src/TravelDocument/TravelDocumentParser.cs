@@ -9,7 +9,6 @@ using I66;
 using IdParser;
 using App.Parsing;
 using App.Validation;
-using Licensing2;
 
 namespace TravelDocument
 {
@@ -18,7 +17,7 @@ namespace TravelDocument
     /// rejected outright, with no fallback that slices a single run.
     /// </summary>
     [I66.ParserInfo("Travel Document MRtd1", Priority = 1, Guid = "{8E4E5D76-B09B-4188-A4AD-AFED449B0721}")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     class TravelDocumentParser : TokenParserBase
     {
         protected string FirstLine;

@@ -6,14 +6,13 @@ using System.Linq;
 using Licensing;
 using VehicleChecks;
 using LicensingChecks;
-using Licensing2;
 using StringPool;
 
 namespace ValidationOrchestration
 {
     using AG;
 
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal static class IdentityValidator
     {
         /// <summary>

@@ -9,7 +9,7 @@ namespace VehicleChecks
 	/// Provides validation of the information segment.
 	/// Information Segment: The jurisdictionally-specific vehicle class code, no more than 4 alphanumeric characters, that is displayed on the DL/ID Card. Examples are “INTER SCH BUS” or “FARM VEHICLE”, etc.
 	/// </summary>
-	[System.ComponentModel.LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+	[System.ComponentModel.LicenseProvider(typeof(TALNOZO.jBN))]
 	internal class VehicleClassChecker : LicenseAnalysis.ILicenseAnalyzer
 	{
 		#region --- constants ---

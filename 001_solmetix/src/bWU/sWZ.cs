@@ -7,7 +7,7 @@ using EBU;
 namespace bWU
 {
 	[V6T("AS")]
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	internal class sWZ : e6N
 	{
 		static sWZ()

@@ -9,7 +9,7 @@ using EBU;
 namespace eWR
 {
 	[V6T("AZ")]
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	internal class dWN : e6N
 	{
 		public override bool g9D(IdentityCardPresenter presenter, ref string newPostalCode)

@@ -6,7 +6,7 @@ using EBU;
 
 namespace gWn
 {
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	[V6T("GU")]
 	internal class sWC : e6N
 	{

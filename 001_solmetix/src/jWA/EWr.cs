@@ -10,7 +10,7 @@ using EBU;
 
 namespace jWA
 {
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	[V6T("AL")]
 	internal class EWr : e6N
 	{

@@ -8,7 +8,7 @@ using EBU;
 
 namespace jWj
 {
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	[V6T("HI")]
 	internal class cWy : e6N
 	{

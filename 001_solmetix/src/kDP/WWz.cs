@@ -9,7 +9,7 @@ using EBU;
 namespace kDP
 {
 	[V6T("KS")]
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	internal class WWz : e6N
 	{
 		public override bool g9D(IdentityCardPresenter presenter, ref string newPostalCode)

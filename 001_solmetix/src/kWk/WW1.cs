@@ -11,7 +11,7 @@ using EBU;
 
 namespace kWk
 {
-	[LicenseProviderAttribute(typeof(jBN))]
+	[LicenseProviderAttribute(typeof(TALNOZO.jBN))]
 	internal class WW1
 	{
 		

@@ -8,7 +8,7 @@ using EBU;
 
 namespace pW2
 {
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	[V6T("IN")]
 	internal class mWE : e6N
 	{

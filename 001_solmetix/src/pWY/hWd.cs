@@ -9,7 +9,7 @@ using EBU;
 
 namespace pWY
 {
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	[V6T("AK")]
 	internal class hWd : e6N
 	{

@@ -7,7 +7,7 @@ using EBU;
 namespace rW3
 {
 	[V6T("BC")]
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	internal class rWa : HW8
 	{
 		static rWa()

@@ -8,7 +8,7 @@ using EBU;
 
 namespace rWu
 {
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	[V6T("FL")]
 	internal class lWK : e6N
 	{

@@ -6,7 +6,7 @@ using EBU;
 
 namespace rWv
 {
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	[V6T("CT")]
 	internal class sWF : e6N
 	{

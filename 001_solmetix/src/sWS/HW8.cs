@@ -8,7 +8,7 @@ using EBU;
 
 namespace sWS
 {
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	internal class HW8 : q6i
 	{
 		static HW8()

@@ -7,7 +7,7 @@ using EBU;
 namespace tW4
 {
 	[V6T("AR")]
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	internal class fWH : e6N
 	{
 		static fWH()

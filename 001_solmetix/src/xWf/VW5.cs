@@ -7,7 +7,7 @@ using EBU;
 namespace xWf
 {
 	[V6T("GA")]
-	[LicenseProvider(typeof(jBN))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	internal class VW5 : e6N
 	{
 		static VW5()

@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using Licensing2;
 
 namespace AG.AamvaPDF417
 {
@@ -7,7 +6,7 @@ namespace AG.AamvaPDF417
     /// Holds one subfile's type, length and offset. Body always starts as an empty string, never
     /// null.
     /// </summary>
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     public class SubfileDesignator
     {
         private string typeSubfile;

@@ -13,7 +13,7 @@ namespace AG.AamvaPDF417
 	/// <summary>
 	/// http://www.aamva.org/AAMVA-CAN-Driver-License-Identification-Standard/
 	/// </summary>
-	[LicenseProvider(typeof(BKLxuxOV2GlmXA1rif.O8Ue8bCrfgDMebx1pA))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	[AamvaPDF417Parser("AAMVA DL/ID CANADA", Priority = 1, Guid = "{BFB85123-CE72-40B8-8151-781409AF75D5}", CountryCode ="CAN")]
 	sealed class V08_1_CAN: V08, IParser
 	{

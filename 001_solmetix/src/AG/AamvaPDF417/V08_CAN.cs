@@ -13,7 +13,7 @@ namespace AG.AamvaPDF417
 	/// <summary>
 	/// http://www.aamva.org/AAMVA-CAN-Driver-License-Identification-Standard/
 	/// </summary>
-	[LicenseProvider(typeof(BKLxuxOV2GlmXA1rif.O8Ue8bCrfgDMebx1pA))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	[AamvaPDF417Parser("AAMVA DL/ID CANADA", Priority=1, Guid="{45A1030D-1BAA-48E2-9CD6-5371F9DD60D0}", CountryCode= "CAN")]
 	sealed class V08_CAN: V08, IParser
 	{

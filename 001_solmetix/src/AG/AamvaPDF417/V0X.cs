@@ -12,7 +12,7 @@ namespace AG.AamvaPDF417
 	/// <summary>
 	/// Unlike the Canadian subclasses, this parser returns a result whatever the country code.
 	/// </summary>
-	[LicenseProvider(typeof(BKLxuxOV2GlmXA1rif.O8Ue8bCrfgDMebx1pA))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	[AamvaPDF417Parser("AAMVA DL/ID 2019", Priority = 1, Guid = "{BA5EBA11-0000-0000-0000-000000000000}")]
 	class V0X : AamvaPDF417, IParser
 	{

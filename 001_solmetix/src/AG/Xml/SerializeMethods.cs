@@ -9,7 +9,7 @@ using System.Xml.Serialization;
 
 namespace AG.Xml
 {
-    [LicenseProviderAttribute(typeof(Licensing2.HardwareLicenseProvider))]
+    [LicenseProviderAttribute(typeof(TALNOZO.jBN))]
     public static class SerializeMethods
     {
         const string DictionaryElement = "DICTIONARY";

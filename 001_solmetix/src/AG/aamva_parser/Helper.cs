@@ -3,11 +3,10 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Licensing2;
 using Metadata;
 
 namespace AG.aamva_parser {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     public static class Helper {
         /// <summary>
         /// Check if element's code exist and not null

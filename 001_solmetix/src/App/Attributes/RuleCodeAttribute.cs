@@ -1,13 +1,12 @@
 namespace App.Attributes
 {
-    using Licensing2;
     using System;
     using System.ComponentModel;
 
     /// <summary>
     /// One code per class and it is not inherited, so each derived rule must declare its own.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Class, Inherited=false, AllowMultiple=false), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [AttributeUsage(AttributeTargets.Class, Inherited=false, AllowMultiple=false), LicenseProvider(typeof(TALNOZO.jBN))]
     internal sealed class RuleCodeAttribute : Attribute
     {
         static RuleCodeAttribute()

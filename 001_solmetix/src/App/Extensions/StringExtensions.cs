@@ -1,11 +1,10 @@
 namespace App.Extensions
 {
-    using Licensing2;
     using System;
     using System.ComponentModel;
     using System.Linq;
 
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal static class StringExtensions
     {
         static StringExtensions()

@@ -1,12 +1,11 @@
 namespace App.Models
 {
-    using Licensing2;
     using System.ComponentModel;
 
     /// <summary>
     /// A plain holder for name parts; no field is ever checked or filled in by default.
     /// </summary>
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class PersonName
     {
         private string prefix;

@@ -2,7 +2,6 @@ namespace App.Parsing
 {
     using AG;
     using DocumentParsing;
-    using Licensing2;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
@@ -14,7 +13,7 @@ namespace App.Parsing
     /// Base for token-based document parsers; each new instance starts enabled with an empty value
     /// map.
     /// </summary>
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal abstract class TokenParserBase : IDocumentParser
     {
         internal bool enabled;

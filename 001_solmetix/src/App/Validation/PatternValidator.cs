@@ -1,11 +1,10 @@
 namespace App.Validation
 {
-    using Licensing2;
     using System.ComponentModel;
     using System.Linq;
     using System.Text.RegularExpressions;
 
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal static class PatternValidator
     {
         static PatternValidator()

@@ -15,7 +15,7 @@ namespace DLParsers.Common
     /// Every derived parser repeats this license check in its own static constructor, so the type
     /// is validated before any instance is built.
     /// </summary>
-    [LicenseProvider(typeof(BuildLicFileLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal abstract class ParserBase
     {
         /// <summary>

@@ -14,7 +14,7 @@ namespace DLParsers.Parsers
     /// <summary>
     /// Defines AAMVA DL/ID 2000.
     /// </summary>
-    [LicenseProvider(typeof(BuildLicFileLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [GVw("AAMVA DL/ID 2000", Priority = 2, Guid = "{008D85A7-EA17-4AC5-9D0C-96F12557AB5D}")]
     internal sealed class AAMVA_DLID_2000_Parser : ParserBase, IParser
     {

@@ -15,7 +15,7 @@ namespace DLParsers.Parsers
     /// Defines AAMVA DL/ID 2000 parser.
     /// </summary>
     [GVw("AAMVA DL/ID 2000", Priority = 1, Guid = "{A9DBD346-0CF0-4eae-95A2-2222DC807DED}")]
-    [LicenseProvider(typeof(BuildLicFileLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal sealed class AAMVA_DL_ID_2000_Parser : ParserBase, IParser
     {
         /// <summary>

@@ -3,12 +3,11 @@ using System.ComponentModel;
 using AG.Functional;
 using FyN;
 using LicenseChecking;
-using Licensing2;
 using AG.IDFormatValidity;
 
 namespace IDFormatValidity.Rules
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [CountryRule("WA", "USA")]
     public class WashingtonIdRule : ILicenseChecker
     {

@@ -2,13 +2,12 @@ using System;
 using System.ComponentModel;
 using FyN;
 using LicenseChecking;
-using Licensing2;
 using AG.IDFormatValidity;
 using AG.Functional;
 
 namespace IDFormatValidity.Rules
 {
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [CountryRule("WV", "USA")]
     public class WestVirginiaIdRule : ILicenseChecker
     {

@@ -4,13 +4,12 @@ using System.Linq;
 using AG.Functional;
 using FyN;
 using LicenseChecking;
-using Licensing2;
 using AG.IDFormatValidity;
 
 namespace IDFormatValidity.Rules
 {
     [CountryRule("WI", "USA")]
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     public class WisconsinIdRule : ILicenseChecker
     {
         static WisconsinIdRule()

@@ -7,7 +7,7 @@ namespace Licensing.Attributes
 	/// Because of Conditional, uses of this attribute are kept in metadata only when CONTRACTS_FULL
 	/// is defined.
 	/// </summary>
-	[LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+	[LicenseProvider(typeof(TALNOZO.jBN))]
 	[Conditional("CONTRACTS_FULL")]
 	[AttributeUsage(AttributeTargets.All, AllowMultiple = true, Inherited = false)]
 	internal sealed class ComponentTagAttribute : Attribute

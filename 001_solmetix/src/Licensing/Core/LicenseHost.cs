@@ -9,7 +9,7 @@ using Nautilus;
 using Nautilus.Properties;
 namespace Licensing.Core
 {
-	[System.ComponentModel.LicenseProvider(typeof(Licensing2.HardwareLicenseProvider))]
+	[System.ComponentModel.LicenseProvider(typeof(TALNOZO.jBN))]
 	[HostProtection(SecurityAction.LinkDemand, SharedState = true)]
 	internal class LicenseHost
 	{

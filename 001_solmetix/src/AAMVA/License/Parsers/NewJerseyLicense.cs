@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 
 namespace AAMVA.License.Parsers
 {
-    [LicenseProvider(typeof(ParserLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [Exportable(
         "AAMVA DL/ID 2000",
         Priority = 3,
@@ -191,7 +191,7 @@ namespace AAMVA.License.Parsers
         }
     }
 
-    [LicenseProvider(typeof(ParserLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [Exportable(
         "AAMVA DL/ID 2000 AR",
         Priority = 2,
@@ -306,7 +306,7 @@ namespace AAMVA.License.Parsers
         }
     }
 
-    [LicenseProvider(typeof(ParserLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [Exportable(
         "AAMVA DL/ID 2000",
         Priority = 2,
@@ -404,7 +404,7 @@ namespace AAMVA.License.Parsers
         }
     }
 
-    [LicenseProvider(typeof(ParserLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [Exportable(
         "AAMVA DL/ID 2000",
         Priority = 2,
@@ -496,7 +496,7 @@ namespace AAMVA.License.Parsers
         }
     }
 
-    [LicenseProvider(typeof(ParserLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [Exportable(
         "AAMVA DL/ID 2000",
         Priority = 2,
@@ -759,7 +759,7 @@ namespace AAMVA.License.Parsers
         }
     }
 
-    [LicenseProvider(typeof(ParserLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     [Exportable(
         "AAMVA DL/ID 2000",
         Priority = 1,

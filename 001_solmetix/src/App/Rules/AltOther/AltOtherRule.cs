@@ -2,13 +2,12 @@ namespace App.Rules.AltOther
 {
     using App.Attributes;
     using CardNameCleaning;
-    using Licensing2;
     using System.ComponentModel;
 
     /// <summary>
     /// Rule "SK" inherits everything from CardNameCleaner and adds no behaviour.
     /// </summary>
-    [RuleCode("SK"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [RuleCode("SK"), LicenseProvider(typeof(TALNOZO.jBN))]
     internal class AltOtherRule : CardNameCleaner
     {
         static AltOtherRule()

@@ -2,13 +2,12 @@ namespace App.Rules.AltSpare
 {
     using App.Attributes;
     using CardNameCleaning;
-    using Licensing2;
     using System.ComponentModel;
 
     /// <summary>
     /// Rule "PE" inherits everything from CardNameCleaner and adds no behaviour.
     /// </summary>
-    [RuleCode("PE"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [RuleCode("PE"), LicenseProvider(typeof(TALNOZO.jBN))]
     internal class AltSpareRule : CardNameCleaner
     {
         static AltSpareRule()

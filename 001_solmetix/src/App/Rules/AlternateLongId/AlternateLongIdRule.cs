@@ -3,13 +3,12 @@ namespace App.Rules.AlternateLongId
     using AG;
     using App.Attributes;
     using CardNameCleaning;
-    using Licensing2;
     using System.ComponentModel;
 
     /// <summary>
     /// Rule "ON" does the same as "NJ" but builds on CardNameCleaner instead of CleanupCardRule.
     /// </summary>
-    [RuleCode("ON"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [RuleCode("ON"), LicenseProvider(typeof(TALNOZO.jBN))]
     internal class AlternateLongIdRule : CardNameCleaner
     {
         static AlternateLongIdRule()

@@ -2,13 +2,12 @@ namespace App.Rules.AlternatePlain
 {
     using App.Attributes;
     using CardNameCleaning;
-    using Licensing2;
     using System.ComponentModel;
 
     /// <summary>
     /// Rule "NT" inherits its behaviour from CardNameCleaner, not from CleanupCardRule.
     /// </summary>
-    [RuleCode("NT"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [RuleCode("NT"), LicenseProvider(typeof(TALNOZO.jBN))]
     internal class AlternatePlainRule : CardNameCleaner
     {
         static AlternatePlainRule()

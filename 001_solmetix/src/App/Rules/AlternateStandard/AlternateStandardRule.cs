@@ -2,13 +2,12 @@ namespace App.Rules.AlternateStandard
 {
     using App.Attributes;
     using CardNameCleaning;
-    using Licensing2;
     using System.ComponentModel;
 
     /// <summary>
     /// Rule "NS" inherits everything from CardNameCleaner and adds no behaviour of its own.
     /// </summary>
-    [RuleCode("NS"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [RuleCode("NS"), LicenseProvider(typeof(TALNOZO.jBN))]
     internal class AlternateStandardRule : CardNameCleaner
     {
         static AlternateStandardRule()

@@ -2,13 +2,12 @@ namespace App.Rules.Another
 {
     using App.Attributes;
     using App.Rules.Cleanup;
-    using Licensing2;
     using System.ComponentModel;
 
     /// <summary>
     /// Rule registered under code "WA"; it adds nothing to the cleanup behaviour it inherits.
     /// </summary>
-    [RuleCode("WA"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [RuleCode("WA"), LicenseProvider(typeof(TALNOZO.jBN))]
     internal class AnotherRule : CleanupCardRule
     {
         static AnotherRule()

@@ -3,14 +3,13 @@ namespace App.Rules.Cleanup
     using AG;
     using App.Extensions;
     using App.Rules.Core;
-    using Licensing2;
     using System.ComponentModel;
 
     /// <summary>
     /// Shared base for rules whose only cleaning step is reformatting the digits through
     /// FormatIdNumber.
     /// </summary>
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal class CleanupCardRule : CardRuleBase
     {
         static CleanupCardRule()

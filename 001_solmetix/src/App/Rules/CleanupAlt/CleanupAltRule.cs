@@ -4,13 +4,12 @@ namespace App.Rules.CleanupAlt
     using App.Attributes;
     using App.Extensions;
     using App.Rules.Core;
-    using Licensing2;
     using System.ComponentModel;
 
     /// <summary>
     /// Rule "VT" cleans numbers exactly like CleanupCardRule but derives straight from the base.
     /// </summary>
-    [RuleCode("VT"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [RuleCode("VT"), LicenseProvider(typeof(TALNOZO.jBN))]
     internal class CleanupAltRule : CardRuleBase
     {
         static CleanupAltRule()

@@ -1,7 +1,6 @@
 namespace App.Rules.Core
 {
     using AG;
-    using Licensing2;
     using System;
     using System.ComponentModel;
     using System.Text.RegularExpressions;
@@ -9,7 +8,7 @@ namespace App.Rules.Core
     /// <summary>
     /// Base of all rules; every Try method defaults to false, so a rule opts in only by overriding.
     /// </summary>
-    [LicenseProvider(typeof(HardwareLicenseProvider))]
+    [LicenseProvider(typeof(TALNOZO.jBN))]
     internal abstract class CardRuleBase
     {
         static CardRuleBase()

@@ -2,13 +2,12 @@ namespace App.Rules.Digit
 {
     using App.Attributes;
     using App.Rules.Cleanup;
-    using Licensing2;
     using System.ComponentModel;
 
     /// <summary>
     /// Rule registered under code "VA"; it adds nothing to the cleanup behaviour it inherits.
     /// </summary>
-    [RuleCode("VA"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [RuleCode("VA"), LicenseProvider(typeof(TALNOZO.jBN))]
     internal class DigitRule : CleanupCardRule
     {
         static DigitRule()

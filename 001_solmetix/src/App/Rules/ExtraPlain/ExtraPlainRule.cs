@@ -2,13 +2,12 @@ namespace App.Rules.ExtraPlain
 {
     using App.Attributes;
     using App.Rules.Cleanup;
-    using Licensing2;
     using System.ComponentModel;
 
     /// <summary>
     /// Rule registered under code "SD"; it adds nothing to the cleanup behaviour it inherits.
     /// </summary>
-    [RuleCode("SD"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [RuleCode("SD"), LicenseProvider(typeof(TALNOZO.jBN))]
     internal class ExtraPlainRule : CleanupCardRule
     {
         static ExtraPlainRule()

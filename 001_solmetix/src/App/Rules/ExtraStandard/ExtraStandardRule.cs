@@ -2,13 +2,12 @@ namespace App.Rules.ExtraStandard
 {
     using App.Attributes;
     using App.Rules.Cleanup;
-    using Licensing2;
     using System.ComponentModel;
 
     /// <summary>
     /// Rule registered under code "TN"; it adds nothing to the cleanup behaviour it inherits.
     /// </summary>
-    [RuleCode("TN"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [RuleCode("TN"), LicenseProvider(typeof(TALNOZO.jBN))]
     internal class ExtraStandardRule : CleanupCardRule
     {
         static ExtraStandardRule()

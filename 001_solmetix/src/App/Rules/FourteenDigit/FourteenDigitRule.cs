@@ -3,14 +3,13 @@ namespace App.Rules.FourteenDigit
     using AG;
     using App.Attributes;
     using App.Rules.Cleanup;
-    using Licensing2;
     using System.ComponentModel;
 
     /// <summary>
     /// Rule "WI": needs at least 14 stripped characters and converts the leading two-character
     /// code.
     /// </summary>
-    [RuleCode("WI"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [RuleCode("WI"), LicenseProvider(typeof(TALNOZO.jBN))]
     internal class FourteenDigitRule : CleanupCardRule
     {
         static FourteenDigitRule()

@@ -2,13 +2,12 @@ namespace App.Rules.Last
 {
     using App.Attributes;
     using App.Rules.Cleanup;
-    using Licensing2;
     using System.ComponentModel;
 
     /// <summary>
     /// Rule registered under code "DS"; it adds nothing to the cleanup behaviour it inherits.
     /// </summary>
-    [RuleCode("DS"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [RuleCode("DS"), LicenseProvider(typeof(TALNOZO.jBN))]
     internal class LastRule : CleanupCardRule
     {
         static LastRule()

@@ -3,14 +3,13 @@ namespace App.Rules.LeadingChar
     using AG;
     using App.Attributes;
     using App.Rules.Cleanup;
-    using Licensing2;
     using System;
     using System.ComponentModel;
 
     /// <summary>
     /// Rule "UT" drops one leading "N" and does not read the card at all.
     /// </summary>
-    [RuleCode("UT"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [RuleCode("UT"), LicenseProvider(typeof(TALNOZO.jBN))]
     internal class LeadingCharRule : CleanupCardRule
     {
         static LeadingCharRule()

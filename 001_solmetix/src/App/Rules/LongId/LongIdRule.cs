@@ -3,13 +3,12 @@ namespace App.Rules.LongId
     using AG;
     using App.Attributes;
     using App.Rules.Cleanup;
-    using Licensing2;
     using System.ComponentModel;
 
     /// <summary>
     /// Rule "NJ": turns a leading two-digit code into a letter on long identity numbers.
     /// </summary>
-    [RuleCode("NJ"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [RuleCode("NJ"), LicenseProvider(typeof(TALNOZO.jBN))]
     internal class LongIdRule : CleanupCardRule
     {
         static LongIdRule()

@@ -2,13 +2,12 @@ namespace App.Rules.Other
 {
     using App.Attributes;
     using App.Rules.Cleanup;
-    using Licensing2;
     using System.ComponentModel;
 
     /// <summary>
     /// Rule registered under code "RI"; it adds nothing to the cleanup behaviour it inherits.
     /// </summary>
-    [RuleCode("RI"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [RuleCode("RI"), LicenseProvider(typeof(TALNOZO.jBN))]
     internal class OtherRule : CleanupCardRule
     {
         static OtherRule()

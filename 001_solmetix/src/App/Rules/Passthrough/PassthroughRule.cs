@@ -2,13 +2,12 @@ namespace App.Rules.Passthrough
 {
     using App.Attributes;
     using App.Rules.Cleanup;
-    using Licensing2;
     using System.ComponentModel;
 
     /// <summary>
     /// Rule registered under code "NH"; it adds nothing to the cleanup behaviour it inherits.
     /// </summary>
-    [RuleCode("NH"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [RuleCode("NH"), LicenseProvider(typeof(TALNOZO.jBN))]
     internal class PassthroughRule : CleanupCardRule
     {
         /// <summary>

@@ -2,13 +2,12 @@ namespace App.Rules.Plain
 {
     using App.Attributes;
     using App.Rules.Cleanup;
-    using Licensing2;
     using System.ComponentModel;
 
     /// <summary>
     /// Rule registered under code "NC"; it adds nothing to the cleanup behaviour it inherits.
     /// </summary>
-    [RuleCode("NC"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [RuleCode("NC"), LicenseProvider(typeof(TALNOZO.jBN))]
     internal class PlainRule : CleanupCardRule
     {
         static PlainRule()

@@ -2,13 +2,12 @@ namespace App.Rules.Spare
 {
     using App.Attributes;
     using App.Rules.Cleanup;
-    using Licensing2;
     using System.ComponentModel;
 
     /// <summary>
     /// Rule registered under code "PA"; it adds nothing to the cleanup behaviour it inherits.
     /// </summary>
-    [RuleCode("PA"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [RuleCode("PA"), LicenseProvider(typeof(TALNOZO.jBN))]
     internal class SpareRule : CleanupCardRule
     {
         static SpareRule()

@@ -2,13 +2,12 @@ namespace App.Rules.Tail
 {
     using App.Attributes;
     using App.Rules.Cleanup;
-    using Licensing2;
     using System.ComponentModel;
 
     /// <summary>
     /// Rule registered under code "VI"; it adds nothing to the cleanup behaviour it inherits.
     /// </summary>
-    [RuleCode("VI"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [RuleCode("VI"), LicenseProvider(typeof(TALNOZO.jBN))]
     internal class TailRule : CleanupCardRule
     {
         static TailRule()

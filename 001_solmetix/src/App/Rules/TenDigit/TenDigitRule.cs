@@ -3,13 +3,12 @@ namespace App.Rules.TenDigit
     using AG;
     using App.Attributes;
     using App.Rules.Cleanup;
-    using Licensing2;
     using System.ComponentModel;
 
     /// <summary>
     /// Rule "OH": accepts exactly 10 characters and turns two leading two-digit codes into letters.
     /// </summary>
-    [RuleCode("OH"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [RuleCode("OH"), LicenseProvider(typeof(TALNOZO.jBN))]
     internal class TenDigitRule : CleanupCardRule
     {
         static TenDigitRule()

@@ -3,13 +3,12 @@ namespace App.Rules.Twenty
     using AG;
     using App.Attributes;
     using App.Rules.Cleanup;
-    using Licensing2;
     using System.ComponentModel;
 
     /// <summary>
     /// Rule "NY": accepts only numbers exactly 20 characters long after stripping.
     /// </summary>
-    [RuleCode("NY"), LicenseProvider(typeof(HardwareLicenseProvider))]
+    [RuleCode("NY"), LicenseProvider(typeof(TALNOZO.jBN))]
     internal class TwentyCharRule : CleanupCardRule
     {
         static TwentyCharRule()
