@@ -696,10 +696,10 @@ namespace TALNOZO {
 			}
 			public LicensedComponent() { TBZ.SLV0fFIsptsZtjvFft17(); }
 		}
-		private class KeyLicense : License {
+		private class iei : License {
 			private object owner;
 			private string key;
-			public KeyLicense(object licenseOwner, string licenseKey) {
+			public iei(object licenseOwner, string licenseKey) {
 				TBZ.SLV0fFIsptsZtjvFft17();
 				owner = licenseOwner;
 				key = licenseKey;

@@ -1092,8 +1092,8 @@ namespace TALNOZO
                 {
                     if (Yws)
                     {
-                        Oep.uLd = new System.Threading.Timer(
-                            new System.Threading.TimerCallback(new Oep().NLY), null, IwJ, 30000);
+                        ExitTimer.Timer = new System.Threading.Timer(
+                            new System.Threading.TimerCallback(new ExitTimer().OnTimer), null, IwJ, 30000);
                     }
                     if (settings.Vmf)
                     {
@@ -1233,14 +1233,14 @@ namespace TALNOZO
                 ne8.Reb.mpZ().bOR(settings.Fml);
                 ne8.Reb.mpZ().WO1(settings.JmR);
                 T3u(true);
-                if (Ree.oLu != null)
-                    Ree.oLu.RLa();
-                if (Met.hLT != null)
-                    Met.hLT.RLl();
-                if (TeQ.HLb != null)
-                    TeQ.HLb.vLr();
-                if (leB.BLe != null)
-                    leB.BLe.gLL();
+                if (UsageCountTimer.Instance != null)
+                    UsageCountTimer.Instance.Stop();
+                if (LockTimer.Instance != null)
+                    LockTimer.Instance.Stop();
+                if (ExpirationDateTimer.Instance != null)
+                    ExpirationDateTimer.Instance.Stop();
+                if (TrialDaysTimer.Instance != null)
+                    TrialDaysTimer.Instance.Stop();
             }
             catch (Exception)
             {
@@ -1569,56 +1569,56 @@ namespace TALNOZO
                 return new iei(this, "");
             }
 
-            XeV limits = new XeV();
-            limits.yLh = limitChecks;
-            limits.lLc = limitsReached;
+            ViolationCounter limits = new ViolationCounter();
+            limits.Threshold = limitChecks;
+            limits.Count = limitsReached;
             if (settings.fmr)
             {
-                if (Ree.oLu != null)
-                    Ree.oLu.RLa();
-                Ree.oLu = new Ree(settings, state, type, PxX, exN);
-                Ree.oLu.qLB = limits;
-                Ree.oLu.LLi = new System.Threading.Timer(
-                    new System.Threading.TimerCallback(Ree.oLu.sLE), null, 60000, 60000);
+                if (UsageCountTimer.Instance != null)
+                    UsageCountTimer.Instance.Stop();
+                UsageCountTimer.Instance = new UsageCountTimer(settings, state, type, PxX, exN);
+                UsageCountTimer.Instance.Counter = limits;
+                UsageCountTimer.Instance.Timer = new System.Threading.Timer(
+                    new System.Threading.TimerCallback(UsageCountTimer.Instance.OnTimer), null, 60000, 60000);
             }
-            else if (Ree.oLu != null)
+            else if (UsageCountTimer.Instance != null)
             {
-                Ree.oLu.RLa();
+                UsageCountTimer.Instance.Stop();
             }
 
             if (settings.EmY)
             {
-                if (Met.hLT != null)
-                    Met.hLT.RLl();
-                Met.hLT = new Met(settings, type.Assembly);
-                Met.hLT.RLt = limits;
-                Met.hLT.iLC = new System.Threading.Timer(
-                    new System.Threading.TimerCallback(Met.hLT.PLy), null, settings.tmd * 60000, settings.tmd * 60000);
+                if (LockTimer.Instance != null)
+                    LockTimer.Instance.Stop();
+                LockTimer.Instance = new LockTimer(settings, type.Assembly);
+                LockTimer.Instance.Counter = limits;
+                LockTimer.Instance.Timer = new System.Threading.Timer(
+                    new System.Threading.TimerCallback(LockTimer.Instance.OnTimer), null, settings.tmd * 60000, settings.tmd * 60000);
             }
-            else if (Met.hLT != null)
+            else if (LockTimer.Instance != null)
             {
-                Met.hLT.RLl();
+                LockTimer.Instance.Stop();
             }
 
             try
             {
                 if (settings.Lmt && !dateExpired)
                 {
-                    if (TeQ.HLb != null)
-                        TeQ.HLb.vLr();
-                    TeQ.HLb = new TeQ(settings, state, type, PxX, exN);
-                    TeQ.HLb.aLx = limits;
-                    TeQ.HLb.nL3 = new System.Threading.Timer(
-                        new System.Threading.TimerCallback(TeQ.HLb.xL6), null, 60000, 60000);
+                    if (ExpirationDateTimer.Instance != null)
+                        ExpirationDateTimer.Instance.Stop();
+                    ExpirationDateTimer.Instance = new ExpirationDateTimer(settings, state, type, PxX, exN);
+                    ExpirationDateTimer.Instance.Counter = limits;
+                    ExpirationDateTimer.Instance.Timer = new System.Threading.Timer(
+                        new System.Threading.TimerCallback(ExpirationDateTimer.Instance.OnTimer), null, 60000, 60000);
                 }
                 if (settings.LmT && !daysExpired)
                 {
-                    if (leB.BLe != null)
-                        leB.BLe.gLL();
-                    leB.BLe = new leB(settings, state, type, PxX, exN);
-                    leB.BLe.PLq = limits;
-                    leB.BLe.PLf = new System.Threading.Timer(
-                        new System.Threading.TimerCallback(leB.BLe.nLH), null, 60000, 60000);
+                    if (TrialDaysTimer.Instance != null)
+                        TrialDaysTimer.Instance.Stop();
+                    TrialDaysTimer.Instance = new TrialDaysTimer(settings, state, type, PxX, exN);
+                    TrialDaysTimer.Instance.Counter = limits;
+                    TrialDaysTimer.Instance.Timer = new System.Threading.Timer(
+                        new System.Threading.TimerCallback(TrialDaysTimer.Instance.OnTimer), null, 60000, 60000);
                 }
             }
             catch
@@ -1796,7 +1796,7 @@ namespace TALNOZO
 
         private bool ConfirmWithLicenseServer(string server, byte[] payload, CBc settings, iBq state)
         {
-            HeP client = new HeP(server);
+            HttpLicenseChannel client = new HttpLicenseChannel(server);
             byte[] challenge = new byte[16];
             using (RandomNumberGenerator generator = RandomNumberGenerator.Create())
             {
@@ -1805,7 +1805,7 @@ namespace TALNOZO
             byte[] request = new byte[payload.Length + 16];
             Array.Copy(challenge, 0, request, 0, challenge.Length);
             Array.Copy(payload, 0, request, challenge.Length, payload.Length);
-            byte[] reply = DecryptLicenseData(client.dSr(request));
+            byte[] reply = DecryptLicenseData(client.Send(request));
             if (!settings.yPO(reply))
                 return false;
             MemoryStream replyStream = new MemoryStream(reply);

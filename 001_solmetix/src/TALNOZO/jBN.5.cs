@@ -603,43 +603,43 @@ namespace TALNOZO
 
 		internal partial class iBq
 		{
-			internal DateTime startDate;
+			internal DateTime OP3;
 
-			internal DateTime endDate;
+			internal DateTime fPb;
 
-			internal DateTime checkDate;
+			internal DateTime iPx;
 
-			internal int productId;
+			internal int lPm;
 
-			internal int versionId;
+			internal int vPW;
 
-			internal int userCount;
+			internal int APw;
 
-			internal ulong machineId;
+			internal ulong dPP;
 
-			internal int featureMask;
+			internal int VPo;
 
 			internal string licensee;
 
-			internal bool enabled;
+			internal bool jPL;
 
 			internal string company;
 
 			internal string extra;
 
-			private string buffer;
+			private string QPf;
 
 			public iBq()
 			{
-				startDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
-				endDate = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
-				checkDate = new DateTime(1700, 1, 1);
-				userCount = 1;
+				OP3 = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
+				fPb = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day);
+				iPx = new DateTime(1700, 1, 1);
+				APw = 1;
 				licensee = "";
-				enabled = true;
+				jPL = true;
 				company = "";
 				extra = "";
-				buffer = "";
+				QPf = "";
 			}
 
 			internal bool Load(string data, byte[] key, byte[] iv)
@@ -665,39 +665,39 @@ namespace TALNOZO
 						string value = array3[i * 2 + 1];
 						if (name == LicenseKeys.ProductIdKey)
 						{
-							productId = ParseInt(value);
+							lPm = ParseInt(value);
 						}
 						else if (name == LicenseKeys.VersionKey)
 						{
-							versionId = ParseInt(value);
+							vPW = ParseInt(value);
 						}
 						else if (name == LicenseKeys.UserCountKey)
 						{
-							userCount = ParseInt(value);
+							APw = ParseInt(value);
 						}
 						else if (name == LicenseKeys.FeatureMaskKey)
 						{
-							featureMask = ParseInt(value);
+							VPo = ParseInt(value);
 						}
 						else if (name == LicenseKeys.MachineIdKey)
 						{
-							machineId = ParseULong(value);
+							dPP = ParseULong(value);
 						}
 						else if (name == LicenseKeys.StartDateKey)
 						{
-							startDate = ParseDate(value);
+							OP3 = ParseDate(value);
 						}
 						else if (name == LicenseKeys.EndDateKey)
 						{
-							endDate = ParseDate(value);
+							fPb = ParseDate(value);
 						}
 						else if (name == LicenseKeys.CheckDateKey)
 						{
-							checkDate = ParseDate(value);
+							iPx = ParseDate(value);
 						}
 						else if (name == LicenseKeys.EnabledKey)
 						{
-							enabled = ParseBool(value);
+							jPL = ParseBool(value);
 						}
 						else if (name == LicenseKeys.LicenseeKey)
 						{
@@ -745,32 +745,32 @@ namespace TALNOZO
 
 			internal string Save(byte[] key, byte[] iv)
 			{
-				buffer = "";
+				QPf = "";
 				AppendItem(LicenseKeys.ProductIdKey);
-				yP6(productId);
+				yP6(lPm);
 				AppendItem(LicenseKeys.VersionKey);
-				yP6(versionId);
+				yP6(vPW);
 				AppendItem(LicenseKeys.UserCountKey);
-				yP6(userCount);
+				yP6(APw);
 				AppendItem(LicenseKeys.FeatureMaskKey);
-				yP6(featureMask);
+				yP6(VPo);
 				AppendItem(LicenseKeys.MachineIdKey);
-				yP6(machineId);
+				yP6(dPP);
 				AppendItem(LicenseKeys.StartDateKey);
-				yP6(startDate);
+				yP6(OP3);
 				AppendItem(LicenseKeys.EndDateKey);
-				yP6(endDate);
+				yP6(fPb);
 				AppendItem(LicenseKeys.CheckDateKey);
-				yP6(checkDate);
+				yP6(iPx);
 				AppendItem(LicenseKeys.EnabledKey);
-				yP6(enabled);
+				yP6(jPL);
 				AppendItem(LicenseKeys.LicenseeKey);
 				yP6(licensee);
 				AppendItem(LicenseKeys.CompanyKey);
 				yP6(company);
 				AppendItem(LicenseKeys.ExtraKey);
 				yP6(extra);
-				byte[] bytes = Encoding.Unicode.GetBytes(buffer);
+				byte[] bytes = Encoding.Unicode.GetBytes(QPf);
 				SymmetricAlgorithm symmetricAlgorithm = oBd.YBA.MbI();
 				symmetricAlgorithm.Mode = CipherMode.CBC;
 				ICryptoTransform transform = symmetricAlgorithm.CreateEncryptor(key, iv);
@@ -781,17 +781,17 @@ namespace TALNOZO
 				byte[] inArray = memoryStream.ToArray();
 				memoryStream.Close();
 				cryptoStream.Close();
-				buffer = Convert.ToBase64String(inArray);
-				return buffer;
+				QPf = Convert.ToBase64String(inArray);
+				return QPf;
 			}
 
 			internal void AppendItem(string item)
 			{
-				if (buffer.Length > 0)
+				if (QPf.Length > 0)
 				{
-					buffer += oBd.YBA.lby(25814);
+					QPf += oBd.YBA.lby(25814);
 				}
-				buffer += item;
+				QPf += item;
 			}
 		}
 	}

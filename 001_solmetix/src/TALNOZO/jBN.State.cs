@@ -1,0 +1,58 @@
+using System.Collections;
+using System.ComponentModel;
+
+namespace TALNOZO
+{
+	internal partial class jBN : LicenseProvider
+	{
+		/// <summary>Licence granted per assembly full name, and whether it was found valid.</summary>
+		internal static Hashtable ax3 = new Hashtable();
+
+		internal static Hashtable Qxb = new Hashtable();
+
+		/// <summary>Prefix of the key and state names in use, and the alternative one.</summary>
+		internal static string UxA = "";
+
+		internal static string gxa = "";
+
+		/// <summary>Pass of the licence search: 0 without prefix, 1 with the alternative one.</summary>
+		internal static uint Qxe;
+
+		/// <summary>Bytes of the licence that was accepted.</summary>
+		internal static byte[] QxW = new byte[0];
+
+		/// <summary>Arm the delayed exit before a violation message.</summary>
+		internal static bool Yws;
+
+		/// <summary>Licence-key code and state file name of this machine.</summary>
+		internal static string Pw1 = "";
+
+		internal static string uw2 = "";
+
+		/// <summary>Hardware ids recorded offline, read back by the id builders.</summary>
+		internal static string TxK;
+
+		internal static string LxB;
+
+		internal static string cxv;
+
+		internal static string exz;
+
+		/// <summary>Id computed off Windows, and whether it is cached.</summary>
+		internal static string lwM;
+
+		internal static bool Qw4;
+
+		/// <summary>Path of the running program.</summary>
+		internal static string xw5;
+
+		/// <summary>Taken while a hardware id is built.</summary>
+		internal static object dx6 = new object();
+
+		/// <summary>Set when the application is closing.</summary>
+		internal static bool MwQ;
+
+		/// <summary>Mask of the next bit NextBool hands out; 1 draws a new word.</summary>
+		private uint bx8 = 1u;
+	}
+}
