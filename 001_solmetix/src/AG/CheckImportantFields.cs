@@ -3,7 +3,6 @@ using System.ComponentModel;
 using AG.IDFormatValidity;
 using ADLT.Common;
 using LicenseAnalysis;
-using Metadata;
 
 namespace AG
 {
@@ -141,7 +140,7 @@ namespace AG
             // Runs once per type, before the first instance is built. LicenseManager.Validate
             // throws a LicenseException when no valid licence is granted, so the rule then cannot
             // be created.
-            LicenseManager.Validate(Type.GetTypeFromHandle(MetadataHandleResolver.GetTypeHandle(33554481)));
+            LicenseManager.Validate(typeof(CheckImportantFields));
         }
 
         public CheckImportantFields()

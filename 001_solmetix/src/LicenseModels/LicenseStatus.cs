@@ -147,7 +147,7 @@ namespace LicenseModels
 		{
 			return _FloatingEnabled;
 		}
-		public void bOR(bool value)
+		public void SetFloatingEnabled(bool value)
 		{
 			_FloatingEnabled = value;
 		}
@@ -464,7 +464,7 @@ namespace LicenseModels
 		{
 			return _MaxExecutions;
 		}
-		public void SetMaxExecutions(int value)
+		public void bOR(int value)
 		{
 			_MaxExecutions = value;
 		}

@@ -66,7 +66,7 @@ namespace Nautilus
                       try
                       {
                           //we encrypt it
-                          AG.Encryption Encr = new AG.Encryption();
+                          SELVARIA.Encryption Encr = new SELVARIA.Encryption();
                           // Each entry is stamped with local time before encryption, so the
                           // timestamp is only readable after decryption.
                           Encr.Encrypt(string.Format(@"[{0}] {1}",DateTime.Now,msg));

@@ -690,11 +690,11 @@ namespace TALNOZO {
 			static UsageCountTimer() { TBZ.SLV0fFIsptsZtjvFft17(); }
 		}
 		[LicenseProvider(typeof(TALNOZO.jBN))]
-		private class LicensedComponent {
+		private class ILLicenseModule {
 			private void Validate() {
 				LicenseManager.Validate(typeof(jBN));
 			}
-			public LicensedComponent() { TBZ.SLV0fFIsptsZtjvFft17(); }
+			public ILLicenseModule() { TBZ.SLV0fFIsptsZtjvFft17(); }
 		}
 		private class iei : License {
 			private object owner;

@@ -81,11 +81,21 @@ namespace TALNOZO
             }
 
             CBc settings = new CBc();
-            BinaryReader resourceReader = new BinaryReader(
-                typeof(oBd.YBA).Assembly.GetManifestResourceStream(oBd.YBA.lby(47680)));
-            resourceReader.BaseStream.Position = 0L;
+            BinaryReader resourceReader = null;
             byte[] data = new byte[0];
-            byte[] resourceData = resourceReader.ReadBytes((int)resourceReader.BaseStream.Length);
+            byte[] resourceData = new byte[0];
+            // An absent or unreadable settings resource leaves resourceData empty, which ends in
+            // the same refusal as settings that fail their check.
+            try
+            {
+                resourceReader = new BinaryReader(
+                    typeof(oBd.YBA).Assembly.GetManifestResourceStream(oBd.YBA.lby(47680)));
+                resourceReader.BaseStream.Position = 0L;
+                resourceData = resourceReader.ReadBytes((int)resourceReader.BaseStream.Length);
+            }
+            catch (Exception)
+            {
+            }
 
             // placeholder key and IV
             PxX = new byte[32];

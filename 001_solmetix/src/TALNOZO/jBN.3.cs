@@ -209,7 +209,7 @@ namespace TALNOZO
 
             if (RuntimeInformation.IsOSPlatform(OSPlatform.OSX))
             {
-                machineId = SBF.TWS();
+                machineId = MacHardware.GetSerialNumber();
             }
             else if (RuntimeInformation.IsOSPlatform(OSPlatform.Linux))
             {
@@ -400,12 +400,12 @@ namespace TALNOZO
             return G3a(includeA, includeB, includeC, includeD, includePath, includeE, true);
         }
         /// <summary>
-        /// Same layout as the Windows part of M3p, but D comes from Rxh and the cache is LxB. On
-        /// macOS it defers to M3p.
+        /// Same layout as the Windows part of M3p, but D comes from Rxh and the cache is LxB. Off
+        /// Windows it defers to M3p.
         /// </summary>
         internal static string S3N(bool includeA, bool includeB, bool includeC, bool includeD, bool includePath, bool includeE, bool useCached)
         {
-            if (RuntimeInformation.IsOSPlatform(OSPlatform.OSX))
+            if (!RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
             {
                 return M3p(includeA, includeB, includeC, includeD, includePath, includeE, true);
             }
@@ -497,7 +497,7 @@ namespace TALNOZO
         /// </summary>
         internal static string a3A(string cachedId, bool includeA, bool includeB, bool includeC, bool includeD, bool includePath, bool includeE)
         {
-            if (RuntimeInformation.IsOSPlatform(OSPlatform.OSX))
+            if (!RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
             {
                 return M3p(includeA, includeB, includeC, includeD, includePath, includeE, true);
             }
@@ -565,7 +565,7 @@ namespace TALNOZO
         /// </summary>
         internal static string G3a(bool includeA, bool includeB, bool includeC, bool includeD, bool includePath, bool includeE, bool useCached)
         {
-            if (RuntimeInformation.IsOSPlatform(OSPlatform.OSX))
+            if (!RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
             {
                 return M3p(includeA, includeB, includeC, includeD, includePath, includeE, true);
             }
@@ -573,7 +573,7 @@ namespace TALNOZO
             {
                 if (useCached && jBN.cxv != null && jBN.cxv.Length >= 0x1D)
                 {
-                    a3A(jBN.cxv, includeA, includeB, includeC, includeD, includePath, includeE);
+                    return a3A(jBN.cxv, includeA, includeB, includeC, includeD, includePath, includeE);
                 }
                 string id = "";
                 if (includePath)

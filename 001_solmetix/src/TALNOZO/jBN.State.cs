@@ -1,4 +1,6 @@
+using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.ComponentModel;
 
 namespace TALNOZO
@@ -54,5 +56,20 @@ namespace TALNOZO
 
 		/// <summary>Mask of the next bit NextBool hands out; 1 draws a new word.</summary>
 		private uint bx8 = 1u;
+
+		internal partial class zBS
+		{
+			private EventHandler<oB9> aWT;
+
+			private EventHandler<oB9> QWC;
+
+			private EventHandler<YBa> tWt;
+
+			/// <summary>The listeners, one per address.</summary>
+			private List<lB3> qWy = new List<lB3>();
+
+			/// <summary>The last error of ListenOnFamily.</summary>
+			private string oWl;
+		}
 	}
 }

@@ -16,7 +16,7 @@ namespace ne8
 		/// <summary>Set once the guard timer has been started.</summary>
 		internal static bool Lpb;
 
-		/// <summary>Licence bytes and file accepted at design time.</summary>
+		/// <summary>Licence bytes accepted at design time, and the licence file in use.</summary>
 		internal static byte[] LicenseData;
 
 		internal static string LicenseFile;
@@ -39,6 +39,11 @@ namespace ne8
 		internal static void spk(byte[] data, string file)
 		{
 			LicenseData = data;
+			LicenseFile = file;
+		}
+
+		internal static void zT7(string file)
+		{
 			LicenseFile = file;
 		}
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Text.RegularExpressions;
-using Metadata;
 
 namespace AG.aamva_parser {
     [LicenseProvider(typeof(TALNOZO.jBN))]
@@ -42,7 +41,7 @@ namespace AG.aamva_parser {
         /// helper unusable in this process.
         /// </summary>
         static Helper() {
-            LicenseManager.Validate(Type.GetTypeFromHandle(MetadataHandleResolver.GetTypeHandle(33554695)));
+            LicenseManager.Validate(typeof(Helper));
         }
     }
 }

@@ -187,13 +187,13 @@ namespace Licensing.Core
 			 {
 				Loger.AddToLog(StringPool.ResourceStrings.TvA(1982));
 				LicenseFilePath = cachedLicencingServerPath;
-				bnI.ConfigStore.zT7(cachedLicencingServerPath);
+				ne8.Reb.zT7(cachedLicencingServerPath);
 				Loger.AddToLog(StringPool.ResourceStrings.TvA(2022) + cachedLicencingServerPath);
-				Loger.AddToLog(string.Format(StringPool.ResourceStrings.TvA(2076), ynQ.LicenseRegistry.bTv().WYF()));
+				Loger.AddToLog(string.Format(StringPool.ResourceStrings.TvA(2076), ne8.Reb.mpZ().iee()));
 				// Every configuration entry is logged. Only the edition key changes state.
-				foreach (var key in bnI.ConfigStore.KTc().N18().GetKeyList())
+				foreach (var key in ne8.Reb.mpZ().ofN().GetKeyList())
 				 {
-					Loger.AddToLog(String.Format(StringPool.ResourceStrings.TvA(2114), key, bnI.ConfigStore.KTc().N18()[key]));
+					Loger.AddToLog(String.Format(StringPool.ResourceStrings.TvA(2114), key, ne8.Reb.mpZ().ofN()[key]));
 					// The key is upper-cased before comparison, so its casing in the file does not
 					// matter as long as the constant is upper-case.
 					if (key.ToString().ToUpper().Equals(StringPool.ResourceStrings.TvA(2138)))
@@ -202,7 +202,7 @@ namespace Licensing.Core
 						// A value that does not parse leaves Edition and EditionName unchanged. A
 						// parsed number is cast without checking that it is a defined
 						// FeatureLevel.
-						if (Int32.TryParse(bnI.ConfigStore.KTc().N18()[key].ToString(), out editionsInitType))
+						if (Int32.TryParse(ne8.Reb.mpZ().ofN()[key].ToString(), out editionsInitType))
 						 {
 							this.Edition = (cC0.FeatureLevel) editionsInitType;
 							EditionName = Edition.ToString(StringPool.ResourceStrings.TvA(2158));
@@ -212,7 +212,7 @@ namespace Licensing.Core
 						else
 						 {
 							Loger.AddToLog(StringPool.ResourceStrings.TvA(2226) +
-							               bnI.ConfigStore.KTc().N18()[key].ToString() +
+							               ne8.Reb.mpZ().ofN()[key].ToString() +
 							               StringPool.ResourceStrings.TvA(2302));
 						 }
 					 }
@@ -228,13 +228,13 @@ namespace Licensing.Core
 		 {
 			// Three tiers share one message. Any tier not listed falls through to the default
 			// message.
-			switch (ynQ.LicenseRegistry.bTv().WYF())
+			switch (ne8.Reb.mpZ().iee())
 			 {
-				case RnE.ProductTier.vGR:
+				case LeN.XeU.vGR:
 					return Resources.lAw();
-				case RnE.ProductTier.rGZ:
-				case RnE.ProductTier.xGp:
-				case RnE.ProductTier.eGl:
+				case LeN.XeU.rGZ:
+				case LeN.XeU.xGp:
+				case LeN.XeU.eGl:
 					return Resources.mAX();
 				default:
 					return Resources.UAS();
@@ -263,7 +263,7 @@ namespace Licensing.Core
 		/// <summary>Zwraca datę wygaśnięcia licencji</summary>
 		public DateTime GetExpirationDate()
 		 {
-			return ynQ.LicenseRegistry.bTv().ExpirationDate;
+			return ne8.Reb.mpZ().ExpirationDate;
 		 }
 	}
 }

@@ -1,0 +1,11 @@
+namespace Fe
+{
+	/// <summary>
+	/// Where Encryption puts its random padding.
+	/// </summary>
+	internal enum PadPosition
+	{
+		Before,
+		After
+	}
+}

@@ -1,0 +1,11 @@
+namespace cg
+{
+	/// <summary>
+	/// Which way Encryption scatters the characters of its text.
+	/// </summary>
+	internal enum CipherKind
+	{
+		Out,
+		In
+	}
+}
