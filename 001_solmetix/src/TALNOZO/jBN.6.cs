@@ -224,19 +224,19 @@ namespace TALNOZO
 
                         // The first two components are always read. Their order in the resource
                         // fixes which field gets which value.
-                        QSZ.FHP = new feL(ReadLengthPrefixed(ref I1, streamOut));
-                        QSZ.jHm = new feL(ReadLengthPrefixed(ref I1, streamOut));
+                        QSZ.Modulus = new feL(ReadLengthPrefixed(ref I1, streamOut));
+                        QSZ.Exponent = new feL(ReadLengthPrefixed(ref I1, streamOut));
 
                         // The six further components are read only if more than one byte remains
                         // after the first two. Otherwise those fields keep whatever teT(1024) set.
                         if (I1 < (streamOut).Length - 1)
                         {
-                            QSZ.fHS = new feL(ReadLengthPrefixed(ref I1, streamOut));
-                            QSZ.nHL = new feL(ReadLengthPrefixed(ref I1, streamOut));
-                            QSZ.zHH = new feL(ReadLengthPrefixed(ref I1, streamOut));
-                            QSZ.RHe = new feL(ReadLengthPrefixed(ref I1, streamOut));
-                            QSZ.VHf = new feL(ReadLengthPrefixed(ref I1, streamOut));
-                            QSZ.qHO = new feL(ReadLengthPrefixed(ref I1, streamOut));
+                            QSZ.P = new feL(ReadLengthPrefixed(ref I1, streamOut));
+                            QSZ.Q = new feL(ReadLengthPrefixed(ref I1, streamOut));
+                            QSZ.DP = new feL(ReadLengthPrefixed(ref I1, streamOut));
+                            QSZ.DQ = new feL(ReadLengthPrefixed(ref I1, streamOut));
+                            QSZ.InverseQ = new feL(ReadLengthPrefixed(ref I1, streamOut));
+                            QSZ.D = new feL(ReadLengthPrefixed(ref I1, streamOut));
                         }
                     }
                 }
