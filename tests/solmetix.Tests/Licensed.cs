@@ -1,0 +1,27 @@
+using System;
+using System.Reflection;
+using TALNOZO;
+
+namespace solmetix.Tests
+{
+    /// <summary>
+    /// Puts the licence engine into the state a successful check leaves: the library's
+    /// assembly in the per-assembly cache of granted licences, and the status at Valid.
+    /// Tests call it first; nothing shipped does this.
+    /// </summary>
+    internal static class Licensed
+    {
+        internal static void Grant()
+        {
+            string assembly = typeof(jBN).Assembly.FullName;
+            Type licenseType = typeof(jBN).GetNestedType("iei", BindingFlags.NonPublic);
+            object license = Activator.CreateInstance(licenseType, new object[] { new jBN(), "" });
+            lock (jBN.ax3)
+            {
+                jBN.ax3[assembly] = license;
+                jBN.Qxb[assembly] = true;
+            }
+            ne8.Reb.mpZ().Oef(LeN.XeU.Valid);
+        }
+    }
+}
