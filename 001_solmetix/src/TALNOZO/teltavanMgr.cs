@@ -21,19 +21,19 @@ namespace TALNOZO
 	{
 		#region "Private Dec"
 		/// <summary>
-		/// Shows the licence error message of svGl when exceptMsg is set. With exitApp but no
-		/// exceptMsg, the final G3e call still runs, but without the delayed exit timer or the
+		/// Shows the licence error message of svGl (Bmz) when jmX is set. With zmP but no
+		/// jmX, the final G3e call still runs, but without the delayed exit timer or the
 		/// message.
 		/// </summary>
 		private static void CheckLicEx(FeatureDef svGl)
 		{
-			if (svGl.exceptMsg) {
-				string chkMsg = svGl.exceptMessage;
-				if (svGl.exitApp) {
+			if (svGl.jmX) {
+				string chkMsg = svGl.Bmz;
+				if (svGl.zmP) {
 					if (Yws) {
 						// Armed before the message is shown, so its countdown runs while the
 						// message is up; it first fires after IwJ ms, then every 30000 ms.
-						DelayedExit.exitTimer = new Timer(new TimerCallback(new DelayedExit().Tick), null, IwJ, 30000);
+						ExitTimer.Timer = new Timer(new TimerCallback(new ExitTimer().OnTimer), null, IwJ, 30000);
 					}
 					try {
 						if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
@@ -43,9 +43,9 @@ namespace TALNOZO
 					} catch {
 					}
 				}
-				teltavanMgr.ShowMessage(chkMsg);
+				ShowMessage(chkMsg);
 			}
-			if (svGl.exitApp) {
+			if (svGl.zmP) {
 				try {
 					G3e(i3f(), 1); 
 				} catch {
@@ -54,16 +54,16 @@ namespace TALNOZO
 		}
 
 		/// <summary>
-		/// Same flow as CheckLicEx, driven by customCheck and customMessage; the validators call it
+		/// Same flow as CheckLicEx, driven by am8 and Vmv; the validators call it
 		/// when the licence is full.
 		/// </summary>
 		private static void CheckHost(FeatureDef svGl)
 		{
-			if (svGl.customCheck) {
-                string chkMsg = svGl.customMessage;
-				if (svGl.exitApp) {
+			if (svGl.am8) {
+                string chkMsg = svGl.Vmv;
+				if (svGl.zmP) {
 					if (Yws) {
-						DelayedExit.exitTimer = new Timer(new TimerCallback(new DelayedExit().Tick), null, IwJ, 30000);
+						ExitTimer.Timer = new Timer(new TimerCallback(new ExitTimer().OnTimer), null, IwJ, 30000);
 					}
 					try {
 						if (RuntimeInformation.IsOSPlatform(OSPlatform.Windows))
@@ -73,9 +73,9 @@ namespace TALNOZO
 					} catch {
 					}
 				}
-				teltavanMgr.ShowMessage(chkMsg);
+				ShowMessage(chkMsg);
 			}
-			if (svGl.exitApp) {
+			if (svGl.zmP) {
 				try {
 					G3e(i3f(), 1); 
 				} catch {
@@ -83,7 +83,7 @@ namespace TALNOZO
 			}
 		}
 
-		internal static bool ValidateFloating(byte[] privK, byte[] iv, byte[] data, FeatureDef def1, FeatureDef def2, ref LevelsIS i, bool noMsgFlo)
+		internal static bool o3y(byte[] privK, byte[] iv, byte[] data, FeatureDef def1, FeatureDef def2, ref LevelsIS i, bool noMsgFlo)
         {
             byte[] tmpBts;
             ulong genHdl;
@@ -99,13 +99,13 @@ namespace TALNOZO
                 tmpBts = new byte[8];
                 rndHld.GetBytes(tmpBts);
                 genHdl = BitConverter.ToUInt64(tmpBts, 0);
-                encMachineName = Encoding.Unicode.GetBytes(_Hostname(true, true, true, true, true, true, true));
+                encMachineName = Encoding.Unicode.GetBytes(G3a(true, true, true, true, true, true, true));
                 hostLock = _HostLock();
-                // A non-empty host lock other than PrcCfg.lkEqHdl replaces the computed host name
-                // in the request.
+                // A non-empty host lock other than EBv.bWv (the default id) replaces the computed
+                // host name in the request.
                 if (hostLock != null) {
                     if (hostLock.Length > 0) {
-                        if (hostLock != PrcCfg.lkEqHdl) {
+                        if (hostLock != EBv.bWv) {
                             encMachineName = Encoding.Unicode.GetBytes(hostLock);
                         }
                     }
@@ -124,8 +124,8 @@ namespace TALNOZO
                 Array.Copy(tmpdat, 0, tempBts, 10, 4);
                 Array.Copy(encMachineName, 0, tempBts, 14, encMachineName.Length);
                 Array.Copy(data, 0, tempBts, 14 + encMachineName.Length, data.Length);
-                LocalChannel channel = new LocalChannel(def1.key);
-                response = channel.Exchange(tempBts);
+                HttpLicenseChannel channel = new HttpLicenseChannel(def1.dm9);
+                response = channel.Send(tempBts);
 
                 if (response != null && response.Length != 0 && response[0] == 1) {
                     // Floating License is full
@@ -143,7 +143,7 @@ namespace TALNOZO
                     return false;
                 }
 
-                SymmetricAlgorithm algorithm = CipherFactory.Create();
+                SymmetricAlgorithm algorithm = oBd.YBA.MbI();
                 algorithm.Mode = CipherMode.CBC;
                 ICryptoTransform decryptor = algorithm.CreateDecryptor(privK, iv);
                 MemoryStream msOut = new MemoryStream();
@@ -155,7 +155,7 @@ namespace TALNOZO
                 msOut.Close();
                 cs.Close();
 
-                if (def2.Verify(decrypted)) {
+                if (def2.yPO(decrypted)) {
                     MemoryStream msIn = new MemoryStream(decrypted);
                     BinaryReader br = new BinaryReader(msIn);
                     msIn.Position = 0;
@@ -175,7 +175,7 @@ namespace TALNOZO
                     {
                         // The echoed nonce ties the reply to this request; a reply recorded for
                         // another request fails here.
-                        if (CompareBytes(tmpBts, ftrDta, 0, 1, 8))
+                        if (w3h(tmpBts, ftrDta, 0, 1, 8))
                         {
                             byte[] guid = new byte[16];
                             Array.Copy(ftrDta, 9, guid, 0, 16);
@@ -184,13 +184,13 @@ namespace TALNOZO
                             int time = BitConverter.ToInt32(ftrDta, 29);
                             // Only one floating session exists at a time; the old one is stopped
                             // before it is replaced.
-                            if (FloatingSession.Current != null) {
-                                FloatingSession.Current.Stop();
+                            if (LicenseServerMonitor.Instance != null) {
+                                LicenseServerMonitor.Instance.Stop();
                             }
-                            FloatingSession.Current = new FloatingSession(genHdl, encMachineName, newGuid, port, def1.key, time, def2);
+                            LicenseServerMonitor.Instance = new LicenseServerMonitor(genHdl, encMachineName, newGuid, port, def1.dm9, time, def2);
                             // The period arrives in seconds; 60 gives 60000 ms. Zero fires the
                             // callback once, and a negative value throws, ending in the catch.
-                            FloatingSession.Current.heartbeatTimer = new Timer(new TimerCallback(FloatingSession.Current.Heartbeat), null, time * 1000, time * 1000);
+                            LicenseServerMonitor.Instance.Timer = new Timer(new TimerCallback(LicenseServerMonitor.Instance.OnTimer), null, time * 1000, time * 1000);
                             return true;
                         }
                         // Fake File
@@ -232,31 +232,31 @@ namespace TALNOZO
         {
             try
             {
-                ServerSession.ReleaseAll(true);
+                NetworkLicenseSession.CheckAll(true);
             }
             catch
             {
             }
         }
 
-        internal static bool ValidateServer(byte[] privK, byte[] iv, FeatureDef def1, FeatureDef def2, ref LevelsIS i, bool noMsgFlo, bool stopExisting, out string sessionId, NetworkCredential credential)
+        internal static bool F3C(byte[] privK, byte[] iv, FeatureDef def1, FeatureDef def2, ref LevelsIS i, bool noMsgFlo, bool stopExisting, out string sessionId, NetworkCredential credential)
         {
             sessionId = "";
             try
             {
                 // Hooked once per process so every server session is released at exit.
-                if (!RxV)
+                if (!stateFlag2)
                 {
-                    RxV = true;
+                    stateFlag2 = true;
                     AppDomain.CurrentDomain.ProcessExit += new EventHandler(OnExit);
                 }
                 RandomNumberGenerator rndHld = RandomNumberGenerator.Create();
                 byte[] tmpBts = new byte[8];
                 rndHld.GetBytes(tmpBts);
                 ulong genHdl = BitConverter.ToUInt64(tmpBts, 0);
-                byte[] encHostId = Encoding.Unicode.GetBytes(_Hostname(true, true, true, true, true, true, true));
+                byte[] encHostId = Encoding.Unicode.GetBytes(G3a(true, true, true, true, true, true, true));
                 string hostLock = _HostLock();
-                if (hostLock != null && hostLock.Length > 0 && hostLock != PrcCfg.lkEqHdl) {
+                if (hostLock != null && hostLock.Length > 0 && hostLock != EBv.bWv) {
                     encHostId = Encoding.Unicode.GetBytes(hostLock);
                 }
                 byte[] encMachineName = Encoding.Unicode.GetBytes(Environment.MachineName);
@@ -271,9 +271,9 @@ namespace TALNOZO
                 Array.Copy(encHostId, 0, tempBts, 10, encHostId.Length);
                 tempBts[10 + encHostId.Length] = Convert.ToByte(encMachineName.Length);
                 Array.Copy(encMachineName, 0, tempBts, 11 + encHostId.Length, encMachineName.Length);
-                ServerClient client = new ServerClient(ServerInfo.GetHost(def1.server), ServerInfo.GetPort(def1.server));
+                uBH client = new uBH(ServerInfo.GetHost(def1.fmg), ServerInfo.GetPort(def1.fmg));
                 client.Connect();
-                byte[] response = client.Request(tempBts, 13);
+                byte[] response = client.fwm(tempBts, 13);
 
                 if (response != null && response.Length != 0 && response[0] == 1) {
                     // Floating License is full
@@ -294,7 +294,7 @@ namespace TALNOZO
 
                 // The server reply is only verified, not decrypted, and is read with the same
                 // layout as the floating reply.
-                if (FeatureDef.VerifyData(response)) {
+                if (FeatureDef.jPq(response)) {
                     MemoryStream msIn = new MemoryStream(response);
                     BinaryReader br = new BinaryReader(msIn);
                     msIn.Position = 0;
@@ -305,7 +305,7 @@ namespace TALNOZO
 
                     if (ftrDta.Length != 0 && ftrDta[0] == 0)
                     {
-                        if (CompareBytes(tmpBts, ftrDta, 0, 1, 8))
+                        if (w3h(tmpBts, ftrDta, 0, 1, 8))
                         {
                             byte[] guid = new byte[16];
                             Array.Copy(ftrDta, 9, guid, 0, 16);
@@ -315,13 +315,13 @@ namespace TALNOZO
                             // With stopExisting, all earlier server sessions stop before the new
                             // one is registered; otherwise they keep running beside it.
                             if (stopExisting) {
-                                ServerSession.StopAll();
+                                NetworkLicenseSession.StopAll();
                             }
-                            ServerSession session = new ServerSession(genHdl, encHostId, newGuid, port, def1.server, time, def2, client);
-                            session.server = def1.server;
-                            session.credential = credential;
-                            ServerSession.Register(session.Id, session);
-                            session.heartbeatTimer = new Timer(new TimerCallback(session.Heartbeat), null, time * 1000, time * 1000);
+                            NetworkLicenseSession session = new NetworkLicenseSession(genHdl, encHostId, newGuid, port, def1.fmg, time, def2, client);
+                            session.Name = def1.fmg;
+                            session.Credential = credential;
+                            NetworkLicenseSession.Add(session.Id, session);
+                            session.Timer = new Timer(new TimerCallback(session.Check), null, time * 1000, time * 1000);
                             sessionId = session.Id;
                             return true;
                         }
@@ -356,37 +356,37 @@ namespace TALNOZO
 
         private static void RegisterOfflineCallback(object sender, DoWorkEventArgs e)
         {
-            RegisterOffline(true);
+            p3G(true);
         }
 
-        internal static void RegisterOffline(bool force)
+        internal static void p3G(bool force)
         {
-            // Runs once per process unless forced; Uw7 is set before the work, so a repeat call
-            // made meanwhile is skipped.
-            if (!Uw7 || force)
+            // Runs once per process unless forced; stateFlag1 is set before the work, so a repeat
+            // call made meanwhile is skipped.
+            if (!stateFlag1 || force)
             {
-                Uw7 = true;
+                stateFlag1 = true;
                 string groupName = "";
                 bool flag = false;
                 PrcCfg currentBestCfg = null;
                 try
                 {
-                    groupName = GetGroupName(false);
-                    // Each loader keeps whichever config has the higher version; on a tie the one
+                    groupName = T3u(false);
+                    // Each loader keeps whichever config has the higher dPP; on a tie the one
                     // loaded first stays.
                     LoadCfg(ref currentBestCfg, null, groupName);
-                    LoadCfgFromDrives(ref currentBestCfg, typeof(teltavanMgr), groupName);
+                    r3r(ref currentBestCfg, typeof(jBN), groupName);
                     LoadCfgFromCommon(ref currentBestCfg, null, groupName);
                     // A forced run never reuses stored ids, so it always recomputes and saves
-                    // them. hostIds must hold three backslash-separated parts; fewer throw, are
-                    // caught, and leave flag false.
-                    if (!force && currentBestCfg != null && currentBestCfg.hostIds != null && currentBestCfg.hostIds.Length > 0)
+                    // them. company (the stored ids) must hold three backslash-separated parts;
+                    // fewer throw, are caught, and leave flag false.
+                    if (!force && currentBestCfg != null && currentBestCfg.company != null && currentBestCfg.company.Length > 0)
                     {
-                        string[] array = currentBestCfg.hostIds.Split(new char[1] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
+                        string[] array = currentBestCfg.company.Split(new char[1] { '\\' }, StringSplitOptions.RemoveEmptyEntries);
                         TxK = array[0].Trim();
                         LxB = array[1].Trim();
                         cxv = array[2].Trim();
-                        exz = Encoding.Unicode.GetString(Convert.FromBase64String(currentBestCfg.CryptoOfflineEF));
+                        exz = Encoding.Unicode.GetString(Convert.FromBase64String(currentBestCfg.extra));
                         flag = true;
                     }
                 }
@@ -394,15 +394,15 @@ namespace TALNOZO
                 {
                 }
                 // This expiry code discards the stored ids, so fresh ones are computed and saved.
-                if (GetExpiryCode() == Fxw)
+                if (L3q() == Fxw)
                 {
                     flag = false;
                 }
                 if (!flag)
                 {
-                    TxK = _HostnameTertiary(true, true, true, true, true, true, false);
-                    LxB = _HostnameSecondary(true, true, true, true, true, true, false);
-                    cxv = _Hostname(true, true, true, true, true, true, false);
+                    TxK = M3p(true, true, true, true, true, true, false);
+                    LxB = S3N(true, true, true, true, true, true, false);
+                    cxv = G3a(true, true, true, true, true, true, false);
                     // exz takes the first non-empty of Pwy, Bwb and Swc; if all are empty it keeps
                     // its current value.
                     if (Pwy != null && Pwy.Length > 0)
@@ -421,18 +421,18 @@ namespace TALNOZO
                     {
                         currentBestCfg = new PrcCfg();
                     }
-                    currentBestCfg.hostIds = TxK + "\\" + LxB + "\\" + cxv;
-                    currentBestCfg.CryptoOfflineEF = Convert.ToBase64String(Encoding.Unicode.GetBytes(exz));
-                    SavePrcCfg(ref currentBestCfg, typeof(teltavanMgr), false, groupName);
+                    currentBestCfg.company = TxK + "\\" + LxB + "\\" + cxv;
+                    currentBestCfg.extra = Convert.ToBase64String(Encoding.Unicode.GetBytes(exz));
+                    g3x(ref currentBestCfg, typeof(jBN), false, groupName);
                 }
-                lock (qwk)
+                lock (stateLock)
                 {
                     // The watcher starts only once, and only when stored ids were reused on a
                     // non-forced run; it polls every 500 ms.
-                    if (!force && flag && !Bw9)
+                    if (!force && flag && !stateFlag4)
                     {
-                        Bw9 = true;
-                        OfflineWatcher.watchTimer = new Timer(new TimerCallback(OfflineWatcher.ProcessOffline), null, 500, 500);
+                        stateFlag4 = true;
+                        ShutdownTimer.Timer = new Timer(new TimerCallback(ShutdownTimer.OnTimer), null, 500, 500);
                         LgcMgr.OnClose += new LgcMgr.CloseHandler(AppClosing);
                     }
                 }
@@ -457,7 +457,7 @@ namespace TALNOZO
             }
         }
 
-		internal static bool CheckEx(int rep, FeatureDef def, ref bool match1, ref bool match2,
+		internal static bool M3n(int rep, FeatureDef def, ref bool match1, ref bool match2,
             ref bool match3, ref bool match4, ref bool match5, ref bool match6)
 		{
 			// Cleared first so every failure path reports no matches.
@@ -468,13 +468,13 @@ namespace TALNOZO
 			match5 = false;
 			match6 = false;
 
-            string host = _Hostname(def.lock1, def.lock2,
-                def.lock3, def.lock4, def.lock5, def.lock6, true);
+            string host = G3a(def.TmZ, def.Mm5,
+                def.tmJ, def.Wmj, def.pm4, def.XmM, true);
 
-            // Off Windows there is no tolerance: the whole id must equal def.hostLock, and every
+            // Off Windows there is no tolerance: the whole id must equal def.gmh, and every
             // match flag follows that result.
             if (!RuntimeInformation.IsOSPlatform(OSPlatform.Windows)) {
-				if (def.hostLock == host) {
+				if (def.gmh == host) {
 					match1 = true;
 					match2 = true;
 					match3 = true;
@@ -486,136 +486,136 @@ namespace TALNOZO
 				return false;
 			}
 			// On Windows the id must be 29 characters: six 4-character groups starting at offsets
-			// 0, 5, 10, 15, 20 and 25. def.hostLock must be at least as long, or Substring throws
+			// 0, 5, 10, 15, 20 and 25. def.gmh must be at least as long, or Substring throws
 			// out of this method. Only locked groups add to sN, but the match flags are set for
 			// every group, locked or not.
 			if (host.Length == 29) {
 				// Compute Tol
 				int sN = 0;
-				if (def.lock5 && def.hostLock.Substring (0, 4) != host.Substring (0, 4)) {
+				if (def.pm4 && def.gmh.Substring (0, 4) != host.Substring (0, 4)) {
 					sN = sN + 1;
 				}
 
-				if (def.hostLock.Substring (0, 4) == host.Substring (0, 4)) {
+				if (def.gmh.Substring (0, 4) == host.Substring (0, 4)) {
 					match5 = true;
 				}
 
-				if (def.lock1 && def.hostLock.Substring (5, 4) != host.Substring (5, 4)) {
+				if (def.TmZ && def.gmh.Substring (5, 4) != host.Substring (5, 4)) {
 					sN = sN + 1;
 				}
 
-				if (def.hostLock.Substring (5, 4) == host.Substring (5, 4)) {
+				if (def.gmh.Substring (5, 4) == host.Substring (5, 4)) {
 					match1 = true;
 				}
 
-				// A stored group for which _Host returns true counts as matching whatever this
-				// machine reports; the group at offset 20 gets the same treatment through IsEt3.
-				if (def.lock2 && def.hostLock.Substring (10, 4) != host.Substring (10, 4) && !_Host(def.hostLock.Substring (10, 4))) {
+				// A stored group for which CxD returns true counts as matching whatever this
+				// machine reports; the group at offset 20 gets the same treatment through lxc.
+				if (def.Mm5 && def.gmh.Substring (10, 4) != host.Substring (10, 4) && !CxD(def.gmh.Substring (10, 4))) {
 					sN = sN + 1;
 				}
 
-				if (def.hostLock.Substring (10, 4) == host.Substring (10, 4)) {
+				if (def.gmh.Substring (10, 4) == host.Substring (10, 4)) {
 					match2 = true;
-				} else if (_Host(def.hostLock.Substring (10, 4))) {
+				} else if (CxD(def.gmh.Substring (10, 4))) {
 					match2 = true;
 				}
 
-				if (def.lock3 && def.hostLock.Substring (15, 4) != host.Substring (15, 4)) {
+				if (def.tmJ && def.gmh.Substring (15, 4) != host.Substring (15, 4)) {
 					sN = sN + 1;
 				}
 
-				if (def.hostLock.Substring (15, 4) == host.Substring (15, 4)) {
+				if (def.gmh.Substring (15, 4) == host.Substring (15, 4)) {
 					match3 = true;
 				}
 
-				if (def.lock4 && def.hostLock.Substring (20, 4) != host.Substring (20, 4) && !IsEt3 (def.hostLock.Substring (20, 4))) {
+				if (def.Wmj && def.gmh.Substring (20, 4) != host.Substring (20, 4) && !lxc(def.gmh.Substring (20, 4))) {
 					sN = sN + 1;
 				}
 
-				if (def.hostLock.Substring (20, 4) == host.Substring (20, 4)) {
+				if (def.gmh.Substring (20, 4) == host.Substring (20, 4)) {
 					match4 = true;
-				} else if (IsEt3(def.hostLock.Substring (20, 4))) {
+				} else if (lxc(def.gmh.Substring (20, 4))) {
 					match4 = true;
 				}
 
-				if (def.lock6 && def.hostLock.Substring (25, 4) != host.Substring (25, 4)) {
+				if (def.XmM && def.gmh.Substring (25, 4) != host.Substring (25, 4)) {
 					sN = sN + 1;
 				}
 
-				if (def.hostLock.Substring (25, 4) == host.Substring (25, 4)) {
+				if (def.gmh.Substring (25, 4) == host.Substring (25, 4)) {
 					match6 = true;
 				}
 
                         // Tolerance only decides whether the secondary and tertiary ids are tried;
-                        // the final pass or fail uses rep. Example: with tolerance 1 and rep 1,
-                        // two locked groups differing on the primary id give sN 2, so the
+                        // the final pass or fail uses rep. Example: with tolerance (dmc) 1 and rep
+                        // 1, two locked groups differing on the primary id give sN 2, so the
                         // secondary id is tried; if it differs in one locked group, sN becomes 1
                         // and the check passes.
-                        if (def.tolerance - sN < 0) {
-                            host = _HostnameSecondary(def.lock1, def.lock2,
-                                def.lock3, def.lock4, def.lock5, def.lock6, true);
+                        if (def.dmc - sN < 0) {
+                            host = S3N(def.TmZ, def.Mm5,
+                                def.tmJ, def.Wmj, def.pm4, def.XmM, true);
 
-                            // The fallback ids skip the _Host and IsEt3 exceptions and leave the
+                            // The fallback ids skip the CxD and lxc exceptions and leave the
                             // match flags as set from the primary id. If a fallback id is not 29
                             // characters, sN keeps its previous count.
                             if (host.Length == 29) {
                                 sN = 0;
-                                if (def.lock5 && def.hostLock.Substring (0, 4) != host.Substring (0, 4)) {
+                                if (def.pm4 && def.gmh.Substring (0, 4) != host.Substring (0, 4)) {
                                     sN++;
                                 }
-                                if (def.lock1 && def.hostLock.Substring (5, 4) != host.Substring (5, 4)) {
+                                if (def.TmZ && def.gmh.Substring (5, 4) != host.Substring (5, 4)) {
                                     sN++;
                                 }
-                                if (def.lock2 && def.hostLock.Substring (10, 4) != host.Substring (10, 4)) {
+                                if (def.Mm5 && def.gmh.Substring (10, 4) != host.Substring (10, 4)) {
                                     sN++;
                                 }
-                                if (def.lock3 && def.hostLock.Substring (15, 4) != host.Substring (15, 4)) {
+                                if (def.tmJ && def.gmh.Substring (15, 4) != host.Substring (15, 4)) {
                                     sN++;
                                 }
-                                if (def.lock4 && def.hostLock.Substring (20, 4) != host.Substring (20, 4)) {
+                                if (def.Wmj && def.gmh.Substring (20, 4) != host.Substring (20, 4)) {
                                     sN++;
                                 }
-                                if (def.lock6 && def.hostLock.Substring (25, 4) != host.Substring (25, 4)) {
+                                if (def.XmM && def.gmh.Substring (25, 4) != host.Substring (25, 4)) {
                                     sN++;
                                 }
                             }
 
-                            if (def.tolerance - sN < 0) {
+                            if (def.dmc - sN < 0) {
                                 // Get Tertiary
-                                host = _HostnameTertiary(def.lock1, def.lock2,
-                                    def.lock3, def.lock4, def.lock5, def.lock6, true);
+                                host = M3p(def.TmZ, def.Mm5,
+                                    def.tmJ, def.Wmj, def.pm4, def.XmM, true);
 
                                 if (host.Length == 29) {
                                     sN = 0;
-                                    if (def.lock5 && def.hostLock.Substring(0, 4) != host.Substring(0, 4)) {
+                                    if (def.pm4 && def.gmh.Substring(0, 4) != host.Substring(0, 4)) {
                                         sN++;
                                     }
-                                    if (def.lock1 && def.hostLock.Substring(5, 4) != host.Substring(5, 4)) {
+                                    if (def.TmZ && def.gmh.Substring(5, 4) != host.Substring(5, 4)) {
                                         sN++;
                                     }
-                                    if (def.lock2 && def.hostLock.Substring(10, 4) != host.Substring(10, 4)) {
+                                    if (def.Mm5 && def.gmh.Substring(10, 4) != host.Substring(10, 4)) {
                                         sN++;
                                     }
-                                    if (def.lock3 && def.hostLock.Substring(15, 4) != host.Substring(15, 4)) {
+                                    if (def.tmJ && def.gmh.Substring(15, 4) != host.Substring(15, 4)) {
                                         sN++;
                                     }
-                                    if (def.lock4 && def.hostLock.Substring(20, 4) != host.Substring(20, 4)) {
+                                    if (def.Wmj && def.gmh.Substring(20, 4) != host.Substring(20, 4)) {
                                         sN++;
                                     }
-                                    if (def.lock6 && def.hostLock.Substring(25, 4) != host.Substring(25, 4)) {
+                                    if (def.XmM && def.gmh.Substring(25, 4) != host.Substring(25, 4)) {
                                         sN++;
                                     }
                                 }
 
-                                if (def.tolerance - sN < 0)
+                                if (def.dmc - sN < 0)
                                 {
                                     // No 4th
                                     host = _HostLock();
-                                    if (def.hostLock == host)
+                                    if (def.gmh == host)
                                     {
                                         // An exact host lock match clears all mismatches, except
-                                        // when the lock equals PrcCfg.lkEqHdl.
-                                        if (host != PrcCfg.lkEqHdl)
+                                        // when the lock is the default id EBv.bWv.
+                                        if (host != EBv.bWv)
                                         {
                                             sN = 0;
                                         }
@@ -634,7 +634,7 @@ namespace TALNOZO
 			return true;
 		}
 
-        internal static void OfflineToStream(ref PrcCfg cfg, string group, bool ask)
+        internal static void e3Y(ref PrcCfg cfg, string group, bool ask)
         {
             if (ask)
             {
@@ -647,7 +647,7 @@ namespace TALNOZO
 		{
 		}
 
-		internal static void LoadCfgFromDrives(ref PrcCfg cfg, Type type, string targetName)
+		internal static void r3r(ref PrcCfg cfg, Type type, string targetName)
 		{
 			string fileName = uw2;
 			// A null or empty targetName falls back to uw2.
@@ -658,15 +658,15 @@ namespace TALNOZO
 				// Location is empty for an assembly loaded from bytes, which skips this source.
 				if (type.Assembly.Location.ToString().Length > 0 && File.Exists(type.Assembly.Location.ToString())) {
                     PrcCfg newCfg = new PrcCfg();
-                    string fileRead = ReadCfgFile(Path.GetDirectoryName(type.Assembly.Location.ToString()), fileName);
+                    string fileRead = c3K(Path.GetDirectoryName(type.Assembly.Location.ToString()), fileName);
                     if (fileRead != null && fileRead.Length > 0)
                     {
-                        newCfg.LoadEncrypted(fileRead, PxX, exN);
+                        newCfg.Load(fileRead, PxX, exN);
                         if (cfg == null)
                         {
                             cfg = newCfg;
                         }
-                        if (newCfg.version > cfg.version)
+                        if (newCfg.dPP > cfg.dPP)
                         {
                             cfg = newCfg;
                         }
@@ -720,15 +720,15 @@ namespace TALNOZO
                     if (dirVs.Length > 0) {
                         try {
                             PrcCfg newCfg = new PrcCfg();
-                            string fileRead = ReadCfgFile(dirVs[0], targetFile);
+                            string fileRead = c3K(dirVs[0], targetFile);
                             if (fileRead != null && fileRead.Length > 0)
                             {
-                                newCfg.LoadEncrypted(fileRead, PxX, exN);
+                                newCfg.Load(fileRead, PxX, exN);
                                 if (cfg == null)
                                 {
                                     cfg = newCfg;
                                 }
-                                if (newCfg.version > cfg.version)
+                                if (newCfg.dPP > cfg.dPP)
                                 {
                                     cfg = newCfg;
                                 }
@@ -746,7 +746,7 @@ namespace TALNOZO
 
 		}
 
-        internal static void SaveOfflineToStream(ref PrcCfg cfg, string group, bool ask)
+        internal static void h3b(ref PrcCfg cfg, string group, bool ask)
         {
             // uw2 is loaded before Pw1, so on equal versions the uw2 copy stays.
             LoadCfgFromCommon(ref cfg, group, uw2);
@@ -759,24 +759,24 @@ namespace TALNOZO
 		internal static void LoadCfgFromCommon(ref PrcCfg cfg, string targetName, string fileName)
 		{
 			try {
-                string group = Folders.MainDir;
+                string group = EBv.xWX;
                 // targetName picks the subfolder under common application data; null means
-                // Folders.MainDir.
+                // EBv.xWX.
                 if (targetName != null) {
 					group = targetName;
 				}
 				// The path is plain concatenation, so group and fileName must carry their own
-				// separators. The file holds the encrypted text as UTF-16, as SavePrcCfg writes
+				// separators. The file holds the encrypted text as UTF-16, as g3x writes
 				// it.
 				if (File.Exists(Environment.GetFolderPath (Environment.SpecialFolder.CommonApplicationData) + group + fileName)) {
                     PrcCfg newCfg = new PrcCfg();
-                    newCfg.LoadEncrypted(Encoding.Unicode.GetString(ReadFileBytes(Environment.GetFolderPath (Environment.SpecialFolder.CommonApplicationData) + group + fileName))
+                    newCfg.Load(Encoding.Unicode.GetString(Y3z(Environment.GetFolderPath (Environment.SpecialFolder.CommonApplicationData) + group + fileName))
                                     , PxX, exN);
                     if (cfg == null)
                     {
                         cfg = newCfg;
                     }
-                    if (newCfg.version > cfg.version)
+                    if (newCfg.dPP > cfg.dPP)
                     {
                         cfg = newCfg;
                     }
@@ -785,7 +785,7 @@ namespace TALNOZO
 			}
 		}
 
-		internal static void SavePrcCfg(ref PrcCfg cfg, Type type, bool usedInIndividual, string targetName)
+		internal static void g3x(ref PrcCfg cfg, Type type, bool usedInIndividual, string targetName)
 		{
             string fileName = uw2;
 			if (targetName != null && targetName.Length > 0) {
@@ -794,7 +794,7 @@ namespace TALNOZO
 			// Each target has its own try, so one failing write does not stop the others.
 			try {
 				if (type.Assembly.Location.ToString().Length > 0 && File.Exists(type.Assembly.Location.ToString())) {
-					WriteCfgFile(Path.GetDirectoryName(type.Assembly.Location.ToString()), fileName, cfg.ToEncrypted(PxX, exN));
+					F3V(Path.GetDirectoryName(type.Assembly.Location.ToString()), fileName, cfg.Save(PxX, exN));
 				}
 			} catch {
 			}
@@ -805,7 +805,7 @@ namespace TALNOZO
                     ascV &= 0xf;
 				}
 				ascV += 64;
-				string encrypted = cfg.ToEncrypted(PxX, exN);
+				string encrypted = cfg.Save(PxX, exN);
 				SaveCfgToFolder(Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments), fileName, encrypted, ascV);
 				foreach (System.IO.DriveInfo drive in System.IO.DriveInfo.GetDrives()) {
 					try {
@@ -823,10 +823,10 @@ namespace TALNOZO
             try
             {
                 // FileMode.Create overwrites any earlier file. This copy always goes under
-                // Folders.MainDir, whatever group the loaders were given.
-                FileStream fs = new FileStream(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + Folders.MainDir + fileName, FileMode.Create
+                // EBv.xWX, whatever group the loaders were given.
+                FileStream fs = new FileStream(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + EBv.xWX + fileName, FileMode.Create
                 ,                                          FileAccess.ReadWrite);
-                byte[] info = Encoding.Unicode.GetBytes(cfg.ToEncrypted(PxX, exN));
+                byte[] info = Encoding.Unicode.GetBytes(cfg.Save(PxX, exN));
                 fs.Write(info, 0, info.Length);
                 fs.Close();
             }
@@ -853,7 +853,7 @@ namespace TALNOZO
                     {
                         try
                         {
-                            WriteCfgFile(dirVs[0], obj, str);
+                            F3V(dirVs[0], obj, str);
                             // Unlike loading, a failed write moves on to the next letter; the
                             // first successful write ends the scan.
                             break;
