@@ -1,6 +1,4 @@
-using BKLxuxOV2GlmXA1rif;
-using joo;
-using Y4h;
+using O8Ue8bCrfgDMebx1pA = TALNOZO.jBN;
 
 namespace G4q
 {
@@ -11,10 +9,10 @@ namespace G4q
         /// </summary>
         public static string MdT(bool a, bool b, bool c, bool d, bool e, bool f)
         {
-            lock (O8Ue8bCrfgDMebx1pA.xIjreqqOEM)
+            lock (O8Ue8bCrfgDMebx1pA.dx6)
             {
-                O8Ue8bCrfgDMebx1pA.s526eZqOuK(false);
-                return O8Ue8bCrfgDMebx1pA.cla6PiceU3(a, c, d, b, e, f);
+                O8Ue8bCrfgDMebx1pA.p3G(false);
+                return O8Ue8bCrfgDMebx1pA.Y3X(a, c, d, b, e, f);
             }
         }
 
@@ -25,15 +23,15 @@ namespace G4q
         public static void Cdp(string a, out bool b, out bool c, out bool d, out bool e, out bool f, out bool g)
         {
             // All six flags are always true. Only the string a varies between calls.
-            var hMa = new O8Ue8bCrfgDMebx1pA.dAHBiuSdZnC4j67WnX
+            var hMa = new O8Ue8bCrfgDMebx1pA.CBc
             {
-                hQ10MKyVjX = true,
-                Sxy0TmXgEQ = true,
-                CVx0penBeM = true,
-                oCP0Ocnhax = true,
-                X620rHWUCt = true,
-                u2p0UidUC6 = true,
-                l2P0lZFGiD = a
+                TmZ = true,
+                Mm5 = true,
+                tmJ = true,
+                Wmj = true,
+                pm4 = true,
+                XmM = true,
+                gmh = a
             };
             bool c1 = false;
             bool c2 = false;
@@ -41,7 +39,7 @@ namespace G4q
             bool c4 = false;
             bool c5 = false;
             bool c6 = false;
-            O8Ue8bCrfgDMebx1pA.TQv6ndC6Yl(0, hMa, ref c1, ref c2, ref c3, ref c4, ref c5, ref c6);
+            O8Ue8bCrfgDMebx1pA.M3n(0, hMa, ref c1, ref c2, ref c3, ref c4, ref c5, ref c6);
             b = c1;
             c = c4;
             d = c2;
@@ -57,7 +55,7 @@ namespace eoa
     internal class BoJ
     {
         /// <summary>
-        /// This shared field is reset and read back under the jJ2rVKVB1x lock, so concurrent YMC or
+        /// This shared field is reset and read back under the Rxr lock, so concurrent YMC or
         /// jMF calls do not mix values.
         /// </summary>
         internal static string VMB = "";
@@ -79,13 +77,13 @@ namespace eoa
 
         public static string YMC()
         {
-            lock (O8Ue8bCrfgDMebx1pA.jJ2rVKVB1x)
+            lock (O8Ue8bCrfgDMebx1pA.Rxr)
             {
                 VMB = "";
-                new O8Ue8bCrfgDMebx1pA().PFb6jjgltW(null, typeof (BoJ), null, true, false, true, false, "", "", null, false, false, false);
-                ko4.hM4().xdf(k4c.VCL);
-                ko4.hM4().Sd5(k4c.VCL);
-                ko4.hM4().Sdk(k4c.VCL);
+                new O8Ue8bCrfgDMebx1pA().J3o(null, typeof (BoJ), null, true, false, true, false, "", "", null, false, false, false);
+                ne8.Reb.mpZ().Oef(LeN.XeU.VCL);
+                ne8.Reb.mpZ().xeq(LeN.XeU.VCL);
+                ne8.Reb.mpZ().EeN(LeN.XeU.VCL);
                 return VMB;
             }
         }
@@ -95,31 +93,31 @@ namespace eoa
         /// </summary>
         public static string jMF(bool a, bool b, bool c, bool d, bool e, bool f)
         {
-            lock (O8Ue8bCrfgDMebx1pA.jJ2rVKVB1x)
+            lock (O8Ue8bCrfgDMebx1pA.Rxr)
             {
                 VMB = "";
-                new O8Ue8bCrfgDMebx1pA().PFb6jjgltW(null, typeof (BoJ), null, true, false, true, false,
-                    O8Ue8bCrfgDMebx1pA.cla6PiceU3(a, b, c, d, e, f), "", null, false, false, false);
-                ko4.hM4().xdf(k4c.VCL);
-                ko4.hM4().Sd5(k4c.VCL);
-                ko4.hM4().Sdk(k4c.VCL);
+                new O8Ue8bCrfgDMebx1pA().J3o(null, typeof (BoJ), null, true, false, true, false,
+                    O8Ue8bCrfgDMebx1pA.Y3X(a, b, c, d, e, f), "", null, false, false, false);
+                ne8.Reb.mpZ().Oef(LeN.XeU.VCL);
+                ne8.Reb.mpZ().xeq(LeN.XeU.VCL);
+                ne8.Reb.mpZ().EeN(LeN.XeU.VCL);
                 return VMB;
             }
         }
 
         public static bool WMr(string a)
         {
-            lock (O8Ue8bCrfgDMebx1pA.jJ2rVKVB1x)
+            lock (O8Ue8bCrfgDMebx1pA.Rxr)
             {
-                var vtK = new O8Ue8bCrfgDMebx1pA().PFb6jjgltW(null, typeof (BoJ), null, true, false, false, true, a, "", null,
+                var vtK = new O8Ue8bCrfgDMebx1pA().J3o(null, typeof (BoJ), null, true, false, false, true, a, "", null,
                     false, false, false);
-                // The three ko4 calls run only when PFb6jjgltW returns non-null. That is the only
+                // The three status calls run only when J3o returns non-null. That is the only
                 // case that returns true.
                 if (vtK != null)
                 {
-                    ko4.hM4().xdf(k4c.mgY);
-                    ko4.hM4().Sd5(k4c.mgY);
-                    ko4.hM4().Sdk(k4c.mgY);
+                    ne8.Reb.mpZ().Oef(LeN.XeU.mgY);
+                    ne8.Reb.mpZ().xeq(LeN.XeU.mgY);
+                    ne8.Reb.mpZ().EeN(LeN.XeU.mgY);
                     return true;
                 }
 
@@ -136,8 +134,8 @@ namespace QoY
 		public static byte[] pMs(string a, byte[] b)
 		{
 			// A new instance is built from a on every call, so no state is shared between calls.
-			var grQ = new BKLxuxOV2GlmXA1rif.O8Ue8bCrfgDMebx1pA.mPneOLP54gdL1hYwVM(a);
-			return grQ.ifgCDEN2kB(b);
+			var grQ = new O8Ue8bCrfgDMebx1pA.HttpLicenseChannel(a);
+			return grQ.Send(b);
 		}
 	}
 }

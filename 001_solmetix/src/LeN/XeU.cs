@@ -6,12 +6,14 @@ namespace LeN
 	/// </summary>
 	internal enum XeU
 	{
+		mgY = 0,
 		Valid = 1,
 		htm = 3,
 		vGR = 4,
 		rGZ = 5,
 		xGp = 6,
 		eGl = 7,
+		VCL = 8,
 		oem = 9,
 		flFull = 10,
 		err = 11,

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
 
@@ -7,11 +6,6 @@ namespace TALNOZO
 {
 	internal partial class jBN : LicenseProvider
 	{
-		/// <summary>Licence granted per assembly full name, and whether it was found valid.</summary>
-		internal static Hashtable ax3 = new Hashtable();
-
-		internal static Hashtable Qxb = new Hashtable();
-
 		/// <summary>Prefix of the key and state names in use, and the alternative one.</summary>
 		internal static string UxA = "";
 
@@ -23,36 +17,13 @@ namespace TALNOZO
 		/// <summary>Bytes of the licence that was accepted.</summary>
 		internal static byte[] QxW = new byte[0];
 
-		/// <summary>Arm the delayed exit before a violation message.</summary>
-		internal static bool Yws;
-
 		/// <summary>Licence-key code and state file name of this machine.</summary>
 		internal static string Pw1 = "";
 
 		internal static string uw2 = "";
 
-		/// <summary>Hardware ids recorded offline, read back by the id builders.</summary>
-		internal static string TxK;
-
-		internal static string LxB;
-
-		internal static string cxv;
-
-		internal static string exz;
-
-		/// <summary>Id computed off Windows, and whether it is cached.</summary>
-		internal static string lwM;
-
-		internal static bool Qw4;
-
 		/// <summary>Path of the running program.</summary>
 		internal static string xw5;
-
-		/// <summary>Taken while a hardware id is built.</summary>
-		internal static object dx6 = new object();
-
-		/// <summary>Set when the application is closing.</summary>
-		internal static bool MwQ;
 
 		/// <summary>Mask of the next bit NextBool hands out; 1 draws a new word.</summary>
 		private uint bx8 = 1u;

@@ -429,8 +429,8 @@ namespace TALNOZO
 		private static bool wwF = false;
 		private static string lwr = "";
 		private static bool mw6 = false;
-		private static string optionalText = null;
-		private static bool optionalFlag = false;
+		private static string lwM = null;
+		private static bool Qw4 = false;
 		private static string extraText = "";
 		internal static string sharedText1 = "";
 		internal static string sharedText2 = "";
@@ -452,23 +452,23 @@ namespace TALNOZO
 		internal static string infoText1 = "";
 		internal static string infoText2 = "";
 		internal static object Rxr = new object();
-		internal static object syncRoot2 = new object();
-		private static System.Collections.SortedList sortedList1 = new System.Collections.SortedList();
-		private static SortedList sortedList2 = new SortedList();
+		internal static object dx6 = new object();
+		internal static System.Collections.SortedList ax3 = new System.Collections.SortedList();
+		internal static SortedList Qxb = new SortedList();
 		private static bool isChecking = false;
 		private static System.Timers.Timer NxE;
 		private static System.DateTime qxu;
 		private static byte[] workBuffer = new byte[0];
 		private static bool stateFlag1 = false;
-		private static string stateText1 = string.Empty;
-		private static string stateText2 = string.Empty;
-		private static string stateText3 = string.Empty;
-		private static string stateText4 = string.Empty;
+		private static string TxK = string.Empty;
+		private static string LxB = string.Empty;
+		private static string cxv = string.Empty;
+		private static string exz = string.Empty;
 		private static bool stateFlag2 = false;
-		private static bool stateFlag3 = false;
+		private static bool MwQ = false;
 		private static object stateLock = new object();
 		private static bool stateFlag4 = false;
-		internal static bool sharedFlag = false;
+		internal static bool Yws = false;
 
 		[DllImport("user32.dll", EntryPoint = "MessageBox", CharSet = CharSet.Auto)]
 		public static extern int b3P(IntPtr hWnd, string text, string caption, int type);
