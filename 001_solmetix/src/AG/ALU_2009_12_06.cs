@@ -12,7 +12,7 @@ namespace AG
 {
     namespace CAC
     {
-        [CACPDF417Parser("Common Access Card PDF 417", Priority = 1, Guid = "{2B85CD82-34DD-407B-A7B9-0472CB0AD525}")]
+        [ParserAttributes.ParserRegistration("Common Access Card PDF 417", Priority = 1, Guid = "{2B85CD82-34DD-407B-A7B9-0472CB0AD525}")]
         sealed class ALU_2009_12_06 : BaseCacPaser
         {
             public override ParserResult Parse(string mb_source, string data)

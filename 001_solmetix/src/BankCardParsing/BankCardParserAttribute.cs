@@ -82,7 +82,7 @@ namespace BankCardParsing
                 this.countryCode = value;
             }
         }
-        public string Region
+        public string JC
         {
             get
             {

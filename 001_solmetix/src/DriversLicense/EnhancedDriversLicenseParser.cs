@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using AG;
-using I66;
 using IdParser;
 using App.Parsing;
 using App.Validation;
@@ -14,7 +13,7 @@ using Licensing2;
 namespace DriversLicense
 {
     [LicenseProvider(typeof(HardwareLicenseProvider))]
-    [I66.ParserInfo("Enhanced Drivers License", Priority = 2, Guid = "{8BC8A554-9719-4ED9-A457-C209E40F5A38}")]
+    [ParsersV3.Attributes.ParserType("Enhanced Drivers License", Priority = 2, Guid = "{8BC8A554-9719-4ED9-A457-C209E40F5A38}")]
     class EnhancedDriversLicenseParser : TokenParserBase
     {
         protected string FirstLine = null;

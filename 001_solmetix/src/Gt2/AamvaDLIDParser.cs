@@ -8,6 +8,7 @@ using AG;
 using AG.IDFormatValidity;
 using AG.AamvaPDF417;
 using AG.AamvaPDF417.Postprocess;
+using SubfileDesignator = AG.AamvaPDF417.SubfileDesignator;
 using Yn;
 using gts;
 using BL;
@@ -17,7 +18,7 @@ using PMw;
 
 namespace Gt2
 {
-    [XMLPresenter("AAMVA DL/ID", Priority = 1, Guid = "{CA7A55C0-8351-475F-92D0-463B628C8885}")]
+    [ParserAttributes.ParserRegistration("AAMVA DL/ID", Priority = 1, Guid = "{CA7A55C0-8351-475F-92D0-463B628C8885}")]
     class AamvaDLIDParser : AamvaPDFParser, ITrackStringParser
     {
         #region Variables
@@ -194,7 +195,7 @@ namespace Gt2
                     ValidateClass(ValidatorReasons.LINE_SEPARATORS_ADDED, AamvaPDFArgumentConstant.LINE_SEPARATORS_ADDED, m_IssuingCountry, true, m_TypeDocument, 25);
 
                 if (AuthinticationErrors != null)
-                    pres.SetLicenseAnalyzerResults(AuthinticationErrors); 
+                    pres.ValidCodesAfterParse = AuthinticationErrors; 
 
                 pres.ExpectedLengthOfTrackString = m_ExpectedLengthOfTrackString;
                 pres.ActualLengthOfTrackString = m_TrackString.Length;

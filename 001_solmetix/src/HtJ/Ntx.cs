@@ -4,11 +4,11 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using AG;
 using cWP;
-using TtP;
+using Drivers.Identity.VerifiedHealthCardParser.Attributes;
 
 namespace HtJ
 {
-    [IVz("Panama", Priority = 1, Guid = "{6A6E1C22-18F2-4F9A-8E11-82B1642339FA}", CountryCode = "PAN")]
+    [ParserInfo("Panama", Priority = 1, Guid = "{6A6E1C22-18F2-4F9A-8E11-82B1642339FA}", CountryCode = "PAN")]
     internal partial class Ntx : zz
     {
         protected Dictionary<string, string> fields;

@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 
 namespace ItA
 {
-    [TtP.IVz("Guatemala", Priority = 1, Guid = "{7F5356D8-0AEB-40FA-AD73-9916337A21B1}", CountryCode = "GTM")]
+    [Drivers.Identity.VerifiedHealthCardParser.Attributes.ParserInfo("Guatemala", Priority = 1, Guid = "{7F5356D8-0AEB-40FA-AD73-9916337A21B1}", CountryCode = "GTM")]
     [LicenseProviderAttribute(typeof(TALNOZO.jBN))]
     internal partial class Wtr : cWP.zz
     {

@@ -10,7 +10,7 @@ using zS;
 
 namespace LVf
 {
-    [GV7.GVw("AAMVA DL/ID 2000", Priority = 2, Guid = "{C6314828-E84B-4DEC-AD3D-59E0242E085F}")]
+    [DriverLicenseMagneticStripeParser("AAMVA DL/ID 2000", Priority = 2, Guid = "{C6314828-E84B-4DEC-AD3D-59E0242E085F}")]
     [System.ComponentModel.LicenseProviderAttribute(typeof(TALNOZO.jBN))]
 
     internal sealed class XV5 : WVp.lVt, cWP.zz

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using AG;
-using I66;
 using IdParser;
 using App.Parsing;
 using App.Validation;
@@ -18,7 +17,7 @@ namespace MachineReadablePassport
     /// before the first instance is used.
     /// </summary>
     [LicenseProvider(typeof(HardwareLicenseProvider))]
-    [I66.ParserInfo("Machine Readable Passport", Priority = 1, Guid = "{1BB011C0-B872-46D7-927F-CC04E55A77CA}")]
+    [ParsersV3.Attributes.ParserType("Machine Readable Passport", Priority = 1, Guid = "{1BB011C0-B872-46D7-927F-CC04E55A77CA}")]
     class MachineReadablePassportParser : TokenParserBase
     {
         protected string FirstLine = null;

@@ -50,7 +50,7 @@ namespace ParserAttributes
             set { this.countryCode = value; }
         }
 
-        public string Jurisdiction
+        public string JC
         {
             get { return this.jurisdiction; }
             set { this.jurisdiction = value; }

@@ -4,11 +4,11 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using AG;
 using cWP;
-using TtP;
+using Drivers.Identity.VerifiedHealthCardParser.Attributes;
 
 namespace PuertoRico
 {
-	[IVz("Puerto Rico", Priority = 1, Guid = "{3514F605-395C-47AB-AC79-ABAB67E3DB0D}", CountryCode = "PRI")]
+	[ParserInfo("Puerto Rico", Priority = 1, Guid = "{3514F605-395C-47AB-AC79-ABAB67E3DB0D}", CountryCode = "PRI")]
 	internal partial class PuertoRicoParser : zz
 	{
 		protected Dictionary<string, string> fields = new Dictionary<string, string>();

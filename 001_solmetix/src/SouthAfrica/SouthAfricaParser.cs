@@ -4,11 +4,11 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using AG;
 using cWP;
-using TtP;
+using Drivers.Identity.VerifiedHealthCardParser.Attributes;
 
 namespace SouthAfrica
 {
-	[IVz("Republic of South Africa", Priority = 1, Guid = "{F2CE5D6D-BF13-4432-8BF7-EC4E649BEAFD}", CountryCode = "ZAF")]
+	[ParserInfo("Republic of South Africa", Priority = 1, Guid = "{F2CE5D6D-BF13-4432-8BF7-EC4E649BEAFD}", CountryCode = "ZAF")]
 	internal partial class SouthAfricaParser : zz
 	{
 		/// <summary>

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using AG;
-using I66;
 using IdParser;
 using App.Parsing;
 using App.Validation;
@@ -17,7 +16,7 @@ namespace TravelDocument
     /// Handles three-line travel documents. Scans that do not split into at least three lines are
     /// rejected outright, with no fallback that slices a single run.
     /// </summary>
-    [I66.ParserInfo("Travel Document MRtd1", Priority = 1, Guid = "{8E4E5D76-B09B-4188-A4AD-AFED449B0721}")]
+    [ParsersV3.Attributes.ParserType("Travel Document MRtd1", Priority = 1, Guid = "{8E4E5D76-B09B-4188-A4AD-AFED449B0721}")]
     [LicenseProvider(typeof(HardwareLicenseProvider))]
     class TravelDocumentParser : TokenParserBase
     {

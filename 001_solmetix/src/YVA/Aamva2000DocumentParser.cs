@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using GV7;
 using AG;
 using WVp;
 using Yn;
@@ -15,7 +14,7 @@ namespace YVA
     /// <summary>
     /// Parser for AAMVA DL/ID 2000 format
     /// </summary>
-    [ParserMapping(
+    [DriverLicenseMagneticStripeParser(
         "AAMVA DL/ID 2000",
         Priority = 1,
         Guid = "{40062604-E4AE-40F2-9496-BAF1AEBFA272}"

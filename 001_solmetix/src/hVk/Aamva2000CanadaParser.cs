@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using GV7;
 using AG;
 using WVp;
 using Yn;
@@ -16,7 +15,7 @@ namespace hVk
     /// <summary>
     /// Parser for AAMVA DL/ID 2000 format only
     /// </summary>
-    [ParserMapping("AAMVA DL/ID 2000 Canada",
+    [DriverLicenseMagneticStripeParser("AAMVA DL/ID 2000 Canada",
         Priority = 2,
         Guid = "{7A9D047E-6169-4268-BDD6-8E5D93957CFE}",
         CountryCode = "CAN")]

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using GV7;
 using AG;
 using WVp;
 using Yn;
@@ -16,7 +15,7 @@ namespace iVJ
     /// <summary>
     /// Parser for AAMVA DL/ID 2000 format only
     /// </summary>
-    [ParserMapping(
+    [DriverLicenseMagneticStripeParser(
         "AAMVA DL/ID 2000",
         Priority = 1,
         Guid = "{3D45BADE-FE3B-4c1e-B6AB-7EEA350B9B20}"

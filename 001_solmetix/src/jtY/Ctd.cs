@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 
 namespace jtY
 {
-    [TtP.IVz("Bermuda", Priority = 1, Guid = "{111356D8-0AEB-40FA-AD73-9916337A21B1}", CountryCode = "BMU")]
+    [Drivers.Identity.VerifiedHealthCardParser.Attributes.ParserInfo("Bermuda", Priority = 1, Guid = "{111356D8-0AEB-40FA-AD73-9916337A21B1}", CountryCode = "BMU")]
     [LicenseProviderAttribute(typeof(TALNOZO.jBN))]
     internal class Ctd : ipP.Jtz, cWP.zz
     {

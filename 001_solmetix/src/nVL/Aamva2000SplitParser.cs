@@ -3,7 +3,6 @@ using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using GV7;
 using AG;
 using WVp;
 using Yn;
@@ -15,7 +14,7 @@ namespace nVL
     /// <summary>
     /// Parser for AAMVA DL/ID 2000 format only
     /// </summary>
-    [ParserMapping(
+    [DriverLicenseMagneticStripeParser(
         "AAMVA DL/ID 2000",
         Priority = 2,
         Guid = "{6515D66D-F65B-4c23-BA34-B94A42021227}"

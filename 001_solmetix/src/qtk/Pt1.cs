@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 
 namespace qtk
 {
-    [TtP.IVz("Mexico", Priority = 1, Guid = "{8A54A4F3-A2DD-439F-9E9E-A0E1977C3515}", CountryCode = "MEX")]
+    [Drivers.Identity.VerifiedHealthCardParser.Attributes.ParserInfo("Mexico", Priority = 1, Guid = "{8A54A4F3-A2DD-439F-9E9E-A0E1977C3515}", CountryCode = "MEX")]
     [LicenseProviderAttribute(typeof(TALNOZO.jBN))]
     internal partial class Pt1 : cWP.zz
     {

@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using GV7;
 using AG;
 using WVp;
 using Yn;
@@ -14,7 +13,7 @@ namespace sVY
     /// <summary>
     /// Parser for AAMVA DL/ID 2000 format
     /// </summary>
-    [ParserMapping(
+    [DriverLicenseMagneticStripeParser(
         "AAMVA DL/ID 2000",
         Priority = 2,
         Guid = "{6DE49841-1041-4E1B-8431-FEA4AF6BF33F}"

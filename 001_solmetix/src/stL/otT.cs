@@ -5,11 +5,11 @@ using System.Text.RegularExpressions;
 using AG;
 using cWP;
 using stL;
-using TtP;
+using Drivers.Identity.VerifiedHealthCardParser.Attributes;
 
 namespace stL
 {
-    [IVz("Mexico", Priority = 1, Guid = "{D8116F01-B3D2-463A-B5E1-85EED5B12502}", CountryCode = "MEX")]
+    [ParserInfo("Mexico", Priority = 1, Guid = "{D8116F01-B3D2-463A-B5E1-85EED5B12502}", CountryCode = "MEX")]
     internal partial class otT : zz
     {
         /// <summary>

@@ -17,7 +17,7 @@ namespace stn
     /// Parses common access card barcodes into named fields; returns null rather than throwing on
     /// any failure.
     /// </summary>
-    [CACPDF417Parser("Common Access Card PDF 417", Priority = 1, Guid = "{8007FFD4-3A7C-4E1A-AD7D-A8373B22E504}")]
+    [ParserAttributes.ParserRegistration("Common Access Card PDF 417", Priority = 1, Guid = "{8007FFD4-3A7C-4E1A-AD7D-A8373B22E504}")]
     internal sealed class CacPdf417Parser : BaseCacPaser
     {
         public override ParserResult Parse(string data, string photo)

@@ -6,7 +6,7 @@ using AG.Checkers;
 
 namespace AG.AamvaPDF417
 {
-    [AamvaPDF417Parser("AAMVA DL/ID", Priority = 1, Guid = "{CA7A55C0-8351-475F-92D0-463B628C8885}")]
+    [ParserAttributes.ParserRegistration("AAMVA DL/ID", Priority = 1, Guid = "{CA7A55C0-8351-475F-92D0-463B628C8885}")]
     internal sealed partial class AAMVACommon : AamvaPDF417, IParser
     {
         #region member

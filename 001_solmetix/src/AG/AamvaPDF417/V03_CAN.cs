@@ -11,7 +11,7 @@ namespace AG.AamvaPDF417
     /// Registered with Priority 1 and CountryCode "CAN"; Parse returns null for non-Canadian cards
     /// so other parsers can still claim the data.
     /// </summary>
-    [AamvaPDF417Parser("AAMVA DL/ID CANADA", Priority = 1,
+    [ParserAttributes.ParserRegistration("AAMVA DL/ID CANADA", Priority = 1,
         Guid = "{45A1030D-1BAA-48E2-9CD6-5371F9DD60D0}", CountryCode = "CAN")]
     internal sealed class V03_CAN : V08, IParser
     {

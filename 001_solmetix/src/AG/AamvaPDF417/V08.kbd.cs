@@ -3,9 +3,10 @@ using System.Diagnostics;
 using System.Linq;
 using System.Collections.Generic;
 using AG.aamva_parser;
+using PDF417Element = SubfileParsing.SubfileInfo;
 namespace AG.AamvaPDF417
 {
-    [AamvaPDF417Parser("AAMVA DL/ID 2014", Priority = 1, Guid = "{073D2AE1-7650-4CFA-9C01-7900D2DFC7A0}")]
+    [ParserAttributes.ParserRegistration("AAMVA DL/ID 2014", Priority = 1, Guid = "{073D2AE1-7650-4CFA-9C01-7900D2DFC7A0}")]
     class V08_kbd : AamvaPDF417, IParser
     {
         protected readonly Dictionary<string, PDF417Element> _elements;

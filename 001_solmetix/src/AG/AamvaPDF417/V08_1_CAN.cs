@@ -14,7 +14,7 @@ namespace AG.AamvaPDF417
 	/// http://www.aamva.org/AAMVA-CAN-Driver-License-Identification-Standard/
 	/// </summary>
 	[LicenseProvider(typeof(BKLxuxOV2GlmXA1rif.O8Ue8bCrfgDMebx1pA))]
-	[AamvaPDF417Parser("AAMVA DL/ID CANADA", Priority = 1, Guid = "{BFB85123-CE72-40B8-8151-781409AF75D5}", CountryCode ="CAN")]
+	[ParserAttributes.ParserRegistration("AAMVA DL/ID CANADA", Priority = 1, Guid = "{BFB85123-CE72-40B8-8151-781409AF75D5}", CountryCode ="CAN")]
 	sealed class V08_1_CAN: V08, IParser
 	{
 		/// <summary>

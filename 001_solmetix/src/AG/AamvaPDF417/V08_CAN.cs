@@ -14,7 +14,7 @@ namespace AG.AamvaPDF417
 	/// http://www.aamva.org/AAMVA-CAN-Driver-License-Identification-Standard/
 	/// </summary>
 	[LicenseProvider(typeof(BKLxuxOV2GlmXA1rif.O8Ue8bCrfgDMebx1pA))]
-	[AamvaPDF417Parser("AAMVA DL/ID CANADA", Priority=1, Guid="{45A1030D-1BAA-48E2-9CD6-5371F9DD60D0}", CountryCode= "CAN")]
+	[ParserAttributes.ParserRegistration("AAMVA DL/ID CANADA", Priority=1, Guid="{45A1030D-1BAA-48E2-9CD6-5371F9DD60D0}", CountryCode= "CAN")]
 	sealed class V08_CAN: V08, IParser
 	{
 		/// <summary>

@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using AG.aamva_parser;
+using PDF417Element = SubfileParsing.SubfileInfo;
 using System.Linq;
 using AG.Functional;
 using System.ComponentModel;
@@ -13,7 +14,7 @@ namespace AG.AamvaPDF417
 	/// Unlike the Canadian subclasses, this parser returns a result whatever the country code.
 	/// </summary>
 	[LicenseProvider(typeof(BKLxuxOV2GlmXA1rif.O8Ue8bCrfgDMebx1pA))]
-	[AamvaPDF417Parser("AAMVA DL/ID 2019", Priority = 1, Guid = "{BA5EBA11-0000-0000-0000-000000000000}")]
+	[ParserAttributes.ParserRegistration("AAMVA DL/ID 2019", Priority = 1, Guid = "{BA5EBA11-0000-0000-0000-000000000000}")]
 	class V0X : AamvaPDF417, IParser
 	{
 		private readonly Dictionary<string, PDF417Element> _aamvaElements;

@@ -8,13 +8,12 @@ namespace DLParsers.Parsers
     using DLParsers.Common;
     using cWP;
     using LogEngine;
-    using GV7;
     using TALNOZO;
 
     /// <summary>
     /// Defines AAMVA DL/ID 2000 AR parser.
     /// </summary>
-    [GVw("AAMVA DL/ID 2000 AR", Priority = 2, Guid = "{63D25EC2-A3E7-41FE-BACA-809FC2FF36C9}")]
+    [DriverLicenseMagneticStripeParser("AAMVA DL/ID 2000 AR", Priority = 2, Guid = "{63D25EC2-A3E7-41FE-BACA-809FC2FF36C9}")]
     [LicenseProvider(typeof(BuildLicFileLicenseProvider))]
     internal sealed class AAMVA_DLID_2000_AR_Parser : ParserBase, IParser
     {

@@ -8,14 +8,13 @@ namespace DLParsers.Parsers
     using DLParsers.Common;
     using cWP;
     using LogEngine;
-    using GV7;
     using TALNOZO;
 
     /// <summary>
     /// Defines AAMVA DL/ID 2000.
     /// </summary>
     [LicenseProvider(typeof(BuildLicFileLicenseProvider))]
-    [GVw("AAMVA DL/ID 2000", Priority = 2, Guid = "{008D85A7-EA17-4AC5-9D0C-96F12557AB5D}")]
+    [DriverLicenseMagneticStripeParser("AAMVA DL/ID 2000", Priority = 2, Guid = "{008D85A7-EA17-4AC5-9D0C-96F12557AB5D}")]
     internal sealed class AAMVA_DLID_2000_Parser : ParserBase, IParser
     {
         /// <summary>

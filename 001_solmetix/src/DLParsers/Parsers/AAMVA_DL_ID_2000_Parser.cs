@@ -8,13 +8,12 @@ namespace DLParsers.Parsers
     using DLParsers.Common;
     using cWP;
     using LogEngine;
-    using GV7;
     using TALNOZO;
 
     /// <summary>
     /// Defines AAMVA DL/ID 2000 parser.
     /// </summary>
-    [GVw("AAMVA DL/ID 2000", Priority = 1, Guid = "{A9DBD346-0CF0-4eae-95A2-2222DC807DED}")]
+    [DriverLicenseMagneticStripeParser("AAMVA DL/ID 2000", Priority = 1, Guid = "{A9DBD346-0CF0-4eae-95A2-2222DC807DED}")]
     [LicenseProvider(typeof(BuildLicFileLicenseProvider))]
     internal sealed class AAMVA_DL_ID_2000_Parser : ParserBase, IParser
     {

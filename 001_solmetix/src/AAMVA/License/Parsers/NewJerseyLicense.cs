@@ -4,11 +4,12 @@ using System.Diagnostics;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
+using AG;
 
 namespace AAMVA.License.Parsers
 {
     [LicenseProvider(typeof(ParserLicenseProvider))]
-    [Exportable(
+    [AG.DriverLicenseMagneticStripeParser(
         "AAMVA DL/ID 2000",
         Priority = 3,
         Guid = "{A135477F-75A7-48DC-A9F1-82843CF97FC6}")]
@@ -192,7 +193,7 @@ namespace AAMVA.License.Parsers
     }
 
     [LicenseProvider(typeof(ParserLicenseProvider))]
-    [Exportable(
+    [AG.DriverLicenseMagneticStripeParser(
         "AAMVA DL/ID 2000 AR",
         Priority = 2,
         Guid = "{A502641B-34A5-46BF-BC71-B55E81450069}"
@@ -307,7 +308,7 @@ namespace AAMVA.License.Parsers
     }
 
     [LicenseProvider(typeof(ParserLicenseProvider))]
-    [Exportable(
+    [AG.DriverLicenseMagneticStripeParser(
         "AAMVA DL/ID 2000",
         Priority = 2,
         Guid = "{225176B4-75D0-4bcf-A374-3B49F02C94D8}")]
@@ -405,7 +406,7 @@ namespace AAMVA.License.Parsers
     }
 
     [LicenseProvider(typeof(ParserLicenseProvider))]
-    [Exportable(
+    [AG.DriverLicenseMagneticStripeParser(
         "AAMVA DL/ID 2000",
         Priority = 2,
         Guid = "{4017DE15-34C9-4e00-9D0B-EF8AE629B4D6}"
@@ -497,7 +498,7 @@ namespace AAMVA.License.Parsers
     }
 
     [LicenseProvider(typeof(ParserLicenseProvider))]
-    [Exportable(
+    [AG.DriverLicenseMagneticStripeParser(
         "AAMVA DL/ID 2000",
         Priority = 2,
         Guid = "{ECD9C723-B41D-4CB7-B09F-F46B9DCC2C5B}"
@@ -760,7 +761,7 @@ namespace AAMVA.License.Parsers
     }
 
     [LicenseProvider(typeof(ParserLicenseProvider))]
-    [Exportable(
+    [AG.DriverLicenseMagneticStripeParser(
         "AAMVA DL/ID 2000",
         Priority = 1,
         Guid = "{9065C406-443A-4de5-A341-42DC0C1AFC21}"

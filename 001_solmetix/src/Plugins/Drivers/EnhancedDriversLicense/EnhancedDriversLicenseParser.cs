@@ -12,7 +12,7 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 	/// fails, every later access to this type throws TypeInitializationException.
 	/// </summary>
 	[LicenseProvider(typeof(TALNOZO.jBN))]
-	[JVV.wV6("Enhanced Drivers License", Priority = 2, Guid = "{8BC8A554-9719-4ED9-A457-C209E40F5A38}")]
+	[ParsersV3.Attributes.ParserType("Enhanced Drivers License", Priority = 2, Guid = "{8BC8A554-9719-4ED9-A457-C209E40F5A38}")]
 	internal class EnhancedDriversLicenseParser : H6j.H6y
 	{
 		protected string Line1;

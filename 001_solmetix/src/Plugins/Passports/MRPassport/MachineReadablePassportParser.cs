@@ -12,7 +12,7 @@ namespace Plugins.Passports.MRPassport
 	/// of the class throws TypeInitializationException.
 	/// </summary>
 	[LicenseProvider(typeof(TALNOZO.jBN))]
-	[JVV.wV6("Machine Readable Passport", Priority = 1, Guid= "{1BB011C0-B872-46D7-927F-CC04E55A77CA}")]
+	[ParsersV3.Attributes.ParserType("Machine Readable Passport", Priority = 1, Guid= "{1BB011C0-B872-46D7-927F-CC04E55A77CA}")]
 	internal class MachineReadablePassportParser : H6j.H6y
 	{
 		protected string Line1;

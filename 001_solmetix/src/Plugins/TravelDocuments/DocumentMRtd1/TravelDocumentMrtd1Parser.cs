@@ -11,7 +11,7 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 	/// of the class throws TypeInitializationException.
 	/// </summary>
 	[System.ComponentModel.LicenseProvider(typeof(TALNOZO.jBN))]
-	[JVV.wV6("Travel Document MRtd1", Priority = 1, Guid = "{8E4E5D76-B09B-4188-A4AD-AFED449B0721}")]
+	[ParsersV3.Attributes.ParserType("Travel Document MRtd1", Priority = 1, Guid = "{8E4E5D76-B09B-4188-A4AD-AFED449B0721}")]
 	internal class TravelDocumentMrtd1Parser : H6j.H6y
 	{
 		protected string Line1;

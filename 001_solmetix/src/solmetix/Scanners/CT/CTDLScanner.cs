@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 
 namespace solmetix.Scanners.CT
 {
-    [Region("CT", "USA")]
+    [Metadata2.CountryRule("CT", "USA")]
     class CTDLScanner : UsaDLScanner
     {
         public bool? Check(ISupportedFields l)

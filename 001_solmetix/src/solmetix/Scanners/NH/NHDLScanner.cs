@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 
 namespace solmetix.Scanners.NH
 {
-    [Region("NH", "USA")]
+    [Metadata2.CountryRule("NH", "USA")]
     class NHDLScanner : UsaDLScanner
     {
         public bool? Check(ISupportedFields l)

@@ -3,7 +3,7 @@ using System.Diagnostics.CodeAnalysis;
 
 namespace solmetix.Scanners.NJ
 {
-    [Region("NJ", "USA")]
+    [Metadata2.CountryRule("NJ", "USA")]
     class NJDLScanner : UsaDLScanner
     {
         public bool? Check(ISupportedFields l)

@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 
 namespace solmetix.Scanners.SC
 {
-    [Region("SC", "USA")]
+    [Metadata2.CountryRule("SC", "USA")]
     class SCDLScanner : UsaDLScanner
     {
         public bool? Check(ISupportedFields l)

@@ -1,0 +1,9 @@
+namespace AG
+{
+    /// <summary>
+    /// Another name of <see cref="DocumentParsing.IDocumentParser"/>, the one parser interface.
+    /// </summary>
+    internal interface IParser : DocumentParsing.IDocumentParser
+    {
+    }
+}

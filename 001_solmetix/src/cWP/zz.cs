@@ -1,0 +1,9 @@
+namespace cWP
+{
+    /// <summary>
+    /// Another name of <see cref="DocumentParsing.IDocumentParser"/>, the one parser interface.
+    /// </summary>
+    internal interface zz : DocumentParsing.IDocumentParser
+    {
+    }
+}
