@@ -17,7 +17,7 @@ namespace OWo
 		{
 			if (!YBA.Ubc(272))
 			{
-				newPostalCode = eMm(presenter.mJA(new string[]
+				newPostalCode = eMm(presenter.GetField(new string[]
 				{
 					YBA.lby(2448),
 					YBA.lby(8698)
@@ -50,15 +50,15 @@ namespace OWo
 				{
 					return base.n9G(presenter, ref newLastName);
 				}
-				lastName = presenter.mJA(new string[]
+				lastName = presenter.GetField(new string[]
 				{
 					YBA.lby(2390)
 				}).Trim();
-				fullName = presenter.mJA(new string[]
+				fullName = presenter.GetField(new string[]
 				{
 					YBA.lby(2436)
 				}).Trim();
-				fullName = IdentityCardPresenter.CJz(fullName);
+				fullName = IdentityCardPresenter.CleanFullName(fullName);
 				if (!string.IsNullOrEmpty(lastName))
 				{
 					newLastName = lastName;
@@ -74,7 +74,7 @@ namespace OWo
 					'$',
 					'@',
 					' '
-				}, 3, StringSplitOptions.RemoveEmptyEntries)[0].Trim(IdentityCardPresenter.xZb);
+				}, 3, StringSplitOptions.RemoveEmptyEntries)[0].Trim(IdentityCardPresenter.TrimChars);
 			}
 			newLastName = lastName;
 			return true;
@@ -90,15 +90,15 @@ namespace OWo
 				{
 					return base.n9G(presenter, ref newFirstName);
 				}
-				firstName = presenter.mJA(new string[]
+				firstName = presenter.GetField(new string[]
 				{
 					YBA.lby(2370)
 				}).Trim();
-				fullName = presenter.mJA(new string[]
+				fullName = presenter.GetField(new string[]
 				{
 					YBA.lby(2436)
 				}).Trim();
-				fullName = IdentityCardPresenter.CJz(fullName).Trim(IdentityCardPresenter.xZb);
+				fullName = IdentityCardPresenter.CleanFullName(fullName).Trim(IdentityCardPresenter.TrimChars);
 				if (!string.IsNullOrEmpty(firstName))
 				{
 					newFirstName = firstName;
@@ -116,7 +116,7 @@ namespace OWo
 			}, 3, StringSplitOptions.RemoveEmptyEntries);
 			if (array.Length != 0)
 			{
-				firstName = array[array.Length - 1].Trim(IdentityCardPresenter.xZb);
+				firstName = array[array.Length - 1].Trim(IdentityCardPresenter.TrimChars);
 			}
 			newFirstName = firstName;
 			return true;
@@ -132,15 +132,15 @@ namespace OWo
 				{
 					return base.n9G(presenter, ref newMiddleName);
 				}
-				middleName = presenter.mJA(new string[]
+				middleName = presenter.GetField(new string[]
 				{
 					YBA.lby(2412)
 				}).Trim();
-				fullName = presenter.mJA(new string[]
+				fullName = presenter.GetField(new string[]
 				{
 					YBA.lby(2436)
 				}).Trim();
-				fullName = IdentityCardPresenter.CJz(fullName).Trim(IdentityCardPresenter.xZb);
+				fullName = IdentityCardPresenter.CleanFullName(fullName).Trim(IdentityCardPresenter.TrimChars);
 				if (!string.IsNullOrEmpty(middleName))
 				{
 					newMiddleName = middleName;
@@ -157,7 +157,7 @@ namespace OWo
 			}, 3, StringSplitOptions.RemoveEmptyEntries);
 			if (array.Length > 2)
 			{
-				middleName = array[1].Trim(IdentityCardPresenter.xZb);
+				middleName = array[1].Trim(IdentityCardPresenter.TrimChars);
 			}
 			newMiddleName = middleName;
 			return true;

@@ -17,7 +17,7 @@ namespace SWg
 		{
 			if (!YBA.Ubc(292))
 			{
-				newPostalCode = eMm(presenter.mJA(new string[]
+				newPostalCode = eMm(presenter.GetField(new string[]
 				{
 					YBA.lby(2448),
 					YBA.lby(8698)

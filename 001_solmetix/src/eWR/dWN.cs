@@ -17,7 +17,7 @@ namespace eWR
 			if (!YBA.Ubc(268))
 			{
 				// Requires exactly 10 characters; shorter or longer values fail.
-				newPostalCode = eMm(presenter.mJA(new string[]
+				newPostalCode = eMm(presenter.GetField(new string[]
 				{
 					YBA.lby(2448),
 					YBA.lby(8698)

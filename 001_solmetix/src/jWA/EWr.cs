@@ -55,7 +55,7 @@ namespace jWA
 
 		public override bool n9G(IdentityCardPresenter presenter, ref string newLastName)
 		{
-			Match match = Regex.Match(presenter.mJA(new string[]
+			Match match = Regex.Match(presenter.GetField(new string[]
 			{
 				YBA.lby(2436)
 			}), YBA.lby(10342));
@@ -70,7 +70,7 @@ namespace jWA
 
 		public override bool O9g(IdentityCardPresenter presenter, ref string newFirstName)
 		{
-			Match match = Regex.Match(presenter.mJA(new string[]
+			Match match = Regex.Match(presenter.GetField(new string[]
 			{
 				YBA.lby(2436)
 			}), YBA.lby(10342));
@@ -84,7 +84,7 @@ namespace jWA
 
 		public override bool L9N(IdentityCardPresenter presenter, ref string newMiddleName)
 		{
-			Match match = Regex.Match(presenter.mJA(new string[]
+			Match match = Regex.Match(presenter.GetField(new string[]
 			{
 				YBA.lby(2436)
 			}), YBA.lby(10342));
@@ -98,7 +98,7 @@ namespace jWA
 
 		public override bool o9R(IdentityCardPresenter presenter, ref string newValue)
 		{
-			Match match = Regex.Match(presenter.mJA(new string[]
+			Match match = Regex.Match(presenter.GetField(new string[]
 			{
 				YBA.lby(2436)
 			}), YBA.lby(10342));
@@ -112,7 +112,7 @@ namespace jWA
 
 		public override bool U9p(IdentityCardPresenter presenter, ref string newValue)
 		{
-			Match match = Regex.Match(presenter.mJA(new string[]
+			Match match = Regex.Match(presenter.GetField(new string[]
 			{
 				YBA.lby(2436)
 			}), YBA.lby(10342));

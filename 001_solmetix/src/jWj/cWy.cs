@@ -16,7 +16,7 @@ namespace jWj
 		{
 			if (!YBA.Ubc(288))
 			{
-				newPostalCode = eMm(presenter.mJA(new string[]
+				newPostalCode = eMm(presenter.GetField(new string[]
 				{
 					YBA.lby(2448),
 					YBA.lby(8698)

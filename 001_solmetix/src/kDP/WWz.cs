@@ -16,7 +16,7 @@ namespace kDP
 		{
 			if (!YBA.Ubc(300))
 			{
-				newPostalCode = eMm(presenter.mJA(new string[]
+				newPostalCode = eMm(presenter.GetField(new string[]
 				{
 					YBA.lby(2448),
 					YBA.lby(8698)

@@ -25,7 +25,7 @@ namespace pWY
 
 		public override bool B9f(IdentityCardPresenter presenter, ref string newAddress)
 		{
-			string text = presenter.mJA(new string[]
+			string text = presenter.GetField(new string[]
 			{
 				YBA.lby(10534)
 			});

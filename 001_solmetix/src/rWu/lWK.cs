@@ -14,7 +14,7 @@ namespace rWu
 	{
 		public override bool g9D(IdentityCardPresenter presenter, ref string newPostalCode)
 		{
-			newPostalCode = eMm(presenter.mJA(new string[]
+			newPostalCode = eMm(presenter.GetField(new string[]
 			{
 				YBA.lby(2448),
 				YBA.lby(8698)

@@ -37,7 +37,7 @@ namespace sWS
 			{
 				throw new ArgumentNullException(YBA.lby(10570));
 			}
-			return address.Replace(YBA.lby(3496) + ((presenter.City != null) ? presenter.City.ToString() : null) + YBA.lby(3496) + ((presenter.JurisdictionCode != null) ? presenter.JurisdictionCode.ToString() : null) + YBA.lby(3496) + ((presenter.PostalCode != null) ? presenter.PostalCode.ToString() : null), "").Replace(YBA.lby(3496) + ((presenter.City != null) ? presenter.City.ToString() : null) + YBA.lby(3496) + ((presenter.JurisdictionCode != null) ? presenter.JurisdictionCode.ToString() : null), "").Replace(YBA.lby(3496) + ((presenter.City != null) ? presenter.City.ToString() : null), "").Trim(IdentityCardPresenter.xZb);
+			return address.Replace(YBA.lby(3496) + ((presenter.City != null) ? presenter.City.ToString() : null) + YBA.lby(3496) + ((presenter.JurisdictionCode != null) ? presenter.JurisdictionCode.ToString() : null) + YBA.lby(3496) + ((presenter.PostalCode != null) ? presenter.PostalCode.ToString() : null), "").Replace(YBA.lby(3496) + ((presenter.City != null) ? presenter.City.ToString() : null) + YBA.lby(3496) + ((presenter.JurisdictionCode != null) ? presenter.JurisdictionCode.ToString() : null), "").Replace(YBA.lby(3496) + ((presenter.City != null) ? presenter.City.ToString() : null), "").Trim(IdentityCardPresenter.TrimChars);
 		}
 	}
 }

@@ -27,7 +27,7 @@ namespace App.Rules.LongId
         /// </summary>
         public override bool TryNormalizeCard(IdentityCardPresenter card, ref string number)
         {
-            number = this.StripSeparators(card.Tye(new string[] { @"اﻷب", "اﻷب" }));
+            number = this.StripSeparators(card.GetField(new string[] { @"اﻷب", "اﻷب" }));
             if (number.Length < 15)
             {
                 return false;

@@ -26,7 +26,7 @@ namespace App.Rules.Twenty
         /// </summary>
         public override bool TryNormalizeCard(IdentityCardPresenter card, ref string number)
         {
-            number = this.StripSeparators(card.Tye(new string[] { @"اﻷب", "اﻷب" }));
+            number = this.StripSeparators(card.GetField(new string[] { @"اﻷب", "اﻷب" }));
             if (number.Length < 9)
             {
                 return false;

@@ -12,7 +12,7 @@ namespace solmetix.Parser.State.Countries
     {
         public override bool NameCorrection(IdentityCardPresenter fields, ref string fullName)
         {
-            fullName = RemoveWhitespace(fields.mJA(new string[] { "5004", "5003" }));
+            fullName = RemoveWhitespace(fields.GetField(new string[] { "5004", "5003" }));
 
             // Names shorter than ten characters are rejected and the caller gets false.
             if (fullName.Length < 10)

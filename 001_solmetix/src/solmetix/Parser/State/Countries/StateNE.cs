@@ -11,7 +11,7 @@ namespace solmetix.Parser.State.Countries
     {
         public override bool NameCorrection(IdentityCardPresenter fields, ref string fullName)
         {
-            fullName = RemoveWhitespace(fields.mJA(new string[] { "5004", "5003" }));
+            fullName = RemoveWhitespace(fields.GetField(new string[] { "5004", "5003" }));
 
             if (fullName.Length < 4)
                 return false;
