@@ -135,7 +135,7 @@ namespace AG
 							// one subfile its length is compared with the declared length.
 							tmpBD = rawBarcodeData.Substring(base_offset + (10 * numTmp));
 
-							var subfiles = new List<SubfileDesignator>();
+							var subfiles = new List<AamvaPDF417.SubfileDesignator>();
 							string tmpData;
 							int offsetTmp, lengthTmp;
 							for (int i = 0; i < numTmp; i++)
@@ -160,7 +160,7 @@ namespace AG
 												break;
 											}
 
-											subfiles.Add(new SubfileDesignator() { Offset = offsetTmp, Length = lengthTmp });
+											subfiles.Add(new AamvaPDF417.SubfileDesignator() { Offset = offsetTmp, Length = lengthTmp });
 
 											try
 											{

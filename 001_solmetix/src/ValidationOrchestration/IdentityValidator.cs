@@ -84,11 +84,10 @@ namespace ValidationOrchestration
                         new VehicleClassChecker().RunVehicleClassCheck(Data, State, ValidationType.StrictVerification)
                     };
 
-                    // tCk() is called twice, so any extra results it returns are added only when
-                    // it is non-null on the first call.
-                    if (Data.tCk() != null)
+                    // The findings the parser left on the card, when there are any.
+                    if (Data.ValidCodesAfterParse != null)
                     {
-                        LicenseResults.AddRange(Data.tCk());
+                        LicenseResults.AddRange(Data.ValidCodesAfterParse);
                     }
 
                     // Barcode parameter checks run only in the strict branch and only when barcode

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using FyN;
 using LicenseChecking;
 using Licensing2;
+using AG;
 using AG.IDFormatValidity;
 using AG.Functional;
 

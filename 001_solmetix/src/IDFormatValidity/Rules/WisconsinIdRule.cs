@@ -5,6 +5,7 @@ using AG.Functional;
 using FyN;
 using LicenseChecking;
 using Licensing2;
+using AG;
 using AG.IDFormatValidity;
 
 namespace IDFormatValidity.Rules

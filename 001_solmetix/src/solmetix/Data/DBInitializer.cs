@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using solmetix.DocumentTypes;
 using solmetix.Models;
+using AAMVAVersion = AG.AAMVAVersion;
 
 namespace solmetix.Data
 {
