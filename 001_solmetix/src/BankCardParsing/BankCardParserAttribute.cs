@@ -81,7 +81,7 @@ namespace BankCardParsing
                 this.countryCode = value;
             }
         }
-        public string Region
+        public string JC
         {
             get
             {

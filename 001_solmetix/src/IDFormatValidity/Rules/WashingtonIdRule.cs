@@ -3,6 +3,7 @@ using System.ComponentModel;
 using AG.Functional;
 using FyN;
 using LicenseChecking;
+using AG;
 using AG.IDFormatValidity;
 
 namespace IDFormatValidity.Rules

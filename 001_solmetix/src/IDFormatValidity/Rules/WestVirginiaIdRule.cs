@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using FyN;
 using LicenseChecking;
+using AG;
 using AG.IDFormatValidity;
 using AG.Functional;
 

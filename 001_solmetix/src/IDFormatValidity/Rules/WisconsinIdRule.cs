@@ -4,6 +4,7 @@ using System.Linq;
 using AG.Functional;
 using FyN;
 using LicenseChecking;
+using AG;
 using AG.IDFormatValidity;
 
 namespace IDFormatValidity.Rules
