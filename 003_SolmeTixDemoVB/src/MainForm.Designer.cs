@@ -373,7 +373,7 @@ namespace SolmeTixDemoVB
 			_dl = new DriverLicense();
 			InitializeComponent();
 			Text = Application.ProductName;
-			cfg.SettingChanging += Default_SettingChanging;
+			cfg.PropertyChanged += Default_SettingChanging;
 			InitializeMenu();
 		}
 		///  <summary>
@@ -383,15 +383,15 @@ namespace SolmeTixDemoVB
 		private void UnsubscribeAll()
 		{
 			UnsubscribeReader();
-			cfg.SettingChanging -= Default_SettingChanging;
+			cfg.PropertyChanged -= Default_SettingChanging;
 		}
 		///  <summary>
-		/// When a setting is about to change, save the settings.
+		/// When a setting has changed, save the settings.
 		///  </summary>
 		///  <param name="sender"></param>
 		///  <param name="e"></param>
 
-		private void Default_SettingChanging(object sender, global::System.Configuration.SettingChangingEventArgs e)
+		private void Default_SettingChanging(object sender, global::System.ComponentModel.PropertyChangedEventArgs e)
 		{
 			((global::System.Configuration.ApplicationSettingsBase)sender).Save();
 		}
@@ -508,9 +508,9 @@ namespace SolmeTixDemoVB
 			else
 			{
 				tbf.Text = _dl.FirstName;
+				tbl.Text = _dl.LastName;
+				_address.Text = _dl.Address1;
 			}
-			tbl.Text = _dl.LastName;
-			_address.Text = _dl.Address1;
 			
 		}
 		private void serialPorts_SelectedIndexChanged(object sender, System.EventArgs e)

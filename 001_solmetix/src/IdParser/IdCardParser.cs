@@ -100,19 +100,13 @@ namespace IdParser
 
         internal static IEnumerable<ParserInfo> LoadParserInfos()
         {
-            // A type gets the first of these parser attributes it carries, checked in this order.
-            // Types with none of them are skipped.
+            // A type gets the first parser registration attribute it carries. Types with none are
+            // skipped.
             return Assembly.GetExecutingAssembly().GetTypes()
                 .Select(t => new
                 {
                     type = t,
-                    attribute = (IParserAttribute)Attribute.GetCustomAttribute(t, typeof(idcardparser))
-                        ?? (IParserAttribute)Attribute.GetCustomAttribute(t, typeof(idcardaamvaparser))
-                        ?? (IParserAttribute)Attribute.GetCustomAttribute(t, typeof(idcardcanadaparser))
-                        ?? (IParserAttribute)Attribute.GetCustomAttribute(t, typeof(idcardbarcodebackparser))
-                        ?? (IParserAttribute)Attribute.GetCustomAttribute(t, typeof(idcardbarcodecanadabackparser))
-                        ?? (IParserAttribute)Attribute.GetCustomAttribute(t, typeof(idcardbarcodeparser))
-                        ?? (IParserAttribute)Attribute.GetCustomAttribute(t, typeof(idcardpassportparser))
+                    attribute = Attribute.GetCustomAttributes(t, false).OfType<IParserAttribute>().FirstOrDefault()
                 })
                 .Where(p => p.attribute != null)
                 .Select(p =>
@@ -331,7 +325,7 @@ namespace IdParser
                 // This replaces from the original input, not from the text already cleaned, so the
                 // bracket removal and hex decoding above are lost on this path.
                 normalized = Regex.Replace(input, "\\/[aA-zZ0-9]{1,4}\\/", "");
-                MatchEvaluator hexDecoder = match => Convert.ToChar(int.Parse(match.Value.ToString(CultureInfo.InvariantCulture).Substring(1, 2), NumberStyles.HexNumber)).ToString(CultureInfo.InvariantCulture);
+                MatchEvaluator hexDecoder = match => Convert.ToChar(int.Parse(match.Groups[1].Value, NumberStyles.HexNumber)).ToString(CultureInfo.InvariantCulture);
                 normalized = Regex.Replace(normalized, @"&#x([a-fA-F\d]{1,3});?", hexDecoder);
             }
             normalized = InsertFieldBreaks(normalized);
@@ -353,7 +347,7 @@ namespace IdParser
 
         private static string DecodeHexGroups(string input)
         {
-            return Regex.Replace(input, @"\n+DAH", match => ((char)int.Parse(match.Groups["2"].Value, NumberStyles.HexNumber)).ToString());
+            return Regex.Replace(input, @"\n+DAH", "\nDAH");
         }
 
         public static string GetPlaceholder(string input)

@@ -11,26 +11,26 @@ namespace Nautilus
     [Guid("FD624473-3335-42D9-B0FE-74955FF7103C")]
     [LicenseProvider(typeof(TALNOZO.jBN))]
     [ComVisible(true)]
-    public class IDCard
+    public class DriverLicense
     {
         AG.AamvaCard _aamvaCard ;
 
         string _entireTrack;
         bool _KeyboardReader;
 
-        public IDCard()
+        public DriverLicense()
         {
             EBU.TBZ.SLV0fFIsptsZtjvFft17();
         }
 
         /// <summary>
         /// Runs once per AppDomain before first use. If LicenseManager.Validate throws, the
-        /// exception surfaces as a TypeInitializationException and every later use of IDCard fails
+        /// exception surfaces as a TypeInitializationException and every later use of DriverLicense fails
         /// the same way.
         /// </summary>
-        static IDCard()
+        static DriverLicense()
         {
-            LicenseManager.Validate(typeof(IDCard));
+            LicenseManager.Validate(typeof(DriverLicense));
         }
 
         /// <summary>
@@ -43,7 +43,7 @@ namespace Nautilus
             try
             {
                 _entireTrack = entireTrack;
-                var card = Yn.xC.Qs9(entireTrack, null);
+                var card = IdParser.IdCardParser.Parse(entireTrack, null);
                 // Writes only when parsing returned null. The file-level #define TRACE keeps this
                 // call compiled in.
                 Trace.WriteLineIf(card == null, oBd.YBA.lby(41760), oBd.YBA.lby(41770));
@@ -206,6 +206,6 @@ namespace Nautilus
         [DataElement(DataElementCategory.DocumentInfo)]
         public string DocumentType { get { return IsLicenseValid() ? _aamvaCard.DocumentType : Nautilus.Properties.Resources.ocB(); } }
 
-        public static string ComputerId { get { return ieZ.xe0.oew(true, true, true, true, true, true); } }
+        public static string ComputerId { get { return G4q.J4Q.MdT(true, true, true, true, true, true); } }
     }
 }
