@@ -8,10 +8,21 @@ namespace AAMVA
     {
         public const string Document = "DAQ";
         public const string MiddleName = "DAD";
+        public const string FirstName = "DAC";
+        public const string LastName = "DCS";
         public const string AddressPostalCode = "DAK";
+        public const string AddressStreet1 = "DAG";
+        public const string AddressStreet2 = "DAH";
+        public const string AddressCity = "DAI";
+        public const string AddressState = "DAJ";
         public const string DateOfBirth = "DBB";
         public const string ExpireDate = "DBA";
+        public const string IssueDate = "DBD";
+        public const string Sex = "DBC";
+        public const string EyeColor = "DAY";
+        public const string Height = "DAU";
         public const string JurisdictionVehicleClass = "DCA";
+        public const string JurisdictionVehicleClassDescription = "DCP";
         public const string Categories = "DCA";
         public const string VIN = "VIN";
     }

@@ -220,8 +220,8 @@ namespace AG.Parsers {
                     Debug.WriteLine(string.Format(@"{0}.Parse, split buffer 2nd character at 2nd element (char={1}) not '6'.", this.GetType().FullName, splitBuffer[1][1]));
                     return false;
 
-                } else if (splitBuffer[1].Substring(1, 3) != "USA") {
-                    Debug.WriteLine(this.GetType().FullName + ".Parse, split buffer 3 characters at 2nd element=\"" + splitBuffer[1].Substring(1, 3) + "\", expected \"USA\".");
+                } else if (splitBuffer[1].Substring(1, 3) != "636") {
+                    Debug.WriteLine(this.GetType().FullName + ".Parse, split buffer 3 characters at 2nd element=\"" + splitBuffer[1].Substring(1, 3) + "\", expected \"636\".");
                     return false;
                 }
             } else {
@@ -229,9 +229,7 @@ namespace AG.Parsers {
                 return false;
             }
 
-            if (splitBuffer.Length >= 3) {
-                // The length check admits exactly three elements, but index 3 needs four; with
-                // three, this throws and the exception handler in Parse returns null.
+            if (splitBuffer.Length >= 4) {
                 if (!Regex.Match(splitBuffer[3], @"DC\dDD\dDE\d").Success) {
                     Debug.WriteLine(this.GetType().FullName + @".Parse, split buffer regular expression ""DC\dDD\dDE\d"" did not match.");
                     return false;
@@ -240,7 +238,7 @@ namespace AG.Parsers {
                     return false;
                 }
             } else {
-                Debug.WriteLine(string.Format(@"{0}.Parse, split buffer length ({1}) less than 3.", this.GetType().FullName, splitBuffer.Length));
+                Debug.WriteLine(string.Format(@"{0}.Parse, split buffer length ({1}) less than 4.", this.GetType().FullName, splitBuffer.Length));
                 return false;
             }
 

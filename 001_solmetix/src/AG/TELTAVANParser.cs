@@ -11,6 +11,8 @@ namespace AG
         public const string FirstName = "DAC";
         public const string MiddleName = "DAD";
         public const string Address1Street1 = "DAG";
+        public const string City = "DAI";
+        public const string State = "DAJ";
         public const string PostalCode = "DAK";
         public const string ExpirationDate = "DBA";
         public const string DateOfBirth = "DBB";
@@ -21,5 +23,6 @@ namespace AG
         public const string BirthPlaceState = "DCI";
         public const string CountryIssuer = "DCG";
         public const string CountryResidence = "CountryResidence";
+        public const string DocumentNumber = "DAQ";
     }
 }

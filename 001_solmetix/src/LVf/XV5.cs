@@ -34,7 +34,7 @@ namespace LVf
                 // the header check, reject the whole input.
                 if (segments.Length > 1 || !N9h(segments))
                 {
-                    Yn.xC.MQz(string.Format(oBd.YBA.lby(18850), GetType().FullName, segments.Length));
+                    Yn.Configure.WriteError(string.Format(oBd.YBA.lby(18850), GetType().FullName, segments.Length));
                     return null;
                 }
 
@@ -65,7 +65,7 @@ namespace LVf
             }
             catch (Exception ex)
             {
-                Yn.xC.MQz(string.Format(oBd.YBA.lby(15444), GetType().FullName, ex));
+                Yn.Configure.WriteError(string.Format(oBd.YBA.lby(15444), GetType().FullName, ex));
                 j1g(System.Diagnostics.Debug.IndentLevel, ex);
                 return null;
             }
@@ -75,7 +75,7 @@ namespace LVf
         {
             if (segments.Length < 1)
             {
-                Yn.xC.MQz(string.Format(oBd.YBA.lby(16930), GetType().FullName, segments.Length));
+                Yn.Configure.WriteError(string.Format(oBd.YBA.lby(16930), GetType().FullName, segments.Length));
                 return false;
             }
 
@@ -83,7 +83,7 @@ namespace LVf
             if (!segments[0].StartsWith(oBd.YBA.lby(18940)))
                 return false;
 
-            Yn.xC.MQz(GetType().FullName + oBd.YBA.lby(18948) + (segments[0].Length >= 2 ? segments[0].Substring(0, 2) : segments[0]) + oBd.YBA.lby(19018));
+            Yn.Configure.WriteError(GetType().FullName + oBd.YBA.lby(18948) + (segments[0].Length >= 2 ? segments[0].Substring(0, 2) : segments[0]) + oBd.YBA.lby(19018));
             return true;
         }
 
@@ -115,8 +115,8 @@ namespace LVf
                 // ToFourDigitYear follows TwoDigitYearMax. With 2049, "49" becomes 2049 and "50"
                 // becomes 1950. The override is applied only within 99 to 9999, the range the
                 // calendar accepts.
-                if (Yn.xC.Isy() >= 99 && Yn.xC.Isy() <= 9999)
-                    cal.TwoDigitYearMax = Yn.xC.Isy();
+                if (Yn.Configure.GetTeltavanYearBucket() >= 99 && Yn.Configure.GetTeltavanYearBucket() <= 9999)
+                    cal.TwoDigitYearMax = Yn.Configure.GetTeltavanYearBucket();
                 int fullYear = cal.ToFourDigitYear(year2);
                 year = fullYear.ToString();
             }

@@ -12,8 +12,17 @@ namespace AG.Constants
         public const string SurName = "DCS";
         public const string FirstNameAndNames = "DAC";
         public const string MiddleName = "DAD";
+        public const string NameSuffix = "DCU";
+        public const string Address = "DAG";
+        public const string City = "DAI";
+        public const string PostCode = "DAK";
+        public const string State = "DAJ";
         public const string DOB = "DBB";
         public const string DateOfExpiration = "DBA";
+        public const string DocumentClass = "DCA";
+        public const string Restrictions = "DCB";
+        public const string Endorsements = "DCD";
+        public const string Sex = "DBC";
         public const string DocumentID = "DocumentType";
     }
 }

@@ -148,10 +148,7 @@ namespace DLParsers.Common
         /// </summary>
           protected virtual void ExtractIIN()
         {
-            // The unnamed pattern defines no group called ISSUERIDENTIFICATIONNR, so Groups[...]
-            // returns an unmatched group whose Value is empty. In that case TryParse fails, the
-            // empty check fails, and the state key is recorded as missing.
-            var match = Regex.Match(mainOne, @"\d{6}");
+            var match = Regex.Match(mainOne, @"(?<ISSUERIDENTIFICATIONNR>\d{6})");
             if (match.Success)
             {
                 var outStr = match.Groups["ISSUERIDENTIFICATIONNR"].Value.Trim();

@@ -33,16 +33,14 @@ namespace DLParsers.Parsers
 
             try
             {
-                // The pattern has no Multiline option, so ^ matches only at the very start of the
-                // input and the match needs a header immediately followed by DL or ID and DA.
-                // Group 3 is the text between DL/ID and DA.
-                var matchResult = Regex.Match(input, @"@\n\x1e\r(.*)^(DL|ID)(.*)^DA(.*)", RegexOptions.Compiled);
+                // Group 2 is the text after the line start "DL" or "ID", up to the line starting
+                // "DA"; group 3 is the rest.
+                var matchResult = Regex.Match(input, @"@\n\x1e\r(.*)^(?:DL|ID)(.*)^DA(.*)", RegexOptions.Compiled | RegexOptions.Multiline | RegexOptions.Singleline);
                 if (matchResult.Success)
                 {
                     mainOne = matchResult.Groups[1].Value;
-                    // Group 2 is only "DL" or "ID", so Substring(2) is empty and mainTwo is always
-                    // exactly "DL". The ';' check in Validate then reads index 0 of "DL" and
-                    // fails.
+                    // The first two characters become "DL", so the ';' check in Validate reads
+                    // index 0 of "DL" and fails.
                     mainTwo = "DL" + matchResult.Groups[2].Value.Substring(2);
                     mainThree = matchResult.Groups[3].Value;
                 }

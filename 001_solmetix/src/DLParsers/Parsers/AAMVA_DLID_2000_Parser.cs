@@ -32,15 +32,12 @@ namespace DLParsers.Parsers
 
             try
             {
-                // Without Multiline, ^ matches only at the start of the input, so the header must
-                // be followed immediately by DL or ID. No ExtractZip or ExtractCity step follows,
-                // because mainThree stays empty here.
-                var matchResult = Regex.Match(input, @"@\n\x1e\r(.*)^(DL|ID)(.*)", RegexOptions.Compiled);
+                // Group 2 is the text after the line start "DL" or "ID". No ExtractZip or
+                // ExtractCity step follows, because mainThree stays empty here.
+                var matchResult = Regex.Match(input, @"@\n\x1e\r(.*)^(?:DL|ID)(.*)", RegexOptions.Compiled | RegexOptions.Multiline | RegexOptions.Singleline);
                 if (matchResult.Success)
                 {
                     mainOne = matchResult.Groups[1].Value;
-                    // Group 2 is just "DL" or "ID". The second entry passed to Validate is
-                    // therefore two characters long, and its first character is never ';'.
                     mainTwo = matchResult.Groups[2].Value;
                 }
                 else

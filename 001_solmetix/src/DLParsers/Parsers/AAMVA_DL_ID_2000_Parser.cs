@@ -37,8 +37,9 @@ namespace DLParsers.Parsers
             try
             {
                 // This is the same pattern as the AR parser, but mainTwo keeps group 2 as it is
-                // instead of rebuilding it from "DL".
-                var matchResult = Regex.Match(input, @"@\n\x1e\r(.*)^(DL|ID)(.*)^DA(.*)", RegexOptions.Compiled);
+                // instead of rebuilding it from "DL". Groups 1, 2 and 3 are the text before the
+                // line starting "DL" or "ID", the rest up to the line starting "DA", and the rest.
+                var matchResult = Regex.Match(input, @"@\n\x1e\r(.*)^(?:DL|ID)(.*)^DA(.*)", RegexOptions.Compiled | RegexOptions.Multiline | RegexOptions.Singleline);
                 if (matchResult.Success)
                 {
                     mainOne = matchResult.Groups[1].Value;

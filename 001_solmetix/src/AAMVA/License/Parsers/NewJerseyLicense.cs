@@ -133,7 +133,7 @@ namespace AAMVA.License.Parsers
 
         protected override void GetAddressPostalCode()
         {
-            var matchZip = Regex.Match(Zone2, @"(DCG.+?)[\n\r]+");
+            var matchZip = Regex.Match(Zone2, @"DCG(?<dcg>.+?)[\n\r]+");
             if (matchZip.Success)
             {
                 var dcg = matchZip.Groups["dcg"].Value.Trim();
@@ -601,7 +601,7 @@ namespace AAMVA.License.Parsers
 
         protected override void GetAddressPostalCode()
         {
-            var matchZip = Regex.Match(Zone2, @"(DCK.+?)[\n\r]+");
+            var matchZip = Regex.Match(Zone2, @"DCK(?<dcg>.+?)[\n\r]+");
             if (matchZip.Success)
             {
                 var dcg = matchZip.Groups["dcg"].Value.Trim();
@@ -637,9 +637,8 @@ namespace AAMVA.License.Parsers
 
         protected override void GetDateOfBirth()
         {
-            // An optional '8' after "DBB" is captured, and the digit run is consumed without being
-            // split.
-            var matchDateTime = Regex.Match(Zone1, @"(?:DBB([8]?)\d+)");
+            // An optional '8' after "DBB" is captured, then month, day and year (group 4).
+            var matchDateTime = Regex.Match(Zone1, @"(?:DBB([8]?)(?<dd>\d{2})(?<mm>\d{2})(?<mm1>\d{4}))");
             if (matchDateTime.Success)
             {
                 var month = matchDateTime.Groups["dd"].Value;
@@ -709,17 +708,17 @@ namespace AAMVA.License.Parsers
 
                 switch (month)
                 {
-                    // Month code "2" records no real expiry and stores DateTime.MaxValue, which
+                    // Month code "77" records no real expiry and stores DateTime.MaxValue, which
                     // formats as "12319999".
-                    case string s when s == "2":
+                    case string s when s == "77":
                         {
                             Data.Add(Fields.ExpireDate, DateTime.MaxValue.ToString("MMddyyyy"));
                             return;
                         }
-                    case string s when s == "3":
+                    case string s when s == "88":
                         {
                             // The date is built on day 1, then moved forward one month.
-                            if (DateTimeExtension.TryParseExact(year + birthMonth + 1.ToString(), "MMddyyyy", null, DateTimeStyles.None, out date))
+                            if (DateTimeExtension.TryParseExact(year + birthMonth + 1.ToString(), "yyyyMMdd", null, DateTimeStyles.None, out date))
                             {
                                 date = date.AddMonths(1);
                                 Data.Add(Fields.ExpireDate, date.ToString("MMddyyyy"));
@@ -728,11 +727,11 @@ namespace AAMVA.License.Parsers
 
                             break;
                         }
-                    case string s when s == "4":
+                    case string s when s == "99":
                         {
                             // The day is clamped to the length of the month before parsing.
                             birthDay = DateTimeExtension.ValidateDaysInMonth(year, birthMonth, birthDay);
-                            if (DateTimeExtension.TryParseExact(year + birthMonth + birthDay, "MMddyyyy", null, DateTimeStyles.None, out date))
+                            if (DateTimeExtension.TryParseExact(year + birthMonth + birthDay, "yyyyMMdd", null, DateTimeStyles.None, out date))
                             {
                                 Data.Add(Fields.ExpireDate, date.ToString("MMddyyyy"));
                                 return;
@@ -745,7 +744,7 @@ namespace AAMVA.License.Parsers
                             // The day is clamped for the given month, so a date such as 31 in a
                             // 30-day month still parses.
                             birthDay = DateTimeExtension.ValidateDaysInMonth(year, month, birthDay);
-                            if (DateTimeExtension.TryParseExact(year + month + birthDay, "MMddyyyy", null, DateTimeStyles.None, out date))
+                            if (DateTimeExtension.TryParseExact(year + month + birthDay, "yyyyMMdd", null, DateTimeStyles.None, out date))
                             {
                                 Data.Add(Fields.ExpireDate, date.ToString("MMddyyyy"));
                                 return;
