@@ -18,7 +18,7 @@ namespace AG
         /// <summary>Track 2: licence number DAQ, expiry year and month, birth date DBB and its month and day.</summary>
         public const string Track2Regex = @";(?<IIN>6\d{5})(?<DAQ>[^=]{1,13})=(?<yy>\d{2})(?<mm>\d{2})(?<DBB>\d{4}(?<bm>\d{2})(?<bd>\d{2}))";
         /// <summary>Track 3; each group is named by the AAMVA element id of its field.</summary>
-        public const string Track3Regex = @"[%#](?<ver>.{2})(?<DAK>.{11})(?<DCA>.{2})(?<DCB>.{10})(?<DCD>.{4})(?<DBC>.)(?<DAU>.{3})(?<DAW>.{3})(?<DAZ>.{3})(?<DAY>.{3})";
+        public const string Track3Regex = @"[%#](?<ver>\w{2})(?<DAK>[0-9A-Z ]{11})(?<DCA>[0-9A-Z ]{2})(?<DCB>[0-9A-Z ]{10})(?<DCD>[0-9A-Z ]{4})(?<DBC>[0-9A-Z ])(?<DAU>[0-9 ]{3})(?<DAW>[0-9 ]{3})(?<DAZ>[A-Z ]{3})(?<DAY>[A-Z ]{3})";
 
         public const string LicenseNumberRegex = @";6\d{5}(?<DriverLicenseNr>[^=]{1,13})=";
         public const string LicenseNumberReplaceRegex = @"[^A-Z0-9]";
@@ -57,9 +57,9 @@ namespace AG
 
         /// <summary>
         /// The expiry of track 2 as <see cref="DLDataFormat"/>, or an empty string: month 77 never
-        /// expires (DateTime.MaxValue), 88 runs to the end of the birth month, 99 ends on the
-        /// birthday, any other month on the birth day of that month. The two-digit year is widened
-        /// by <paramref name="twoDigitYearMax"/> when it lies in 99..9999.
+        /// expires (DateTime.MaxValue), 88 runs to the end of the birth month (the first day after
+        /// it), 99 ends on the birthday, any other month on the birth day of that month. The
+        /// two-digit year is widened by <paramref name="twoDigitYearMax"/> when it lies in 99..9999.
         /// </summary>
         internal static string ExpirationDate(string track2, int twoDigitYearMax)
         {

@@ -6,10 +6,11 @@ using System.Linq;
 namespace AG.Parsers
 {
     /// <summary>
-    /// Base of the AG AAMVA DL/ID magnetic-stripe parsers. _buffer0 holds track 1 (jurisdiction,
-    /// city, name, address), _buffer1 track 2 (licence number, expiry, birth date) and _buffer2
-    /// track 3 (postal code, class, restrictions, endorsements, sex). Each Get method adds its item
-    /// or puts its name on the not exists list.
+    /// Base of the AG AAMVA DL/ID magnetic-stripe parsers. _buffer1 holds the card data, the piece
+    /// starting ";636" (the parsers split on subfile tags, so _buffer0 and _buffer2 are the tags
+    /// around it). The Get methods read its tracks: track 1 (jurisdiction, city, name, address),
+    /// track 2 (licence number, expiry, birth date), track 3 (postal code, class, restrictions,
+    /// endorsements, sex). Each adds its item or puts its name on the not exists list.
     /// </summary>
     abstract class IdentityCardParserBaseDLID
     {
@@ -78,21 +79,21 @@ namespace AG.Parsers
         /// The licence number (track 2).
         /// </summary>
         protected virtual void GetFullName() { Get(_buffer1, FieldValueValidator.Track2Regex, Constants.Id.LicenceNumber); }
-        protected void GetName() { Get(_buffer0, FieldValueValidator.Track1Regex, Constants.Id.FullName); }
-        protected void GetFirstName() { Get(_buffer0, FieldValueValidator.Track1Regex, Constants.Id.FirstNameAndNames); }
-        protected void GetMiddleName() { Get(_buffer0, FieldValueValidator.Track1Regex, Constants.Id.MiddleName); }
-        protected void GetLastName() { Get(_buffer0, FieldValueValidator.Track1Regex, Constants.Id.SurName); }
-        protected void GetNameSuffix() { Get(_buffer0, FieldValueValidator.Track1Regex, Constants.Id.NameSuffix); }
-        protected void GetAddress() { Get(_buffer0, FieldValueValidator.Track1Regex, Constants.Id.Address); }
-        protected void GetCity() { Get(_buffer0, FieldValueValidator.Track1Regex, Constants.Id.City); }
-        protected void GetState() { Get(_buffer0, FieldValueValidator.Track1Regex, Constants.Id.State); }
+        protected void GetName() { Get(_buffer1, FieldValueValidator.Track1Regex, Constants.Id.FullName); }
+        protected void GetFirstName() { Get(_buffer1, FieldValueValidator.Track1Regex, Constants.Id.FirstNameAndNames); }
+        protected void GetMiddleName() { Get(_buffer1, FieldValueValidator.Track1Regex, Constants.Id.MiddleName); }
+        protected void GetLastName() { Get(_buffer1, FieldValueValidator.Track1Regex, Constants.Id.SurName); }
+        protected void GetNameSuffix() { Get(_buffer1, FieldValueValidator.Track1Regex, Constants.Id.NameSuffix); }
+        protected void GetAddress() { Get(_buffer1, FieldValueValidator.Track1Regex, Constants.Id.Address); }
+        protected void GetCity() { Get(_buffer1, FieldValueValidator.Track1Regex, Constants.Id.City); }
+        protected void GetState() { Get(_buffer1, FieldValueValidator.Track1Regex, Constants.Id.State); }
         protected void GetDOB() { Get(_buffer1, FieldValueValidator.Track2Regex, Constants.Id.DOB); }
         protected void GetExpirationDate() { Get(Constants.Id.DateOfExpiration, FieldValueValidator.ExpirationDate(_buffer1, Yn.Configure.GetTeltavanYearBucket())); }
-        protected void GetPostCode() { Get(_buffer2, FieldValueValidator.Track3Regex, Constants.Id.PostCode); }
-        protected void GetDocumentClass() { Get(_buffer2, FieldValueValidator.Track3Regex, Constants.Id.DocumentClass); }
-        protected void GetRestrictions() { Get(_buffer2, FieldValueValidator.Track3Regex, Constants.Id.Restrictions); }
-        protected void GetEndorsements() { Get(_buffer2, FieldValueValidator.Track3Regex, Constants.Id.Endorsements); }
-        protected void GetSex() { Get(_buffer2, FieldValueValidator.Track3Regex, Constants.Id.Sex); }
+        protected void GetPostCode() { Get(_buffer1, FieldValueValidator.Track3Regex, Constants.Id.PostCode); }
+        protected void GetDocumentClass() { Get(_buffer1, FieldValueValidator.Track3Regex, Constants.Id.DocumentClass); }
+        protected void GetRestrictions() { Get(_buffer1, FieldValueValidator.Track3Regex, Constants.Id.Restrictions); }
+        protected void GetEndorsements() { Get(_buffer1, FieldValueValidator.Track3Regex, Constants.Id.Endorsements); }
+        protected void GetSex() { Get(_buffer1, FieldValueValidator.Track3Regex, Constants.Id.Sex); }
 
         /// <summary>
         /// The stripe names no document type, so it goes on the not exists list.
