@@ -33,12 +33,12 @@ namespace App.Parsing
         public abstract ParserResult Parse(string data, string context);
 
         /// <summary>
-        /// Splits on "&lt;" and keeps only tokens longer than one character that still hold
+        /// Splits into lines and keeps only lines longer than one character that still hold
         /// something besides "!", "-" and spaces.
         /// </summary>
         protected static string[] SplitTokens(string text)
         {
-            return Regex.Split(text, "<")
+            return Regex.Split(text, "[\r\n]+")
                 .Where<string>(token => token.Length > 1)
                 .Where<string>(token => !string.IsNullOrEmpty(token.Replace("!", "").Replace("-", "").Trim()))
                 .ToArray<string>();

@@ -13,12 +13,12 @@ namespace App.Validation
         }
 
         /// <summary>
-        /// True only when every value is "D", three digits, a dash, four digits, a dash and five
-        /// digits; an empty array gives true.
+        /// True when no value is a licence number ("D", three digits, a dash, four digits, a dash
+        /// and five digits); an empty array gives true.
         /// </summary>
         public static bool AllValid(string[] values)
         {
-            return values.All<string>(value => Regex.IsMatch(value, "(^[D][0-9]{3}[-][0-9]{4}[-][0-9]{5}$)", RegexOptions.Compiled));
+            return values.All<string>(value => !Regex.IsMatch(value, "(^[D][0-9]{3}[-][0-9]{4}[-][0-9]{5}$)", RegexOptions.Compiled));
         }
     }
 }

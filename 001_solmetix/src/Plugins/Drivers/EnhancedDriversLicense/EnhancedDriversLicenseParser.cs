@@ -13,14 +13,14 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 	/// </summary>
 	[LicenseProvider(typeof(TALNOZO.jBN))]
 	[ParsersV3.Attributes.ParserType("Enhanced Drivers License", Priority = 2, Guid = "{8BC8A554-9719-4ED9-A457-C209E40F5A38}")]
-	internal class EnhancedDriversLicenseParser : H6j.H6y
+	internal class EnhancedDriversLicenseParser : App.Parsing.TokenParserBase
 	{
 		protected string Line1;
 		protected string Line2;
 		protected string Line3;
 
 		/// <summary>
-		/// Returns null if the lines are rejected, if the card type step clears w2Q, or if nothing
+		/// Returns null if the lines are rejected, if the card type step clears enabled, or if nothing
 		/// was collected. Any exception thrown by a step is logged and also turns into null, so one
 		/// bad field drops the whole document.
 		/// </summary>
@@ -28,8 +28,8 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 		{
 			try
 			{
-				var lines = m29(rawData);
-				if (!l6n.P6C.L27(lines))
+				var lines = SplitTokens(rawData);
+				if (!App.Validation.PatternValidator.AllValid(lines))
 				{
 					return null;
 				}
@@ -52,10 +52,10 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 				}
 
 
-				// This must run first: it is the only step here that clears w2Q, and that aborts
+				// This must run first: it is the only step here that clears enabled, and that aborts
 				// the parse before any other field is added.
 				ParseCardType();
-				if (!this.w2Q)
+				if (!this.enabled)
 				{
 					return null;
 				}
@@ -68,10 +68,10 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 				ParseIdNumber();
 				ParseNames();
 
-				var identity = new AG.IdentityCardPresenter(this.r2s, IdentityCardType.ACUITY_CARD_TYPE_ENHANCED_DRIVERS_LICENSE);
-				if (identity != null && r2s.Count > 0)
+				var identity = new AG.IdentityCardPresenter(this.parsedValues, IdentityCardType.ACUITY_CARD_TYPE_ENHANCED_DRIVERS_LICENSE);
+				if (identity != null && parsedValues.Count > 0)
 				{
-					var properties = r2s.Keys.ToArray();
+					var properties = parsedValues.Keys.ToArray();
 					var parseInfo = new AG.ParserResult(identity, properties, new string[0]);
 					return parseInfo;
 				}
@@ -79,17 +79,17 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 			}
 			catch (System.Exception e)
 			{
-				D2k(System.Diagnostics.Debug.IndentLevel, e);
+				SetDebugIndent(System.Diagnostics.Debug.IndentLevel, e);
 				return null;
 			}
 		}
 		private void ParseIdNumber()
 		{
-			Match match = Regex.Match(Line2, @"([0-9\<]{9}[a-zA-Z0-9\<])([0-9\<]*)([a-zA-Z\<]*)([a-zA-Z0-9\<].*)");
+			Match match = Regex.Match(Line2, @"([0-9\<]{9}[a-zA-Z0-9\<])([0-9\<]*)([a-zA-Z\<]*)(?<fname>[a-zA-Z0-9\<].*)");
 			if (match.Success)
 			{
 				String fname = match.Groups["fname"].Value.Replace("<", " ");
-				this.r2s.Add(dVD.XVW.t1Z, fname);
+				this.parsedValues.Add(dVD.XVW.t1Z, fname);
 			}
 		}
 
@@ -97,7 +97,7 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 		{
 			if (oBd.YBA.Ubc(328))
 			{
-				Match match = Regex.Match(Line3, @"^(.*)<<(.{7})(.)[0-9\<]*(.{7}).*");
+				Match match = Regex.Match(Line3, @"^(?<lnamea>.*)<<(?<fname>.{7})(.)[0-9\<]*(?<lname>.{7}).*");
 				if (match.Success)
 				{
 
@@ -106,22 +106,22 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 					String lname = match.Groups["lname"].Value.Trim(new char[] { '<' }).Replace("<", " ");
 					lnameb = Regex.Replace(lnameb, "<", " ");
 
-					this.r2s.Add(dVD.XVW.A1Q, lnameb);
-					this.r2s.Add(dVD.XVW.g1s, fname);
-					this.r2s.Add(dVD.XVW.P1J, lname);
+					this.parsedValues.Add(dVD.XVW.A1Q, lnameb);
+					this.parsedValues.Add(dVD.XVW.g1s, fname);
+					this.parsedValues.Add(dVD.XVW.P1J, lname);
 					return;
 				}
 
-				match = Regex.Match(Line3, @"^.{2}(.*)<<(.{7})(.)[0-9\<]*(.{7}).*");
+				match = Regex.Match(Line3, @"^.{2}(?<lnamea>.*)<<(?<fname>.{7})(.)[0-9\<]*(?<lname>.{7}).*");
 				if (match.Success)
 				{
 					String lnameb = match.Groups["lnamea"].Value.Replace("<", " ");
 					String fname = match.Groups["fname"].Value;
 					String lname = match.Groups["lname"].Value.Trim(new char[] { '<' }).Replace("<", " ");
 
-					this.r2s.Add(dVD.XVW.A1Q, lnameb);
-					this.r2s.Add(dVD.XVW.g1s, fname);
-					this.r2s.Add(dVD.XVW.P1J, lname);
+					this.parsedValues.Add(dVD.XVW.A1Q, lnameb);
+					this.parsedValues.Add(dVD.XVW.g1s, fname);
+					this.parsedValues.Add(dVD.XVW.P1J, lname);
 					return;
 				}
 			}
@@ -133,7 +133,7 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 			if (match.Success)
 			{
 				String idnumber = match.Groups["IDGBRNUMBER"].Value.Replace("<", " ");
-				this.r2s.Add(dVD.XVW.R1k, idnumber);
+				this.parsedValues.Add(dVD.XVW.R1k, idnumber);
 			}
 		}
 
@@ -152,8 +152,8 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 					if (int.TryParse(year, out num))
 					{
 						GregorianCalendar gc = new GregorianCalendar();
-						if (Yn.xC.Isy() >= 99 && Yn.xC.Isy() <= 9999)
-							gc.TwoDigitYearMax = Yn.xC.Isy();
+						if (IdParser.IdCardParser.GetPriority() >= 99 && IdParser.IdCardParser.GetPriority() <= 9999)
+							gc.TwoDigitYearMax = IdParser.IdCardParser.GetPriority();
 
 						// ToFourDigitYear uses TwoDigitYearMax as the upper bound of a 100-year
 						// window. With a maximum of 2049, "49" becomes 2049 and "50" becomes 1950.
@@ -171,20 +171,20 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 
 					// The expiry is stored as yyyy + MM + dd text with no date validation.
 					String cardExpiryDate = year + month + day;
-					this.r2s.Add(dVD.XVW.e19, cardExpiryDate);
+					this.parsedValues.Add(dVD.XVW.e19, cardExpiryDate);
 				}
 			}
 		}
 
 		private void ParseFirstName()
 		{
-			Match match = Regex.Match(Line2, @"[0-9\<]{9}[a-zA-Z0-9\<][0-9\<]*[a-zA-Z\<]*([a-zA-Z0-9\<].*)");
+			Match match = Regex.Match(Line2, @"[0-9\<]{9}[a-zA-Z0-9\<][0-9\<]*[a-zA-Z\<]*(?<FirstName>[a-zA-Z0-9\<].*)");
 			if (match.Success)
 			{
 				string value = match.Groups["FirstName"].Value.Trim(new char[] { '<' });
 				if (!string.IsNullOrEmpty(value))
 				{
-					r2s.Add(dVD.XVW.b17, value);
+					parsedValues.Add(dVD.XVW.b17, value);
 				}
 			}
 
@@ -196,7 +196,7 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 		{
 			if (oBd.YBA.Ubc(336))
 			{
-				Match match = Regex.Match(Line2, @"^(.{2})(.{2})(.{2})0.(.{7}).*");
+				Match match = Regex.Match(Line2, @"^(?<year>.{2})(?<month>.{2})(?<day>.{2})0.(.{7}).*");
 				if (match.Success)
 				{
 					// int.Parse throws on non-digits. The exception is caught in Parse, which then
@@ -211,7 +211,7 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 					if (DateTime.Now.Year - cYear > 100)
 						cYear = 2000 + birthYear;
 					String dateb = cYear.ToString() + month + day;
-					this.r2s.Add(dVD.XVW.B2z, dateb);
+					this.parsedValues.Add(dVD.XVW.B2z, dateb);
 				}
 			}
 		}
@@ -220,13 +220,13 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 		{
 			if (oBd.YBA.Ubc(340))
 			{
-				Match match = Regex.Match(Line1, @"[0-9/.]{5}(?<ln>.{23})00<<(?TH.*)");
+				Match match = Regex.Match(Line1, @"[0-9/.]{5}(?<ln>.{23})00<<(?<last>.*)");
 				if (match.Success)
 				{
 					String lname = match.Groups["ln"].Value.Trim(new char[] { '<' });
 					if (match.Groups["last"].Value == "<")
 					{
-						match = Regex.Match(Line1, @"THLE<<<<<<<([A-Z\<]*)");
+						match = Regex.Match(Line1, @"THLE<<<<<<<(?<lnameb>[A-Z\<]*)");
 						if (match.Success)
 						{
 							String lnameb = match.Groups["lnameb"].Value.Trim(new char[] { '<' });
@@ -235,19 +235,19 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 							lname = lname + lnameb;
 						}
 					}
-					this.r2s.Add(dVD.XVW.t2v, lname);
+					this.parsedValues.Add(dVD.XVW.t2v, lname);
 				}
 			}
 		}
 
 		private void ParseLastName()
 		{
-			Match match = Regex.Match(Line1, @".{30}([A-Z\<]*)");
+			Match match = Regex.Match(Line1, @".{30}(?<ln>[A-Z\<]*)");
 			if (match.Success)
 			{
 				String lname = match.Groups["ln"].Value.Replace("<", " ");
 
-				this.r2s.Add(dVD.XVW.T2B, lname);
+				this.parsedValues.Add(dVD.XVW.T2B, lname);
 			}
 		}
 
@@ -255,7 +255,7 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 		{
 			if (oBd.YBA.Ubc(344))
 			{
-				Match match = Regex.Match(Line1, @"[0-9/.]{5}(.*)(00).*");
+				Match match = Regex.Match(Line1, @"[0-9/.]{5}(?<countryb>.*)(00).*");
 				if (match.Success)
 				{
 					string countryb = match.Groups["countryb"].Value;
@@ -264,34 +264,34 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 					// The stored country joins countryb and then countrya, in that order. The card
 					// type checks below depend on the same order: GBR followed by GBD means
 					// enhanced, and the reverse means detailed.
-					this.r2s.Add(dVD.XVW.o2K, countryb + countrya);
+					this.parsedValues.Add(dVD.XVW.o2K, countryb + countrya);
 
 					var pair = new { b = countryb, a = countrya };
 					if (pair.b == "GBR" && pair.a == "GBD")
 					{
-						this.r2s.Add(IdentityProperties.IDENTITY_PROPERTY_KEY_CARD_TYPE_ID, IdentityCardType.ACUITY_CARD_TYPE_DRIVERS_LICENSE_ENHANCED);
+						this.parsedValues.Add(IdentityProperties.IDENTITY_PROPERTY_KEY_CARD_TYPE_ID, IdentityCardType.ACUITY_CARD_TYPE_DRIVERS_LICENSE_ENHANCED);
 					}
 					else if (pair.b == "GBD" && pair.a == "GBR")
 					{
-						this.r2s.Add(IdentityProperties.IDENTITY_PROPERTY_KEY_CARD_TYPE_ID, IdentityCardType.ACUITY_CARD_TYPE_DRIVERS_LICENSE_DETAILED);
+						this.parsedValues.Add(IdentityProperties.IDENTITY_PROPERTY_KEY_CARD_TYPE_ID, IdentityCardType.ACUITY_CARD_TYPE_DRIVERS_LICENSE_DETAILED);
 					}
 					else if (pair.b == "GBS")
 					{
-						this.r2s.Add(IdentityProperties.IDENTITY_PROPERTY_KEY_CARD_TYPE_ID, IdentityCardType.ACUITY_CARD_TYPE_DRIVERS_LICENSE_1975);
+						this.parsedValues.Add(IdentityProperties.IDENTITY_PROPERTY_KEY_CARD_TYPE_ID, IdentityCardType.ACUITY_CARD_TYPE_DRIVERS_LICENSE_1975);
 					}
 					else if (pair.b == "GBD" || pair.b == "GBJ" || pair.b == "GBG")
 					{
-						this.r2s.Add(IdentityProperties.IDENTITY_PROPERTY_KEY_CARD_TYPE_ID, IdentityCardType.ACUITY_CARD_TYPE_DRIVERS_LICENSE_1996);
+						this.parsedValues.Add(IdentityProperties.IDENTITY_PROPERTY_KEY_CARD_TYPE_ID, IdentityCardType.ACUITY_CARD_TYPE_DRIVERS_LICENSE_1996);
 					}
 					else if (pair.b == "NIR")
 					{
-						this.r2s.Add(IdentityProperties.IDENTITY_PROPERTY_KEY_CARD_TYPE_ID, IdentityCardType.ACUITY_CARD_TYPE_DRIVERS_LICENSE_NO);
+						this.parsedValues.Add(IdentityProperties.IDENTITY_PROPERTY_KEY_CARD_TYPE_ID, IdentityCardType.ACUITY_CARD_TYPE_DRIVERS_LICENSE_NO);
 					}
 				}
 				else
 				{
-					Yn.xC.MQz(GetType().FullName + " : Nationality is not GBR.");
-					this.w2Q = false;
+					IdParser.IdCardParser.LogMessage(GetType().FullName + " : Nationality is not GBR.");
+					this.enabled = false;
 				}
 			}
 		}

@@ -13,7 +13,7 @@ namespace Plugins.Passports.MRPassport
 	/// </summary>
 	[LicenseProvider(typeof(TALNOZO.jBN))]
 	[ParsersV3.Attributes.ParserType("Machine Readable Passport", Priority = 1, Guid= "{1BB011C0-B872-46D7-927F-CC04E55A77CA}")]
-	internal class MachineReadablePassportParser : H6j.H6y
+	internal class MachineReadablePassportParser : App.Parsing.TokenParserBase
 	{
 		protected string Line1;
 		protected string Line2;
@@ -22,8 +22,8 @@ namespace Plugins.Passports.MRPassport
 		{
 			try
 			{
-				var lines = m29(rawData);
-				if (!l6n.P6C.L27(lines))
+				var lines = SplitTokens(rawData);
+				if (!App.Validation.PatternValidator.AllValid(lines))
 				{
 					return null;
 				}
@@ -50,11 +50,11 @@ namespace Plugins.Passports.MRPassport
 
 				// The card type is set to passport before the country check runs, so it is added
 				// even when ParseCountry later rejects the document.
-				this.r2s.Add(IdentityProperties.IDENTITY_PROPERTY_KEY_CARD_TYPE_ID, IdentityCardType.ACUITY_CARD_TYPE_PASSPORT);
+				this.parsedValues.Add(IdentityProperties.IDENTITY_PROPERTY_KEY_CARD_TYPE_ID, IdentityCardType.ACUITY_CARD_TYPE_PASSPORT);
 				ParseCountry();
-				// ParseCountry clears w2Q when line 1 does not start with "P" followed by at least
+				// ParseCountry clears enabled when line 1 does not start with "P" followed by at least
 				// five characters, and no other fields are then parsed.
-				if (!this.w2Q)
+				if (!this.enabled)
 				{
 					return null;
 				}
@@ -66,10 +66,10 @@ namespace Plugins.Passports.MRPassport
 				ParseExpiryDate();
 				ParseDocumentNumber();
 			
-			var identity = new AG.IdentityCardPresenter(this.r2s, IdentityCardType.ACUITY_CARD_TYPE_PASSPORT);
-				if (identity != null && r2s.Count > 0)
+			var identity = new AG.IdentityCardPresenter(this.parsedValues, IdentityCardType.ACUITY_CARD_TYPE_PASSPORT);
+				if (identity != null && parsedValues.Count > 0)
 				{
-					var properties = r2s.Keys.ToArray();
+					var properties = parsedValues.Keys.ToArray();
 					var parseInfo = new AG.ParserResult(identity, properties, new string[0]);
 					return parseInfo;
 				}
@@ -77,7 +77,7 @@ namespace Plugins.Passports.MRPassport
 			}
 			catch (System.Exception e)
 			{
-				D2k(System.Diagnostics.Debug.IndentLevel, e);
+				SetDebugIndent(System.Diagnostics.Debug.IndentLevel, e);
 				return null;
 			}
 		}
@@ -88,19 +88,19 @@ namespace Plugins.Passports.MRPassport
 				// Three patterns are tried from the most specific to the most general. The first
 				// one that matches adds the name fields and stops, so this order decides which
 				// layout wins.
-				Match match = Regex.Match(this.Line1, @"^PK?.{3}(.*)<<(.*)<(.*)");
+				Match match = Regex.Match(this.Line1, @"^PK?.{3}(?<lnamea>.*)<<(?<fname>.*)<(?<lnameb>.*)");
 				if (match.Success)
 				{
 					String lname = match.Groups["lnamea"].Value.Replace("<", " ");
 					String fname = match.Groups["fname"].Value;
 					String mname = match.Groups["lnameb"].Value.Trim(new char[] { '<' }).Replace("<", " ");
-					this.r2s.Add(dVD.XVW.A1Q, lname);
-					this.r2s.Add(dVD.XVW.g1s, fname);
-					this.r2s.Add(dVD.XVW.P1J, mname);
+					this.parsedValues.Add(dVD.XVW.A1Q, lname);
+					this.parsedValues.Add(dVD.XVW.g1s, fname);
+					this.parsedValues.Add(dVD.XVW.P1J, mname);
 					return;
 				}
 
-				match = Regex.Match(this.Line1, @"^P.{2}(.*)<<(.*)<(.*)");
+				match = Regex.Match(this.Line1, @"^P.{2}(?<lnamea>.*)<<(?<fname>.*)<(?<lnameb>.*)");
 				if (match.Success)
 				{
 
@@ -108,14 +108,14 @@ namespace Plugins.Passports.MRPassport
 					String fname = match.Groups["fname"].Value;
 					String mname = match.Groups["lnameb"].Value.Trim(new char[] { '<' }).Replace("<", " ");
 
-					this.r2s.Add(dVD.XVW.A1Q, lname);
-					this.r2s.Add(dVD.XVW.g1s, fname);
-					this.r2s.Add(dVD.XVW.P1J, mname);
+					this.parsedValues.Add(dVD.XVW.A1Q, lname);
+					this.parsedValues.Add(dVD.XVW.g1s, fname);
+					this.parsedValues.Add(dVD.XVW.P1J, mname);
 					return;
 				}
 
 
-				match = Regex.Match(this.Line1, @".<(.{3})(.*)<<(.*)<(.*)");
+				match = Regex.Match(this.Line1, @".<(.{3})(?<lnamea>.*)<<(?<fname>.*)<(?<lnameb>.*)");
 				if (match.Success)
 				{
 
@@ -123,20 +123,20 @@ namespace Plugins.Passports.MRPassport
 					String fname = match.Groups["fname"].Value;
 					String mname = match.Groups["lnameb"].Value.Trim(new char[] { '<' }).Replace("<", " ");
 
-					this.r2s.Add(dVD.XVW.A1Q, lname);
-					this.r2s.Add(dVD.XVW.g1s, fname);
-					this.r2s.Add(dVD.XVW.P1J, mname);
+					this.parsedValues.Add(dVD.XVW.A1Q, lname);
+					this.parsedValues.Add(dVD.XVW.g1s, fname);
+					this.parsedValues.Add(dVD.XVW.P1J, mname);
 				}
 			}
 		}
 
 		private void ParseDocumentNumber()
 		{
-			Match match = Regex.Match(this.Line1, @"^PK?.{3}(.*)");
+			Match match = Regex.Match(this.Line1, @"^PK?.{3}(?<ln>.*)");
 			if (match.Success)
 			{
 				String lname = match.Groups["ln"].Value.Replace("<", " ");
-				this.r2s.Add(dVD.XVW.R1k, lname);
+				this.parsedValues.Add(dVD.XVW.R1k, lname);
 			}
 		}
 
@@ -156,8 +156,8 @@ namespace Plugins.Passports.MRPassport
 					if (int.TryParse(year, out num))
 					{
 						GregorianCalendar gc = new GregorianCalendar();
-						if (Yn.xC.Isy() >= 99 && Yn.xC.Isy() <= 9999)
-							gc.TwoDigitYearMax = Yn.xC.Isy();
+						if (IdParser.IdCardParser.GetPriority() >= 99 && IdParser.IdCardParser.GetPriority() <= 9999)
+							gc.TwoDigitYearMax = IdParser.IdCardParser.GetPriority();
 
 						// With TwoDigitYearMax set to 2049, "30" becomes 2030 and "75" becomes
 						// 1975. The maximum is applied only when Isy() is between 99 and 9999.
@@ -170,20 +170,20 @@ namespace Plugins.Passports.MRPassport
 					}
 
 					String cardExpiryDate = year + month + day;
-					this.r2s.Add(dVD.XVW.e19, cardExpiryDate);
+					this.parsedValues.Add(dVD.XVW.e19, cardExpiryDate);
 				}
 			}
 		}
 
 		private void ParseFirstName()
 		{
-			Match match = Regex.Match(this.Line2, @".{12}[A-Z\<]{3}.{7}.{1}([a-zA-Z0-9\<].*)");
+			Match match = Regex.Match(this.Line2, @".{12}[A-Z\<]{3}.{7}.{1}(?<FirstName>[a-zA-Z0-9\<].*)");
 			if (match.Success)
 			{
 				string value = match.Groups["FirstName"].Value.Trim(new char[] { '<' });
 				if (!string.IsNullOrEmpty(value))
 				{
-					r2s.Add(dVD.XVW.b17, value);
+					parsedValues.Add(dVD.XVW.b17, value);
 				}
 			}
 		}
@@ -192,7 +192,7 @@ namespace Plugins.Passports.MRPassport
 		{
 			if (oBd.YBA.Ubc(356))
 			{
-				Match match = Regex.Match(Line2, @"^(.{2})(.{2})(.{2})0.(.{7}).*");
+				Match match = Regex.Match(Line2, @"^(?<year>.{2})(?<month>.{2})(?<day>.{2})0.(.{7}).*");
 				if (match.Success)
 				{
 					// Non-numeric year characters make int.Parse throw. Parse catches this and
@@ -206,7 +206,7 @@ namespace Plugins.Passports.MRPassport
 					if (DateTime.Now.Year - cYear > 100)
 						cYear = 2000 + birthYear;
 					String dateb = cYear.ToString() + month + day;
-					this.r2s.Add(dVD.XVW.B2z, dateb);
+					this.parsedValues.Add(dVD.XVW.B2z, dateb);
 
 				}
 			}
@@ -217,13 +217,13 @@ namespace Plugins.Passports.MRPassport
 		{
 			if (oBd.YBA.Ubc(360))
 			{
-				Match match = Regex.Match(this.Line2, @"<<(.*)");
+				Match match = Regex.Match(this.Line2, @"<<(?<Name>.*)");
 				if (match.Success)
 				{
 					string name = match.Groups["Name"].Value.Trim(new char[] { '<' });
 					if (match.Groups["LastName"].Value == "<")
 					{
-						match = Regex.Match(this.Line1, @"^P.*<([a-zA-Z<]*)");
+						match = Regex.Match(this.Line1, @"^P.*<(?<ln>[a-zA-Z<]*)");
 						if (match.Success)
 						{
 							string addname = match.Groups["ln"].Value.Trim(new char[] { '<' });
@@ -231,18 +231,18 @@ namespace Plugins.Passports.MRPassport
 							name = name + addname;
 						}
 					}
-					this.r2s.Add(dVD.XVW.t2v, name);
+					this.parsedValues.Add(dVD.XVW.t2v, name);
 				}
 			}
 		}
 
 		private void ParseLastName()
 		{
-			Match match = Regex.Match(this.Line1, @".{5}([A-Z\<]*)");
+			Match match = Regex.Match(this.Line1, @".{5}(?<ln>[A-Z\<]*)");
 			if (match.Success)
 			{
 				String lname = match.Groups["ln"].Value.Replace("<", " ");
-				this.r2s.Add(dVD.XVW.T2B, lname);
+				this.parsedValues.Add(dVD.XVW.T2B, lname);
 			}
 		}
 
@@ -250,17 +250,17 @@ namespace Plugins.Passports.MRPassport
 		{
 			// Any line 1 that starts with "P" and has at least five more characters passes. The
 			// country value is added from countryb followed by countrya.
-			Match match = Regex.Match(this.Line1, @"^P.{2}(.{3})(.*)");
+			Match match = Regex.Match(this.Line1, @"^P.{2}(?<countryb>.{3})(.*)");
 			if (match.Success)
 			{
 				string countryb = match.Groups["countryb"].Value;
 				string countrya = match.Groups["countrya"].Value;
-				this.r2s.Add(dVD.XVW.o2K, countryb + countrya);
+				this.parsedValues.Add(dVD.XVW.o2K, countryb + countrya);
 			}
 			else
 			{
-				Yn.xC.MQz(GetType().FullName + " : Nationality is not GBR.");
-				this.w2Q = false;
+				IdParser.IdCardParser.LogMessage(GetType().FullName + " : Nationality is not GBR.");
+				this.enabled = false;
 			}
 
 		}

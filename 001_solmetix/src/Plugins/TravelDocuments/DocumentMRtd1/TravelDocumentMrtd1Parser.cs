@@ -12,7 +12,7 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 	/// </summary>
 	[System.ComponentModel.LicenseProvider(typeof(TALNOZO.jBN))]
 	[ParsersV3.Attributes.ParserType("Travel Document MRtd1", Priority = 1, Guid = "{8E4E5D76-B09B-4188-A4AD-AFED449B0721}")]
-	internal class TravelDocumentMrtd1Parser : H6j.H6y
+	internal class TravelDocumentMrtd1Parser : App.Parsing.TokenParserBase
 	{
 		protected string Line1;
 		protected string Line2;
@@ -22,8 +22,8 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 		{
 			try
 			{
-				var lines = m29(rawData);
-				if (!l6n.P6C.L27(lines))
+				var lines = SplitTokens(rawData);
+				if (!App.Validation.PatternValidator.AllValid(lines))
 				{
 					return null;
 				}
@@ -37,10 +37,10 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 				this.Line2 = lines[1];
 				this.Line3 = lines[2];
 
-				// ParseCardType must run first, because it can clear w2Q and end the parse. Its
+				// ParseCardType must run first, because it can clear enabled and end the parse. Its
 				// result also decides what is passed to the presenter.
 				ParseCardType();
-				if (!this.w2Q)
+				if (!this.enabled)
 				{
 					return null;
 				}
@@ -52,11 +52,10 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 				ParseLicenseNumber();
 				ParseNames();
 				
-			// The presenter receives WP0 here instead of a fixed card type constant.
-			var identity = new AG.IdentityCardPresenter(this.r2s, this.WP0);
-				if (identity != null && r2s.Count > 0)
+			var identity = new AG.IdentityCardPresenter(this.parsedValues, "");
+				if (identity != null && parsedValues.Count > 0)
 				{
-					var properties = r2s.Keys.ToArray();
+					var properties = parsedValues.Keys.ToArray();
 					var parseInfo = new AG.ParserResult(identity, properties, new string[0]);
 					return parseInfo;
 				}
@@ -64,7 +63,7 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 			}
 			catch (System.Exception e)
 			{
-				D2k(System.Diagnostics.Debug.IndentLevel, e);
+				SetDebugIndent(System.Diagnostics.Debug.IndentLevel, e);
 				return null;
 			}
 		}
@@ -82,22 +81,22 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 					String lnameb = match.Groups["lnamea"].Value.Replace("<", " ");
 					String fname = match.Groups["fname"].Value;
 					String lname = match.Groups["lnameb"].Value.Trim(new char[] { '<' }).Replace("<", " ");
-					this.r2s.Add(dVD.XVW.A1Q, lnameb);
-					this.r2s.Add(dVD.XVW.g1s, fname);
-					this.r2s.Add(dVD.XVW.P1J, lname);
+					this.parsedValues.Add(dVD.XVW.A1Q, lnameb);
+					this.parsedValues.Add(dVD.XVW.g1s, fname);
+					this.parsedValues.Add(dVD.XVW.P1J, lname);
 					return;
 				}
 
-				match = Regex.Match(Line3, @"^.{2}(.*)<<(.*)<(.*)<<<.*");
+				match = Regex.Match(Line3, @"^.{2}(?<lnamea>.*)<<(?<fname>.*)<(?<lnameb>.*)<<<.*");
 				if (match.Success)
 				{
 					String lname = match.Groups["lnamea"].Value.Replace("<", " ");
 					String fname = match.Groups["fname"].Value;
 					String mname = match.Groups["lnameb"].Value.Trim(new char[] { '<' }).Replace("<", " ");
 
-					this.r2s.Add(dVD.XVW.A1Q, lname);
-					this.r2s.Add(dVD.XVW.g1s, fname);
-					this.r2s.Add(dVD.XVW.P1J, mname);
+					this.parsedValues.Add(dVD.XVW.A1Q, lname);
+					this.parsedValues.Add(dVD.XVW.g1s, fname);
+					this.parsedValues.Add(dVD.XVW.P1J, mname);
 
 				}
 			}
@@ -110,7 +109,7 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 			{
 				String idnumber = match.Groups["IDGBRNUMBER"].Value.Replace("<", " ");
 
-				this.r2s.Add(dVD.XVW.R1k, idnumber);
+				this.parsedValues.Add(dVD.XVW.R1k, idnumber);
 
 			}
 		}
@@ -130,8 +129,8 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 					if (int.TryParse(year, out num))
 					{
 						GregorianCalendar gc = new GregorianCalendar();
-						if (Yn.xC.Isy() >= 99 && Yn.xC.Isy() <= 9999)
-							gc.TwoDigitYearMax = Yn.xC.Isy();
+						if (IdParser.IdCardParser.GetPriority() >= 99 && IdParser.IdCardParser.GetPriority() <= 9999)
+							gc.TwoDigitYearMax = IdParser.IdCardParser.GetPriority();
 
 						// With TwoDigitYearMax set to 2049, "45" becomes 2045 and "60" becomes
 						// 1960. Non-numeric years take the literal "19" prefix below instead.
@@ -144,7 +143,7 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 					}
 
 					String cardExpiryDate = year + month + day;
-					this.r2s.Add(dVD.XVW.e19, cardExpiryDate);
+					this.parsedValues.Add(dVD.XVW.e19, cardExpiryDate);
 
 				}
 			}
@@ -152,13 +151,13 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 
 		private void ParseFirstName()
 		{
-			Match match = Regex.Match(Line2, @".{12}[A-Z\<]{3}.{7}.{1}([a-zA-Z0-9\<].*)");
+			Match match = Regex.Match(Line2, @".{12}[A-Z\<]{3}.{7}.{1}(?<FirstName>[a-zA-Z0-9\<].*)");
 			if (match.Success)
 			{
 				string value = match.Groups["FirstName"].Value.Trim(new char[] { '<' });
 				if (!string.IsNullOrEmpty(value))
 				{
-					r2s.Add(dVD.XVW.b17, value);
+					parsedValues.Add(dVD.XVW.b17, value);
 				}
 			}
 		}
@@ -167,7 +166,7 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 		{
 			if (oBd.YBA.Ubc(372))
 			{
-				Match match = Regex.Match(Line2, @"^(.{2})(.{2})(.{2})0.(.{7}).*");
+				Match match = Regex.Match(Line2, @"^(?<year>.{2})(?<month>.{2})(?<day>.{2})0.(.{7}).*");
 				if (match.Success)
 				{
 					// int.Parse throws on non-digits, and the exception in Parse then returns null
@@ -181,7 +180,7 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 					if (DateTime.Now.Year - cYear > 100)
 						cYear = 2000 + birthYear;
 					String dateb = cYear.ToString() + month + day;
-					this.r2s.Add(dVD.XVW.B2z, dateb);
+					this.parsedValues.Add(dVD.XVW.B2z, dateb);
 
 				}
 			}
@@ -191,13 +190,13 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 		{
 			if (!oBd.YBA.Ubc(376))
 			{
-				Match match = Regex.Match(this.Line1, @"<<(.*)");
+				Match match = Regex.Match(this.Line1, @"<<(?<Name>.*)");
 				if (match.Success)
 				{
 					string name = match.Groups["Name"].Value.Trim(new char[] { '<' });
 					if (match.Groups["LastName"].Value == "<")
 					{
-						match = Regex.Match(this.Line1, @"TE<<<<<<([A-Z\<]*)");
+						match = Regex.Match(this.Line1, @"TE<<<<<<(?<ln>[A-Z\<]*)");
 						if (match.Success)
 						{
 							string addname = match.Groups["ln"].Value.Trim(new char[] { '<' });
@@ -206,7 +205,7 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 							name = name + addname;
 						}
 					}
-					this.r2s.Add(dVD.XVW.t2v, name);
+					this.parsedValues.Add(dVD.XVW.t2v, name);
 				}
 			}
 
@@ -215,11 +214,11 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 		private void ParseLastName()
 		{
 
-			Match match = Regex.Match(this.Line1, @".{5}([A-Z\<]*)");
+			Match match = Regex.Match(this.Line1, @".{5}(?<ln>[A-Z\<]*)");
 			if (match.Success)
 			{
 				String lname = match.Groups["ln"].Value.Replace("<", " ");
-				this.r2s.Add(dVD.XVW.T2B, lname);
+				this.parsedValues.Add(dVD.XVW.T2B, lname);
 			}
 
 		}
@@ -230,30 +229,30 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 			{
 				// The branches are tried in order. A numeric-prefix line containing "00" is
 				// classed first, then a line starting with "VET", and anything else is rejected
-				// through w2Q.
-				Match match = Regex.Match(this.Line1, @"[0-9/.]{5}(.*)(00).*");
+				// through enabled.
+				Match match = Regex.Match(this.Line1, @"[0-9/.]{5}(?<countryb>.*)(00).*");
 				if (match.Success)
 				{
 					string countryb = match.Groups["countryb"].Value;
 					string countrya = match.Groups["countrya"].Value;
 
 
-					this.r2s.Add(dVD.XVW.o2K, countryb + countrya);
-					this.r2s.Add(IdentityProperties.IDENTITY_PROPERTY_KEY_CARD_TYPE_ID, IdentityCardType.ACUITY_CARD_TYPE_DRIVERS_LICENSE_DETAILED);
-					Yn.xC.MQz(GetType().FullName + " : docType> ACUITY_CARD_TYPE_TRAVEL_DOCUMENT_MRTD1");
+					this.parsedValues.Add(dVD.XVW.o2K, countryb + countrya);
+					this.parsedValues.Add(IdentityProperties.IDENTITY_PROPERTY_KEY_CARD_TYPE_ID, IdentityCardType.ACUITY_CARD_TYPE_DRIVERS_LICENSE_DETAILED);
+					IdParser.IdCardParser.LogMessage(GetType().FullName + " : docType> ACUITY_CARD_TYPE_TRAVEL_DOCUMENT_MRTD1");
 				}
 
 				else if (this.Line1.StartsWith("VET"))
 				{
-					Yn.xC.MQz(GetType().FullName + " : Veteran Identity Card");
-					this.r2s.Add(IdentityProperties.IDENTITY_PROPERTY_KEY_CARD_TYPE_ID, IdentityCardType.ACUITY_CARD_TYPE_VIC_VA);
+					IdParser.IdCardParser.LogMessage(GetType().FullName + " : Veteran Identity Card");
+					this.parsedValues.Add(IdentityProperties.IDENTITY_PROPERTY_KEY_CARD_TYPE_ID, IdentityCardType.ACUITY_CARD_TYPE_VIC_VA);
 					return;
 				}
 
 				else
 				{
-					Yn.xC.MQz(GetType().FullName + " : Nationality is not GBR.");
-					this.w2Q = false;
+					IdParser.IdCardParser.LogMessage(GetType().FullName + " : Nationality is not GBR.");
+					this.enabled = false;
 				}
 			}
 		}

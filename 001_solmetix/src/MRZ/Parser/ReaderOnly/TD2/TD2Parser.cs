@@ -18,7 +18,7 @@ namespace MRZ.Parser.ReaderOnly.TD2
         "Travel Document MRtd2",
         Priority = 1,
         Guid = "{5EE92129-8405-42C2-A638-B35A1E9E40A4}")]
-    class TD2Parser : H6j.H6y
+    class TD2Parser : App.Parsing.TokenParserBase
     {
         protected string _line1;
         protected string _line2;
@@ -36,8 +36,8 @@ namespace MRZ.Parser.ReaderOnly.TD2
         {
             try
             {
-                var extracted = m29(mrzText);
-                if (!l6n.P6C.L27(extracted))
+                var extracted = SplitTokens(mrzText);
+                if (!App.Validation.PatternValidator.AllValid(extracted))
                     return null;
 
                 // Only the first two extracted lines are read. Any extra lines are ignored here,
@@ -48,12 +48,12 @@ namespace MRZ.Parser.ReaderOnly.TD2
                 _line1 = extracted[0];
                 _line2 = extracted[1];
 
-                r2s.Add("DocumentType", "TravelDocument");
+                parsedValues.Add("DocumentType", "TravelDocument");
 
                 // The issuer rule runs first because it is the only rule that can abort the parse,
-                // by clearing w2Q. The later rules simply skip their field when they do not match.
+                // by clearing enabled. The later rules simply skip their field when they do not match.
                 ParseDocumentTypePart();
-                if (!w2Q) return null;
+                if (!enabled) return null;
                 ParseSubTypePart();
                 ParseNamePart();
                 ParseDocumentNumberPart();
@@ -62,12 +62,12 @@ namespace MRZ.Parser.ReaderOnly.TD2
                 ParseExpirationDatePart();
                 ParseTypeCodePart();
 
-                // Every key added to r2s is reported as a recognised field, so the field list
+                // Every key added to parsedValues is reported as a recognised field, so the field list
                 // follows whichever rules matched.
-                var idCard = new IdentityCardPresenter(this.r2s, "");
-                if (idCard != null && this.r2s.Count > 0)
+                var idCard = new IdentityCardPresenter(this.parsedValues, "");
+                if (idCard != null && this.parsedValues.Count > 0)
                 {
-                    var parseResult = new ParserResult(idCard, this.r2s.Keys.ToArray(), new string[0]);
+                    var parseResult = new ParserResult(idCard, this.parsedValues.Keys.ToArray(), new string[0]);
                     return parseResult;
                 }
 
@@ -75,7 +75,7 @@ namespace MRZ.Parser.ReaderOnly.TD2
             }
             catch (Exception err)
             {
-                D2k(Debug.IndentLevel, err);
+                SetDebugIndent(Debug.IndentLevel, err);
                 return null;
             }
         }
@@ -84,7 +84,7 @@ namespace MRZ.Parser.ReaderOnly.TD2
         {
             // The first pattern expects the double filler between surname and given names. The
             // second, looser pattern below is tried only when this one fails.
-            var match = Regex.Match(_line1, @"[\w<]{3}([\w<]{2,31})<<([\w<]{1,30})<$");
+            var match = Regex.Match(_line1, @"^[\w<]{5}(\w+)<<(\w+)<?([\w<]*)$");
             if (match.Success)
             {
                 // The surname has every K swapped for C; the given names are stored as read.
@@ -92,23 +92,23 @@ namespace MRZ.Parser.ReaderOnly.TD2
                 var firstname = match.Groups[2].Value;
                 var middlename = match.Groups[3].Value.Trim('<').Replace('K', 'C');
 
-                this.r2s.Add(Tags.DocumentName, surname);
-                this.r2s.Add(Tags.DocFirstName, firstname);
-                this.r2s.Add(Tags.Fullname, middlename);
+                this.parsedValues.Add(Tags.DocumentName, surname);
+                this.parsedValues.Add(Tags.DocFirstName, firstname);
+                this.parsedValues.Add(Tags.Fullname, middlename);
 
                 return;
             }
 
-            match = Regex.Match(_line1, @"[\w<]{3}([\w<]{2,31})<([\w<]{2,30})<$");
+            match = Regex.Match(_line1, @"^[\w<]{5}(\w+)<(\w+)<?([\w<]*)$");
             if (match.Success)
             {
                 var surname = match.Groups[1].Value.Replace('K', 'C');
                 var firstname = match.Groups[2].Value;
                 var middlename = match.Groups[3].Value.Trim('<').Replace('K', 'C');
 
-                this.r2s.Add(Tags.DocumentName, surname);
-                this.r2s.Add(Tags.DocFirstName, firstname);
-                this.r2s.Add(Tags.Fullname, middlename);
+                this.parsedValues.Add(Tags.DocumentName, surname);
+                this.parsedValues.Add(Tags.DocFirstName, firstname);
+                this.parsedValues.Add(Tags.Fullname, middlename);
             }
         }
 
@@ -118,7 +118,7 @@ namespace MRZ.Parser.ReaderOnly.TD2
             if (match.Success)
             {
                 string typeCode = match.Groups[1].Value.Replace('K', 'C');
-                this.r2s.Add(Tags.DocumentTypeSubTypeRus, typeCode);
+                this.parsedValues.Add(Tags.DocumentTypeSubTypeRus, typeCode);
             }
         }
 
@@ -136,12 +136,12 @@ namespace MRZ.Parser.ReaderOnly.TD2
                 if (int.TryParse(year, out int shortYear))
                 {
                     GregorianCalendar gregorianCalendar = new GregorianCalendar();
-                    // A TwoDigitYearMax from Yn.xC.Isy() is used only when it lies in 99..9999,
+                    // A TwoDigitYearMax from IdParser.IdCardParser.GetPriority() is used only when it lies in 99..9999,
                     // the range GregorianCalendar accepts. Otherwise the calendar default applies.
                     // With a maximum of 2049, 49 becomes 2049 and 50 becomes 1950.
-                    if (Yn.xC.Isy() >= 99 && Yn.xC.Isy() <= 9999)
+                    if (IdParser.IdCardParser.GetPriority() >= 99 && IdParser.IdCardParser.GetPriority() <= 9999)
                     {
-                        gregorianCalendar.TwoDigitYearMax = Yn.xC.Isy();
+                        gregorianCalendar.TwoDigitYearMax = IdParser.IdCardParser.GetPriority();
                     }
 
                     year = gregorianCalendar.ToFourDigitYear(shortYear).ToString();
@@ -153,7 +153,7 @@ namespace MRZ.Parser.ReaderOnly.TD2
 
                 string expirationDate = year + month + day;
 
-                this.r2s.Add(Tags.DocExpiredDate, expirationDate);
+                this.parsedValues.Add(Tags.DocExpiredDate, expirationDate);
             }
         }
 
@@ -165,7 +165,7 @@ namespace MRZ.Parser.ReaderOnly.TD2
                 var nationality = match.Groups[1].Value.Trim('<');
                 if (!string.IsNullOrEmpty(nationality))
                 {
-                    this.r2s.Add(Tags.IssuerOrg, nationality);
+                    this.parsedValues.Add(Tags.IssuerOrg, nationality);
                 }
             }
         }
@@ -188,7 +188,7 @@ namespace MRZ.Parser.ReaderOnly.TD2
 
                 string birthDate = fullYear.ToString() + month + day;
 
-                this.r2s.Add(Tags.Birthdate, birthDate);
+                this.parsedValues.Add(Tags.Birthdate, birthDate);
             }
         }
 
@@ -215,7 +215,7 @@ namespace MRZ.Parser.ReaderOnly.TD2
                     }
                 }
 
-                this.r2s.Add(Tags.IssuerOrgCode, documentCode);
+                this.parsedValues.Add(Tags.IssuerOrgCode, documentCode);
             }
         }
 
@@ -225,23 +225,23 @@ namespace MRZ.Parser.ReaderOnly.TD2
             if (match.Success)
             {
                 string line = match.Groups[1].Value.Replace('K', 'C');
-                this.r2s.Add(Tags.DocumentTypeSubType, line);
+                this.parsedValues.Add(Tags.DocumentTypeSubType, line);
             }
         }
 
         private void ParseDocumentTypePart()
         {
-            var match = Regex.Match(_line1, @"^(I|ID)<*([a-zA-Z]+)<\d{6}");
+            var match = Regex.Match(_line1, @"^(I[D<])([a-zA-Z]{1,3})");
             if (match.Success)
             {
                 var countryCode = match.Groups[2].Value;
                 var countryCodeSuffix = match.Groups[3].Value;
-                this.r2s.Add(Tags.DocumentCountryCode, countryCode + countryCodeSuffix);
+                this.parsedValues.Add(Tags.DocumentCountryCode, countryCode + countryCodeSuffix);
             }
             else
             {
-                Yn.xC.MQz($"{GetType().FullName}: document issuer was not parsed. Parsing rule is failed");
-                w2Q = false;
+                IdParser.IdCardParser.LogMessage($"{GetType().FullName}: document issuer was not parsed. Parsing rule is failed");
+                enabled = false;
             }
         }
     }

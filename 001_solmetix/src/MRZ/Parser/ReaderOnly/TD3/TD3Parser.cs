@@ -18,7 +18,7 @@ namespace MRZ.Parser.ReaderOnly.TD3
         "Machine Readable Passport",
         Priority = 1,
         Guid = "{277A8641-F69D-44B7-B028-96563DBFDBA4}")]
-    class TD3Parser : H6j.H6y
+    class TD3Parser : App.Parsing.TokenParserBase
     {
         protected string _line1;
         protected string _line2;
@@ -32,16 +32,16 @@ namespace MRZ.Parser.ReaderOnly.TD3
         {
             try
             {
-                // w2Q is reset on every call, so a failed issuer rule from an earlier parse does
+                // enabled is reset on every call, so a failed issuer rule from an earlier parse does
                 // not reject this one.
-                w2Q = true;
+                enabled = true;
 
-                var extracted = m29(mrzText);
+                var extracted = SplitTokens(mrzText);
                 // Each early exit logs its reason before returning null, so a rejected zone can be
                 // traced.
-                if (!l6n.P6C.L27(extracted))
+                if (!App.Validation.PatternValidator.AllValid(extracted))
                 {
-                    Yn.xC.MQz($"{GetType().FullName} failed to parse");
+                    IdParser.IdCardParser.LogMessage($"{GetType().FullName} failed to parse");
                     return null;
                 }
 
@@ -49,7 +49,7 @@ namespace MRZ.Parser.ReaderOnly.TD3
                 // rejected here.
                 if (extracted.Length != 2)
                 {
-                    Yn.xC.MQz(string.Format("{0} extracted 1 for Document1. Expected 2: {1}",
+                    IdParser.IdCardParser.LogMessage(string.Format("{0} extracted 1 for Document1. Expected 2: {1}",
                         GetType().FullName, extracted.Length));
                     return null;
                 }
@@ -57,12 +57,12 @@ namespace MRZ.Parser.ReaderOnly.TD3
                 _line1 = extracted[0];
                 _line2 = extracted[1];
 
-                r2s.Add("DocumentType", "Passport");
+                parsedValues.Add("DocumentType", "Passport");
 
-                // The issuer rule runs first because only it can abort, by clearing w2Q. The
+                // The issuer rule runs first because only it can abort, by clearing enabled. The
                 // remaining rules each add their field only on a match.
                 ParseDocumentTypePart();
-                if (!w2Q) return null;
+                if (!enabled) return null;
                 ParseSubTypePart();
                 ParseNamePart();
                 ParseDocumentNumberPart();
@@ -71,23 +71,23 @@ namespace MRZ.Parser.ReaderOnly.TD3
                 ParseExpirationDatePart();
                 ParseTypeCodePart();
 
-                var idCard = new IdentityCardPresenter(this.r2s, "");
-                // The result lists every key in r2s, including the fixed DocumentType entry added
+                var idCard = new IdentityCardPresenter(this.parsedValues, "");
+                // The result lists every key in parsedValues, including the fixed DocumentType entry added
                 // above.
-                if (idCard != null && this.r2s.Count > 0)
+                if (idCard != null && this.parsedValues.Count > 0)
                 {
-                    var parseResult = new ParserResult(idCard, this.r2s.Keys.ToArray(), new string[0]);
+                    var parseResult = new ParserResult(idCard, this.parsedValues.Keys.ToArray(), new string[0]);
                     return parseResult;
                 }
-                Yn.xC.MQz(string.Format(
+                IdParser.IdCardParser.LogMessage(string.Format(
                     "{0}: document was not parsed. Result is null. Parsing rule is failed. idCard is {1}. Number of fields  {2}",
-                    GetType().FullName, (idCard == null) ? "null" : "not null", this.r2s.Count));
+                    GetType().FullName, (idCard == null) ? "null" : "not null", this.parsedValues.Count));
                 return null;
             }
             catch (Exception err)
             {
-                Yn.xC.MQz(string.Format("{0}: unhandled exception {1}", GetType().FullName, err));
-                D2k(Debug.IndentLevel, err);
+                IdParser.IdCardParser.LogMessage(string.Format("{0}: unhandled exception {1}", GetType().FullName, err));
+                SetDebugIndent(Debug.IndentLevel, err);
                 return null;
             }
         }
@@ -96,30 +96,30 @@ namespace MRZ.Parser.ReaderOnly.TD3
         {
             // This pattern requires the double filler between surname and given names. The
             // single-filler pattern below is the fallback.
-            var match = Regex.Match(_line1, @"[\w<]{3}([\w<]{2,31})<<([\w<]{1,30})<$");
+            var match = Regex.Match(_line1, @"^[\w<]{5}(\w+)<<(\w+)<?([\w<]*)$");
             if (match.Success)
             {
                 var surname = match.Groups[1].Value.Replace('K', 'C');
                 var firstname = match.Groups[2].Value;
                 var middlename = match.Groups[3].Value.Trim('<').Replace('K', 'C');
 
-                this.r2s.Add(Tags.DocumentName, surname);
-                this.r2s.Add(Tags.DocFirstName, firstname);
-                this.r2s.Add(Tags.Fullname, middlename);
+                this.parsedValues.Add(Tags.DocumentName, surname);
+                this.parsedValues.Add(Tags.DocFirstName, firstname);
+                this.parsedValues.Add(Tags.Fullname, middlename);
 
                 return;
             }
 
-            match = Regex.Match(_line1, @"[\w<]{3}([\w<]{2,31})<([\w<]{2,30})<$");
+            match = Regex.Match(_line1, @"^[\w<]{5}(\w+)<(\w+)<?([\w<]*)$");
             if (match.Success)
             {
                 var surname = match.Groups[1].Value.Replace('K', 'C');
                 var firstname = match.Groups[2].Value;
                 var middlename = match.Groups[3].Value.Trim('<').Replace('K', 'C');
 
-                this.r2s.Add(Tags.DocumentName, surname);
-                this.r2s.Add(Tags.DocFirstName, firstname);
-                this.r2s.Add(Tags.Fullname, middlename);
+                this.parsedValues.Add(Tags.DocumentName, surname);
+                this.parsedValues.Add(Tags.DocFirstName, firstname);
+                this.parsedValues.Add(Tags.Fullname, middlename);
             }
         }
 
@@ -129,7 +129,7 @@ namespace MRZ.Parser.ReaderOnly.TD3
             if (match.Success)
             {
                 var typeCode = match.Groups[1].Value.Replace('K', 'C');
-                this.r2s.Add(Tags.DocumentTypeSubTypeRus, typeCode);
+                this.parsedValues.Add(Tags.DocumentTypeSubTypeRus, typeCode);
             }
         }
 
@@ -141,7 +141,7 @@ namespace MRZ.Parser.ReaderOnly.TD3
                 var documentIssuer = match.Groups[1].Value.Trim('<');
                 if (!string.IsNullOrEmpty(documentIssuer))
                 {
-                    this.r2s.Add(Tags.IssuerOrg, documentIssuer);
+                    this.parsedValues.Add(Tags.IssuerOrg, documentIssuer);
                 }
             }
         }
@@ -158,11 +158,11 @@ namespace MRZ.Parser.ReaderOnly.TD3
                 var day = match.Groups[3].Value;
 
                 GregorianCalendar gregorianCalendar = new GregorianCalendar();
-                // Yn.xC.Isy() becomes the two-digit year limit only inside 99..9999. With a limit
+                // IdParser.IdCardParser.GetPriority() becomes the two-digit year limit only inside 99..9999. With a limit
                 // of 2049, 30 becomes 2030 and 60 becomes 1960.
-                if (Yn.xC.Isy() >= 99 && Yn.xC.Isy() <= 9999)
+                if (IdParser.IdCardParser.GetPriority() >= 99 && IdParser.IdCardParser.GetPriority() <= 9999)
                 {
-                    gregorianCalendar.TwoDigitYearMax = Yn.xC.Isy();
+                    gregorianCalendar.TwoDigitYearMax = IdParser.IdCardParser.GetPriority();
                 }
 
                 if (int.TryParse(year, out int shortYear))
@@ -176,7 +176,7 @@ namespace MRZ.Parser.ReaderOnly.TD3
 
                 var expirationDate = year + month + day;
 
-                this.r2s.Add(Tags.DocExpiredDate, expirationDate);
+                this.parsedValues.Add(Tags.DocExpiredDate, expirationDate);
             }
         }
 
@@ -198,7 +198,7 @@ namespace MRZ.Parser.ReaderOnly.TD3
 
                 string birthDate = fullYear.ToString() + month + day;
 
-                this.r2s.Add(Tags.Birthdate, birthDate);
+                this.parsedValues.Add(Tags.Birthdate, birthDate);
             }
         }
 
@@ -222,7 +222,7 @@ namespace MRZ.Parser.ReaderOnly.TD3
                     }
                 }
 
-                this.r2s.Add(Tags.IssuerOrgCode, documentNumber);
+                this.parsedValues.Add(Tags.IssuerOrgCode, documentNumber);
             }
         }
 
@@ -232,25 +232,25 @@ namespace MRZ.Parser.ReaderOnly.TD3
             if (match.Success)
             {
                 var subType = match.Groups[1].Value.Replace('K', 'C');
-                this.r2s.Add(Tags.DocumentTypeSubType, subType);
+                this.parsedValues.Add(Tags.DocumentTypeSubType, subType);
             }
         }
 
         private void ParseDocumentTypePart()
         {
-            // Only zones whose line 1 starts with P are accepted here. Letters up to the next
-            // filler form the country code, which must be followed by six digits.
-            var match = Regex.Match(_line1, @"^P<*([a-zA-Z]+)<\d{6}");
+            // Only zones whose line 1 starts with P are accepted here. The letters of the three
+            // characters after the type form the country code.
+            var match = Regex.Match(_line1, @"^P[\w<]([a-zA-Z]{1,3})");
             if (match.Success)
             {
                 var countryCode = match.Groups[1].Value;
                 var countryCodeSuffix = match.Groups[2].Value;
-                this.r2s.Add(Tags.DocumentCountryCode, countryCode + countryCodeSuffix);
+                this.parsedValues.Add(Tags.DocumentCountryCode, countryCode + countryCodeSuffix);
             }
             else
             {
-                Yn.xC.MQz($"{GetType().FullName}: document issuer was not parsed. Parsing rule is failed");
-                w2Q = false;
+                IdParser.IdCardParser.LogMessage($"{GetType().FullName}: document issuer was not parsed. Parsing rule is failed");
+                enabled = false;
             }
         }
     }
