@@ -70,3 +70,11 @@ namespace Startup
         internal static void Initialize() { }
     }
 }
+
+namespace zS
+{
+    internal static class wy0
+    {
+        internal static string sM9() { return string.Empty; }
+    }
+}

@@ -13,6 +13,8 @@ namespace HtJ
     {
         protected Dictionary<string, string> fields;
 
+        private delegate RQO RQO(IEnumerable<string> l);
+
         public Ntx()
         {
             fields = new Dictionary<string, string>();
@@ -70,7 +72,7 @@ namespace HtJ
                 return null;
             // The line must hold fourteen consecutive digits. Otherwise the walk stops here and no
             // later date, last field or issuer entry is added.
-            var match = Regex.Match(firstLine, @"(\d{4})(\d{2})(\d{2})(\d{2})(\d{2})(\d{2})");
+            var match = Regex.Match(firstLine, @"(?<ss>\d{4})(?<mm>\d{2})(?<dd>\d{2})(\d{2})(\d{2})(\d{2})");
             if (!match.Success)
                 return null;
             var ss = PadToTwoDigits(match.Groups[@"ss"].Value);
@@ -85,7 +87,7 @@ namespace HtJ
             var firstLine = l.FirstOrDefault();
             if (firstLine == null)
                 return null;
-            var match = Regex.Match(firstLine, @"(\d{4})(\d{2})(\d{2})(\d{2})(\d{2})(\d{2})");
+            var match = Regex.Match(firstLine, @"(?<ss>\d{4})(?<mm>\d{2})(?<dd>\d{2})(\d{2})(\d{2})(\d{2})");
             if (!match.Success)
                 return null;
             var ss = PadToTwoDigits(match.Groups[@"ss"].Value);
@@ -100,7 +102,7 @@ namespace HtJ
             var firstLine = l.FirstOrDefault();
             if (firstLine == null)
                 return null;
-            var match = Regex.Match(firstLine, @"(\d{4})(\d{2})(\d{2})(\d{2})(\d{2})(\d{2})");
+            var match = Regex.Match(firstLine, @"(?<ss>\d{4})(?<mm>\d{2})(?<dd>\d{2})(\d{2})(\d{2})(\d{2})");
             if (!match.Success)
                 return null;
             var ss = PadToTwoDigits(match.Groups[@"ss"].Value);

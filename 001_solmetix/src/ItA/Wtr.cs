@@ -16,6 +16,8 @@ namespace ItA
         /// </summary>
         protected Dictionary<string, string> fields = new Dictionary<string, string>();
 
+        private delegate sQq sQq(string line);
+
         static Wtr()
         {
             LicenseManager.Validate(typeof(Wtr));

@@ -13,6 +13,8 @@ namespace PuertoRico
 	{
 		protected Dictionary<string, string> fields = new Dictionary<string, string>();
 
+		private delegate GQT GQT(string l);
+
 		/// <summary>
 		/// Both "PRIVATE BAG" and "POSBUS" map to "PB".
 		/// </summary>
@@ -114,7 +116,7 @@ namespace PuertoRico
 
 		private GQT ParseStreet(string l)
 		{
-			Match match = Regex.Match(l, "^(?:(?:\\w|-)+ ?)+$");
+			Match match = Regex.Match(l, "^(?'value'(?:(?:\\w|-)+ ?)+)$");
 			if (!match.Success)
 			{
 				return null;
@@ -177,7 +179,7 @@ namespace PuertoRico
 			{
 				return null;
 			}
-			string value = match.Groups["city"].Value;
+			string value = match.Groups["value"].Value;
 			fields.Add(zS.W8.ak6.ToString(), value);
 			string rest = match.Groups["rest"].Value;
 			return _ => ParseCountry(rest);

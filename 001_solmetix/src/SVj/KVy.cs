@@ -37,7 +37,7 @@ namespace SVj
             // result.
             if (data.Count == 0)
             {
-                Yn.xC.MQz(GetType().FullName + oBd.YBA.lby(19614));
+                IdParser.IdCardParser.LogMessage(GetType().FullName + oBd.YBA.lby(19614));
                 return null;
             }
 

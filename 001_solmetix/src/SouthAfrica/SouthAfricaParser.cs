@@ -17,6 +17,8 @@ namespace SouthAfrica
 		/// </summary>
 		protected Dictionary<string, string> fields = new Dictionary<string, string>();
 
+		private delegate hQp hQp(IEnumerable<string> l);
+
 		/// <summary>
 		/// Maps an upper-case office name to a two-letter code. "PRIVATE BAG" and "POSBUS" both map
 		/// to "PB".

@@ -12,6 +12,13 @@ namespace TableParsers
 	{
 		private readonly Dictionary<string, FieldEntry> entries;
 
+		/// <summary>
+		/// A data table of AAMVA DL/ID elements, each on its own line of the text and stored under
+		/// its element id. A blank row after each gives an empty end pattern, so the value runs to
+		/// the end of the element's line.
+		/// </summary>
+		protected const string AamvaElementTable = "\\nDCS\tDCS\n\n\\nDAC\tDAC\n\n\\nDAD\tDAD\n\n\\nDBB\tDBB\n\n\\nDBA\tDBA\n\n\\nDBD\tDBD\n\n\\nDBC\tDBC\n\n\\nDAY\tDAY\n\n\\nDAU\tDAU\n\n\\nDAG\tDAG\n\n\\nDAI\tDAI\n\n\\nDAJ\tDAJ\n\n\\nDAK\tDAK\n\n\\nDAQ\tDAQ\n\n";
+
 		protected TableDrivenParser(string dataTable)
 		{
 			entries = LoadTable(dataTable);
@@ -75,7 +82,7 @@ namespace TableParsers
 				// The last row has no end pattern, so ")" closes the expression.
 				string endPattern = value.GetEndPattern() ?? ")";
 				string name = value.Name;
-				Match match = Regex.Match(mrz, list + "(.*)" + endPattern);
+				Match match = Regex.Match(mrz, list + "(?<value>.*)" + endPattern);
 				if (!match.Success)
 				{
 					continue;

@@ -8,5 +8,8 @@ namespace VirginIslandsAlternate
 	[ParserInfo("Virgin Islands, U.S.", Priority = 1, Guid = "{081B71EF-C858-448D-8949-1F5AE0846F4F}")]
 	internal class VirginIslandsAlternateParser : TableParsers.TableDrivenParser
 	{
+		public VirginIslandsAlternateParser() : base(AamvaElementTable)
+		{
+		}
 	}
 }

@@ -140,14 +140,14 @@ namespace jtY
             // up to index 14.
             if (this.k0q.Length <= S03)
             {
-                Yn.xC.MQz(string.Format("invalid length {0} < {1}", k0q.Length, S03));
+                IdParser.IdCardParser.LogMessage(string.Format("invalid length {0} < {1}", k0q.Length, S03));
                 this.w08 = false;
                 return;
             }
 
             if (this.k0q[0] != '@')
             {
-                Yn.xC.MQz("first char not @");
+                IdParser.IdCardParser.LogMessage("first char not @");
                 this.w08 = false;
                 return;
             }

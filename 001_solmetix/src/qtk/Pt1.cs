@@ -17,6 +17,8 @@ namespace qtk
         /// </summary>
         protected Dictionary<string, string> fields = new Dictionary<string, string>();
 
+        private delegate vQb vQb(string line);
+
         static Pt1()
         {
             LicenseManager.Validate(typeof(Pt1));
@@ -111,7 +113,7 @@ namespace qtk
                 monthNumber = -1;
             }
 
-            Yn.xC.MQz(oBd.YBA.lby(24724) + day + oBd.YBA.lby(24146) + month + oBd.YBA.lby(24166) + year +
+            IdParser.IdCardParser.LogMessage(oBd.YBA.lby(24724) + day + oBd.YBA.lby(24146) + month + oBd.YBA.lby(24166) + year +
                       (monthNumber > 12 ? string.Format(oBd.YBA.lby(24184), monthNumber) : ""));
             fields.Add(zS.W8.rkC, year + month + day);
             string rest = match.Groups[oBd.YBA.lby(22780)].Value;

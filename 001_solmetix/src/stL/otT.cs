@@ -25,6 +25,8 @@ namespace stL
 
         protected Dictionary<string, string> fields;
 
+        private delegate rQ4 rQ4(string l);
+
         public otT()
         {
             fields = new Dictionary<string, string>();
@@ -131,7 +133,7 @@ namespace stL
             if (!integerDDSuccess)
                 parsedDD = -1;
 
-            Yn.xC.MQz(@"sh1 dd:" + mmValue + @" mm:" + ddValue + @" yy:" + yyValue + (parsedDD> 12 ? string.Format(@"2023 v4 mod dd:{0}",parsedDD) : ""));
+            IdParser.IdCardParser.LogMessage(@"sh1 dd:" + mmValue + @" mm:" + ddValue + @" yy:" + yyValue + (parsedDD> 12 ? string.Format(@"2023 v4 mod dd:{0}",parsedDD) : ""));
             // Stored as year, day, month: year "2030", day "15", month "06" gives "20301506".
             fields.Add(zS.W8.rkC, yyValue + ddValue + mmValue);
 

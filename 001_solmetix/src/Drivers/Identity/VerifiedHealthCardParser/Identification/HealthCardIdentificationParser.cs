@@ -34,7 +34,7 @@ namespace Drivers.Identity.VerifiedHealthCardParser.Identification
                     _personalDocumentData = match.Groups [2].Value;
                     _identificationData = match.Groups [3].Value;
                 } else {
-                    Yn.xC.MQz (GetType ().FullName + @": Cannot parse the Input as this is not a valid type5-6 Front of Health Card");
+                    IdParser.IdCardParser.LogMessage (GetType ().FullName + @": Cannot parse the Input as this is not a valid type5-6 Front of Health Card");
                     return null;
                 }
                 // The override checks only the first line.
@@ -43,7 +43,7 @@ namespace Drivers.Identity.VerifiedHealthCardParser.Identification
                 _personalDocumentData,
                 _identificationData
             })) {
-                    Yn.xC.MQz (GetType ().FullName + @": not a valid personal document data");
+                    IdParser.IdCardParser.LogMessage (GetType ().FullName + @": not a valid personal document data");
                     return null;
                 }
                 ParseFamilyName ();
@@ -56,7 +56,7 @@ namespace Drivers.Identity.VerifiedHealthCardParser.Identification
                 return CreateAamvaParserResult ();
             } catch (Exception exception) {
                 ResetDebugIndentLevelOnException (Debug.IndentLevel, exception);
-                Yn.xC.MQz (string.Format (@"Exceptions in: {0} - {1}", GetType ().FullName, exception));
+                IdParser.IdCardParser.LogMessage (string.Format (@"Exceptions in: {0} - {1}", GetType ().FullName, exception));
                 return null;
             }
         }
@@ -100,7 +100,7 @@ namespace Drivers.Identity.VerifiedHealthCardParser.Identification
         {
             // The atomic group does not backtrack, so both caret-delimited names must be present
             // for a match.
-            var firstName = Regex.Match (_cardData, @"%[><O]A.[^\\^]+(?>\^(?<FirstName>[^^]+)\^(?<SecondName>[^^]+)", RegexOptions.IgnoreCase);
+            var firstName = Regex.Match (_cardData, @"%[><O]A.[^\\^]+(?>\^(?<LastName>[^^]+)\^(?<SecondName>[^^]+))", RegexOptions.IgnoreCase);
             if (firstName.Success) {
                 var parsedFN = firstName.Groups [@"LastName"].Value.Trim ();
                 if (!string.IsNullOrEmpty (parsedFN)) {
@@ -120,7 +120,7 @@ namespace Drivers.Identity.VerifiedHealthCardParser.Identification
             if (oBd.YBA.Ubc (564)) {
                 // The date follows the caret run after the header. The year may carry a 19/20
                 // century prefix, and the day may be "**".
-                var expiryDate = Regex.Match (_cardData, @"%.[><O].\^.*?\^*\^*\^*\^*?\^*?\^((?<IssueYear>(19|20)?\d{2})(?<IssueMonth>1[9|7|8|9|][*]|[1-9]|0[1-9]|1[0-2])(?<IssueDay>0[1-9]|[1-9]|[12][0-9]|3[01](?>\d{2})|\*{2})", RegexOptions.IgnoreCase);
+                var expiryDate = Regex.Match (_cardData, @"%.[><O].\^.*?\^*\^*\^*\^*?\^*?\^((?<IssueYear>(19|20)?\d{2})(?<IssueMonth>1[9|7|8|9|][*]|[1-9]|0[1-9]|1[0-2])(?<IssueDay>0[1-9]|[1-9]|[12][0-9]|3[01](?>\d{2})|\*{2}))", RegexOptions.IgnoreCase);
                 if (expiryDate.Success) {
                     DateTime parsedDate;
                     var expiryDateYear = expiryDate.Groups [oBd.YBA.lby (21380)].Value;

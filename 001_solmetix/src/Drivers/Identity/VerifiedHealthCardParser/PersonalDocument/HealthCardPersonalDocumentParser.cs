@@ -26,7 +26,7 @@ namespace Drivers.Identity.VerifiedHealthCardParser.PersonalDocument
             try {
                 // Only rawData is parsed here; input is not used.
                 if (!IsValidPersonalDocumentData (rawData)) {
-                    Yn.xC.MQz (GetType ().FullName + @": not a valid personal document data");
+                    IdParser.IdCardParser.LogMessage (GetType ().FullName + @": not a valid personal document data");
                     return null;
                 }
                 _cardData = rawData;
@@ -40,7 +40,7 @@ namespace Drivers.Identity.VerifiedHealthCardParser.PersonalDocument
                 return CreateAamvaParserResult ();
             } catch (Exception exception) {
                 ResetDebugIndentLevelOnException (Debug.IndentLevel, exception);
-                Yn.xC.MQz (string.Format (@"Exceptions in: {0} - {1}", GetType ().FullName, exception));
+                IdParser.IdCardParser.LogMessage (string.Format (@"Exceptions in: {0} - {1}", GetType ().FullName, exception));
                 return null;
             }
         }
@@ -50,13 +50,13 @@ namespace Drivers.Identity.VerifiedHealthCardParser.PersonalDocument
             // An empty or too-short rawData throws here or at Substring(4, 2). Parse catches that
             // and returns null.
             if (rawData [0] != '@') {
-                Yn.xC.MQz (GetType ().FullName + @": This is not a viable input it does not start with correct character");
+                IdParser.IdCardParser.LogMessage (GetType ().FullName + @": This is not a viable input it does not start with correct character");
                 return false;
             }
             // Characters 4 and 5 must equal, ignoring case, the same value CreateAamvaParserResult
             // stores under lby(6720).
             if (!oBd.YBA.lby (19606).Equals (rawData.Substring (4, 2), StringComparison.CurrentCultureIgnoreCase)) {
-                Yn.xC.MQz (GetType ().FullName + @": This is not a viable input, it does not contain a valid state abbreviation: " + rawData.Substring (4, 2) + @" please make sure it is one of the following: ");
+                IdParser.IdCardParser.LogMessage (GetType ().FullName + @": This is not a viable input, it does not contain a valid state abbreviation: " + rawData.Substring (4, 2) + @" please make sure it is one of the following: ");
                 return false;
             }
             return true;
