@@ -147,16 +147,16 @@ namespace AG
                     if (i >= 0)
                     {
                         // Per-year entries are loaded lazily, only when this issuer has none yet.
-                        if (NPI.BarcodeRegistry.WVR[i].oQw().Count == 0) //If no AAMVA version are set yet
-                            NPI.BarcodeRegistry.WVR[i].uQN();
+                        if (NPI.BarcodeRegistry.WVR[i].ValidAAMVAVersionsPerYear.Count == 0) //If no AAMVA version are set yet
+                            NPI.BarcodeRegistry.WVR[i].LoadAAMVAVersions();
                         //After checking that it isn't necessary to load the current settings, then it looks for an AAMVA version for the year of expedition of this card. 
-                        yPa.IssuerEntry aAMVALICENSYear = NPI.BarcodeRegistry.WVR[i].oQw().Find(delegate(yPa.IssuerEntry x) {return x.sVz() == fields.IssueDate.Value.Value.Year;}); 
+                        ValidAAMVAPerYear aAMVALICENSYear = NPI.BarcodeRegistry.WVR[i].ValidAAMVAVersionsPerYear.Find(delegate(ValidAAMVAPerYear x) {return x.Year == fields.IssueDate.Value.Value.Year;}); 
 
                         if (aAMVALICENSYear != null) //Well there is a record of national AAMVA version as valid
                         {
                             // The version is accepted here when it is listed for that issuer and
                             // year.
-                            if (aAMVALICENSYear.fQE().Contains(fields.AAMVAVersion.Value))
+                            if (aAMVALICENSYear.ListOfValidVersions.Contains(fields.AAMVAVersion.Value))
                             {
                                 result = new IDFormatValidity.LicenseAnalyzerResult()
                                 {

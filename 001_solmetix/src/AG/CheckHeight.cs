@@ -40,11 +40,11 @@ namespace AG
                 && !string.IsNullOrEmpty(analyzeableObject.Height.Value)
                 && analyzeableObject.IssuedBy.Value != null)
             {
-                var idx = BarcodeRegistry.IndexByAbbreviation(analyzeableObject.IssuedBy.Value);
+                var idx = BarcodeRegistry.qVw(analyzeableObject.IssuedBy.Value);
                 // Index 0 is skipped by this test. A height longer than the length limit the
                 // resource reports counts as cut off and carries the larger weight, 20.
                 if (idx > 0
-                    && analyzeableObject.Height.Value.Length > BarcodeRegistry.Resources[idx].GetCompanyNameLength()
+                    && analyzeableObject.Height.Value.Length > BarcodeRegistry.WVR[idx].HeightValueLength
                     )
                 {
                     return new LicenseAnalyzerResult
@@ -121,7 +121,7 @@ namespace AG
                         Validated = true,
                         IsValid = false,
                         Issues = new[] { "Height is incorrect Format" },
-                        ErrorsCode = MessageStrings.SpecificErrorsCodes[20],
+                        ErrorsCode = "SolmeTixErrorHeightFormat",
                         TypeVerification = validationType,
                         Field = "Height",
                         IsWarning = isWarning,

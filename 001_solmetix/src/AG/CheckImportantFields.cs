@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using AG.IDFormatValidity;
-using ADLT.Common;
 using LicenseAnalysis;
 
 namespace AG

@@ -159,28 +159,28 @@ namespace AG
         {
             // The issuer abbreviation becomes an index into the shared resources, and each list is
             // loaded on first use only when it is empty.
-            var idx = BarcodeRegistry.IndexByAbbreviation(issuedBy);
+            var idx = BarcodeRegistry.qVw(issuedBy);
             switch (_typeOfResource)
             {
                 case TypeOfResource.EndorsementCode:
-                    if (BarcodeRegistry.Resources[idx].GetEndorsementCodes().Count == 0)
-                        BarcodeRegistry.Resources[idx].LoadEndorsesCodes();
-                    _codes = BarcodeRegistry.Resources[idx].GetEndorsementCodes();
+                    if (BarcodeRegistry.WVR[idx].EndorsementsCodes.Count == 0)
+                        BarcodeRegistry.WVR[idx].LoadEndorsementsCodes();
+                    _codes = BarcodeRegistry.WVR[idx].EndorsementsCodes;
                     break;
                 case TypeOfResource.RestrictionCode:
-                    if (BarcodeRegistry.Resources[idx].RestrictionCodes.Count == 0)
-                        BarcodeRegistry.Resources[idx].LoadRestrictionCodes();
-                    _codes = BarcodeRegistry.Resources[idx].RestrictionCodes;
+                    if (BarcodeRegistry.WVR[idx].RestrictionCodes.Count == 0)
+                        BarcodeRegistry.WVR[idx].LoadRestrictionCodes();
+                    _codes = BarcodeRegistry.WVR[idx].RestrictionCodes;
                     break;
                 case TypeOfResource.ClassificationCode:
-                    if (BarcodeRegistry.Resources[idx].ClassificationCodes.Count == 0)
-                        BarcodeRegistry.Resources[idx].LoadClassificationCodes();
-                    _codes = BarcodeRegistry.Resources[idx].ClassificationCodes;
+                    if (BarcodeRegistry.WVR[idx].ClassificationCodes.Count == 0)
+                        BarcodeRegistry.WVR[idx].LoadClassificationCodes();
+                    _codes = BarcodeRegistry.WVR[idx].ClassificationCodes;
                     break;
                 case TypeOfResource.VehicleClassCode:
-                    if (BarcodeRegistry.Resources[idx].GetVehicleClassCodes().Count == 0)
-                        BarcodeRegistry.Resources[idx].LoadVehicleClassCodes();
-                    _codes = BarcodeRegistry.Resources[idx].GetVehicleClassCodes();
+                    if (BarcodeRegistry.WVR[idx].VehicleClassCodes.Count == 0)
+                        BarcodeRegistry.WVR[idx].LoadVehicleClassCode();
+                    _codes = BarcodeRegistry.WVR[idx].VehicleClassCodes;
                     break;
             }
 

@@ -1,9 +1,10 @@
 using System.Linq;
+using NPI;
 
 namespace AG
 {
     /// <summary>
-    /// The checks of a card against the issuer table (<see cref="ReferenceBook"/>).
+    /// The checks of a card against the issuer table (<see cref="NPI.BarcodeRegistry"/>).
     /// </summary>
     public partial class IdentityCardPresenter
     {
@@ -12,8 +13,8 @@ namespace AG
         /// </summary>
         public bool CheckIIN()
         {
-            if (ReferenceBook.States.Count == 0) ReferenceBook.LoadStates();
-            return ReferenceBook.States.Any(state => state.IIN == IIN.Value);
+            if (BarcodeRegistry.WVR.Count == 0) BarcodeRegistry.hVj();
+            return BarcodeRegistry.WVR.Any(state => state.IIN == IIN.Value);
         }
 
         /// <summary>
@@ -23,8 +24,8 @@ namespace AG
         {
             if (string.IsNullOrEmpty(JurisdictionCode.Value)) return ResultOfCheckPostalCode.JurisdictionCodeNotSet;
             if (string.IsNullOrEmpty(PostalCode.Value)) return ResultOfCheckPostalCode.PostalCodeNotSet;
-            if (ReferenceBook.States.Count == 0) ReferenceBook.LoadStates();
-            var state = ReferenceBook.States.Find(s => s.Prefix == JurisdictionCode.Value);
+            if (BarcodeRegistry.WVR.Count == 0) BarcodeRegistry.hVj();
+            var state = BarcodeRegistry.WVR.Find(s => s.Prefix == JurisdictionCode.Value);
             if (state == null) return ResultOfCheckPostalCode.StateNotFoundWhenCheckingPostalCode;
             return state.CheckZip(PostalCode.Value);
         }

@@ -7,6 +7,7 @@ using Licensing;
 using VehicleChecks;
 using LicensingChecks;
 using StringPool;
+using SELVARIA;
 
 namespace ValidationOrchestration
 {

@@ -1,7 +1,7 @@
 using System;
 
 using AG;
-using IDFormatValidity = AG.IDFormatValidity;
+using AG.IDFormatValidity;
 
 namespace VehicleChecks
 {
@@ -29,9 +29,9 @@ namespace VehicleChecks
 		/// </summary>
 		public AG.IDFormatValidity.LicenseAnalyzerResult Run(ISupportedFields item, string version, ValidationType validationType)
 		{
-			IDFormatValidity.LicenseAnalyzerResult sRes;
+			LicenseAnalyzerResult sRes;
 
-			sRes = new IDFormatValidity.LicenseAnalyzerResult();
+			sRes = new LicenseAnalyzerResult();
 			sRes.Validated = false;
 			sRes.IsValid = null;
 			sRes.Issues = null;
@@ -46,7 +46,7 @@ namespace VehicleChecks
 
 		public AG.IDFormatValidity.LicenseAnalyzerResult RunVehicleClassCheck(IdentityCardPresenter item, string version, ValidationType validationType)
 		{
-			IDFormatValidity.LicenseAnalyzerResult sRes;
+			LicenseAnalyzerResult sRes;
 			string val;
 
 			if ((version.ToUpper() == "V1") || (version.ToUpper() == "V2"))
@@ -69,7 +69,7 @@ namespace VehicleChecks
                                 switch (checkerCodes.Check(val, item.IssuedBy.Value.ToUpper(), TypeOfResource.VehicleClassCode))
 								{
 									case ResultOfCheckCodes.CorrectCodes:
-										sRes = new IDFormatValidity.LicenseAnalyzerResult();
+										sRes = new LicenseAnalyzerResult();
 										sRes.Validated = true;
 										sRes.IsValid = true;
 										sRes.Issues = null;
@@ -83,7 +83,7 @@ namespace VehicleChecks
 									// The issuer is absent from the code dictionary, so the code
 									// cannot be judged and is left unvalidated.
 									case ResultOfCheckCodes.WrongIssueBy:
-										sRes = new IDFormatValidity.LicenseAnalyzerResult();
+										sRes = new LicenseAnalyzerResult();
 										sRes.Validated = false;
 										sRes.IsValid = null;
 										sRes.Issues = null;
@@ -95,7 +95,7 @@ namespace VehicleChecks
 
 										return sRes;
 									case ResultOfCheckCodes.WrongCodes:
-										sRes = new IDFormatValidity.LicenseAnalyzerResult();
+										sRes = new LicenseAnalyzerResult();
 										sRes.Validated = true;
 										sRes.IsValid = false;
 										sRes.Issues = new string[] { "Vehicle class code not found in dictionary" };
@@ -115,7 +115,7 @@ namespace VehicleChecks
 				}
 			}
 
-			sRes = new IDFormatValidity.LicenseAnalyzerResult();
+			sRes = new LicenseAnalyzerResult();
 			sRes.Validated = false;
 			sRes.IsValid = null;
 			sRes.Issues = null;

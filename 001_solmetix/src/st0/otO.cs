@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using LicenseChecking;
 
 namespace st0
 {
@@ -6,7 +7,7 @@ namespace st0
     {
         private readonly string label;
 
-        private readonly WtU.CtZ value;
+        private readonly ILicenseChecker value;
 
         static otO()
         {
@@ -16,7 +17,7 @@ namespace st0
         /// <summary>
         /// Parameters come in value-then-label order, the reverse of the field declarations.
         /// </summary>
-        public otO(WtU.CtZ value, string label)
+        public otO(ILicenseChecker value, string label)
         {
             this.value = value;
             this.label = label;
@@ -27,7 +28,7 @@ namespace st0
             return this.label;
         }
 
-        public WtU.CtZ JRQ()
+        public ILicenseChecker JRQ()
         {
             return value;
         }

@@ -1,11 +1,9 @@
 using AG.Functional;
-using Attributes;
-using eyF;
 using LicenseChecking;
 using Messages;
 using Metadata2;
-using QM;
 using StringPool;
+using st0;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,7 +20,7 @@ namespace AG.IDFormatValidity
 	{
 		private readonly List<IH> records;
 
-		private readonly List<Yyk> validators;
+		private readonly List<otO> validators;
 
 		private string detail;
 
@@ -45,12 +43,12 @@ namespace AG.IDFormatValidity
 		/// parameterless constructor and cast to ILicenseChecker. It is paired with its short type
 		/// name, which table rows refer to.
 		/// </summary>
-		private List<Yyk> LoadValidators()
+		private List<otO> LoadValidators()
 		{
 			return (from p in (from type in Assembly.GetExecutingAssembly().GetTypes()
 			select new TypeAttributePair<Type, CountryRuleAttribute>(type, (CountryRuleAttribute)Attribute.GetCustomAttribute(type, typeof(CountryRuleAttribute))))
 			where p.GetAttribute() != null && p.type.FullName != null
-			select new Yyk((ILicenseChecker)Assembly.GetExecutingAssembly().CreateInstance(p.type.FullName), p.type.Name)).ToList();
+			select new otO((ILicenseChecker)Assembly.GetExecutingAssembly().CreateInstance(p.type.FullName), p.type.Name)).ToList();
 		}
 
 		/// <summary>
@@ -80,7 +78,7 @@ namespace AG.IDFormatValidity
 						.Trim();
 					// The fifth column is matched, ignoring case, against the checkers loaded
 					// earlier. No match leaves the row without a checker.
-					Yyk validator = validators.FirstOrDefault((Yyk e) => e.W0P().Equals(columns[4].Trim(), StringComparison.InvariantCultureIgnoreCase));
+					otO validator = validators.FirstOrDefault((otO e) => e.GR9().Equals(columns[4].Trim(), StringComparison.InvariantCultureIgnoreCase));
 					IH record = new IH
 					{
 						JC = columns[0].Trim()
@@ -147,10 +145,10 @@ namespace AG.IDFormatValidity
 			}
 			// A checker returning null counts as not passed. Any() always yields a value, so
 			// num.Value below cannot throw.
-			bool? num = array.Select((IH e) => e.UCg().P0b()?.Check(fields)).Any((bool? e) => e.HasValue && e.Value);
+			bool? num = array.Select((IH e) => e.UCg().JRQ()?.Check(fields)).Any((bool? e) => e.HasValue && e.Value);
 			// Only rows without a special checker take part in pattern matching.
 			List<IH> iDsValidators = (from e in (from e in array
-					where e.UCg().P0b() == null
+					where e.UCg().JRQ() == null
 					select e).ToList()
 				select e).ToList();
 			bool value = num.Value;

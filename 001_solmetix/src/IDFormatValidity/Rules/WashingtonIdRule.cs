@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using AG.Functional;
-using FyN;
+using Metadata2;
 using LicenseChecking;
 using AG;
 using AG.IDFormatValidity;

@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel;
-using FyN;
+using Metadata2;
 using LicenseChecking;
 using AG;
 using AG.IDFormatValidity;

@@ -2,7 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using AG.Functional;
-using FyN;
+using Metadata2;
 using LicenseChecking;
 using AG;
 using AG.IDFormatValidity;

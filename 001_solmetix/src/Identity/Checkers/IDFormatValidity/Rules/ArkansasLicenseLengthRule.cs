@@ -1,4 +1,5 @@
 using AG;
+using Metadata2;
 using AG.IDFormatValidity;
 using LicenseChecking;
 using AG.Checkers;
