@@ -126,11 +126,13 @@ namespace AG
             LimitedDurationDocument = Flag("DDD");
             OrganDonor = Flag("DDK");
             Veteran = Flag("DDL");
+            // The rule of the card's issuer (by its code) corrects the fields it knows.
+            App.Rules.Core.CardRules.Apply(this);
         }
 
         #region ISupportedFields
 
-        public IDCardField<string> Address1 { get; }
+        public IDCardField<string> Address1 { get; internal set; }
         public IDCardField<string> Address2 { get; }
         public IDCardField<DateTime?> Birthdate { get; }
         public IDCardField<string> City { get; }
@@ -141,7 +143,7 @@ namespace AG
         public IDCardField<string> EndorsementsCode { get; }
         public IDCardField<DateTime?> ExpirationDate { get; }
         public IDCardField<string> EyeColor { get; }
-        public IDCardField<string> FirstName { get; }
+        public IDCardField<string> FirstName { get; internal set; }
         public IDCardField<string> FullName { get; }
         public IDCardField<string> Gender { get; }
         public IDCardField<string> HairColor { get; }
@@ -150,9 +152,9 @@ namespace AG
         public IDCardField<DateTime?> IssueDate { get; }
         public IDCardField<string> IssuedBy { get; }
         public IDCardField<string> JurisdictionCode { get; }
-        public IDCardField<string> LastName { get; }
-        public IDCardField<string> LicenseNumber { get; }
-        public IDCardField<string> MiddleName { get; }
+        public IDCardField<string> LastName { get; internal set; }
+        public IDCardField<string> LicenseNumber { get; internal set; }
+        public IDCardField<string> MiddleName { get; internal set; }
         public IDCardField<string> NamePrefix { get; }
         public IDCardField<string> NameSuffix { get; }
         public IDCardField<string> PostalCode { get; }

@@ -1,14 +1,14 @@
 using System.ComponentModel;
-using sWS;
-using M6L;
+using CardNameCleaning;
+using App.Attributes;
 using TALNOZO;
 using EBU;
 
 namespace BW0
 {
-	[V6T("AB")]
+	[RuleCode("AB")]
 	[LicenseProvider(typeof(TALNOZO.jBN))]
-	internal class HWO : HW8
+	internal class HWO : CardNameCleaner
 	{
 		static HWO()
 		{

@@ -88,7 +88,7 @@ namespace OWo
 			{
 				if (presenter.ParserType != ParserType.AamvaPdf417)
 				{
-					return base.n9G(presenter, ref newFirstName);
+					return base.O9g(presenter, ref newFirstName);
 				}
 				firstName = presenter.GetField(new string[]
 				{
@@ -130,7 +130,7 @@ namespace OWo
 			{
 				if (presenter.ParserType != ParserType.AamvaPdf417)
 				{
-					return base.n9G(presenter, ref newMiddleName);
+					return base.L9N(presenter, ref newMiddleName);
 				}
 				middleName = presenter.GetField(new string[]
 				{

@@ -3,16 +3,16 @@ using System.Text.RegularExpressions;
 using AG;
 using AG.Functional;
 using oBd;
-using W6R;
-using M6L;
+using App.Rules.Cleanup;
+using App.Attributes;
 using TALNOZO;
 using EBU;
 
 namespace jWA
 {
 	[LicenseProvider(typeof(TALNOZO.jBN))]
-	[V6T("AL")]
-	internal class EWr : e6N
+	[RuleCode("AL")]
+	internal class EWr : CleanupCardRule
 	{
 		static EWr()
 		{
@@ -25,10 +25,10 @@ namespace jWA
 		}
 
 		/// <summary>
-		/// Postal codes of length 7 or 8 pass; for the second document type an 8-character code has
-		/// its first two characters rewritten by zMP.
+		/// Licence numbers of length 7 or 8 pass; for the second document type an 8-character one has
+		/// its first two characters rewritten by NumberToLetter.
 		/// </summary>
-		public override bool g9D(IdentityCardPresenter presenter, ref string newPostalCode)
+		public override bool TryNormalizeCard(IdentityCardPresenter presenter, ref string newPostalCode)
 		{
 			if (YBA.Ubc(264))
 			{
@@ -44,7 +44,7 @@ namespace jWA
 			{
 				if (newPostalCode.Length == 8)
 				{
-					newPostalCode = zMP(newPostalCode.Substring(0, 2)) + newPostalCode.Substring(2, newPostalCode.Length - 2);
+					newPostalCode = NumberToLetter(newPostalCode.Substring(0, 2)) + newPostalCode.Substring(2, newPostalCode.Length - 2);
 					return true;
 				}
 				return newPostalCode.Length == 7;
@@ -53,7 +53,7 @@ namespace jWA
 			return false;
 		}
 
-		public override bool n9G(IdentityCardPresenter presenter, ref string newLastName)
+		public override bool TryParseThreePart(IdentityCardPresenter presenter, ref string newLastName)
 		{
 			Match match = Regex.Match(presenter.GetField(new string[]
 			{
@@ -64,11 +64,10 @@ namespace jWA
 				newLastName = match.Groups[YBA.lby(10494)].Value;
 				return true;
 			}
-			// The fallback for each name part calls the base last-name handler.
-			return base.n9G(presenter, ref newLastName);
+			return base.TryParseThreePart(presenter, ref newLastName);
 		}
 
-		public override bool O9g(IdentityCardPresenter presenter, ref string newFirstName)
+		public override bool TryParseFourPart(IdentityCardPresenter presenter, ref string newFirstName)
 		{
 			Match match = Regex.Match(presenter.GetField(new string[]
 			{
@@ -79,10 +78,10 @@ namespace jWA
 				newFirstName = match.Groups[YBA.lby(10502)].Value;
 				return true;
 			}
-			return base.n9G(presenter, ref newFirstName);
+			return base.TryParseFourPart(presenter, ref newFirstName);
 		}
 
-		public override bool L9N(IdentityCardPresenter presenter, ref string newMiddleName)
+		public override bool TryParseFivePart(IdentityCardPresenter presenter, ref string newMiddleName)
 		{
 			Match match = Regex.Match(presenter.GetField(new string[]
 			{
@@ -93,10 +92,10 @@ namespace jWA
 				newMiddleName = match.Groups[YBA.lby(10510)].Value;
 				return true;
 			}
-			return base.n9G(presenter, ref newMiddleName);
+			return base.TryParseFivePart(presenter, ref newMiddleName);
 		}
 
-		public override bool o9R(IdentityCardPresenter presenter, ref string newValue)
+		public override bool TryParseSixPart(IdentityCardPresenter presenter, ref string newValue)
 		{
 			Match match = Regex.Match(presenter.GetField(new string[]
 			{
@@ -107,10 +106,10 @@ namespace jWA
 				newValue = match.Groups[YBA.lby(7714)].Value;
 				return true;
 			}
-			return base.n9G(presenter, ref newValue);
+			return base.TryParseSixPart(presenter, ref newValue);
 		}
 
-		public override bool U9p(IdentityCardPresenter presenter, ref string newValue)
+		public override bool TryParseSevenPart(IdentityCardPresenter presenter, ref string newValue)
 		{
 			Match match = Regex.Match(presenter.GetField(new string[]
 			{
@@ -121,7 +120,7 @@ namespace jWA
 				newValue = match.Groups[YBA.lby(10518)].Value;
 				return true;
 			}
-			return base.n9G(presenter, ref newValue);
+			return base.TryParseSevenPart(presenter, ref newValue);
 		}
 
 		/// <summary>

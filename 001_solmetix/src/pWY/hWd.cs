@@ -2,16 +2,16 @@ using System;
 using System.ComponentModel;
 using AG;
 using oBd;
-using W6R;
-using M6L;
+using App.Rules.Cleanup;
+using App.Attributes;
 using TALNOZO;
 using EBU;
 
 namespace pWY
 {
 	[LicenseProvider(typeof(TALNOZO.jBN))]
-	[V6T("AK")]
-	internal class hWd : e6N
+	[RuleCode("AK")]
+	internal class hWd : CleanupCardRule
 	{
 		static hWd()
 		{
@@ -23,7 +23,7 @@ namespace pWY
 			TBZ.SLV0fFIsptsZtjvFft17();
 		}
 
-		public override bool B9f(IdentityCardPresenter presenter, ref string newAddress)
+		public override bool TryMatchKeyword(IdentityCardPresenter presenter, ref string newAddress)
 		{
 			string text = presenter.GetField(new string[]
 			{
