@@ -24,14 +24,22 @@ namespace solmetix.Tests
             return new T().Parse(text, text).IdentityCardPresenter;
         }
 
+        private static Nautilus.DriverLicense Extract(string expiry)
+        {
+            Licensed.Grant();
+            var card = new Nautilus.DriverLicense();
+            Assert.True(card.ExtractInfo(Track1 + "\n" + Track2(expiry) + "\n" + Track3));
+            return card;
+        }
+
         [Fact]
         public void ThreeTracksGiveTheCard()
         {
-            var card = Card<AAMVA.License.Parsers.Aamva2000ThreeLineParser>(Track1 + "\n" + Track2("2512") + "\n" + Track3);
+            var card = Extract("2512");
             Assert.Equal(new[] { "DOE", "JOHN", "QUINCY", "123 MAIN ST", "ANYTOWN", "CA", "90210", "1234567890" },
-                new[] { card.LastName.Value, card.FirstName.Value, card.MiddleName.Value, card.Address1.Value, card.City.Value, card.JurisdictionCode.Value, card.PostalCode.Value, card.LicenseNumber.Value });
-            Assert.Equal(new DateTime(1990, 1, 15), card.Birthdate.Value);
-            Assert.Equal(new DateTime(2025, 12, 15), card.ExpirationDate.Value);
+                new[] { card.LastName, card.FirstName, card.MiddleName, card.Address1, card.City, card.JurisdictionCode, card.PostalCode, card.LicenseNumber });
+            Assert.Equal(new DateTime(1990, 1, 15).ToString(), card.Birthdate);
+            Assert.Equal(new DateTime(2025, 12, 15).ToString(), card.ExpirationDate);
         }
 
         // 77 never expires, 88 runs to the end of the birth month, 99 ends on the birthday.
@@ -41,8 +49,7 @@ namespace solmetix.Tests
         [InlineData("2599", "2025-01-15")]
         public void ExpiryMonthCodes(string expiry, string expected)
         {
-            var card = Card<AAMVA.License.Parsers.Aamva2000ThreeLineParser>(Track1 + "\n" + Track2(expiry) + "\n" + Track3);
-            Assert.Equal(DateTime.Parse(expected), card.ExpirationDate.Value);
+            Assert.Equal(DateTime.Parse(expected).ToString(), Extract(expiry).ExpirationDate);
         }
 
         // The DLParsers family reads the tracks behind the PDF417 header, track 2 on the "DL" line

@@ -1,18 +1,19 @@
 namespace LogEngine
 {
     /// <summary>
-    /// The DLParsers family's name for the parsers' log and two-digit-year window.
+    /// The dispatcher's log and two-digit-year window (IdParser.IdCardParser.LogMessage and
+    /// GetPriority) under the names the DLParsers family calls.
     /// </summary>
     internal static class Logger
     {
         internal static void Error(string message)
         {
-            Yn.Configure.WriteError(message);
+            IdParser.IdCardParser.LogMessage(message);
         }
 
         internal static int GetTwoDigitYearMax()
         {
-            return Yn.Configure.GetTeltavanYearBucket();
+            return IdParser.IdCardParser.GetPriority();
         }
     }
 }

@@ -1,18 +1,19 @@
 namespace AAMVA.License.Parsers
 {
     /// <summary>
-    /// The AAMVA.License parsers' name for the parsers' log and two-digit-year window.
+    /// The dispatcher's log and two-digit-year window (IdParser.IdCardParser.LogMessage and
+    /// GetPriority) under the names the AAMVA.License parsers call.
     /// </summary>
     internal static class ParserSettings
     {
         internal static void LogWarning(string message)
         {
-            Yn.Configure.WriteError(message);
+            IdParser.IdCardParser.LogMessage(message);
         }
 
         internal static int GetTwoDigitYearMax()
         {
-            return Yn.Configure.GetTeltavanYearBucket();
+            return IdParser.IdCardParser.GetPriority();
         }
     }
 }

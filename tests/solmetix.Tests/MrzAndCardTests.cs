@@ -1,0 +1,65 @@
+using System;
+using Xunit;
+
+namespace solmetix.Tests
+{
+    public class MrzAndCardTests
+    {
+        private static Nautilus.DriverLicense Extract(string text)
+        {
+            Licensed.Grant();
+            var card = new Nautilus.DriverLicense();
+            Assert.True(card.ExtractInfo(text));
+            return card;
+        }
+
+        // An ICAO 9303 TD3 passport zone (two lines of 44).
+        [Fact]
+        public void PassportZoneGivesNamesNumberCountryAndDates()
+        {
+            var card = Extract("P<UTOSMITH<<JOHN<PAUL<<<<<<<<<<<<<<<<<<<<<<<\nX123456785UTO8503150M2812313<<<<<<<<<<<<<<04");
+            Assert.Equal("SMITH", card.LastName);
+            Assert.Equal("JOHN", card.FirstName);
+            Assert.Equal("PAUL", card.MiddleName);
+            Assert.Equal("X12345678", card.LicenseNumber);
+            Assert.Equal("UTO", card.Country);
+            Assert.Equal(new DateTime(1985, 3, 15).ToString(), card.Birthdate);
+            Assert.Equal(new DateTime(2028, 12, 31).ToString(), card.ExpirationDate);
+        }
+
+        // A TD2 travel document zone (two lines of 36).
+        [Fact]
+        public void TravelDocumentZoneGivesNamesNumberCountryAndDates()
+        {
+            var card = Extract("I<UTOJONES<<MARY<ANN<<<<<<<<<<<<<<<<\r\nD987654327UTO9207042F2909303<<<<<<<8");
+            Assert.Equal("JONES", card.LastName);
+            Assert.Equal("MARY", card.FirstName);
+            Assert.Equal("D98765432", card.LicenseNumber);
+            Assert.Equal("UTO", card.Country);
+            Assert.Equal(new DateTime(1992, 7, 4).ToString(), card.Birthdate);
+            Assert.Equal(new DateTime(2029, 9, 30).ToString(), card.ExpirationDate);
+        }
+
+        // A Panama card: pipe-separated fields, given names joined by "_".
+        [Fact]
+        public void PanamaCardGivesNamesAndIssuer()
+        {
+            var card = Extract("N|8-123-456|ANA_MARIA|PEREZ|X|X|X|X|20200115101010|20300115101010|20200110101010|A1");
+            Assert.Equal("ANA", card.FirstName);
+            Assert.Equal("MARIA", card.MiddleName);
+            Assert.Equal("PEREZ", card.LastName);
+            Assert.Equal("PA", card.IssuedBy);
+        }
+
+        // A U.S. Virgin Islands card: its elements read through the AAMVA element table.
+        [Fact]
+        public void VirginIslandsCardGivesItsElements()
+        {
+            var card = Extract("IDVIQ000000000001\nDCSDOE\nDACJANE\nDBB01021980\nDAQV1234567");
+            Assert.Equal("DOE", card.LastName);
+            Assert.Equal("JANE", card.FirstName);
+            Assert.Equal("V1234567", card.LicenseNumber);
+            Assert.Equal(new DateTime(1980, 1, 2).ToString(), card.Birthdate);
+        }
+    }
+}
