@@ -151,7 +151,7 @@ namespace AG
             /// 5 -4 Digits
             if (!zip.Contains('-') && !string.IsNullOrEmpty(ZipMin) && !string.IsNullOrEmpty(ZipMax) && ZipMax.Equals(_zipMin) && zip.Length >= 6)
             {
-                zip = zip.Substring(0, 5) + "-" + zip.Substring(6);
+                zip = zip.Substring(0, 5) + "-" + zip.Substring(5);
             }
             
             arrayPostalCode = zip.Split(new char[] { '-' });

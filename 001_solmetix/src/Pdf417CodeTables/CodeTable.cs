@@ -9,7 +9,7 @@ namespace Pdf417CodeTables
     /// Builds lookup tables keyed on the first column of each resource line.
     /// </summary>
     [LicenseProvider(typeof(TALNOZO.jBN))]
-    internal class CodeTable : Pdf417Parsing.Pdf417ParserBase
+    internal class CodeTable : AG.AamvaPDF417.AamvaPDF417
     {
         public CodeTable(int iOffsetToData, int iIdealNumberOfSubsfiles)
             : base(iOffsetToData, iIdealNumberOfSubsfiles)
@@ -17,7 +17,7 @@ namespace Pdf417CodeTables
             if (iOffsetToData <= 0)
                 throw new ArgumentException(StringPool.ResourceStrings.TvA(40532));
 
-            PrimaryCodes = this.ParseTable(MessageStrings.Message03());
+            mandatory = this.ParseTable(MessageStrings.Message03());
             SecondaryCodes = this.ParseTable(MessageStrings.Message04());
         }
 

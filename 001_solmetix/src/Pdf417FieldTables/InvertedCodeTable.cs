@@ -10,7 +10,7 @@ namespace Pdf417FieldTables
     /// offset, so the check below is never reached.
     /// </summary>
     [LicenseProvider(typeof(TALNOZO.jBN))]
-    internal class InvertedCodeTable : Pdf417Parsing.Pdf417ParserBase
+    internal class InvertedCodeTable : AG.AamvaPDF417.AamvaPDF417
     {
         public InvertedCodeTable(int iOffsetToData, int iIdealNumberOfSubsfiles)
             : base(iOffsetToData, iIdealNumberOfSubsfiles)
@@ -18,7 +18,7 @@ namespace Pdf417FieldTables
             if (iOffsetToData <= 0)
                 throw new ArgumentException(StringPool.ResourceStrings.TvA(40532));
 
-            PrimaryCodes = this.ParseTable(MessageStrings.Message01());
+            mandatory = this.ParseTable(MessageStrings.Message01());
             SecondaryCodes = this.ParseTable(MessageStrings.Message02());
         }
 

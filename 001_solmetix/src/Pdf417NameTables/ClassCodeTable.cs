@@ -9,7 +9,7 @@ namespace Pdf417NameTables
     /// Builds tables from the same resources as CodeTable, keyed on the first column.
     /// </summary>
     [LicenseProvider(typeof(TALNOZO.jBN))]
-    internal class ClassCodeTable : Pdf417Parsing.Pdf417ParserBase
+    internal class ClassCodeTable : AG.AamvaPDF417.AamvaPDF417
     {
         public ClassCodeTable(int iOffsetToData, int iIdealNumberOfSubsfiles)
             : base(iOffsetToData, iIdealNumberOfSubsfiles)
@@ -17,7 +17,7 @@ namespace Pdf417NameTables
             if (iOffsetToData <= 0)
                 throw new ArgumentException(StringPool.ResourceStrings.TvA(40532));
 
-            PrimaryCodes = this.ParseTable(MessageStrings.Message03());
+            mandatory = this.ParseTable(MessageStrings.Message03());
             SecondaryCodes = this.ParseTable(MessageStrings.Message04());
         }
 

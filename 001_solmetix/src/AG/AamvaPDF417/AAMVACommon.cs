@@ -154,12 +154,6 @@ namespace AG.AamvaPDF417
                 }
                 else
                 {
-                    if (source.StartsWith("@\n\u001E\r"))
-                    {
-                        AddLog(GetType().FullName + ". source.StartsWith('@\n\u001E\r')");
-                        CanContinue = false;
-                        return;
-                    }
                     #region fields
                     data_element_separator = source[1];
                     record_separator = source[2];
@@ -410,7 +404,7 @@ namespace AG.AamvaPDF417
             }
             catch (Exception e)
             {
-                AddLog(string.Format("{0}: {1}", GetType().FullName, e, mandatory != null ? string.Format(". Count = {0}", mandatory.Count) : ". null"));
+                AddLog(string.Format("{0}: {1}{2}", GetType().FullName, e, mandatory != null ? string.Format(". Count = {0}", mandatory.Count) : ". null"));
                 CanContinue = false;
             }
         }
@@ -570,7 +564,7 @@ namespace AG.AamvaPDF417
                 {
                     AddLog(GetType().FullName + ". number fields ["
                         + (found_bar_codes == null ? ". null" : "")
-                        + (found_bar_codes.Count == 0 ? ". count = 0" : "") + "]");
+                        + (found_bar_codes != null && found_bar_codes.Count == 0 ? ". count = 0" : "") + "]");
                     CanContinue = false;
                 }
                 else

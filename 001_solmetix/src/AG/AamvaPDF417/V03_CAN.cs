@@ -31,7 +31,7 @@ namespace AG.AamvaPDF417
                 IdentityCardPresenter idcard_presenter = new IdentityCardPresenter(_fields);
                 // Only a Canadian country code yields a result; any other code falls through to
                 // null.
-                if (string.Equals(idcard_presenter.CountryCode, "CAN"))
+                if (string.Equals(idcard_presenter.CountryCode.Value, "CAN"))
                     return new ParserResult(idcard_presenter, _fields.Keys.ToArray(), _failed.ToArray());
             }
             catch (ParserException ex)

@@ -7,7 +7,7 @@ using PDF417Element = SubfileParsing.SubfileInfo;
 namespace AG.AamvaPDF417
 {
     [ParserAttributes.ParserRegistration("AAMVA DL/ID 2014", Priority = 1, Guid = "{073D2AE1-7650-4CFA-9C01-7900D2DFC7A0}")]
-    class V08_kbd : AamvaPDF417, IParser
+    class V08 : AamvaPDF417, IParser
     {
         protected readonly Dictionary<string, PDF417Element> _elements;
         protected int jurisdiction_version_number;
@@ -41,7 +41,6 @@ namespace AG.AamvaPDF417
             _fields = new Dictionary<string, string>();
             fields_desc = new Dictionary<string, string>();
             found_bar_codes = new Dictionary<string, string>();
-            _fields.Add("Entity", "X. Y.");
             source = data;
             try
             {
@@ -74,8 +73,8 @@ namespace AG.AamvaPDF417
                     var pdf417Element = elements[key];
                     var name = pdf417Element.Name;
                     value = FormatValue(pdf417Element, value);
-                    // Only the first value per name is kept, so "Entity" and "IIN", already added,
-                    // are never overwritten.
+                    // Only the first value per name is kept, so "IIN", already added, is never
+                    // overwritten.
                     if (!_fields.ContainsKey(name)) _fields.Add(name, value);
                 }
             }
@@ -86,13 +85,13 @@ namespace AG.AamvaPDF417
             return value;
         }
 
-        public V08_kbd()
+        public V08()
             : base(21, 99, 7)
         {
             _elements = ParseElements(AamvaParserResources.Aamva2D08Elements);
         }
 
-        protected V08_kbd(int headerLength, int maxVersion, int minVersion)
+        protected V08(int headerLength, int maxVersion, int minVersion)
             : base(headerLength, maxVersion, minVersion)
         {
             _elements = ParseElements(AamvaParserResources.Aamva2D08Elements);

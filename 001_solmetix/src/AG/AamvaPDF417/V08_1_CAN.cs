@@ -85,14 +85,14 @@ namespace AG.AamvaPDF417
 			// the header.
 			if (source.Length <= header_length)
 			{
-				CommonParser.AddLog(string.Format("It is impossible to parse barcode with {0} data length", source.Length));
+				AddLog(string.Format("It is impossible to parse barcode with {0} data length", source.Length));
 				CanContinue = false;
 				return;
 			}
 
 			if (source[0] != '@')
 			{
-				CommonParser.AddLog("Invalid CODE");
+				AddLog("Invalid CODE");
 				CanContinue = false;
 				return;
 			}
@@ -105,7 +105,7 @@ namespace AG.AamvaPDF417
 			file_type = source.Substring(3, 5);
 
 			Match m;
-			m = Regex.Match(source, "(\\d)\\n");
+			m = Regex.Match(source, "(?<val>\\d)\\n");
 			if (m.Success)
 			{
 				_fields.Add(AamvaParserResources.Version, m.Groups["val"].Value);

@@ -80,14 +80,14 @@ namespace AG.AamvaPDF417
 			// result.
 			if (source[0] != '@')
 			{
-				CommonParser.AddLog(string.Format("Invalid CODE {0} ({1})", source[0], (int)source[0]));
+				AddLog(string.Format("Invalid CODE {0} ({1})", source[0], (int)source[0]));
 				CanContinue = false;
 				return;
 			}
 			// The segment terminator is always a line feed here and is not read from the data.
 			segment_terminator = '\n';
 			Match m;
-			m = Regex.Match(source, "IIN(\\d)\\n(\\d)?");
+			m = Regex.Match(source, "IIN(?<version>\\d)\\n(?<val>\\d)?");
 			if (m.Success)
 			{
 				int val = int.Parse(m.Groups["version"].Value);
@@ -95,7 +95,7 @@ namespace AG.AamvaPDF417
 				// no version is checked or recorded.
 				if (min_aamva_version_number > val || max_aamva_version_number < val)
 				{
-					CommonParser.AddLog(string.Format("Invalid version {0}. {1} - {2} are supported", val, min_aamva_version_number, max_aamva_version_number));
+					AddLog(string.Format("Invalid version {0}. {1} - {2} are supported", val, min_aamva_version_number, max_aamva_version_number));
 					CanContinue = false;
 					return;
 				}

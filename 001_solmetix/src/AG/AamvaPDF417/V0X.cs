@@ -115,20 +115,20 @@ namespace AG.AamvaPDF417
 		{
 			if (source[0] != '@')
 			{
-				CommonParser.AddLog(string.Format("Invalid CODE {0} ({1})", source[0], (int)source[0]));
+				AddLog(string.Format("Invalid CODE {0} ({1})", source[0], (int)source[0]));
 				CanContinue = false;
 				return;
 			}
 			segment_terminator = '\n';
 			Match m;
 
-			m = Regex.Match(source, "IIN(\\d)\\n(\\d)?");
+			m = Regex.Match(source, "IIN(?<version>\\d)\\n(?<val>\\d)?");
 			if (m.Success)
 			{
 				var val = int.Parse(m.Groups["version"].Value);
 				if (min_aamva_version_number > val || max_aamva_version_number < val)
 				{
-					CommonParser.AddLog(string.Format("Invalid version {0}. {1} - {2} are supported",
+					AddLog(string.Format("Invalid version {0}. {1} - {2} are supported",
 						val, min_aamva_version_number, max_aamva_version_number));
 					CanContinue = false;
 					return;
