@@ -63,19 +63,16 @@ namespace solmetix.Tests
             Assert.Equal(new DateTime(2023, 1, 15), DateTime.Parse(card.IssueDate));
         }
 
-        // Without the compliance indicator '@' no PDF417 parser takes the text.
+        // Without the compliance indicator '@' no PDF417 parser takes the text, and the
+        // fixed-offset header parser takes versions 07 to 99 only.
         [Fact]
-        public void BarcodeWithoutComplianceIndicatorIsRefused()
+        public void WrongHeaderIsRefused()
         {
             Licensed.Grant();
-            Assert.False(new Nautilus.DriverLicense().ExtractInfo(Version08.Substring(1)));
-        }
-
-        // The fixed-offset header parser takes versions 07 to 99 only.
-        [Fact]
-        public void Version08ParserRefusesAnOlderVersion()
-        {
-            Licensed.Grant();
+            string text = Version08.Substring(1);
+            foreach (var parser in new AG.IParser[] { new AG.AamvaPDF417.AAMVACommon(), new AG.AamvaPDF417.V0X(),
+                new AG.AamvaPDF417.V08(), new AG.AamvaPDF417.V08_CAN(), new AG.AamvaPDF417.V08_1_CAN() })
+                Assert.Null(parser.Parse(text, text));
             Assert.NotNull(new AG.AamvaPDF417.V08().Parse(Version08, Version08));
             Assert.Null(new AG.AamvaPDF417.V08().Parse(Version08.Replace("ANSI 63600008", "ANSI 63600006"), ""));
         }
