@@ -13,5 +13,13 @@ namespace AG.Functional
         {
             return source == null ? default(TResult) : selector(source);
         }
+
+        /// <summary>
+        /// <paramref name="selector"/> applied to <paramref name="source"/>.
+        /// </summary>
+        public static TResult Apply<TSource, TResult>(this TSource source, Func<TSource, TResult> selector)
+        {
+            return selector(source);
+        }
     }
 }

@@ -7,6 +7,7 @@ using AG.Functional;
 using AG.IDFormatValidity;
 using LicenseChecking;
 using Metadata2;
+using solmetix.Utilities;
 
 namespace IDFormatValidity.Rules
 {
@@ -231,7 +232,7 @@ public string GetDetailRes()
             {
                 return false;
             }
-            var nameCode = BirthDateRule.Calculate(lastName);
+            var nameCode = lastName.ToSoundex();
             var s = nameCode == null ? "" : nameCode.ToString();
             var sou = Soundex.Generate(firstName);
             // year1 is tried against the surname code first, then the Soundex of the surname.

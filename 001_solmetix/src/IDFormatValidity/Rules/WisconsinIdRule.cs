@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 using AG.Functional;
 using Metadata2;
+using solmetix.Utilities;
 using LicenseChecking;
 using AG;
 using AG.IDFormatValidity;
@@ -47,7 +48,7 @@ namespace IDFormatValidity.Rules
                 return false;
             }
 
-            var soundexCode = RecordMatching.Soundex.Encode(lastNameEnc);
+            var soundexCode = lastNameEnc.ToSoundex();
             // Empty when Soundex gives no code, so the name check below then relies on the
             // fallback encoding.
             var lastNameEncSoundex = soundexCode.HasValue ? soundexCode.Value.ToString() : "";

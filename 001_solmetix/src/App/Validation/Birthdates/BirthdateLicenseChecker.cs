@@ -1,6 +1,6 @@
 using System;
 using AG;
-using FyN;
+using Metadata2;
 using LicenseChecking;
 
 namespace App.Validation.Birthdates

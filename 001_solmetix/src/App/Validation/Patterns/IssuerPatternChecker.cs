@@ -1,7 +1,7 @@
 using AG;
 using System;
 using AG.Functional;
-using FyN;
+using Metadata2;
 using LicenseChecking;
 using System.Text.RegularExpressions;
 
