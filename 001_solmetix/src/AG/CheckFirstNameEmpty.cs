@@ -39,7 +39,7 @@ namespace AG
                 )
             {
                 // Always uses LightVerification, whatever validationType the caller passes.
-                return CheckEmpty.Check(analyzeableObject.FirstName, "SolmeTixErrorFirstNameEmpty", "FirstNameEmpty", ValidationType.LightVerification, weight);
+                return CheckEmpty.Check(analyzeableObject.FirstName, "FirstNameEmpty", "SolmeTixErrorFirstNameEmpty", ValidationType.LightVerification, weight);
             }
 
             result = new LicenseAnalyzerResult

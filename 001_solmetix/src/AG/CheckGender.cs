@@ -39,12 +39,11 @@ namespace AG
                 && analyzeableObject.ParserType == ParserType.AamvaPdf417
                 && analyzeableObject.IssuedBy.Value != null
                 && analyzeableObject.DocumentType != null
-                && ExclusionLists.IsAllowedValue("SolmeTixErrorGenderEmpty", analyzeableObject.IssuedBy.Value, analyzeableObject.DocumentType.Value))
+                && ExclusionLists.IsAllowedValue("CheckSexEmpty", analyzeableObject.IssuedBy.Value, analyzeableObject.DocumentType.Value))
             {
                 // With the issuedBy argument limited to CA or OR, this fires only when the card
-                // itself says NH. Leading zeros are trimmed, so "0009" gives "9" and never equals
-                // "09".
-                if (analyzeableObject.IssuedBy.Value == "NH" && analyzeableObject.AAMVAVersion.Value.TrimStart(new[] { '0' }) == "09")
+                // itself says NH. Leading zeros are trimmed, so "09" and "0009" give "9".
+                if (analyzeableObject.IssuedBy.Value == "NH" && analyzeableObject.AAMVAVersion.Value.TrimStart(new[] { '0' }) == "9")
                 {
                     return new LicenseAnalyzerResult
                     {

@@ -82,9 +82,14 @@ namespace AG
                     }
                     else
                     {
-                        // With no separators the whole string is checked character by character;
-                        // its return value is unused, so only the failures it records count.
-                        CheckPartOfCode(codes);
+                        // With no separators the whole string is checked character by character,
+                        // and recorded as wrong when that check fails.
+                        if (!CheckPartOfCode(codes))
+                        {
+                            if (_wrongCodes == null)
+                                _wrongCodes = new List<string>();
+                            _wrongCodes.Add(codes);
+                        }
                     }
                     // The result depends only on whether any failure was recorded, in this call or
                     // an earlier one on this instance.

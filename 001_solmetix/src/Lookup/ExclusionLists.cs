@@ -27,9 +27,13 @@ namespace Lookup
         static List<string> _country;
 
 
+        static ExclusionLists()
+        {
+            LoadExclusionLists();
+        }
+
         /// <summary>
-        /// Must run before IsAllowedValue. Until it does, every list is null and every value is
-        /// allowed.
+        /// Runs once, before the first IsAllowedValue.
         /// </summary>
         internal static void LoadExclusionLists()
         {

@@ -219,33 +219,33 @@ namespace Messages {
         
         internal static string MessageByHash(string key) {
             switch (key) {
-                case "Key01":
+                case "CheckClassEmpty":
                     return Resources.GetString("HashMessage01", resourceCulture);
-                case "Key02":
+                case "CheckLastNameEmpty":
                     return Resources.GetString("HashMessage02", resourceCulture);
-                case "Key03":
+                case "CheckBirthDateEmpty":
                     return Resources.GetString("HashMessage03", resourceCulture);
-                case "Key04":
+                case "CheckLicenseNumberEmpty":
                     return Resources.GetString("HashMessage04", resourceCulture);
-                case "Key05":
+                case "CheckDateOfIssueEmpty":
                     return Resources.GetString("HashMessage05", resourceCulture);
-                case "Key06":
+                case "CheckHeightEmpty":
                     return Resources.GetString("HashMessage06", resourceCulture);
-                case "Key07":
+                case "CheckSexEmpty":
                     return Resources.GetString("HashMessage07", resourceCulture);
-                case "Key08":
+                case "CheckWeightEmpty":
                     return Resources.GetString("HashMessage08", resourceCulture);
-                case "Key09":
+                case "CheckEyeColorEmpty":
                     return Resources.GetString("HashMessage09", resourceCulture);
-                case "Key10":
+                case "CheckRestrictionEmpty":
                     return Resources.GetString("HashMessage10", resourceCulture);
-                case "Key11":
+                case "CheckEndorsementEmpty":
                     return Resources.GetString("HashMessage11", resourceCulture);
-                case "Key12":
+                case "CheckHairEmpty":
                     return Resources.GetString("HashMessage12", resourceCulture);
-                case "Key13":
+                case "CheckCountryEmpty":
                     return Resources.GetString("HashMessage13", resourceCulture);
-                case "Key14":
+                case "CheckDocumentTypeEmpty":
                     return Resources.GetString("HashMessage14", resourceCulture);
                 default:
                     return "";
