@@ -11,9 +11,10 @@ namespace Nautilus
     [Guid("FD624473-3335-42D9-B0FE-74955FF7103C")]
     [LicenseProvider(typeof(TALNOZO.jBN))]
     [ComVisible(true)]
-    public class DriverLicense
+    public class DriverLicense : ICanValidateDriverLicense
     {
         AG.AamvaCard _aamvaCard ;
+        AG.ValidationCode _validation;
 
         string _entireTrack;
         bool _KeyboardReader;
@@ -44,6 +45,7 @@ namespace Nautilus
             {
                 _entireTrack = entireTrack;
                 var card = IdParser.IdCardParser.Parse(entireTrack, null);
+                _validation = card == null ? null : card.ValidationCode;
                 // Writes only when parsing returned null. The file-level #define TRACE keeps this
                 // call compiled in.
                 Trace.WriteLineIf(card == null, oBd.YBA.lby(41760), oBd.YBA.lby(41770));
@@ -155,6 +157,12 @@ namespace Nautilus
         [Mandatory]
         [DataElement(DataElementCategory.CustomerInfo)]
         public string FirstName { get { return _aamvaCard.FirstName; } }
+
+        /// <summary>
+        /// The verdict of the last parse; null when it reached none.
+        /// </summary>
+        public bool? IsValid { get { return _validation == null ? null : _validation.IsValid; } }
+        public string[] Errors { get { return _validation == null ? null : _validation.Errors; } }
 
         [DataElement(DataElementCategory.CustomerPhysicalDescription)]
         public string EyeColor { get { return IsLicenseValid() ? _aamvaCard.EyeColor : Nautilus.Properties.Resources.ocB(); } }

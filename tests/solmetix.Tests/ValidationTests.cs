@@ -1,0 +1,95 @@
+using System.Collections.Generic;
+using AG;
+using ValidationOrchestration;
+using Xunit;
+
+namespace solmetix.Tests
+{
+    public class ValidationTests
+    {
+        // A Washington licence: AAMVA element ids, dates MMddyyyy.
+        static IdentityCardPresenter Card(params string[] changes)
+        {
+            var fields = new Dictionary<string, string>
+            {
+                { "DCS", "SMITH" }, { "DAC", "JOHN" }, { "DAQ", "WDLABCD456DG" }, { "DAJ", "WA" },
+                { "DAK", "98110-1234" }, { "IIN", "636045" }, { "DocumentType", "DL" },
+                { "DBB", "01151980" }, { "DBD", "01152020" }, { "DBA", "01152028" },
+                { "DAY", "BLU" }, { "DAZ", "BRO" }, { "DCB", "B" }, { "DCD", "H" }
+            };
+            for (int i = 0; i < changes.Length; i += 2)
+                fields[changes[i]] = changes[i + 1];
+            return new IdentityCardPresenter(fields);
+        }
+
+        // Expiry before issue: the verdict is false and names the error.
+        [Fact]
+        public void ContradictingDatesMakeTheCardInvalid()
+        {
+            Licensed.Grant();
+            var code = IdentityValidator.ValidateIdentity(Card("DBA", "01152019"), "AAMVA2009").ValidationCode;
+            Assert.False(code.IsValid);
+            Assert.Contains("DOCUMENT ISSUANCE DATE IS AFTER THE DOCUMENT EXPIRATION DATE", code.Errors);
+        }
+
+        [Fact]
+        public void WellFormedCardPasses()
+        {
+            Licensed.Grant();
+            var code = IdentityValidator.ValidateIdentity(Card(), "AAMVA2009").ValidationCode;
+            Assert.True(code.IsValid);
+            Assert.Empty(code.Errors);
+        }
+
+        // Text no parser accepts reaches no verdict.
+        [Fact]
+        public void NoVerdictWithoutAParse()
+        {
+            Licensed.Grant();
+            var card = new Nautilus.DriverLicense();
+            Assert.False(card.ExtractInfo("hello world"));
+            Assert.Null(((Nautilus.ICanValidateDriverLicense)card).IsValid);
+        }
+
+        [Fact]
+        public void EyeAndHairColoursComeFromTheAamvaCodes()
+        {
+            Licensed.Grant();
+            Assert.True(new CheckEyeColor().Run(Card(), "CA", ValidationType.StrictVerification).IsValid);
+            Assert.False(new CheckEyeColor().Run(Card("DAY", "PUR"), "CA", ValidationType.StrictVerification).IsValid);
+            Assert.False(new CheckHairs().Run(Card("DAZ", "GREEN"), "CA", ValidationType.StrictVerification).IsValid);
+        }
+
+        [Fact]
+        public void IinMustBelongToAnIssuer()
+        {
+            Licensed.Grant();
+            Assert.True(new CheckIIN().RunCheckIIN(Card(), "V1", ValidationType.StrictVerification).IsValid);
+            Assert.Equal("IIN", new CheckIIN().RunCheckIIN(Card("IIN", "999999"), "V1", ValidationType.StrictVerification).ErrorsCode);
+        }
+
+        [Fact]
+        public void PostalCodeMustLieInTheIssuersRange()
+        {
+            Licensed.Grant();
+            Assert.True(new CheckPostalCode().Run(Card(), "V1", ValidationType.StrictVerification).IsValid);
+            Assert.False(new CheckPostalCode().Run(Card("DAK", "10001-0000"), "V1", ValidationType.StrictVerification).IsValid);
+        }
+
+        // A one-letter code that is not on the list fails, with or without separators.
+        [Fact]
+        public void RestrictionCodesMustBeOnTheList()
+        {
+            Licensed.Grant();
+            Assert.True(new CheckRestrictionCodes().Run(Card("DCB", "B E"), "V1", ValidationType.StrictVerification).IsValid);
+            Assert.False(new CheckRestrictionCodes().Run(Card("DCB", "Q"), "V1", ValidationType.StrictVerification).IsValid);
+        }
+
+        [Fact]
+        public void SuspiciousNamesFail()
+        {
+            Licensed.Grant();
+            Assert.False(new CheckFirstLastName().Run(Card("DCS", "TEST"), "", ValidationType.LightVerification).IsValid);
+        }
+    }
+}
