@@ -22,14 +22,14 @@ namespace solmetix.Tests
             return new IdentityCardPresenter(fields);
         }
 
-        // Expiry before issue: the verdict is false and names the error.
+        // Expiry before issue: the date check fails and names the error.
         [Fact]
-        public void ContradictingDatesMakeTheCardInvalid()
+        public void ContradictingDatesAreAnError()
         {
             Licensed.Grant();
-            var code = IdentityValidator.ValidateIdentity(Card("DBA", "01152019"), "AAMVA2009").ValidationCode;
-            Assert.False(code.IsValid);
-            Assert.Contains("DOCUMENT ISSUANCE DATE IS AFTER THE DOCUMENT EXPIRATION DATE", code.Errors);
+            var result = new CheckDates().Run(Card("DBA", "01152019"), "AAMVA2009", ValidationType.StrictVerification);
+            Assert.False(result.IsValid);
+            Assert.Contains("DOCUMENT ISSUANCE DATE IS AFTER THE DOCUMENT EXPIRATION DATE", result.Issues);
         }
 
         [Fact]
@@ -41,14 +41,18 @@ namespace solmetix.Tests
             Assert.Empty(code.Errors);
         }
 
-        // Text no parser accepts reaches no verdict.
+        // The verdict of the last parse reaches the card's validation interface; a text no
+        // parser accepts reaches none.
         [Fact]
-        public void NoVerdictWithoutAParse()
+        public void VerdictOfTheLastParseReachesTheCaller()
         {
             Licensed.Grant();
-            var card = new Nautilus.DriverLicense();
-            Assert.False(card.ExtractInfo("hello world"));
-            Assert.Null(((Nautilus.ICanValidateDriverLicense)card).IsValid);
+            Nautilus.ICanValidateDriverLicense card = new Nautilus.DriverLicense();
+            Assert.True(((Nautilus.DriverLicense)card).ExtractInfo("P<UTOSMITH<<JOHN<PAUL<<<<<<<<<<<<<<<<<<<<<<<\nX123456785UTO8503150M2812313<<<<<<<<<<<<<<04"));
+            Assert.True(card.IsValid);
+            Assert.Empty(card.Errors);
+            Assert.False(((Nautilus.DriverLicense)card).ExtractInfo("hello world"));
+            Assert.Null(card.IsValid);
         }
 
         [Fact]
