@@ -41,9 +41,9 @@ namespace AG
                 && analyzeableObject.IssuedBy.Value != null)
             {
                 var idx = BarcodeRegistry.qVw(analyzeableObject.IssuedBy.Value);
-                // Index 0 is skipped by this test. A height longer than the length limit the
-                // resource reports counts as cut off and carries the larger weight, 20.
-                if (idx > 0
+                // For an issuer in the registry, a height longer than its length limit counts as
+                // cut off and carries the larger weight, 20.
+                if (idx >= 0
                     && analyzeableObject.Height.Value.Length > BarcodeRegistry.WVR[idx].HeightValueLength
                     )
                 {

@@ -53,7 +53,7 @@ namespace AG.IDFormatValidity
 
 		/// <summary>
 		/// The first row after splitting is skipped. Rows are tab-separated, and a row with fewer
-		/// than two columns is dropped.
+		/// than five columns is dropped.
 		/// </summary>
 		private List<IH> LoadRecords()
 		{
@@ -69,7 +69,7 @@ namespace AG.IDFormatValidity
 			foreach (string state in array2)
 			{
 				string[] columns = state.Split('\t');
-				if (columns.Length >= 2)
+				if (columns.Length >= 5)
 				{
 					// A year column that is not a number gives null instead of throwing.
 					int? num = ((!int.TryParse(columns[1].Trim(), out int result)) ? ((int?)null) : new int?(result));

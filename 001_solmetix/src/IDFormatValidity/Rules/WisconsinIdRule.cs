@@ -69,7 +69,7 @@ namespace IDFormatValidity.Rules
 
             // A three-digit group of 500 or more expects gender "01", otherwise "02"; e.g. 512
             // gives "01".
-            var expGenderVal = int.Parse(matchRes.Groups["ssn"].Value) >= 5 ? "01" : "02";
+            var expGenderVal = int.Parse(matchRes.Groups["ssn"].Value) >= 500 ? "01" : "02";
 
             var expYear = matchRes.Groups["year"].Value;
 

@@ -22,7 +22,7 @@ namespace App.Validation.Birthdates
             if (String.IsNullOrEmpty(data.LicenseNumber.Value)) return null;
             //15 characters.
             if (data.LicenseNumber.Value.Length != 15) return false;
-            var temp = String.Format("{0}{1}", data.Birthdate.Value.Value.Month + 50, data.Birthdate.Value.Value);
+            var temp = String.Format("{0}{1:dd}", data.Birthdate.Value.Value.Month + 50, data.Birthdate.Value.Value);
             // The first character must equal the surname's first letter. Characters 10 to 13 must
             // match one of the birth date forms, such as "0315" for March 15.
             if (data.LicenseNumber.Value[0].Equals(data.LastName.Value[0]) &&
