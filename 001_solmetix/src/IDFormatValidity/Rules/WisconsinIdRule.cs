@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Linq;
 using AG.Functional;
 using Metadata2;
+using solmetix.Utilities;
 using LicenseChecking;
 using AG;
 using AG.IDFormatValidity;
@@ -47,7 +48,7 @@ namespace IDFormatValidity.Rules
                 return false;
             }
 
-            var soundexCode = RecordMatching.Soundex.Encode(lastNameEnc);
+            var soundexCode = lastNameEnc.ToSoundex();
             // Empty when Soundex gives no code, so the name check below then relies on the
             // fallback encoding.
             var lastNameEncSoundex = soundexCode.HasValue ? soundexCode.Value.ToString() : "";
@@ -68,7 +69,7 @@ namespace IDFormatValidity.Rules
 
             // A three-digit group of 500 or more expects gender "01", otherwise "02"; e.g. 512
             // gives "01".
-            var expGenderVal = int.Parse(matchRes.Groups["ssn"].Value) >= 5 ? "01" : "02";
+            var expGenderVal = int.Parse(matchRes.Groups["ssn"].Value) >= 500 ? "01" : "02";
 
             var expYear = matchRes.Groups["year"].Value;
 
