@@ -39,5 +39,24 @@ namespace solmetix.Tests
                 Assert.Equal(SerialPort.GetPortNames(), listed);
             }
         }
+
+        // "Populate Fields" parses the scan held in MainForm.scannedText and fills the names.
+        [Fact]
+        public void VbFormPopulatesTheFieldsFromTheScan()
+        {
+            Licensed.Grant();
+            SolmeTixDemoVB.MainForm.scannedText = "@\n\x1e\rANSI 636014030001DL00290190DLDCAC\nDCBNONE\nDCDNONE\n" +
+                "DBA08312028\nDCSDOE\nDCTJANE\nDBD08312020\nDBB08311990\nDBC2\nDAYBLU\nDAU065 IN\nDAG100 MAIN ST\n" +
+                "DAISACRAMENTO\nDAJCA\nDAK958140000\nDAQD1234567\nDCFABC123\nDCGUSA\r";
+            using (var form = new SolmeTixDemoVB.MainForm())
+            {
+                form.Show();
+                Field<Button>(form, "_openBtn").PerformClick();
+                Assert.Equal("JANE", Field<TextBox>(form, "tbf").Text);
+                Assert.Equal("DOE", Field<TextBox>(form, "tbl").Text);
+                Assert.Equal("100 MAIN ST", Field<TextBox>(form, "_address").Text);
+                form.Close();
+            }
+        }
     }
 }

@@ -1,33 +1,30 @@
-using System.Collections.Generic;
-using AG;
 using Xunit;
 
 namespace solmetix.Tests
 {
     public class JurisdictionRuleTests
     {
-        private static IdentityCardPresenter Card(string issuer, string number)
+        private static string LicenceNumberOf(string issuer, string number)
         {
             Licensed.Grant();
-            return new IdentityCardPresenter(new Dictionary<string, string> { { "DAJ", issuer }, { "DAQ", number }, { "DCS", "DOE" } });
+            var card = new Nautilus.DriverLicense();
+            Assert.True(card.ExtractInfo("@\n\x1e\rANSI 636014030001DL00290190DLDCAC\nDBA08312028\nDCSDOE\nDCTJANE\n" +
+                "DBB08311990\nDAG100 MAIN ST\nDAICITY\nDAJ" + issuer + "\nDAK840010000\nDAQ" + number + "\nDCGUSA\r"));
+            return card.LicenseNumber;
         }
 
         // The rule of the card's issuer corrects its licence number: Utah's drops the leading N.
         [Fact]
         public void TheIssuersRuleCorrectsTheLicenceNumber()
         {
-            var card = Card("UT", "N1234567");
-            Assert.Equal("1234567", card.LicenseNumber.Value);
-            Assert.True(card.LicenseNumber.IsInferred);
+            Assert.Equal("1234567", LicenceNumberOf("UT", "N1234567"));
         }
 
         // Arizona's rule refuses a number that is not 10 characters long: the parsed number stays.
         [Fact]
         public void ARuleThatRefusesLeavesTheFieldAsParsed()
         {
-            var card = Card("AZ", "04-12345");
-            Assert.Equal("04-12345", card.LicenseNumber.Value);
-            Assert.True(card.LicenseNumber.IsEncoded);
+            Assert.Equal("04-12345", LicenceNumberOf("AZ", "04-12345"));
         }
     }
 }
