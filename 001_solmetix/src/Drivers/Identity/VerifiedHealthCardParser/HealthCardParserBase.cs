@@ -146,8 +146,8 @@ namespace Drivers.Identity.VerifiedHealthCardParser
                         // TwoDigitYearMax is overridden only when Isy lies in the 99..9999 range
                         // that GregorianCalendar accepts. ToFourDigitYear then maps a two-digit
                         // year into the hundred-year window ending at that maximum.
-                        if (Yn.xC.Isy () >= 99 && Yn.xC.Isy () <= 9999)
-                            gregorianCalendar.TwoDigitYearMax = Yn.xC.Isy ();
+                        if (IdParser.IdCardParser.GetPriority () >= 99 && IdParser.IdCardParser.GetPriority () <= 9999)
+                            gregorianCalendar.TwoDigitYearMax = IdParser.IdCardParser.GetPriority ();
                         expiryDateYear = gregorianCalendar.ToFourDigitYear (parsedExpiryDateYear).ToString ();
                     } else
                         expiryDateYear = (DateTime.Now.Year / 100).ToString (CultureInfo.InvariantCulture) + expiryDateYear;

@@ -129,8 +129,8 @@ namespace Drivers.Identity.VerifiedHealthCardParser.Identification
                     int expiryDateYearTwoDigitFormat;
                     if (int.TryParse (expiryDateYear, out expiryDateYearTwoDigitFormat)) {
                         var gregorianCalendar = new GregorianCalendar ();
-                        if (Yn.xC.Isy () >= 99 && Yn.xC.Isy () <= 9999)
-                            gregorianCalendar.TwoDigitYearMax = Yn.xC.Isy ();
+                        if (IdParser.IdCardParser.GetPriority () >= 99 && IdParser.IdCardParser.GetPriority () <= 9999)
+                            gregorianCalendar.TwoDigitYearMax = IdParser.IdCardParser.GetPriority ();
                         expiryDateYear = gregorianCalendar.ToFourDigitYear (expiryDateYearTwoDigitFormat).ToString ();
                     } else {
                         // A year above 30 gets the lby(21390) prefix; otherwise it gets
