@@ -52,7 +52,8 @@ namespace solmetix.Tests
             byte[] hash;
             using (MD5 md5 = MD5.Create())
                 hash = md5.ComputeHash(Encoding.Unicode.GetBytes(File.ReadAllText("/etc/machine-id")));
-            string id = TALNOZO.jBN.Y3X(true, true, true, true, true, true);
+            Licensed.Grant();
+            string id = Nautilus.DriverLicense.ComputerId;
             Assert.StartsWith(hash[3].ToString("X") + hash[11].ToString("X") + "-", id);
         }
     }
