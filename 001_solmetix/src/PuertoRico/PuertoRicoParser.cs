@@ -71,13 +71,13 @@ namespace PuertoRico
 		};
 
 		/// <summary>
-		/// Steps run in order, each handing its "rest" group to the next. A group name the pattern
-		/// does not define gives an empty string.
+		/// Steps run in order, each matching one line and handing the lines after it (its "rest"
+		/// group) to the next.
 		/// </summary>
 		private GQT ParseName(string l)
 		{
-			// fname is the leading run of non-digits. The text must end with one or more '<'.
-			Match match = Regex.Match(l, "^(?'fname'(?:(?:\\D)*))\\d*<*(?'sname'\\d*(?:\\D)*)<+$");
+			// fname is the leading run of non-digits. The first line must end with one or more '<'.
+			Match match = Regex.Match(l, "^(?'fname'(?:(?:\\D)*))\\d*<*(?'sname'\\d*(?:\\D)*)<+(?:\\n(?'rest'[\\s\\S]*))?$");
 			if (!match.Success)
 			{
 				return null;
@@ -99,8 +99,8 @@ namespace PuertoRico
 
 		private GQT ParseIdNumber(string l)
 		{
-			// The pattern is anchored at both ends, so the whole string must fit.
-			Match match = Regex.Match(l, "^(?'datepart'\\d{6})(?'state'M|F)\\s(?'id'J|C|PE)\\s*(?'postcode'\\d*)(\\w)*$");
+			// The pattern is anchored at both ends, so the whole line must fit.
+			Match match = Regex.Match(l, "^(?'datepart'\\d{6})(?'state'M|F)\\s(?'id'J|C|PE)\\s*(?'postcode'\\d*)(\\w)*(?:\\n(?'rest'[\\s\\S]*))?$");
 			if (!match.Success)
 			{
 				return null;
@@ -108,7 +108,7 @@ namespace PuertoRico
 			string text = PadCode(match.Groups["postcode"].Value);
 			string value = match.Groups["id"].Value;
 			string text2 = match.Groups["datepart"].Value;
-			string text3 = OfficeCodes[value.ToUpperInvariant()];
+			string text3 = OfficeCodes.TryGetValue(value.ToUpperInvariant(), out string code) ? code : value;
 			fields.Add(zS.W8.Pkn.ToString(), text2 + text3 + text);
 			string rest = match.Groups["rest"].Value;
 			return _ => ParseStreet(rest);
@@ -116,7 +116,7 @@ namespace PuertoRico
 
 		private GQT ParseStreet(string l)
 		{
-			Match match = Regex.Match(l, "^(?'value'(?:(?:\\w|-)+ ?)+)$");
+			Match match = Regex.Match(l, "^(?'value'(?:(?:\\w|-)+ ?)+)(?:\\n(?'rest'[\\s\\S]*))?$");
 			if (!match.Success)
 			{
 				return null;
@@ -129,7 +129,7 @@ namespace PuertoRico
 
 		private GQT ParseHouseNumber(string l)
 		{
-			Match match = Regex.Match(l, "(?:(?:NO\\.? ){0,1}(?'value'(?:\\d|-)+ ?(?:\\w+ ?)+)) ?$");
+			Match match = Regex.Match(l, "(?:(?:NO\\.? ){0,1}(?'value'(?:\\d|-)+ ?(?:\\w+ ?)+)) ?(?:\\n(?'rest'[\\s\\S]*))?$");
 			if (!match.Success)
 			{
 				return null;
@@ -145,7 +145,7 @@ namespace PuertoRico
 
 		private GQT ParseStreetSuffix(string l)
 		{
-			Match match = Regex.Match(l, "(?:(?:\\w|\\.)*)+(?:' ?)?(?'value'(?:GRDNS|GDNS|ARC|ARCADE|AV|AVE|AVIN|BLVD|CIR|CL|CALLE|COLLEGE|CR|CSWY|CT|CL DE|DR|DRIV|E|EST|EXT|FWY|HBR|LN|LOIP|LP|MALL|MNR|MTWY|MTWYS|NIGHTRIDE|OV|PATH|PKY|PKWY|L|L|RD|REAR|RR|RT|S|SE|SQR|N|SW|ST|STN|STOP|TR|W)(?:\\.)*)(?: *(?:APT|PMB|P\\.M\\.B|P M B|Unit|Bus|Station|Suite).*)?$", RegexOptions.IgnoreCase);
+			Match match = Regex.Match(l, "(?:(?:\\w|\\.)*)+(?:' ?)?(?'value'(?:GRDNS|GDNS|ARC|ARCADE|AV|AVE|AVIN|BLVD|CIR|CL|CALLE|COLLEGE|CR|CSWY|CT|CL DE|DR|DRIV|E|EST|EXT|FWY|HBR|LN|LOIP|LP|MALL|MNR|MTWY|MTWYS|NIGHTRIDE|OV|PATH|PKY|PKWY|L|L|RD|REAR|RR|RT|S|SE|SQR|N|SW|ST|STN|STOP|TR|W)(?:\\.)*)(?: *(?:APT|PMB|P\\.M\\.B|P M B|Unit|Bus|Station|Suite).*)?(?:\\n(?'rest'[\\s\\S]*))?$", RegexOptions.IgnoreCase);
 			if (!match.Success)
 			{
 				return null;
@@ -162,7 +162,7 @@ namespace PuertoRico
 		private GQT ParseFiller(string l, GQT p)
 		{
 			// Accepts digits only, or words each followed by a space.
-			Match match = Regex.Match(l, "^(?:(\\d+)|(?:(\\w| )+ )+)$");
+			Match match = Regex.Match(l, "^(?:(\\d+)|(?:(\\w| )+ )+)(?:\\n(?'rest'[\\s\\S]*))?$");
 			if (!match.Success)
 			{
 				return null;

@@ -108,7 +108,7 @@ namespace SouthAfrica
 			string text2 = PadCode(match.Groups["postcode"].Value);
 			string value2 = match.Groups["id"].Value;
 			string value3 = match.Groups["datepart"].Value;
-			string text3 = OfficeCodes[value2.ToUpperInvariant()];
+			string text3 = OfficeCodes.TryGetValue(value2.ToUpperInvariant(), out string code) ? code : value2;
 			fields.Add(zS.W8.rkC.ToString(), value3 + text3 + text2);
 			// Skipping three moves from the ID piece to the second ID piece, three pieces later.
 			return _ => ParseSecondIdNumber(l.Skip(3));
@@ -129,7 +129,7 @@ namespace SouthAfrica
 			string text2 = PadCode(match.Groups["postcode"].Value);
 			string value2 = match.Groups["id"].Value;
 			string value3 = match.Groups["datepart"].Value;
-			string text3 = OfficeCodes[value2.ToUpperInvariant()];
+			string text3 = OfficeCodes.TryGetValue(value2.ToUpperInvariant(), out string code) ? code : value2;
 			fields.Add(zS.W8.Ckm.ToString(), value3 + text3 + text2);
 			// Only the last piece is checked for the country, however many pieces follow the
 			// ninth.

@@ -6,9 +6,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using upk;
-using Ctj;
-using ytu;
-using Yn;
+using IdParser;
 using EBU;
 
 namespace stn
@@ -24,7 +22,6 @@ namespace stn
         {
             // Field and failure tables are rebuilt on every call, so one instance can parse many
             // barcodes in turn.
-            _fields = new Dictionary<string, string> { { oBd.YBA.lby(2978), oBd.YBA.lby(3130) }, { oBd.YBA.lby(6720), oBd.YBA.lby(29838) } };
             _fields_desc = new Dictionary<string, string>();
             _found_bar_codes = new Dictionary<string, string>();
 
@@ -34,6 +31,7 @@ namespace stn
             var p = Debug.IndentLevel;
             try
             {
+                _fields = new Dictionary<string, string> { { oBd.YBA.lby(2978), oBd.YBA.lby(3130) }, { oBd.YBA.lby(6720), oBd.YBA.lby(29838) } };
                 Debug.IndentLevel++;
                 ParseHeader(data);
                 if (!CanContinue)
@@ -58,7 +56,7 @@ namespace stn
                 // A result whose names fail the check is dropped and logged, never returned.
                 if (!CheckNames(presenter))
                 {
-                    xC.MQz(string.Format(oBd.YBA.lby(29848), GetType().FullName, presenter.FullName));
+                    IdCardParser.LogMessage(string.Format(oBd.YBA.lby(29848), GetType().FullName, presenter.FullName));
                     return null;
                 }
 
@@ -72,13 +70,13 @@ namespace stn
             catch (ParserException ex)
             {
                 Error(p, ex);
-                xC.MQz(string.Format(oBd.YBA.lby(29948), GetType().FullName, ex));
+                IdCardParser.LogMessage(string.Format(oBd.YBA.lby(29948), GetType().FullName, ex));
                 return null;
             }
             catch (Exception ex)
             {
                 Error(p, ex);
-                xC.MQz(string.Format(oBd.YBA.lby(29998), GetType().FullName, ex));
+                IdCardParser.LogMessage(string.Format(oBd.YBA.lby(29998), GetType().FullName, ex));
                 return null;
             }
         }
@@ -130,7 +128,7 @@ namespace stn
                     return;
                 }
 
-                xC.MQz(string.Format(oBd.YBA.lby(30280), GetType().FullName, d.Substring(0, 1), _version, d.Length));
+                IdCardParser.LogMessage(string.Format(oBd.YBA.lby(30280), GetType().FullName, d.Substring(0, 1), _version, d.Length));
                 CanContinue = false;
                 return;
             }
