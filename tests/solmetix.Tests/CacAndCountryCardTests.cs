@@ -5,19 +5,11 @@ namespace solmetix.Tests
 {
     public class CacAndCountryCardTests
     {
-        private static Nautilus.DriverLicense Extract(string text)
-        {
-            Licensed.Grant();
-            var card = new Nautilus.DriverLicense();
-            Assert.True(card.ExtractInfo(text));
-            return card;
-        }
-
         // A South African card: '|'-separated pieces, the last starting "PER".
         [Fact]
         public void SouthAfricaCardGivesNamesAndCountry()
         {
-            var card = Extract("MOKOENA|THABO JAMES|M|X|ZAF|800101M J 12|X|X|900101M PE 3|PERMANENT");
+            var card = Licensed.Extract("MOKOENA|THABO JAMES|M|X|ZAF|800101M J 12|X|X|900101M PE 3|PERMANENT");
             Assert.Equal("MOKOENA", card.LastName);
             Assert.Equal("THABO", card.FirstName);
             Assert.Equal("JAMES", card.MiddleName);
@@ -28,7 +20,7 @@ namespace solmetix.Tests
         [Fact]
         public void PuertoRicoCardGivesItsSteps()
         {
-            var card = Extract("RIVERA<<\n800101M J 12\nCALLE SOL\nNO. 12 A\nAVE\n12345\n00000\nSAN JUAN, PR");
+            var card = Licensed.Extract("RIVERA<<\n800101M J 12\nCALLE SOL\nNO. 12 A\nAVE\n12345\n00000\nSAN JUAN, PR");
             Assert.Equal("CALLE SOL", card.FirstName);
             Assert.Equal("PRJ", card.Country);
         }

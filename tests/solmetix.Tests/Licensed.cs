@@ -23,5 +23,16 @@ namespace solmetix.Tests
             }
             ne8.Reb.mpZ().Oef(LeN.XeU.Valid);
         }
+
+        /// <summary>
+        /// Grants the licence and parses the text through the card class the demos use.
+        /// </summary>
+        internal static Nautilus.DriverLicense Extract(string text)
+        {
+            Grant();
+            var card = new Nautilus.DriverLicense();
+            Xunit.Assert.True(card.ExtractInfo(text));
+            return card;
+        }
     }
 }

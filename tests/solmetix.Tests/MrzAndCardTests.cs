@@ -5,19 +5,11 @@ namespace solmetix.Tests
 {
     public class MrzAndCardTests
     {
-        private static Nautilus.DriverLicense Extract(string text)
-        {
-            Licensed.Grant();
-            var card = new Nautilus.DriverLicense();
-            Assert.True(card.ExtractInfo(text));
-            return card;
-        }
-
         // An ICAO 9303 TD3 passport zone (two lines of 44).
         [Fact]
         public void PassportZoneGivesNamesNumberCountryAndDates()
         {
-            var card = Extract("P<UTOSMITH<<JOHN<PAUL<<<<<<<<<<<<<<<<<<<<<<<\nX123456785UTO8503150M2812313<<<<<<<<<<<<<<04");
+            var card = Licensed.Extract("P<UTOSMITH<<JOHN<PAUL<<<<<<<<<<<<<<<<<<<<<<<\nX123456785UTO8503150M2812313<<<<<<<<<<<<<<04");
             Assert.Equal("SMITH", card.LastName);
             Assert.Equal("JOHN", card.FirstName);
             Assert.Equal("PAUL", card.MiddleName);
@@ -31,7 +23,7 @@ namespace solmetix.Tests
         [Fact]
         public void TravelDocumentZoneGivesNamesNumberCountryAndDates()
         {
-            var card = Extract("I<UTOJONES<<MARY<ANN<<<<<<<<<<<<<<<<\r\nD987654327UTO9207042F2909303<<<<<<<8");
+            var card = Licensed.Extract("I<UTOJONES<<MARY<ANN<<<<<<<<<<<<<<<<\r\nD987654327UTO9207042F2909303<<<<<<<8");
             Assert.Equal("JONES", card.LastName);
             Assert.Equal("MARY", card.FirstName);
             Assert.Equal("D98765432", card.LicenseNumber);
@@ -44,7 +36,7 @@ namespace solmetix.Tests
         [Fact]
         public void PanamaCardGivesNamesAndIssuer()
         {
-            var card = Extract("N|8-123-456|ANA_MARIA|PEREZ|X|X|X|X|20200115101010|20300115101010|20200110101010|A1");
+            var card = Licensed.Extract("N|8-123-456|ANA_MARIA|PEREZ|X|X|X|X|20200115101010|20300115101010|20200110101010|A1");
             Assert.Equal("ANA", card.FirstName);
             Assert.Equal("MARIA", card.MiddleName);
             Assert.Equal("PEREZ", card.LastName);
@@ -55,7 +47,7 @@ namespace solmetix.Tests
         [Fact]
         public void VirginIslandsCardGivesItsElements()
         {
-            var card = Extract("IDVIQ000000000001\nDCSDOE\nDACJANE\nDBB01021980\nDAQV1234567");
+            var card = Licensed.Extract("IDVIQ000000000001\nDCSDOE\nDACJANE\nDBB01021980\nDAQV1234567");
             Assert.Equal("DOE", card.LastName);
             Assert.Equal("JANE", card.FirstName);
             Assert.Equal("V1234567", card.LicenseNumber);

@@ -15,18 +15,10 @@ namespace solmetix.Tests
             "DBC1\nDAU068 in\nDAYBRO\nDAG2300 WEST BROAD STREET\nDAIRICHMOND\nDAJVA\nDAK232690000  \n" +
             "DCF2424244747474786102204\nDCGUSA\nDCK123456789\nDDAF\nDDB06062018\nDDC06062020\nDDD1\rZVZVA01\r";
 
-        private static Nautilus.DriverLicense Extract(string barcode)
-        {
-            Licensed.Grant();
-            var card = new Nautilus.DriverLicense();
-            Assert.True(card.ExtractInfo(barcode));
-            return card;
-        }
-
         [Fact]
         public void Version08BarcodeGivesTheCardholderAndTheCard()
         {
-            var card = Extract(Version08);
+            var card = Licensed.Extract(Version08);
             Assert.Equal(new[] { "MICHAEL", "JOHN", "SAMPLE" }, new[] { card.FirstName, card.MiddleName, card.LastName });
             Assert.Equal(new[] { "2300 WEST BROAD STREET", "RICHMOND", "232690000" }, new[] { card.Address1, card.City, card.PostalCode });
             Assert.Equal(new[] { "T64235789", "VA" }, new[] { card.LicenseNumber, card.IssuedBy });
@@ -38,7 +30,7 @@ namespace solmetix.Tests
         [Fact]
         public void Version03BarcodeGivesTheCardholderAndTheCard()
         {
-            var card = Extract("@\n\x1e\rANSI 636014030001DL00290190DLDCAC\nDCBNONE\nDCDNONE\nDBA08312028\nDCSDOE\n" +
+            var card = Licensed.Extract("@\n\x1e\rANSI 636014030001DL00290190DLDCAC\nDCBNONE\nDCDNONE\nDBA08312028\nDCSDOE\n" +
                 "DCTJANE\nDBD08312020\nDBB08311990\nDBC2\nDAYBLU\nDAU065 IN\nDAG100 MAIN ST\nDAISACRAMENTO\nDAJCA\n" +
                 "DAK958140000\nDAQD1234567\nDCFABC123\nDCGUSA\r");
             Assert.Equal(new[] { "JANE", "DOE" }, new[] { card.FirstName, card.LastName });
@@ -53,7 +45,7 @@ namespace solmetix.Tests
         [Fact]
         public void CanadianBarcodeGivesTheCardholderAndTheCard()
         {
-            var card = Extract("@\n\x1e\rANSI 604432030001DL00290190DLDCA5\nDCBNONE\nDCDNONE\nDBA20280115\n" +
+            var card = Licensed.Extract("@\n\x1e\rANSI 604432030001DL00290190DLDCA5\nDCBNONE\nDCDNONE\nDBA20280115\n" +
                 "DCSTREMBLAY\nDCTJOHN,PAUL\nDBD20230115\nDBB19800115\nDBC1\nDAYBRO\nDAU180 CM\nDAG10 JASPER AVE\n" +
                 "DAIEDMONTON\nDAJAB\nDAKT5J 0N3\nDAQ123456-789\nDCFAB1234\nDCGCAN\r");
             Assert.Equal(new[] { "JOHN", "PAUL", "TREMBLAY" }, new[] { card.FirstName, card.MiddleName, card.LastName });
