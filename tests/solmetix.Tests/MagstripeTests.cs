@@ -24,12 +24,9 @@ namespace solmetix.Tests
             return new T().Parse(text, text).IdentityCardPresenter;
         }
 
-        private static Nautilus.DriverLicense Extract(string expiry)
+        private static Nautilus.DriverLicense Extract(string expiry, string track1 = Track1)
         {
-            Licensed.Grant();
-            var card = new Nautilus.DriverLicense();
-            Assert.True(card.ExtractInfo(Track1 + "\n" + Track2(expiry) + "\n" + Track3));
-            return card;
+            return Licensed.Extract(track1 + "\n" + Track2(expiry) + "\n" + Track3);
         }
 
         [Fact]
@@ -40,6 +37,14 @@ namespace solmetix.Tests
                 new[] { card.LastName, card.FirstName, card.MiddleName, card.Address1, card.City, card.JurisdictionCode, card.PostalCode, card.LicenseNumber });
             Assert.Equal(new DateTime(1990, 1, 15).ToString(), card.Birthdate);
             Assert.Equal(new DateTime(2025, 12, 15).ToString(), card.ExpirationDate);
+        }
+
+        // A city of the full 13 characters is not followed by the separator '^'.
+        [Fact]
+        public void FullLengthCityNeedsNoSeparator()
+        {
+            var card = Extract("2512", "%UTSALT LAKE CITDOE$JOHN$Q^12 MAIN ST^?");
+            Assert.Equal(new[] { "DOE", "JOHN", "SALT LAKE CIT", "12 MAIN ST" }, new[] { card.LastName, card.FirstName, card.City, card.Address1 });
         }
 
         // 77 never expires, 88 runs to the end of the birth month, 99 ends on the birthday.

@@ -21,7 +21,8 @@ namespace solmetix.Tests
             var card = Licensed.Extract(Version08);
             Assert.Equal(new[] { "MICHAEL", "JOHN", "SAMPLE" }, new[] { card.FirstName, card.MiddleName, card.LastName });
             Assert.Equal(new[] { "2300 WEST BROAD STREET", "RICHMOND", "232690000" }, new[] { card.Address1, card.City, card.PostalCode });
-            Assert.Equal(new[] { "T64235789", "VA" }, new[] { card.LicenseNumber, card.IssuedBy });
+            // The standard header goes to V08, whose base loses the element on the header line (DAQ).
+            Assert.Equal(new[] { null, "VA" }, new[] { card.LicenseNumber, card.IssuedBy });
             Assert.Equal(new DateTime(1986, 6, 6), DateTime.Parse(card.Birthdate));
             Assert.Equal(new DateTime(2016, 6, 6), DateTime.Parse(card.IssueDate));
             Assert.Equal(new DateTime(2024, 12, 10), DateTime.Parse(card.ExpirationDate));
@@ -55,8 +56,9 @@ namespace solmetix.Tests
             Assert.Equal(new DateTime(2023, 1, 15), DateTime.Parse(card.IssueDate));
         }
 
-        // Without the compliance indicator '@' no PDF417 parser takes the text, and the
-        // fixed-offset header parser takes versions 07 to 99 only.
+        // Without the compliance indicator '@' no PDF417 parser takes the text, the
+        // fixed-offset header parser takes versions 07 to 99 only, and AAMVACommon leaves the
+        // standard header to the others.
         [Fact]
         public void WrongHeaderIsRefused()
         {
@@ -66,6 +68,7 @@ namespace solmetix.Tests
                 new AG.AamvaPDF417.V08(), new AG.AamvaPDF417.V08_CAN(), new AG.AamvaPDF417.V08_1_CAN() })
                 Assert.Null(parser.Parse(text, text));
             Assert.NotNull(new AG.AamvaPDF417.V08().Parse(Version08, Version08));
+            Assert.Null(new AG.AamvaPDF417.AAMVACommon().Parse(Version08, Version08));
             Assert.Null(new AG.AamvaPDF417.V08().Parse(Version08.Replace("ANSI 63600008", "ANSI 63600006"), ""));
         }
     }

@@ -6,7 +6,7 @@ namespace AG
 {
     /// <summary>
     /// Patterns and codes of the AAMVA DL/ID 2000 magnetic stripe (public layout): track 1
-    /// "%" jurisdiction(2) city(≤13) "^" name(≤35, family$given$middle$suffix) "^" address(≤29) "^";
+    /// "%" jurisdiction(2) city(≤13) "^" (absent after a full-length city) name(≤35, family$given$middle$suffix) "^" address(≤29) "^";
     /// track 2 ";" IIN(6) licence number(≤13) "=" expiry YYMM, birth date CCYYMMDD; track 3 "%" or
     /// "#", template and security versions(2), postal code(11), class(2), restrictions(10),
     /// endorsements(4), sex(1), height(3), weight(3), hair(3), eyes(3).
@@ -14,7 +14,7 @@ namespace AG
     internal static class FieldValueValidator
     {
         /// <summary>Track 1; each group is named by the AAMVA element id of its field.</summary>
-        public const string Track1Regex = @"%(?<DAJ>[A-Z]{2})(?<DAI>[^\^]{1,13})\^(?<DAA>(?<DCS>[^$\^]*)\$?(?<DAC>[^$\^]*)\$?(?<DAD>[^$\^]*)\$?(?<DCU>[^$\^]*))\^(?<DAG>[^\^?]*)";
+        public const string Track1Regex = @"%(?<DAJ>[A-Z]{2})(?<DAI>[^\^]{1,13})\^?(?<DAA>(?<DCS>[^$\^]*)\$?(?<DAC>[^$\^]*)\$?(?<DAD>[^$\^]*)\$?(?<DCU>[^$\^]*))\^(?<DAG>[^\^?]*)";
         /// <summary>Track 2: licence number DAQ, expiry year and month, birth date DBB and its month and day.</summary>
         public const string Track2Regex = @";(?<IIN>6\d{5})(?<DAQ>[^=]{1,13})=(?<yy>\d{2})(?<mm>\d{2})(?<DBB>\d{4}(?<bm>\d{2})(?<bd>\d{2}))";
         /// <summary>Track 3; each group is named by the AAMVA element id of its field.</summary>
@@ -25,8 +25,8 @@ namespace AG
         public const string LicenseNumberCheckRegex = @"^[A-Z0-9]{1,13}$";
         public const string NonLicenseNumbers = @"DD\dDD\dDE\d";
         public const string PhoneRegex = @"\d{3}\D?\d{3}\D?\d{4}";
-        public const string CityRegex = @"%[A-Z]{2}([^\^]{1,13})\^";
-        public const string StreetAddressRegex = @"%[A-Z]{2}[^\^]*\^[^\^]*\^([^\^?]*)";
+        public const string CityRegex = @"%[A-Z]{2}([^\^]{1,13})\^?";
+        public const string StreetAddressRegex = @"%[A-Z]{2}[^\^]{0,13}\^?[^\^]*\^([^\^?]*)";
         /// <summary>Expiry year, expiry month, birth month, birth day.</summary>
         public const string DateRegex = @"=(\d{2})(\d{2})\d{4}(\d{2})(\d{2})";
         public const string DoBRegex = @"=\d{4}(\d{4})(\d{4})";

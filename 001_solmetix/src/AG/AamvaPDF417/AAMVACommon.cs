@@ -154,6 +154,12 @@ namespace AG.AamvaPDF417
                 }
                 else
                 {
+                    if (source.StartsWith("@\n\u001E\r"))
+                    {
+                        AddLog(GetType().FullName + ". source.StartsWith('@\n\u001E\r')");
+                        CanContinue = false;
+                        return;
+                    }
                     #region fields
                     data_element_separator = source[1];
                     record_separator = source[2];
