@@ -19,6 +19,14 @@ namespace solmetix.Tests
             Assert.Equal(new DateTime(2028, 12, 31).ToString(), card.ExpirationDate);
         }
 
+        // A compound surname keeps its fillers; the given names start after the first double filler.
+        [Fact]
+        public void CompoundSurnameStopsAtTheDoubleFiller()
+        {
+            var card = Licensed.Extract("P<UTODE<LA<CRUZ<<MARIA<JOSE<<<<<<<<<<<<<<<<<<\nX123456785UTO8503150M2812313<<<<<<<<<<<<<<04");
+            Assert.Equal(new[] { "DE<LA<CRUZ", "MARIA", "JOSE" }, new[] { card.LastName, card.FirstName, card.MiddleName });
+        }
+
         // A TD2 travel document zone (two lines of 36).
         [Fact]
         public void TravelDocumentZoneGivesNamesNumberCountryAndDates()
@@ -32,15 +40,16 @@ namespace solmetix.Tests
             Assert.Equal(new DateTime(2029, 9, 30).ToString(), card.ExpirationDate);
         }
 
-        // A Panama card: pipe-separated fields, given names joined by "_".
+        // A Panama card: pipe-separated fields, given names joined by "_", dates as yyyyMMddHHmmss.
         [Fact]
-        public void PanamaCardGivesNamesAndIssuer()
+        public void PanamaCardGivesNamesIssuerAndDates()
         {
-            var card = Licensed.Extract("N|8-123-456|ANA_MARIA|PEREZ|X|X|X|X|20200115101010|20300115101010|20200110101010|A1");
+            var card = Licensed.Extract("N|8-123-456|ANA_MARIA|PEREZ|X|X|X|X|19870412101010|20300115101010|20200110101010|A1");
             Assert.Equal("ANA", card.FirstName);
             Assert.Equal("MARIA", card.MiddleName);
             Assert.Equal("PEREZ", card.LastName);
             Assert.Equal("PA", card.IssuedBy);
+            Assert.Equal(new DateTime(1987, 4, 12).ToString(), card.Birthdate);
         }
 
         // A U.S. Virgin Islands card: its elements read through the AAMVA element table.

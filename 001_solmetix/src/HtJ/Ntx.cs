@@ -72,7 +72,7 @@ namespace HtJ
                 return null;
             // The line must hold fourteen consecutive digits. Otherwise the walk stops here and no
             // later date, last field or issuer entry is added.
-            var match = Regex.Match(firstLine, @"(?<ss>\d{4})(?<mm>\d{2})(?<dd>\d{2})(\d{2})(\d{2})(\d{2})");
+            var match = Regex.Match(firstLine, @"(?<dd>\d{4})(?<mm>\d{2})(?<ss>\d{2})(\d{2})(\d{2})(\d{2})");
             if (!match.Success)
                 return null;
             var ss = PadToTwoDigits(match.Groups[@"ss"].Value);
@@ -87,7 +87,7 @@ namespace HtJ
             var firstLine = l.FirstOrDefault();
             if (firstLine == null)
                 return null;
-            var match = Regex.Match(firstLine, @"(?<ss>\d{4})(?<mm>\d{2})(?<dd>\d{2})(\d{2})(\d{2})(\d{2})");
+            var match = Regex.Match(firstLine, @"(?<dd>\d{4})(?<mm>\d{2})(?<ss>\d{2})(\d{2})(\d{2})(\d{2})");
             if (!match.Success)
                 return null;
             var ss = PadToTwoDigits(match.Groups[@"ss"].Value);
@@ -102,7 +102,7 @@ namespace HtJ
             var firstLine = l.FirstOrDefault();
             if (firstLine == null)
                 return null;
-            var match = Regex.Match(firstLine, @"(?<ss>\d{4})(?<mm>\d{2})(?<dd>\d{2})(\d{2})(\d{2})(\d{2})");
+            var match = Regex.Match(firstLine, @"(?<dd>\d{4})(?<mm>\d{2})(?<ss>\d{2})(\d{2})(\d{2})(\d{2})");
             if (!match.Success)
                 return null;
             var ss = PadToTwoDigits(match.Groups[@"ss"].Value);

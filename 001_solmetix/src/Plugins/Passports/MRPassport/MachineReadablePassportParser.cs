@@ -250,7 +250,7 @@ namespace Plugins.Passports.MRPassport
 		{
 			// Any line 1 that starts with "P" and has at least five more characters passes. The
 			// country value is added from countryb followed by countrya.
-			Match match = Regex.Match(this.Line1, @"^P.{2}(?<countryb>.{3})(.*)");
+			Match match = Regex.Match(this.Line1, @"^P.{2}(.{3})(.*)");
 			if (match.Success)
 			{
 				string countryb = match.Groups["countryb"].Value;

@@ -100,7 +100,7 @@ namespace Drivers.Identity.VerifiedHealthCardParser.Identification
         {
             // The atomic group does not backtrack, so both caret-delimited names must be present
             // for a match.
-            var firstName = Regex.Match (_cardData, @"%[><O]A.[^\\^]+(?>\^(?<LastName>[^^]+)\^(?<SecondName>[^^]+))", RegexOptions.IgnoreCase);
+            var firstName = Regex.Match (_cardData, @"%[><O]A.[^\\^]+(?>\^(?<FirstName>[^^]+)\^(?<SecondName>[^^]+))", RegexOptions.IgnoreCase);
             if (firstName.Success) {
                 var parsedFN = firstName.Groups [@"LastName"].Value.Trim ();
                 if (!string.IsNullOrEmpty (parsedFN)) {

@@ -84,7 +84,7 @@ namespace MRZ.Parser.ReaderOnly.TD2
         {
             // The first pattern expects the double filler between surname and given names. The
             // second, looser pattern below is tried only when this one fails.
-            var match = Regex.Match(_line1, @"^[\w<]{5}(\w+)<<(\w+)<?([\w<]*)$");
+            var match = Regex.Match(_line1, @"^[\w<]{5}([\w<]+?)<<(\w+)<?([\w<]*)$");
             if (match.Success)
             {
                 // The surname has every K swapped for C; the given names are stored as read.

@@ -96,7 +96,7 @@ namespace MRZ.Parser.ReaderOnly.TD3
         {
             // This pattern requires the double filler between surname and given names. The
             // single-filler pattern below is the fallback.
-            var match = Regex.Match(_line1, @"^[\w<]{5}(\w+)<<(\w+)<?([\w<]*)$");
+            var match = Regex.Match(_line1, @"^[\w<]{5}([\w<]+?)<<(\w+)<?([\w<]*)$");
             if (match.Success)
             {
                 var surname = match.Groups[1].Value.Replace('K', 'C');
