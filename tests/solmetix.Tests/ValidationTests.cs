@@ -32,6 +32,16 @@ namespace solmetix.Tests
             Assert.Contains("DOCUMENT ISSUANCE DATE IS AFTER THE DOCUMENT EXPIRATION DATE", result.Issues);
         }
 
+        // The state scanners, as the number-format check loads them, judge only their own state.
+        [Fact]
+        public void StateScannersCheckTheirOwnNumberFormat()
+        {
+            LicenseChecking.ILicenseChecker nh = new solmetix.Scanners.NH.NHDLScanner(), sc = new solmetix.Scanners.SC.SCDLScanner();
+            Assert.Equal(new bool?[] { true, false, null, true },
+                new[] { nh.Check(Card("DAQ", "12-345-678901", "DAJ", "NH")), nh.Check(Card("DAQ", "123456789", "DAJ", "NH")),
+                    nh.Check(Card("DAQ", "123456789", "DAJ", "SC")), sc.Check(Card("DAQ", "123456789", "DAJ", "SC")) });
+        }
+
         [Fact]
         public void WellFormedCardPasses()
         {

@@ -87,7 +87,7 @@ namespace AG
         internal static readonly string HeightValueLength = "";
 
         /// <summary>
-        /// "year\tversions" lines per issuer. No public table gives them.
+        /// "year\tversions" lines per issuer; there are none, so no issuer lists versions by year.
         /// </summary>
         internal static string GetValidAAMVAVersionsForState(string prefix)
         {

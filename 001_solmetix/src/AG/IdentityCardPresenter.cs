@@ -203,10 +203,6 @@ namespace AG
         /// </summary>
         public List<LicenseAnalyzerResult> ValidCodesAfterParse { get; set; }
 
-        public int ExpectedLengthOfTrackString { get; set; }
-
-        public int ActualLengthOfTrackString { get; set; }
-
         public HeightValueType HeightType { get; }
 
         public WeightValueType WeightType { get; }

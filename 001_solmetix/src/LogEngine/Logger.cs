@@ -2,7 +2,7 @@ namespace LogEngine
 {
     /// <summary>
     /// The dispatcher's log and two-digit-year window (IdParser.IdCardParser.LogMessage and
-    /// GetPriority) under the names the DLParsers family calls.
+    /// GetPriority) for the DLParsers family.
     /// </summary>
     internal static class Logger
     {

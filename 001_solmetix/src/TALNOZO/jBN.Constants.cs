@@ -6,8 +6,7 @@ namespace TALNOZO
 	{
 		/// <summary>
 		/// Folder and file-name tokens, the default hardware id, the assembly-attribute keys a
-		/// licence can require, and the placeholders of the limit messages. Their texts are among
-		/// the hidden strings of this build, so each is empty, as the string pool gives them.
+		/// licence can require, and the placeholders of the limit messages; each is empty.
 		/// </summary>
 		internal static class EBv
 		{

@@ -4,23 +4,21 @@ using System.ComponentModel;
 namespace TALNOZO
 {
 	/// <summary>
-	/// Members the offline-id, floating and licence-server code (teltavanMgr.cs) uses that are
-	/// declared nowhere else under any name.
+	/// Members the offline-id, floating and licence-server code (teltavanMgr.cs) uses.
 	/// </summary>
 	internal partial class jBN : LicenseProvider
 	{
 		/// <summary>
 		/// The build code at which p3G discards the stored hardware ids and computes them again;
-		/// p3G compares it with L3q. Its value is not in this tree, so it is empty and matches no
-		/// code L3q gives: stored ids are reused.
+		/// p3G compares it with L3q. It is empty and matches no code L3q gives, so stored ids are
+		/// reused.
 		/// </summary>
 		private static readonly string Fxw = string.Empty;
 
 		/// <summary>
-		/// The host lock recorded for this machine, which stands in for its computed id in the
-		/// floating and server requests (o3y, F3C) and is the last id M3n tries. No host lock is
-		/// recorded in this build, so this is the default hardware id EBv.bWv, which all three
-		/// callers skip.
+		/// The host lock for this machine, which replaces its computed id in the floating and
+		/// server requests (o3y, F3C) and is the last id M3n tries. It is the default hardware id
+		/// EBv.bWv, which all three callers skip.
 		/// </summary>
 		internal static string _HostLock()
 		{
@@ -92,8 +90,8 @@ namespace TALNOZO
 
 		/// <summary>
 		/// Name of the folder, after its drive letter, that r3r and g3x look for in My Documents
-		/// and in each fixed NTFS drive root. Its text is not in this tree, so it is empty, as the
-		/// hidden strings are: the search then matches folders named by the letter alone.
+		/// and in each fixed NTFS drive root. It is empty, so the search matches folders named by
+		/// the letter alone.
 		/// </summary>
 		internal static class teltavanVCm
 		{

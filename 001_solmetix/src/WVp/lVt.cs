@@ -5,7 +5,7 @@ using AG;
 namespace WVp
 {
     /// <summary>
-    /// <see cref="AbstractDLParser"/> under the obfuscated names LVf.XV5 calls. The extractors XV5
+    /// <see cref="AbstractDLParser"/> with the member names LVf.XV5 uses. The extractors XV5
     /// leaves alone run the base's steps at the same place in the parse.
     /// </summary>
     internal abstract class lVt : AbstractDLParser

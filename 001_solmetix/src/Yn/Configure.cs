@@ -2,7 +2,7 @@ namespace Yn
 {
     /// <summary>
     /// The dispatcher's log and two-digit-year window (IdParser.IdCardParser.LogMessage and
-    /// GetPriority) under the names the AAMVA 2000 magnetic-stripe parsers call.
+    /// GetPriority) for the AAMVA 2000 magnetic-stripe parsers.
     /// </summary>
     internal static class Configure
     {

@@ -2,7 +2,7 @@ namespace AAMVA.License.Parsers
 {
     /// <summary>
     /// The dispatcher's log and two-digit-year window (IdParser.IdCardParser.LogMessage and
-    /// GetPriority) under the names the AAMVA.License parsers call.
+    /// GetPriority) for the AAMVA.License parsers.
     /// </summary>
     internal static class ParserSettings
     {

@@ -1,0 +1,9 @@
+namespace Kpm
+{
+	/// <summary>
+	/// Mode of a channel; a settings string names the mode, which Enum.Parse reads.
+	/// </summary>
+	internal enum Gpe
+	{
+	}
+}
