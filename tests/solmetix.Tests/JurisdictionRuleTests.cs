@@ -26,5 +26,13 @@ namespace solmetix.Tests
         {
             Assert.Equal("04-12345", LicenceNumberOf("AZ", "04-12345"));
         }
+
+        // California reads a full name alone in natural order (first, middle, last).
+        [Fact]
+        public void CaliforniaSplitsAFullNameInNaturalOrder()
+        {
+            var card = Licensed.Extract("@\n\x1e\rANSI 636014030001DL00290190DLDCAC\nDAAJOHN PAUL SMITH\nDBB08311990\nDAJCA\nDCGUSA\r");
+            Assert.Equal(new[] { "JOHN", "PAUL", "SMITH" }, new[] { card.FirstName, card.MiddleName, card.LastName });
+        }
     }
 }

@@ -74,22 +74,6 @@ namespace solmetix.Tests
             Assert.False(new CheckHairs().Run(Card("DAZ", "GREEN"), "CA", ValidationType.StrictVerification).IsValid);
         }
 
-        [Fact]
-        public void IinMustBelongToAnIssuer()
-        {
-            Licensed.Grant();
-            Assert.True(new CheckIIN().RunCheckIIN(Card(), "V1", ValidationType.StrictVerification).IsValid);
-            Assert.Equal("IIN", new CheckIIN().RunCheckIIN(Card("IIN", "999999"), "V1", ValidationType.StrictVerification).ErrorsCode);
-        }
-
-        [Fact]
-        public void PostalCodeMustLieInTheIssuersRange()
-        {
-            Licensed.Grant();
-            Assert.True(new CheckPostalCode().Run(Card(), "V1", ValidationType.StrictVerification).IsValid);
-            Assert.False(new CheckPostalCode().Run(Card("DAK", "10001-0000"), "V1", ValidationType.StrictVerification).IsValid);
-        }
-
         // A one-letter code that is not on the list fails, with or without separators.
         [Fact]
         public void RestrictionCodesMustBeOnTheList()

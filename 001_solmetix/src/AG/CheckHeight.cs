@@ -41,8 +41,8 @@ namespace AG
                 && analyzeableObject.IssuedBy.Value != null)
             {
                 var idx = BarcodeRegistry.qVw(analyzeableObject.IssuedBy.Value);
-                // For an issuer in the registry, a height longer than its length limit counts as
-                // cut off and carries the larger weight, 20.
+                // The lookup adds an issuer the registry lacks, so every issuer has a length limit;
+                // a height longer than it counts as cut off and carries the larger weight, 20.
                 if (idx >= 0
                     && analyzeableObject.Height.Value.Length > BarcodeRegistry.WVR[idx].HeightValueLength
                     )
@@ -121,7 +121,7 @@ namespace AG
                         Validated = true,
                         IsValid = false,
                         Issues = new[] { "Height is incorrect Format" },
-                        ErrorsCode = "SolmeTixErrorHeightFormat",
+                        ErrorsCode = MessageStrings.SpecificErrorsCodes[20],
                         TypeVerification = validationType,
                         Field = "Height",
                         IsWarning = isWarning,

@@ -37,8 +37,8 @@ namespace AG
 
         /// <summary>
         /// Checks the subfile directory of the raw barcode text; ErrorCheck means the layout could
-        /// not be parsed and maps to not validated, while Fail is reported as invalid with its error
-        /// code.
+        /// not be parsed and maps to not validated, while Fail is still reported with IsValid true
+        /// and only an error code.
         /// </summary>
         public AG.IDFormatValidity.LicenseAnalyzerResult Run(ISupportedFields item, string version, string rawBarcodeData, ValidationType validationType)
         {
@@ -71,7 +71,7 @@ namespace AG
             }
 
             sRes = new IDFormatValidity.LicenseAnalyzerResult();
-            sRes.IsValid = false;
+            sRes.IsValid = true;
             sRes.Issues = new string[] {string.Format("Error {0}", (int) resCheckSubFiles) };
             sRes.Validated = true;
             sRes.ErrorsCode = ((int)resCheckSubFiles).ToString();

@@ -12,10 +12,11 @@ namespace AG
     /// A parsed card: the raw fields a parser wrote, turned into typed fields.
     /// </summary>
     /// <remarks>
-    /// Every parser family writes its dictionary with its own key constants, and all of them use
-    /// the AAMVA DL/ID element ids as key values (DCS family name, DAC first name, DAQ licence
-    /// number, ...), or the readable keys below where the standard has no element. So this one
-    /// mapping, in the constructor, serves all of them. A field the dictionary does not give holds
+    /// Every parser family writes its dictionary with its own key constants. Most use the AAMVA
+    /// DL/ID element ids as key values (DCS family name, DAC first name, DAQ licence number, ...),
+    /// or readable keys where the standard has no element; the MRZ reader's Tags are readable
+    /// names, read beside the element ids. So this one mapping, in the constructor, serves all of
+    /// them. A field the dictionary does not give holds
     /// no value (never a null field); a few are inferred from other fields.
     /// </remarks>
     public partial class IdentityCardPresenter : ISupportedFields
@@ -51,9 +52,9 @@ namespace AG
             this.fields = fields;
 
             FullName = Text("DAA");
-            LastName = Text("DCS", "DAB");
-            FirstName = Text("DAC", "DCT");
-            MiddleName = Text("DAD");
+            LastName = Text("DCS", "DAB", "DocumentName");
+            FirstName = Text("DAC", "DCT", "DocumentFirstName");
+            MiddleName = Text("DAD", "Fullname");
             NameSuffix = Text("DCU", "DAE");
             NamePrefix = Text("DAF");
             // A card that gives only the full name: its parts in AAMVA order.
@@ -73,12 +74,12 @@ namespace AG
             var jurisdictionCode = Text("DAJ");
             IssuedBy = issuedBy.Value == null && jurisdictionCode.Value != null ? IDCardHelper.AsInferred(jurisdictionCode.Value) : issuedBy;
             JurisdictionCode = jurisdictionCode.Value == null && issuedBy.Value != null ? IDCardHelper.AsInferred(issuedBy.Value) : jurisdictionCode;
-            Country = Text("DCG");
-            CountryCode = Text("DCG");
+            Country = Text("DCG", "DocumentCountryCode");
+            CountryCode = Text("DCG", "DocumentCountryCode");
             if (CountryCode.Value == null && JurisdictionCode.Value != null && JurisdictionCode.Value.Length == 2)
                 CountryCode = IDCardHelper.AsInferred(CanadianJurisdictions.Contains(JurisdictionCode.Value.ToUpperInvariant()) ? "CAN" : "USA");
 
-            LicenseNumber = Text("DAQ");
+            LicenseNumber = Text("DAQ", "IssuerOrgCode");
             IIN = Text("IIN", "IssuerIdentificationNumberIIN");
             AAMVAVersion = Text("AAMVAVersion", "AAMVA_VERSION");
             DocumentType = Text("DocumentType", "DLDCSSubfileType");
@@ -86,8 +87,8 @@ namespace AG
             var specification = Text("Specification");
             Specification = specification.Value == null ? null : specification;
 
-            ExpirationDate = Date("DBA");
-            Birthdate = Date("DBB");
+            ExpirationDate = Date("DBA", "DocExpiredDate");
+            Birthdate = Date("DBB", "Birthdate");
             IssueDate = Date("DBD");
             CardRevisionDate = Date("DDB");
             HAZMATExpDate = Date("DDC");

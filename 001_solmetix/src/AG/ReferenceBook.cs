@@ -1,38 +1,39 @@
 using System;
 using System.Collections.Generic;
-namespace AG
+using AG;
+namespace NPI
 {
-    internal static class ReferenceBook
+    internal static partial class BarcodeRegistry
     {
         private static int stateIndex = -1;
-        public static List<State> States;
+        public static List<State> WVR;
         /// <summary>
         /// Never returns -1: an unknown prefix gets a new State carrying only that prefix, so later
         /// lookups for it find the same index.
         /// </summary>
-        public static int getIndexState(string TestPrefix)
+        public static int qVw(string TestPrefix)
         {
             int index = -1;
-            index = States.FindIndex(delegate(State st)
+            index = WVR.FindIndex(delegate(State st)
             {
                 return st.Prefix == TestPrefix;
             });
             if (index < 0)
             {
-                States.Add(new State { Prefix = TestPrefix });
-                index = States.Count - 1;
+                WVR.Add(new State { Prefix = TestPrefix });
+                index = WVR.Count - 1;
             }
             return index;
         }
-        static ReferenceBook()
+        static BarcodeRegistry()
         {
             stateIndex = -1;
-            States = new List<State>();
+            WVR = new List<State>();
         }
         /// <summary>
         /// Each call appends again without clearing, so calling it twice duplicates entries.
         /// </summary>
-        public static void LoadStates()
+        public static void hVj()
         {
             if (Hashing.ResourceStrings.irOXIcP9Y(228))
             {
@@ -48,7 +49,7 @@ namespace AG
                         {
                             // A line with fewer than three fields throws on indexing and is
                             // skipped.
-                            States.Add(new State
+                            WVR.Add(new State
                             {
                                 IIN = arr[0],
                                 Prefix = arr[1],

@@ -161,6 +161,12 @@ namespace Messages {
             }
         }
         
+        internal static string[] SpecificErrorsCodes {
+            get {
+                return Resources.GetString("SpecificErrorsCodes", resourceCulture).Split(';');
+            }
+        }
+        
         internal static string Message27() {
             return Resources.GetString("Message27", resourceCulture);
         }

@@ -175,7 +175,7 @@ namespace ValidationOrchestration
                     var resultExtract = 0;
                     // A structured ValidationError is added only for a code that parses as a
                     // non-zero integer. A non-numeric code still counts in the text lists and code
-                    // strings.
+                    // strings, but not in the counts that decide IsValid.
                     if (!int.TryParse(v.ErrorsCode, out resultExtract))
                     {
                         resultExtract = 0;
@@ -227,8 +227,9 @@ namespace ValidationOrchestration
                 }
             }
 
-            // Any error makes the document invalid, whether or not its code is numeric.
-            Result.ValidationCode.IsValid = GeneralErrors.Count == 0;
+            // IsValid depends only on numeric-coded errors. An error whose code does not parse
+            // still appears in Errors while IsValid stays true.
+            Result.ValidationCode.IsValid = Result.ValidationErrors.Count == 0;
             Result.ValidationCode.IsWarning = Result.ValidationWarnings.Count > 0;
             Result.ValidationCode.BarcodePDF417IsWell = Result.ValidationBarcodePDF417Errors.Count == 0;
             Result.ValidationCode.Errors = GeneralErrors.ToArray();

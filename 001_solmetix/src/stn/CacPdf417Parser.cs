@@ -22,6 +22,7 @@ namespace stn
         {
             // Field and failure tables are rebuilt on every call, so one instance can parse many
             // barcodes in turn.
+            _fields = new Dictionary<string, string> { { oBd.YBA.lby(2978), oBd.YBA.lby(3130) }, { oBd.YBA.lby(6720), oBd.YBA.lby(29838) } };
             _fields_desc = new Dictionary<string, string>();
             _found_bar_codes = new Dictionary<string, string>();
 
@@ -31,7 +32,6 @@ namespace stn
             var p = Debug.IndentLevel;
             try
             {
-                _fields = new Dictionary<string, string> { { oBd.YBA.lby(2978), oBd.YBA.lby(3130) }, { oBd.YBA.lby(6720), oBd.YBA.lby(29838) } };
                 Debug.IndentLevel++;
                 ParseHeader(data);
                 if (!CanContinue)

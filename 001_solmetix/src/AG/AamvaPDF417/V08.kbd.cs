@@ -41,6 +41,7 @@ namespace AG.AamvaPDF417
             _fields = new Dictionary<string, string>();
             fields_desc = new Dictionary<string, string>();
             found_bar_codes = new Dictionary<string, string>();
+            _fields.Add("Entity", "X. Y.");
             source = data;
             try
             {
@@ -73,8 +74,8 @@ namespace AG.AamvaPDF417
                     var pdf417Element = elements[key];
                     var name = pdf417Element.Name;
                     value = FormatValue(pdf417Element, value);
-                    // Only the first value per name is kept, so "IIN", already added, is never
-                    // overwritten.
+                    // Only the first value per name is kept, so "Entity" and "IIN", already added,
+                    // are never overwritten.
                     if (!_fields.ContainsKey(name)) _fields.Add(name, value);
                 }
             }

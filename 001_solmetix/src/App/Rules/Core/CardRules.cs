@@ -38,11 +38,24 @@ namespace App.Rules.Core
             {
                 return;
             }
+            // The rule's own reading of the full name gives the name parts the card did not carry.
+            var name = card.FullName.Value == null ? null : rule.ParseName(card.FullName.Value);
+            if (name != null)
+            {
+                card.LastName = FromName(card.LastName, name.LastName);
+                card.FirstName = FromName(card.FirstName, name.FirstName);
+                card.MiddleName = FromName(card.MiddleName, name.MiddleName);
+            }
             card.LicenseNumber = Correct(card, rule.TryNormalizeCard, card.LicenseNumber);
             card.LastName = Correct(card, rule.TryParseThreePart, card.LastName);
             card.FirstName = Correct(card, rule.TryParseFourPart, card.FirstName);
             card.MiddleName = Correct(card, rule.TryParseFivePart, card.MiddleName);
             card.Address1 = Correct(card, rule.TryMatchKeyword, card.Address1);
+        }
+
+        private static IDCardField<string> FromName(IDCardField<string> field, string value)
+        {
+            return field.IsEncoded || string.IsNullOrEmpty(value) ? field : IDCardHelper.AsInferred(value);
         }
 
         /// <summary>

@@ -26,7 +26,7 @@ namespace App.Rules.LongId
         /// </summary>
         public override bool TryNormalizeCard(IdentityCardPresenter card, ref string number)
         {
-            number = this.StripSeparators(card.GetField(new string[] { StringPool.ResourceStrings.GetString(2448), StringPool.ResourceStrings.GetString(8698) }));
+            number = this.StripSeparators(card.GetField(new string[] { @"اﻷب", "اﻷب" }));
             if (number.Length < 15)
             {
                 return false;

@@ -4,31 +4,24 @@ namespace MRZ.Parser.ReaderOnly
 {
     /// <summary>
     /// These are the shared key names under which both parsers store fields. Changing a value
-    /// changes the key that consumers of the result see. Where the AAMVA DL/ID standard has an
-    /// element for the field, the key is its element id, which the presenter reads.
+    /// changes the key that consumers of the result see.
     /// </summary>
     [LicenseProvider(typeof(TALNOZO.jBN))]
     static class Tags
     {
-        public static string DocumentCountryCode = "DCG";
+        public static string DocumentCountryCode = "DocumentCountryCode";
         public static string DocumentTypeSubType = "DocumentTypeSubType";
-        /// <summary>
-        /// Holds the document number.
-        /// </summary>
-        public static string IssuerOrgCode = "DAQ";
-        public static string Birthdate = "DBB";
-        /// <summary>
-        /// Holds the nationality.
-        /// </summary>
+        public static string IssuerOrgCode = "IssuerOrgCode";
+        public static string Birthdate = "Birthdate";
         public static string IssuerOrg = "IssuerOrg";
-        public static string DocExpiredDate = "DBA";
+        public static string DocExpiredDate = "DocExpiredDate";
         public static string DocumentTypeSubTypeRus = "DocumentTypeSubTypeRus";
-        public static string DocumentName = "DCS";
-        public static string DocFirstName = "DAC";
+        public static string DocumentName = "DocumentName";
         /// <summary>
-        /// Holds the given names after the first.
+        /// The field name differs from the value it holds; the stored key is DocumentFirstName.
         /// </summary>
-        public static string Fullname = "DAD";
+        public static string DocFirstName = "DocumentFirstName";
+        public static string Fullname = "Fullname";
         public static string OptionalData = "OptionalData";
 
         static Tags()
