@@ -23,7 +23,7 @@ namespace AG
         }
 
         /// <summary>
-        /// Used as an upper bound: a card issued in a year later than this fails the generic
+        /// Used as a lower bound: a card issued in a year earlier than this fails the generic
         /// version check.
         /// </summary>
         public int YearOfIssue
@@ -193,10 +193,10 @@ namespace AG
                                 }
                                 else //It's a valid version of AAMVA
                                 {
-                                    // A generic version passes if its year is on or after the
+                                    // A generic version passes if its year is on or before the
                                     // issue year. Example: a version with YearOfIssue 2013 passes
-                                    // for a card issued in 2012, but fails for one issued in 2014.
-                                    if (Aamva.YearOfIssue >= fields.IssueDate.Value.Value.Year) 
+                                    // for a card issued in 2014, but fails for one issued in 2012.
+                                    if (Aamva.YearOfIssue <= fields.IssueDate.Value.Value.Year) 
                                     {
                                         result = new IDFormatValidity.LicenseAnalyzerResult()
                                         {
