@@ -26,8 +26,8 @@ namespace AG
             // Skip(1) drops the table's header row; blank lines are removed before parsing.
             foreach (var entry in AamvaParserResources.IDFormat.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries).Skip(1).Where(e => !string.IsNullOrEmpty(e)))
             {
-                var ent2 = entry.Trim().Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
-                if (ent2.Length < 2)
+                var ent2 = entry.Trim().Split(new[] { ',' }, StringSplitOptions.None);
+                if (ent2.Length < 4)
                     continue;
 
                 int num;
