@@ -100,7 +100,7 @@ namespace AG
                 // record separator (0x1E).
                 if ((tmpIndex = rawBarcodeData.IndexOf("\nDL")) < 0)
                 {
-                    tmpIndex = rawBarcodeData.IndexOf("\x1eDL");
+                    tmpIndex = rawBarcodeData.IndexOf("\u001eDL");
                 }
 
                 if (tmpIndex >= 0)
