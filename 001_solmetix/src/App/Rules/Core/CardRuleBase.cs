@@ -87,9 +87,9 @@ namespace App.Rules.Core
 
         protected string StripSeparators(string text)
         {
-            // Removes every run of characters that is not an uppercase or other letter, including
-            // digits and spaces.
-            return Regex.Replace(text, "[^\\p{Lu}\\p{Lo}]+", "");
+            // Removes every run of characters that is not an uppercase or other letter or a digit,
+            // including spaces.
+            return Regex.Replace(text, "[^\\p{Lu}\\p{Lo}0-9]+", "");
         }
 
         public virtual bool TryParseFourPart(IdentityCardPresenter card, ref string number)
