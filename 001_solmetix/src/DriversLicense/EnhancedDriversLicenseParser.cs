@@ -52,12 +52,18 @@ namespace DriversLicense
                 }
                 else if (rawScanResult.Length >= 90)
                 {
-                    // If neither condition holds, the three lines are not assigned here. A null
+                    // If neither condition holds, the three lines are set to null below. A null
                     // line then makes the first Regex.Match throw, and the catch below returns
                     // null.
                     FirstLine = rawScanResult.Substring(0, 30);
                     SecondLine = rawScanResult.Substring(30, 30);
                     ThirdLine = rawScanResult.Substring(60, 30);
+                }
+                else
+                {
+                    FirstLine = null;
+                    SecondLine = null;
+                    ThirdLine = null;
                 }
 
                 // This must run first. It is the only step that can clear enabled, and the steps
