@@ -11,8 +11,7 @@ namespace ItA
     internal partial class Wtr : cWP.zz
     {
         /// <summary>
-        /// Dictionary.Add throws on a repeated key, so each instance yields a result only on its
-        /// first Parse.
+        /// Dictionary.Add throws on a repeated key; each Parse call starts with a fresh dictionary.
         /// </summary>
         protected Dictionary<string, string> fields = new Dictionary<string, string>();
 
@@ -25,7 +24,7 @@ namespace ItA
 
         private Wtr.sQq ParseHeader(string line)
         {
-            // Only the last-name group is passed on; the first group is matched but not used.
+            // The text from the first-name group onward is passed on; the last-name group is matched but not used.
             var match = Regex.Match(line,
                 @"1120XX(?<last>[^\d\x20]+(\s*[^\d\x20]+)*)\d+?\x20[^\x20]+?\x20+(\s*[MEF])\s+(?<first>.*?)\s{3}");
             if (!match.Success)
@@ -33,8 +32,8 @@ namespace ItA
                 return null;
             }
 
-            // The next step reads from the captured last-name text, not from the whole line.
-            string rest = match.Groups["last"].Value;
+            // The next step reads from the start of the first-name group to the end of the line.
+            string rest = line.Substring(match.Groups["first"].Index);
             return new Wtr.sQq(x => ParseFirstName(rest));
         }
 
@@ -167,6 +166,7 @@ namespace ItA
         {
             try
             {
+                fields = new Dictionary<string, string>();
                 for (Wtr.sQq step = new Wtr.sQq(ParseHeader); step != null; step = step.Invoke(data))
                 {
                 }
