@@ -234,7 +234,11 @@ namespace JurisdictionCO
             {
                 // The split limit of 3 means the third piece keeps any remaining text and
                 // separators. Here only the first piece is taken, trimmed with TrimChars.
-                value = fullName.Split(new char[] { ',', '$', '@', ' ' }, 3, StringSplitOptions.RemoveEmptyEntries)[0].Trim(IdentityCardPresenter.TrimChars);
+                string[] parts = fullName.Split(new char[] { ',', '$', '@', ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+                if (parts.Length != 0)
+                {
+                    value = parts[0].Trim(IdentityCardPresenter.TrimChars);
+                }
             }
 
             // Returns true even when value is empty, so callers cannot use the result to detect a
@@ -928,6 +932,8 @@ namespace NameParsing
                 {
                     return parts[parts.Length - 1];
                 }
+
+                return string.Empty;
             }
 
             if (string.IsNullOrEmpty(fullName))
