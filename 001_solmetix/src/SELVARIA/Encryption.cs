@@ -82,6 +82,7 @@ namespace SELVARIA
 
             string strKeyValues = "";
             int intStartAdjust = 0;
+            this._startAdjust = 0;
 
             try
             {
