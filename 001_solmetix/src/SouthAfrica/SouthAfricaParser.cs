@@ -217,6 +217,7 @@ namespace SouthAfrica
 		{
 			try
 			{
+				fields = new Dictionary<string, string>();
 				// Pieces are separated by '|'. Fewer than nine returns null before any step runs.
 				string[] array = mrz.Split('|');
 				if (array.Length < 9)
