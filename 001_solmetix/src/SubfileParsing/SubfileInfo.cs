@@ -86,7 +86,10 @@ namespace SubfileParsing
                 bool fStandard = (m.Groups[1].Value == "S" ? true : false);
                 int error_number = int.Parse(m.Groups[2].Value);
                 // Enum.Parse throws ArgumentException when the three letters name no
-                // SubfilePosition member, even though the regex matched.
+                // SubfilePosition member, even though the regex matched, so such letters
+                // are rejected first.
+                if (!Enum.IsDefined(typeof(SubfilePosition), m.Groups[3].Value))
+                    return (false);
                 SubfilePosition critical_or_informational = (SubfilePosition)Enum.Parse(typeof(SubfilePosition),
                     m.Groups[3].Value);
 
