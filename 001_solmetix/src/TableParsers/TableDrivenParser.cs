@@ -40,7 +40,7 @@ namespace TableParsers
 			List<string> list = l.Split('\n').ToList();
 			for (int i = 0; i < list.Count; i++)
 			{
-				string text = list[i];
+				string text = list[i].TrimEnd('\r');
 				if (string.IsNullOrEmpty(text) || text.StartsWith("#"))
 				{
 					continue;
