@@ -234,6 +234,7 @@ namespace ValidationOrchestration
             Result.ValidationCode.BarcodePDF417IsWell = Result.ValidationBarcodePDF417Errors.Count == 0;
             Result.ValidationCode.Errors = GeneralErrors.ToArray();
             Result.ValidationCode.Warnings = GeneralWarns.ToArray();
+            Result.ValidationCode.BarcodeParameters = GeneralBarcode.ToArray();
 
             var ValidationsCodes = "";
 
