@@ -12,8 +12,7 @@ namespace qtk
     {
         /// <summary>
         /// Filled by the step chain during one Parse call; Dictionary.Add throws on a repeated key,
-        /// which Parse turns into a null result, so a second Parse on the same instance always
-        /// returns null.
+        /// which Parse turns into a null result; each Parse call starts with a fresh dictionary.
         /// </summary>
         protected Dictionary<string, string> fields = new Dictionary<string, string>();
 
@@ -200,6 +199,7 @@ namespace qtk
         {
             try
             {
+                fields = new Dictionary<string, string>();
                 // Runs steps until one returns null; a failed match anywhere stops the chain and
                 // keeps the fields gathered so far.
                 for (Pt1.vQb step = new Pt1.vQb(ParseNameSegment); step != null; step = step.Invoke(data))
