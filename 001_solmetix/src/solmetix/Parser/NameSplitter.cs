@@ -65,6 +65,7 @@ namespace solmetix.Parser
                 parts = parts[1].Trim().Split(new char[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
                 if (parts.Length > 1)
                     return parts[parts.Length - 1];
+                return string.Empty;
             }
 
             if (string.IsNullOrEmpty(name))
