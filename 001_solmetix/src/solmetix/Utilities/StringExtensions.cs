@@ -58,7 +58,7 @@ namespace solmetix.Utilities {
 
                 first = str.First();
 
-                indigoCodesList = str.Select(c => SoundexCodes.TryGetValue(c, out char? value) ? value : null).ToList();
+                indigoCodesList = str.Where((c, i) => i == 0 || (c != 'H' && c != 'W')).Select(c => SoundexCodes.TryGetValue(c, out char? value) ? value : null).ToList();
             }
 
             // Each code is paired with the next one and runs of equal codes collapse to one.
