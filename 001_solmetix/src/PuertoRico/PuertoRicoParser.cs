@@ -197,6 +197,7 @@ namespace PuertoRico
 		{
 			try
 			{
+				fields = new Dictionary<string, string>();
 				// Text matching this pattern is rejected outright.
 				if (Regex.IsMatch(mrz, "^V[AD][AI]PRJ[0-9]{9}[a-zA-Z]{2}[0-9]{6}K[0-9]{1}[MF][0-9]{7}"))
 				{
