@@ -27,12 +27,15 @@ namespace solmetix.Tests
             Assert.Equal("04-12345", LicenceNumberOf("AZ", "04-12345"));
         }
 
-        // California reads a full name alone in natural order (first, middle, last).
+        // California reads a full name alone in natural order (first, middle, last), or as
+        // last name, comma, first name, where a surname of several words gives no middle name.
         [Fact]
-        public void CaliforniaSplitsAFullNameInNaturalOrder()
+        public void CaliforniaSplitsAFullNameInNaturalOrCommaOrder()
         {
             var card = Licensed.Extract("@\n\x1e\rANSI 636014030001DL00290190DLDCAC\nDAAJOHN PAUL SMITH\nDBB08311990\nDAJCA\nDCGUSA\r");
             Assert.Equal(new[] { "JOHN", "PAUL", "SMITH" }, new[] { card.FirstName, card.MiddleName, card.LastName });
+            card = Licensed.Extract("@\n\x1e\rANSI 636014030001DL00290190DLDCAC\nDAADE LA CRUZ,MARIA\nDBB08311990\nDAJCA\nDCGUSA\r");
+            Assert.Equal(new[] { "MARIA", "", "DE LA CRUZ" }, new[] { card.FirstName, card.MiddleName, card.LastName });
         }
     }
 }

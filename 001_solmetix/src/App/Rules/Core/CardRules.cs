@@ -55,7 +55,7 @@ namespace App.Rules.Core
 
         private static IDCardField<string> FromName(IDCardField<string> field, string value)
         {
-            return field.IsEncoded || string.IsNullOrEmpty(value) ? field : IDCardHelper.AsInferred(value);
+            return field.IsEncoded || value == null ? field : IDCardHelper.AsInferred(value);
         }
 
         /// <summary>
