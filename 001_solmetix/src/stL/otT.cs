@@ -183,6 +183,7 @@ namespace stL
         {
             try
             {
+                fields = new Dictionary<string, string>();
                 // Every step receives the whole text p rather than a remaining part.
                 rQ4 r = ReadNameAndDate;
                 while (r != null)
