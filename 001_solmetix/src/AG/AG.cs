@@ -143,14 +143,14 @@ namespace AG
                 {
                     // A negative index means the issuer is not in the registry, so the check is
                     // skipped.
-                    int i = NPI.BarcodeRegistry.qVw(fields.IssuedBy.Value); //Get position of the issuer
+                    int i = NPI.BarcodeRegistry.getIndexState(fields.IssuedBy.Value); //Get position of the issuer
                     if (i >= 0)
                     {
                         // Per-year entries are loaded lazily, only when this issuer has none yet.
-                        if (NPI.BarcodeRegistry.WVR[i].ValidAAMVAVersionsPerYear.Count == 0) //If no AAMVA version are set yet
-                            NPI.BarcodeRegistry.WVR[i].LoadAAMVAVersions();
+                        if (NPI.BarcodeRegistry.States[i].ValidAAMVAVersionsPerYear.Count == 0) //If no AAMVA version are set yet
+                            NPI.BarcodeRegistry.States[i].LoadAAMVAVersions();
                         //After checking that it isn't necessary to load the current settings, then it looks for an AAMVA version for the year of expedition of this card. 
-                        ValidAAMVAPerYear aAMVALICENSYear = NPI.BarcodeRegistry.WVR[i].ValidAAMVAVersionsPerYear.Find(delegate(ValidAAMVAPerYear x) {return x.Year == fields.IssueDate.Value.Value.Year;}); 
+                        ValidAAMVAPerYear aAMVALICENSYear = NPI.BarcodeRegistry.States[i].ValidAAMVAVersionsPerYear.Find(delegate(ValidAAMVAPerYear x) {return x.Year == fields.IssueDate.Value.Value.Year;}); 
 
                         if (aAMVALICENSYear != null) //Well there is a record of national AAMVA version as valid
                         {
@@ -174,7 +174,7 @@ namespace AG
                             {
                                 // Fallback: look up the version among generic entries that are not
                                 // tied to an issuer.
-                                AAMVAVersion Aamva = NPI.BarcodeRegistry.iVL.Find(delegate(AAMVAVersion x) { return x.Version == fields.AAMVAVersion.Value; }); //Searching generics 
+                                AAMVAVersion Aamva = NPI.BarcodeRegistry.AAMVAVersions.Find(delegate(AAMVAVersion x) { return x.Version == fields.AAMVAVersion.Value; }); //Searching generics 
                                 // A version unknown both for the state and generically is rejected
                                 // outright.
                                 if (Aamva == null) //This version isn't valid

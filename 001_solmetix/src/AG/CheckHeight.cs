@@ -40,11 +40,11 @@ namespace AG
                 && !string.IsNullOrEmpty(analyzeableObject.Height.Value)
                 && analyzeableObject.IssuedBy.Value != null)
             {
-                var idx = BarcodeRegistry.qVw(analyzeableObject.IssuedBy.Value);
+                var idx = BarcodeRegistry.getIndexState(analyzeableObject.IssuedBy.Value);
                 // The lookup adds an issuer the registry lacks, so every issuer has a length limit;
                 // a height longer than it counts as cut off and carries the larger weight, 20.
                 if (idx >= 0
-                    && analyzeableObject.Height.Value.Length > BarcodeRegistry.WVR[idx].HeightValueLength
+                    && analyzeableObject.Height.Value.Length > BarcodeRegistry.States[idx].HeightValueLength
                     )
                 {
                     return new LicenseAnalyzerResult

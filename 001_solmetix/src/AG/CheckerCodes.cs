@@ -164,28 +164,28 @@ namespace AG
         {
             // The issuer abbreviation becomes an index into the shared resources, and each list is
             // loaded on first use only when it is empty.
-            var idx = BarcodeRegistry.qVw(issuedBy);
+            var idx = BarcodeRegistry.getIndexState(issuedBy);
             switch (_typeOfResource)
             {
                 case TypeOfResource.EndorsementCode:
-                    if (BarcodeRegistry.WVR[idx].EndorsementsCodes.Count == 0)
-                        BarcodeRegistry.WVR[idx].LoadEndorsementsCodes();
-                    _codes = BarcodeRegistry.WVR[idx].EndorsementsCodes;
+                    if (BarcodeRegistry.States[idx].EndorsementsCodes.Count == 0)
+                        BarcodeRegistry.States[idx].LoadEndorsementsCodes();
+                    _codes = BarcodeRegistry.States[idx].EndorsementsCodes;
                     break;
                 case TypeOfResource.RestrictionCode:
-                    if (BarcodeRegistry.WVR[idx].RestrictionCodes.Count == 0)
-                        BarcodeRegistry.WVR[idx].LoadRestrictionCodes();
-                    _codes = BarcodeRegistry.WVR[idx].RestrictionCodes;
+                    if (BarcodeRegistry.States[idx].RestrictionCodes.Count == 0)
+                        BarcodeRegistry.States[idx].LoadRestrictionCodes();
+                    _codes = BarcodeRegistry.States[idx].RestrictionCodes;
                     break;
                 case TypeOfResource.ClassificationCode:
-                    if (BarcodeRegistry.WVR[idx].ClassificationCodes.Count == 0)
-                        BarcodeRegistry.WVR[idx].LoadClassificationCodes();
-                    _codes = BarcodeRegistry.WVR[idx].ClassificationCodes;
+                    if (BarcodeRegistry.States[idx].ClassificationCodes.Count == 0)
+                        BarcodeRegistry.States[idx].LoadClassificationCodes();
+                    _codes = BarcodeRegistry.States[idx].ClassificationCodes;
                     break;
                 case TypeOfResource.VehicleClassCode:
-                    if (BarcodeRegistry.WVR[idx].VehicleClassCodes.Count == 0)
-                        BarcodeRegistry.WVR[idx].LoadVehicleClassCode();
-                    _codes = BarcodeRegistry.WVR[idx].VehicleClassCodes;
+                    if (BarcodeRegistry.States[idx].VehicleClassCodes.Count == 0)
+                        BarcodeRegistry.States[idx].LoadVehicleClassCode();
+                    _codes = BarcodeRegistry.States[idx].VehicleClassCodes;
                     break;
             }
 

@@ -13,8 +13,8 @@ namespace AG
         /// </summary>
         public bool CheckIIN()
         {
-            if (BarcodeRegistry.WVR.Count == 0) BarcodeRegistry.hVj();
-            return BarcodeRegistry.WVR.Any(state => state.IIN == IIN.Value);
+            if (BarcodeRegistry.States.Count == 0) BarcodeRegistry.LoadStates();
+            return BarcodeRegistry.States.Any(state => state.IIN == IIN.Value);
         }
 
         /// <summary>
@@ -24,8 +24,8 @@ namespace AG
         {
             if (string.IsNullOrEmpty(JurisdictionCode.Value)) return ResultOfCheckPostalCode.JurisdictionCodeNotSet;
             if (string.IsNullOrEmpty(PostalCode.Value)) return ResultOfCheckPostalCode.PostalCodeNotSet;
-            if (BarcodeRegistry.WVR.Count == 0) BarcodeRegistry.hVj();
-            var state = BarcodeRegistry.WVR.Find(s => s.Prefix == JurisdictionCode.Value);
+            if (BarcodeRegistry.States.Count == 0) BarcodeRegistry.LoadStates();
+            var state = BarcodeRegistry.States.Find(s => s.Prefix == JurisdictionCode.Value);
             if (state == null) return ResultOfCheckPostalCode.StateNotFoundWhenCheckingPostalCode;
             return state.CheckZip(PostalCode.Value);
         }

@@ -159,8 +159,8 @@ namespace IdParser
             // twice.
             lock (IdCardParser.syncRoot)
             {
-                if (BarcodeRegistry.WVR.Count == 0)
-                    BarcodeRegistry.hVj();
+                if (BarcodeRegistry.States.Count == 0)
+                    BarcodeRegistry.LoadStates();
             }
             // Null or empty input returns null before any parser is created.
             if (string.IsNullOrEmpty(input)) return null;

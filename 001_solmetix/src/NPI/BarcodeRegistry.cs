@@ -8,7 +8,7 @@ namespace NPI
         /// <summary>
         /// Versions not tied to an issuer, and the barcode sizes per series; both start empty.
         /// </summary>
-        public static List<AAMVAVersion> iVL = new List<AAMVAVersion>();
+        public static List<AAMVAVersion> AAMVAVersions = new List<AAMVAVersion>();
         public static List<BarcodeParameters> BarcodeParameterses = new List<BarcodeParameters>();
     }
 }

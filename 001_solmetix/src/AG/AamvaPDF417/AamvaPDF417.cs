@@ -330,7 +330,7 @@ namespace AG.AamvaPDF417
             {
                 // Find returns null when no entry matches the issuer, and the call on it then
                 // throws.
-                if (BarcodeRegistry.WVR.Find(entry => entry.IIN == issuerId).Country == StringPool.ResourceStrings.TvA(26846))
+                if (BarcodeRegistry.States.Find(entry => entry.IIN == issuerId).Country == StringPool.ResourceStrings.TvA(26846))
                 {
                     string subtype;
                     string marker;

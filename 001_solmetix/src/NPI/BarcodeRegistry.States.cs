@@ -6,34 +6,34 @@ namespace NPI
     internal static partial class BarcodeRegistry
     {
         private static int stateIndex = -1;
-        public static List<State> WVR;
+        public static List<State> States;
         /// <summary>
         /// Never returns -1: an unknown prefix gets a new State carrying only that prefix, so later
         /// lookups for it find the same index.
         /// </summary>
-        public static int qVw(string TestPrefix)
+        public static int getIndexState(string TestPrefix)
         {
             int index = -1;
-            index = WVR.FindIndex(delegate(State st)
+            index = States.FindIndex(delegate(State st)
             {
                 return st.Prefix == TestPrefix;
             });
             if (index < 0)
             {
-                WVR.Add(new State { Prefix = TestPrefix });
-                index = WVR.Count - 1;
+                States.Add(new State { Prefix = TestPrefix });
+                index = States.Count - 1;
             }
             return index;
         }
         static BarcodeRegistry()
         {
             stateIndex = -1;
-            WVR = new List<State>();
+            States = new List<State>();
         }
         /// <summary>
         /// Each call appends again without clearing, so calling it twice duplicates entries.
         /// </summary>
-        public static void hVj()
+        public static void LoadStates()
         {
             if (Hashing.ResourceStrings.irOXIcP9Y(228))
             {
@@ -49,7 +49,7 @@ namespace NPI
                         {
                             // A line with fewer than three fields throws on indexing and is
                             // skipped.
-                            WVR.Add(new State
+                            States.Add(new State
                             {
                                 IIN = arr[0],
                                 Prefix = arr[1],
