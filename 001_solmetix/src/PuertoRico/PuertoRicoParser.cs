@@ -13,7 +13,7 @@ namespace PuertoRico
 	{
 		protected Dictionary<string, string> fields = new Dictionary<string, string>();
 
-		private delegate GQT GQT(string l);
+		private delegate Step Step(string l);
 
 		/// <summary>
 		/// Both "PRIVATE BAG" and "POSBUS" map to "PB".
@@ -74,7 +74,7 @@ namespace PuertoRico
 		/// Steps run in order, each matching one line and handing the lines after it (its "rest"
 		/// group) to the next.
 		/// </summary>
-		private GQT ParseName(string l)
+		private Step ParseName(string l)
 		{
 			// fname is the leading run of non-digits. The first line must end with one or more '<'.
 			Match match = Regex.Match(l, "^(?'fname'(?:(?:\\D)*))\\d*<*(?'sname'\\d*(?:\\D)*)<+(?:\\n(?'rest'[\\s\\S]*))?$");
@@ -97,7 +97,7 @@ namespace PuertoRico
 			return l;
 		}
 
-		private GQT ParseIdNumber(string l)
+		private Step ParseIdNumber(string l)
 		{
 			// The pattern is anchored at both ends, so the whole line must fit.
 			Match match = Regex.Match(l, "^(?'datepart'\\d{6})(?'state'M|F)\\s(?'id'J|C|PE)\\s*(?'postcode'\\d*)(\\w)*(?:\\n(?'rest'[\\s\\S]*))?$");
@@ -114,7 +114,7 @@ namespace PuertoRico
 			return _ => ParseStreet(rest);
 		}
 
-		private GQT ParseStreet(string l)
+		private Step ParseStreet(string l)
 		{
 			Match match = Regex.Match(l, "^(?'value'(?:(?:\\w|-)+ ?)+)(?:\\n(?'rest'[\\s\\S]*))?$");
 			if (!match.Success)
@@ -127,7 +127,7 @@ namespace PuertoRico
 			return _ => ParseHouseNumber(rest);
 		}
 
-		private GQT ParseHouseNumber(string l)
+		private Step ParseHouseNumber(string l)
 		{
 			Match match = Regex.Match(l, "(?:(?:NO\\.? ){0,1}(?'value'(?:\\d|-)+ ?(?:\\w+ ?)+)) ?(?:\\n(?'rest'[\\s\\S]*))?$");
 			if (!match.Success)
@@ -143,7 +143,7 @@ namespace PuertoRico
 			return _ => ParseStreetSuffix(rest);
 		}
 
-		private GQT ParseStreetSuffix(string l)
+		private Step ParseStreetSuffix(string l)
 		{
 			Match match = Regex.Match(l, "(?:(?:\\w|\\.)*)+(?:' ?)?(?'value'(?:GRDNS|GDNS|ARC|ARCADE|AV|AVE|AVIN|BLVD|CIR|CL|CALLE|COLLEGE|CR|CSWY|CT|CL DE|DR|DRIV|E|EST|EXT|FWY|HBR|LN|LOIP|LP|MALL|MNR|MTWY|MTWYS|NIGHTRIDE|OV|PATH|PKY|PKWY|L|L|RD|REAR|RR|RT|S|SE|SQR|N|SW|ST|STN|STOP|TR|W)(?:\\.)*)(?: *(?:APT|PMB|P\\.M\\.B|P M B|Unit|Bus|Station|Suite).*)?(?:\\n(?'rest'[\\s\\S]*))?$", RegexOptions.IgnoreCase);
 			if (!match.Success)
@@ -159,7 +159,7 @@ namespace PuertoRico
 			return _ => ParseFiller(rest, s => ParseFiller(s, ParseCity));
 		}
 
-		private GQT ParseFiller(string l, GQT p)
+		private Step ParseFiller(string l, Step p)
 		{
 			// Accepts digits only, or words each followed by a space.
 			Match match = Regex.Match(l, "^(?:(\\d+)|(?:(\\w| )+ )+)(?:\\n(?'rest'[\\s\\S]*))?$");
@@ -171,7 +171,7 @@ namespace PuertoRico
 			return _ => p(rest);
 		}
 
-		private GQT ParseCity(string l)
+		private Step ParseCity(string l)
 		{
 			// The last two word characters before the end go to the rest group.
 			Match match = Regex.Match(l, "(?'value'[a-zA-Z]*) ?[-|,]? ?(?'rest'\\w{2})[ \\|\\{]?[ ]*$");
@@ -185,7 +185,7 @@ namespace PuertoRico
 			return _ => ParseCountry(rest);
 		}
 
-		private GQT ParseCountry(string l)
+		private Step ParseCountry(string l)
 		{
 			// The argument is ignored. The fields are always set, and null ends the chain.
 			fields.Add(zS.W8.xkS.ToString(), "Puerto Rico USA");
@@ -203,9 +203,9 @@ namespace PuertoRico
 				{
 					return null;
 				}
-				GQT invoke;
+				Step invoke;
 				// Each step ignores the mrz it is given and reads the string held by its closure.
-				for (invoke = new GQT(ParseName); invoke != null; invoke = invoke(mrz))
+				for (invoke = new Step(ParseName); invoke != null; invoke = invoke(mrz))
 				{
 				}
 				// ParseCountry alone adds two fields, so more than three are required.

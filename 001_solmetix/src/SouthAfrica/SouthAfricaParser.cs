@@ -17,7 +17,7 @@ namespace SouthAfrica
 		/// </summary>
 		protected Dictionary<string, string> fields = new Dictionary<string, string>();
 
-		private delegate hQp hQp(IEnumerable<string> l);
+		private delegate Step Step(IEnumerable<string> l);
 
 		/// <summary>
 		/// Maps an upper-case office name to a two-letter code. "PRIVATE BAG" and "POSBUS" both map
@@ -79,7 +79,7 @@ namespace SouthAfrica
 		/// Each step returns the next step, or null to end the loop in Parse. Steps read pieces 0,
 		/// 1, 2, 4, 5 and 8, then the last piece, so at least nine pieces are needed.
 		/// </summary>
-		private hQp ParseNameField(IEnumerable<string> l)
+		private Step ParseNameField(IEnumerable<string> l)
 		{
 			string text = l.FirstOrDefault();
 			if (text == null)
@@ -92,7 +92,7 @@ namespace SouthAfrica
 			return _ => ParseIdNumber(l.Skip(1));
 		}
 
-		private hQp ParseIdNumber(IEnumerable<string> l)
+		private Step ParseIdNumber(IEnumerable<string> l)
 		{
 			string text = l.FirstOrDefault();
 			if (text == null)
@@ -114,7 +114,7 @@ namespace SouthAfrica
 			return _ => ParseSecondIdNumber(l.Skip(3));
 		}
 
-		private hQp ParseSecondIdNumber(IEnumerable<string> l)
+		private Step ParseSecondIdNumber(IEnumerable<string> l)
 		{
 			string text = l.FirstOrDefault();
 			if (text == null)
@@ -152,7 +152,7 @@ namespace SouthAfrica
 			return l;
 		}
 
-		private hQp ParseSplitField(IEnumerable<string> l)
+		private Step ParseSplitField(IEnumerable<string> l)
 		{
 			string text = l.FirstOrDefault();
 			if (text == null)
@@ -175,7 +175,7 @@ namespace SouthAfrica
 			return _ => ParseCityField(rest);
 		}
 
-		private hQp ParseFirstField(IEnumerable<string> l)
+		private Step ParseFirstField(IEnumerable<string> l)
 		{
 			string text = l.FirstOrDefault();
 			if (text == null)
@@ -187,7 +187,7 @@ namespace SouthAfrica
 			return _ => ParseSplitField(rest);
 		}
 
-		private hQp ParseCityField(IEnumerable<string> l)
+		private Step ParseCityField(IEnumerable<string> l)
 		{
 			string text = l.FirstOrDefault();
 			if (text == null)
@@ -199,7 +199,7 @@ namespace SouthAfrica
 			return _ => ParseNameField(l.Skip(2));
 		}
 
-		private hQp ParseCountry(IEnumerable<string> l)
+		private Step ParseCountry(IEnumerable<string> l)
 		{
 			string text = l.FirstOrDefault();
 			// The country and region fields are set only when the last piece starts with "PER".
@@ -224,7 +224,7 @@ namespace SouthAfrica
 				{
 					return null;
 				}
-				hQp invoke = new hQp(ParseFirstField);
+				Step invoke = new Step(ParseFirstField);
 				while (invoke != null)
 				{
 					// Each step ignores this argument and reads the sequence held by its closure.

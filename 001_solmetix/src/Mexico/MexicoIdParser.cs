@@ -4,13 +4,13 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using AG;
 using cWP;
-using stL;
+using Mexico;
 using Drivers.Identity.VerifiedHealthCardParser.Attributes;
 
-namespace stL
+namespace Mexico
 {
     [ParserInfo("Mexico", Priority = 1, Guid = "{D8116F01-B3D2-463A-B5E1-85EED5B12502}", CountryCode = "MEX")]
-    internal partial class otT : zz
+    internal partial class MexicoIdParser : zz
     {
         /// <summary>
         /// Order matters. AddNames keeps only the first extractor that succeeds, so the labelled
@@ -25,9 +25,9 @@ namespace stL
 
         protected Dictionary<string, string> fields;
 
-        private delegate rQ4 rQ4(string l);
+        private delegate Step Step(string l);
 
-        public otT()
+        public MexicoIdParser()
         {
             fields = new Dictionary<string, string>();
         }
@@ -110,7 +110,7 @@ namespace stL
             }
         }
 
-        private rQ4 ReadNameAndDate(string l)
+        private Step ReadNameAndDate(string l)
         {
             // Reads the raw name block and an expiry date, which may be day-month-year or
             // year-month-day. Only the first form's groups are read below, and a failed match
@@ -140,12 +140,12 @@ namespace stL
             return l2 => AfterNameAndDate(l2);
         }
 
-        private rQ4 AfterNameAndDate(string l)
+        private Step AfterNameAndDate(string l)
         {
             return ReadDocumentNumber;
         }
 
-        private rQ4 ReadDocumentNumber(string l)
+        private Step ReadDocumentNumber(string l)
         {
             // The number is one letter, optional spaces, then seven letters or digits, followed
             // directly by a three-letter country code.
@@ -160,7 +160,7 @@ namespace stL
             return l2 => AfterDocumentNumber(l2);
         }
 
-        private rQ4 AfterDocumentNumber(string l)
+        private Step AfterDocumentNumber(string l)
         {
             return AddIssuer(string.Empty);
         }
@@ -172,7 +172,7 @@ namespace stL
             return l;
         }
 
-        private rQ4 AddIssuer(string l)
+        private Step AddIssuer(string l)
         {
             fields.Add(zS.W8.xkS, @"MX");
             fields.Add(@"SourceChain", "MX-ID-M3,MX-ID-V1");
@@ -185,7 +185,7 @@ namespace stL
             {
                 fields = new Dictionary<string, string>();
                 // Every step receives the whole text p rather than a remaining part.
-                rQ4 r = ReadNameAndDate;
+                Step r = ReadNameAndDate;
                 while (r != null)
                     r = r(p);
 

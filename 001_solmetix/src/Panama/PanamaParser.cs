@@ -6,16 +6,16 @@ using AG;
 using cWP;
 using Drivers.Identity.VerifiedHealthCardParser.Attributes;
 
-namespace HtJ
+namespace Panama
 {
     [ParserInfo("Panama", Priority = 1, Guid = "{6A6E1C22-18F2-4F9A-8E11-82B1642339FA}", CountryCode = "PAN")]
-    internal partial class Ntx : zz
+    internal partial class PanamaParser : zz
     {
         protected Dictionary<string, string> fields;
 
-        private delegate RQO RQO(IEnumerable<string> l);
+        private delegate Step Step(IEnumerable<string> l);
 
-        public Ntx()
+        public PanamaParser()
         {
             fields = new Dictionary<string, string>();
         }
@@ -25,7 +25,7 @@ namespace HtJ
         /// advanced past what it consumed. Returning null ends the walk in Parse, keeping whatever
         /// fields were added so far.
         /// </summary>
-        private RQO ReadCountry(IEnumerable<string> l)
+        private Step ReadCountry(IEnumerable<string> l)
         {
             var firstLine = l.FirstOrDefault();
             if (firstLine == null)
@@ -36,7 +36,7 @@ namespace HtJ
             return _ => ReadGivenNames(l.Skip(2));
         }
 
-        private RQO ReadGivenNames(IEnumerable<string> l)
+        private Step ReadGivenNames(IEnumerable<string> l)
         {
             var firstLine = l.FirstOrDefault();
             if (firstLine == null)
@@ -55,7 +55,7 @@ namespace HtJ
             return _ => ReadLastName(l.Skip(1));
         }
 
-        private RQO ReadLastName(IEnumerable<string> l)
+        private Step ReadLastName(IEnumerable<string> l)
         {
             var firstLine = l.FirstOrDefault();
             if (firstLine == null)
@@ -65,7 +65,7 @@ namespace HtJ
             return _ => ReadFirstDate(l.Skip(5));
         }
 
-        private RQO ReadFirstDate(IEnumerable<string> l)
+        private Step ReadFirstDate(IEnumerable<string> l)
         {
             var firstLine = l.FirstOrDefault();
             if (firstLine == null)
@@ -82,7 +82,7 @@ namespace HtJ
             return _ => ReadSecondDate(l.Skip(1));
         }
 
-        private RQO ReadSecondDate(IEnumerable<string> l)
+        private Step ReadSecondDate(IEnumerable<string> l)
         {
             var firstLine = l.FirstOrDefault();
             if (firstLine == null)
@@ -97,7 +97,7 @@ namespace HtJ
             return _ => ReadThirdDate(l.Skip(1));
         }
 
-        private RQO ReadThirdDate(IEnumerable<string> l)
+        private Step ReadThirdDate(IEnumerable<string> l)
         {
             var firstLine = l.FirstOrDefault();
             if (firstLine == null)
@@ -112,7 +112,7 @@ namespace HtJ
             return _ => ReadLastField(l.Skip(1));
         }
 
-        private RQO ReadLastField(IEnumerable<string> l)
+        private Step ReadLastField(IEnumerable<string> l)
         {
             var firstLine = l.FirstOrDefault();
             if (firstLine == null)
@@ -122,7 +122,7 @@ namespace HtJ
             return Finish;
         }
 
-        private RQO Finish(IEnumerable<string> l)
+        private Step Finish(IEnumerable<string> l)
         {
             return AddIssuer();
         }
@@ -138,7 +138,7 @@ namespace HtJ
             return l;
         }
 
-        private RQO AddIssuer()
+        private Step AddIssuer()
         {
             fields.Add(zS.W8.xkS, @"PA");
             fields.Add(zS.W8.ykL, @"PA");
@@ -161,7 +161,7 @@ namespace HtJ
                 if (lines.Length < 9)
                     return null;
 
-                RQO r = ReadCountry;
+                Step r = ReadCountry;
                 while (r != null)
                     r = r(lines);
 

@@ -4,25 +4,25 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text.RegularExpressions;
 
-namespace ItA
+namespace Guatemala
 {
     [Drivers.Identity.VerifiedHealthCardParser.Attributes.ParserInfo("Guatemala", Priority = 1, Guid = "{7F5356D8-0AEB-40FA-AD73-9916337A21B1}", CountryCode = "GTM")]
     [LicenseProviderAttribute(typeof(TALNOZO.jBN))]
-    internal partial class Wtr : cWP.zz
+    internal partial class GuatemalaParser : cWP.zz
     {
         /// <summary>
         /// Dictionary.Add throws on a repeated key; each Parse call starts with a fresh dictionary.
         /// </summary>
         protected Dictionary<string, string> fields = new Dictionary<string, string>();
 
-        private delegate sQq sQq(string line);
+        private delegate Step Step(string line);
 
-        static Wtr()
+        static GuatemalaParser()
         {
-            LicenseManager.Validate(typeof(Wtr));
+            LicenseManager.Validate(typeof(GuatemalaParser));
         }
 
-        private Wtr.sQq ParseHeader(string line)
+        private GuatemalaParser.Step ParseHeader(string line)
         {
             // The text from the first-name group onward is passed on; the last-name group is matched but not used.
             var match = Regex.Match(line,
@@ -34,10 +34,10 @@ namespace ItA
 
             // The next step reads from the start of the first-name group to the end of the line.
             string rest = line.Substring(match.Groups["first"].Index);
-            return new Wtr.sQq(x => ParseFirstName(rest));
+            return new GuatemalaParser.Step(x => ParseFirstName(rest));
         }
 
-        private Wtr.sQq ParseNumber(string line)
+        private GuatemalaParser.Step ParseNumber(string line)
         {
             var match = Regex.Match(line, "(?<from>[0-9]+?)(?<until>[0-9 ]+?/[0-9 ]+?/[0-9 ]+?)\\s");
             if (!match.Success)
@@ -50,10 +50,10 @@ namespace ItA
             fields.Add(zS.W8.Mky, number);
             // The date captured after the number is handed to AddDefaults, which ignores it and
             // ends the chain.
-            return new Wtr.sQq(x => AddDefaults(rest));
+            return new GuatemalaParser.Step(x => AddDefaults(rest));
         }
 
-        private Wtr.sQq ParseFirstDate(string line)
+        private GuatemalaParser.Step ParseFirstDate(string line)
         {
             // Lazy digit groups split the leading run so the first group takes a single character;
             // PadToTwo then turns it into two characters.
@@ -70,10 +70,10 @@ namespace ItA
             // gives "M1203".
             fields.Add(zS.W8.Pkn, gender + dob + date);
             string rest = match.Groups[oBd.YBA.lby(22780)].Value;
-            return new Wtr.sQq(x => ParseNumber(rest));
+            return new GuatemalaParser.Step(x => ParseNumber(rest));
         }
 
-        private Wtr.sQq ParseFirstName(string line)
+        private GuatemalaParser.Step ParseFirstName(string line)
         {
             var match = Regex.Match(line, "^(?<first>.+?)\\s{5}");
             if (!match.Success)
@@ -84,10 +84,10 @@ namespace ItA
             string firstName = match.Groups["first"].Value;
             fields.Add(zS.W8.Tkh, firstName);
             string rest = match.Groups[oBd.YBA.lby(22780)].Value;
-            return new Wtr.sQq(x => ParseLastName(rest));
+            return new GuatemalaParser.Step(x => ParseLastName(rest));
         }
 
-        private Wtr.sQq ParseLastName(string line)
+        private GuatemalaParser.Step ParseLastName(string line)
         {
             // Skips exactly 32 characters, then expects VEND before the last name.
             var match = Regex.Match(line, string.Format("^.{{32}}{0}\\s+(?<nameLast>.*?)\\s{{3}}", "VEND"));
@@ -101,10 +101,10 @@ namespace ItA
             lastName = Regex.Replace(lastName, "/e$", "", RegexOptions.IgnoreCase);
             fields.Add(zS.W8.Ykc, lastName);
             string rest = match.Groups[oBd.YBA.lby(22780)].Value;
-            return new Wtr.sQq(x => ParseFullName(rest));
+            return new GuatemalaParser.Step(x => ParseFullName(rest));
         }
 
-        private Wtr.sQq ParseFullName(string line)
+        private GuatemalaParser.Step ParseFullName(string line)
         {
             var match = Regex.Match(line,
                 @"^.{32}(?<name>.+?)(?:\s{3}\s+|\s{3})\d{12,}\x20+([A-Z\(\)\x20]*)\x20+[A-Z0-9]+?\s{7}",
@@ -119,10 +119,10 @@ namespace ItA
             name = name.Replace("^", "/").Trim();
             fields.Add(zS.W8.HkI, name);
             string rest = match.Groups[oBd.YBA.lby(22780)].Value;
-            return new Wtr.sQq(x => ParseSecondDate(rest));
+            return new GuatemalaParser.Step(x => ParseSecondDate(rest));
         }
 
-        private Wtr.sQq ParseSecondDate(string line)
+        private GuatemalaParser.Step ParseSecondDate(string line)
         {
             var match = Regex.Match(line, @"^(?<date>[0-9 ]+?)(?<dob>[0-9 ]+?)(?<gender>\x20|\d|[MF])\s+");
             if (!match.Success)
@@ -137,7 +137,7 @@ namespace ItA
             string rest = match.Groups[oBd.YBA.lby(22780)].Value;
             // Date steps run second date then first date, then the number; the order sets which
             // key gets which date.
-            return new Wtr.sQq(x => ParseFirstDate(rest));
+            return new GuatemalaParser.Step(x => ParseFirstDate(rest));
         }
 
         private string PadToTwo(string value)
@@ -154,7 +154,7 @@ namespace ItA
         /// Returning null ends the step loop; the defaults are added only when every earlier step
         /// matched.
         /// </summary>
-        private Wtr.sQq AddDefaults(string line)
+        private GuatemalaParser.Step AddDefaults(string line)
         {
             fields.Add(zS.W8.xkS, "PURCHASE");
             fields.Add(zS.W8.ykL, "STANDARD");
@@ -167,7 +167,7 @@ namespace ItA
             try
             {
                 fields = new Dictionary<string, string>();
-                for (Wtr.sQq step = new Wtr.sQq(ParseHeader); step != null; step = step.Invoke(data))
+                for (GuatemalaParser.Step step = new GuatemalaParser.Step(ParseHeader); step != null; step = step.Invoke(data))
                 {
                 }
 

@@ -4,11 +4,11 @@ using System.ComponentModel;
 using System.Linq;
 using System.Text.RegularExpressions;
 
-namespace qtk
+namespace Mexico
 {
     [Drivers.Identity.VerifiedHealthCardParser.Attributes.ParserInfo("Mexico", Priority = 1, Guid = "{8A54A4F3-A2DD-439F-9E9E-A0E1977C3515}", CountryCode = "MEX")]
     [LicenseProviderAttribute(typeof(TALNOZO.jBN))]
-    internal partial class Pt1 : cWP.zz
+    internal partial class MexicoParser : cWP.zz
     {
         /// <summary>
         /// Filled by the step chain during one Parse call; Dictionary.Add throws on a repeated key,
@@ -16,11 +16,11 @@ namespace qtk
         /// </summary>
         protected Dictionary<string, string> fields = new Dictionary<string, string>();
 
-        private delegate vQb vQb(string line);
+        private delegate Step Step(string line);
 
-        static Pt1()
+        static MexicoParser()
         {
-            LicenseManager.Validate(typeof(Pt1));
+            LicenseManager.Validate(typeof(MexicoParser));
         }
 
         /// <summary>
@@ -87,7 +87,7 @@ namespace qtk
             }
         }
 
-        private Pt1.vQb ParseNameSegment(string line)
+        private MexicoParser.Step ParseNameSegment(string line)
         {
             var match = Regex.Match(line, oBd.YBA.lby(24434));
             if (!match.Success)
@@ -119,10 +119,10 @@ namespace qtk
             // Each step returns the next step as a delegate closing over the unmatched remainder;
             // its own argument is ignored, so every step after the first works on the remainder
             // rather than the full data passed by Parse.
-            return new Pt1.vQb(x => ParseSecondSegment(rest));
+            return new MexicoParser.Step(x => ParseSecondSegment(rest));
         }
 
-        private Pt1.vQb ParseSecondSegment(string line)
+        private MexicoParser.Step ParseSecondSegment(string line)
         {
             var match = Regex.Match(line, oBd.YBA.lby(24860));
             if (!match.Success)
@@ -133,10 +133,10 @@ namespace qtk
             fields.Add(zS.W8.mkW, match.Groups[oBd.YBA.lby(25008)].Value.Replace(oBd.YBA.lby(25024), ""));
             fields.Add(zS.W8.akP, match.Groups[oBd.YBA.lby(9360)].Value);
             string rest = match.Groups[oBd.YBA.lby(22780)].Value;
-            return new Pt1.vQb(x => ParseThirdSegment(rest));
+            return new MexicoParser.Step(x => ParseThirdSegment(rest));
         }
 
-        private Pt1.vQb ParseThirdSegment(string line)
+        private MexicoParser.Step ParseThirdSegment(string line)
         {
             var match = Regex.Match(line, oBd.YBA.lby(25030));
             if (!match.Success)
@@ -148,7 +148,7 @@ namespace qtk
             fields.Add(zS.W8.rko, lastPart);
             fields.Add(zS.W8.okw, match.Groups[oBd.YBA.lby(25214)].Value);
             string rest = match.Groups[oBd.YBA.lby(22780)].Value;
-            return new Pt1.vQb(x => ParseNumberSegment(rest));
+            return new MexicoParser.Step(x => ParseNumberSegment(rest));
         }
 
         private string LastHashPart(string value)
@@ -159,7 +159,7 @@ namespace qtk
                 .LastOrDefault();
         }
 
-        private Pt1.vQb ParseNumberSegment(string line)
+        private MexicoParser.Step ParseNumberSegment(string line)
         {
             // The number field is optional: a miss still moves on to Finish so the defaults are
             // added.
@@ -170,7 +170,7 @@ namespace qtk
                 fields.Add(zS.W8.Mky, match.Groups["mex"].Value);
             }
 
-            return new Pt1.vQb(Finish);
+            return new MexicoParser.Step(Finish);
         }
 
         /// <summary>
@@ -187,7 +187,7 @@ namespace qtk
             return value;
         }
 
-        private Pt1.vQb AddDefaults(string line)
+        private MexicoParser.Step AddDefaults(string line)
         {
             fields.Add(zS.W8.xkS, "PURCHASE");
             fields.Add("ixNumber", "1");
@@ -202,7 +202,7 @@ namespace qtk
                 fields = new Dictionary<string, string>();
                 // Runs steps until one returns null; a failed match anywhere stops the chain and
                 // keeps the fields gathered so far.
-                for (Pt1.vQb step = new Pt1.vQb(ParseNameSegment); step != null; step = step.Invoke(data))
+                for (MexicoParser.Step step = new MexicoParser.Step(ParseNameSegment); step != null; step = step.Invoke(data))
                 {
                 }
 
@@ -224,7 +224,7 @@ namespace qtk
             }
         }
 
-        private Pt1.vQb Finish(string line)
+        private MexicoParser.Step Finish(string line)
         {
             return AddDefaults(string.Empty);
         }
@@ -238,7 +238,7 @@ namespace qtk
 
             static NameMatch()
             {
-                LicenseManager.Validate(typeof(Pt1.NameMatch));
+                LicenseManager.Validate(typeof(MexicoParser.NameMatch));
             }
 
             public string FirstName
