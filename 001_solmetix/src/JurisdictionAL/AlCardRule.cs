@@ -8,18 +8,18 @@ using App.Attributes;
 using TALNOZO;
 using EBU;
 
-namespace jWA
+namespace JurisdictionAL
 {
 	[LicenseProvider(typeof(TALNOZO.jBN))]
 	[RuleCode("AL")]
-	internal class EWr : CleanupCardRule
+	internal class AlCardRule : CleanupCardRule
 	{
-		static EWr()
+		static AlCardRule()
 		{
-			LicenseManager.Validate(typeof(EWr));
+			LicenseManager.Validate(typeof(AlCardRule));
 		}
 
-		public EWr()
+		public AlCardRule()
 		{
 			TBZ.SLV0fFIsptsZtjvFft17();
 		}

@@ -4,18 +4,18 @@ using App.Attributes;
 using TALNOZO;
 using EBU;
 
-namespace BW0
+namespace JurisdictionAB
 {
 	[RuleCode("AB")]
 	[LicenseProvider(typeof(TALNOZO.jBN))]
-	internal class HWO : CardNameCleaner
+	internal class AbCardRule : CardNameCleaner
 	{
-		static HWO()
+		static AbCardRule()
 		{
-			LicenseManager.Validate(typeof(HWO));
+			LicenseManager.Validate(typeof(AbCardRule));
 		}
 
-		public HWO()
+		public AbCardRule()
 		{
 			TBZ.SLV0fFIsptsZtjvFft17();
 		}

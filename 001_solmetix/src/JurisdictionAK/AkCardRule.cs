@@ -7,18 +7,18 @@ using App.Attributes;
 using TALNOZO;
 using EBU;
 
-namespace pWY
+namespace JurisdictionAK
 {
 	[LicenseProvider(typeof(TALNOZO.jBN))]
 	[RuleCode("AK")]
-	internal class hWd : CleanupCardRule
+	internal class AkCardRule : CleanupCardRule
 	{
-		static hWd()
+		static AkCardRule()
 		{
-			LicenseManager.Validate(typeof(hWd));
+			LicenseManager.Validate(typeof(AkCardRule));
 		}
 
-		public hWd()
+		public AkCardRule()
 		{
 			TBZ.SLV0fFIsptsZtjvFft17();
 		}
