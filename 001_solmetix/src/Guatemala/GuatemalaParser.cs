@@ -47,7 +47,7 @@ namespace Guatemala
 
             string number = match.Groups["from"].Value;
             string rest = match.Groups["until"].Value;
-            fields.Add(zS.W8.Mky, number);
+            fields.Add(zS.FieldKeys.Nationality, number);
             // The date captured after the number is handed to AddDefaults, which ignores it and
             // ends the chain.
             return new GuatemalaParser.Step(x => AddDefaults(rest));
@@ -68,7 +68,7 @@ namespace Guatemala
             string gender = match.Groups["gender"].Value;
             // Stored as gender + padded second group + padded first group, e.g. "M", "3", "12"
             // gives "M1203".
-            fields.Add(zS.W8.Pkn, gender + dob + date);
+            fields.Add(zS.FieldKeys.ExpirationDate, gender + dob + date);
             string rest = match.Groups[oBd.YBA.lby(22780)].Value;
             return new GuatemalaParser.Step(x => ParseNumber(rest));
         }
@@ -82,7 +82,7 @@ namespace Guatemala
             }
 
             string firstName = match.Groups["first"].Value;
-            fields.Add(zS.W8.Tkh, firstName);
+            fields.Add(zS.FieldKeys.FirstName, firstName);
             string rest = match.Groups[oBd.YBA.lby(22780)].Value;
             return new GuatemalaParser.Step(x => ParseLastName(rest));
         }
@@ -99,7 +99,7 @@ namespace Guatemala
             string lastName = match.Groups["nameLast"].Value;
             // Drops a trailing "/e" in any letter case from the last name.
             lastName = Regex.Replace(lastName, "/e$", "", RegexOptions.IgnoreCase);
-            fields.Add(zS.W8.Ykc, lastName);
+            fields.Add(zS.FieldKeys.MiddleName, lastName);
             string rest = match.Groups[oBd.YBA.lby(22780)].Value;
             return new GuatemalaParser.Step(x => ParseFullName(rest));
         }
@@ -117,7 +117,7 @@ namespace Guatemala
             string name = match.Groups["name"].Value;
             // Carets act as name separators and are rewritten as "/".
             name = name.Replace("^", "/").Trim();
-            fields.Add(zS.W8.HkI, name);
+            fields.Add(zS.FieldKeys.LastName, name);
             string rest = match.Groups[oBd.YBA.lby(22780)].Value;
             return new GuatemalaParser.Step(x => ParseSecondDate(rest));
         }
@@ -133,7 +133,7 @@ namespace Guatemala
             string date = PadToTwo(match.Groups["date"].Value);
             string dob = PadToTwo(match.Groups["dob"].Value);
             string gender = match.Groups["gender"].Value;
-            fields.Add(zS.W8.rkC, gender + dob + date);
+            fields.Add(zS.FieldKeys.Birthdate, gender + dob + date);
             string rest = match.Groups[oBd.YBA.lby(22780)].Value;
             // Date steps run second date then first date, then the number; the order sets which
             // key gets which date.
@@ -156,8 +156,8 @@ namespace Guatemala
         /// </summary>
         private GuatemalaParser.Step AddDefaults(string line)
         {
-            fields.Add(zS.W8.xkS, "PURCHASE");
-            fields.Add(zS.W8.ykL, "STANDARD");
+            fields.Add(zS.FieldKeys.IssuedBy, "PURCHASE");
+            fields.Add(zS.FieldKeys.Country, "STANDARD");
             fields.Add("ixNumber", "3");
             return null;
         }

@@ -130,7 +130,7 @@ namespace LVf
             {
                 // This marker means no expiry, recorded as DateTime.MaxValue in the shared date
                 // format.
-                R1T.Add(W8.Pkn, DateTime.MaxValue.ToString(oBd.YBA.lby(7002)));
+                R1T.Add(FieldKeys.ExpirationDate, DateTime.MaxValue.ToString(oBd.YBA.lby(7002)));
                 return;
             }
             else if(month == oBd.YBA.lby(14364))
@@ -140,7 +140,7 @@ namespace LVf
                 {
                     // The date is pushed one month past the parsed year and altMonth.
                     dt = dt.AddMonths(1);
-                    R1T.Add(W8.Pkn, dt.ToString(oBd.YBA.lby(7002)));
+                    R1T.Add(FieldKeys.ExpirationDate, dt.ToString(oBd.YBA.lby(7002)));
                     return;
                 }
             }
@@ -153,7 +153,7 @@ namespace LVf
                 DateTime dt;
                 if (DateTimeExtension.TryParseExact(year + altMonth + day, oBd.YBA.lby(7002), null, System.Globalization.DateTimeStyles.None, out dt))
                 {
-                    R1T.Add(W8.Pkn, dt.ToString(oBd.YBA.lby(7002)));
+                    R1T.Add(FieldKeys.ExpirationDate, dt.ToString(oBd.YBA.lby(7002)));
                     return;
                 }
                 }
@@ -164,7 +164,7 @@ namespace LVf
                     DateTime dt;
                     if (DateTimeExtension.TryParseExact(year + month + day, oBd.YBA.lby(7002), null, System.Globalization.DateTimeStyles.None, out dt))
                     {
-                        R1T.Add(W8.Pkn, dt.ToString(oBd.YBA.lby(7002)));
+                        R1T.Add(FieldKeys.ExpirationDate, dt.ToString(oBd.YBA.lby(7002)));
                         return;
                     }
                 }
@@ -173,7 +173,7 @@ namespace LVf
 
             // This is reached only when no branch stored a date, which marks the expiry as
             // missing.
-            g9O(W8.Pkn);
+            g9O(FieldKeys.ExpirationDate);
         }
 
         protected override void j9i()
@@ -193,13 +193,13 @@ namespace LVf
                     var val = field.Substring(18, 1).Trim();
                             if (!string.IsNullOrEmpty(val))
                     {
-                                R1T.Add(W8.ak6, val);
+                                R1T.Add(FieldKeys.Gender, val);
                         return;
                     }
                 }
             }
 
-            g9O(W8.ak6);
+            g9O(FieldKeys.Gender);
         }
 
         protected override void O9S()
@@ -219,7 +219,7 @@ namespace LVf
 
                     if (!string.IsNullOrEmpty(val) && H9t(val))
                     {
-                        R1T.Add(W8.Hk3, val);
+                        R1T.Add(FieldKeys.EyeColor, val);
                         return;
                     }
                 }
@@ -242,7 +242,7 @@ namespace LVf
                     var val = field.Substring(22, 3).Trim();
                     if (!string.IsNullOrEmpty(val) && D97(val))
                     {
-                        R1T.Add(W8.zkx, val);
+                        R1T.Add(FieldKeys.Height, val);
                         return;
                     }
                 }
@@ -264,7 +264,7 @@ namespace LVf
                     var val = field.Substring(28, 3).Trim();
                     if (!string.IsNullOrEmpty(val) && C9Q(val))
                     {
-                        R1T.Add(W8.okw, val);
+                        R1T.Add(FieldKeys.HairColor, val);
                         return;
                     }
                 }
@@ -286,7 +286,7 @@ namespace LVf
                     var val = field.Substring(25, 3).Trim();
                     if (!string.IsNullOrEmpty(val) && X9W(val))
                     {
-                        R1T.Add(W8.rko, val);
+                        R1T.Add(FieldKeys.Weight, val);
                         return;
                     }
                 }
@@ -309,7 +309,7 @@ namespace LVf
 
                     if (!string.IsNullOrEmpty(val))
                     {
-                        R1T.Add(W8.Nkr, val);
+                        R1T.Add(FieldKeys.LastName, val);
                         return;
                     }
                 }
@@ -332,7 +332,7 @@ namespace LVf
 
                     if(!string.IsNullOrEmpty(val))
                     {
-                        R1T.Add(W8.rkd, val);
+                        R1T.Add(FieldKeys.FirstName, val);
                             return;
                     }
                 }
@@ -356,13 +356,13 @@ namespace LVf
                     if (!string.IsNullOrEmpty(val))
 
                     {
-                        R1T.Add(W8.PkY, val);
+                        R1T.Add(FieldKeys.OptionalData, val);
                         return;
                     }
                 }
             }
 
-            g9O(W8.PkY);
+            g9O(FieldKeys.OptionalData);
         }
 
         protected override void K5X()
@@ -379,7 +379,7 @@ namespace LVf
                 }
             }
 
-            g9O(W8.Mky);
+            g9O(FieldKeys.Nationality);
         }
 
         protected override void c5M()
@@ -392,12 +392,12 @@ namespace LVf
 
                 if (!string.IsNullOrEmpty(value))
                 {
-                    R1T.Add(W8.hkF, value);
+                    R1T.Add(FieldKeys.Address1, value);
                     return;
                 }
             }
 
-            g9O(W8.hkF);
+            g9O(FieldKeys.Address1);
         }
 
         protected override void c5j()
@@ -416,12 +416,12 @@ namespace LVf
                     if (postalCode.Length == 9)
                         postalCode = postalCode.Insert(5, oBd.YBA.lby(6996) /*probably a valid zip, insert hyphen for consistency*/);
 
-                    R1T.Add(W8.rkb, postalCode);
+                    R1T.Add(FieldKeys.PostalCode, postalCode);
                         return;
                         }
                 }
 
-                g9O(W8.rkb);
+                g9O(FieldKeys.PostalCode);
         }
 
         protected override void j5r()
@@ -431,11 +431,11 @@ namespace LVf
             if (V1c.StartsWith(oBd.YBA.lby(18940)))
             {
                 string code = oBd.YBA.lby(18940);
-                R1T.Add(W8.rkt, code);
+                R1T.Add(FieldKeys.CardNumber, code);
                 return;
             }
 
-            g9O(W8.rkt);
+            g9O(FieldKeys.CardNumber);
         }
 
         protected override void D5P()
@@ -460,12 +460,12 @@ namespace LVf
                 //Try to parse the extracted raw date
                 if (DateTimeExtension.TryParseExact(rawDate, oBd.YBA.lby(7002), null, System.Globalization.DateTimeStyles.None, out output))
                 {
-                    R1T.Add(W8.rkC, output.ToString(oBd.YBA.lby(7002)));
+                    R1T.Add(FieldKeys.Birthdate, output.ToString(oBd.YBA.lby(7002)));
                     return;
                 }
             }
 
-            g9O(W8.rkC);
+            g9O(FieldKeys.Birthdate);
         }
 
         #endregion

@@ -101,11 +101,11 @@ namespace Mexico
             // invoked. If none succeeds, no name fields are added.
             foreach (var result in NameExtractors.Select(x => x.Invoke(l)).Where(x => x.Success))
             {
-                fields.Add(zS.W8.HkI, result.LastName);
-                fields.Add(zS.W8.Tkh, result.FirstName);
+                fields.Add(zS.FieldKeys.LastName, result.LastName);
+                fields.Add(zS.FieldKeys.FirstName, result.FirstName);
                 // Only ExtractNameByLabel and ExtractNameWithMiddle set MiddleName, so it is
                 // stored empty otherwise.
-                fields.Add(zS.W8.Ykc, result.MiddleName ?? string.Empty);
+                fields.Add(zS.FieldKeys.MiddleName, result.MiddleName ?? string.Empty);
                 break;
             }
         }
@@ -119,7 +119,7 @@ namespace Mexico
             if (!reg.Success)
                 return null;
             var rawName = reg.Groups["RawName"].Value;
-            fields.Add(zS.W8.Ykl, rawName);
+            fields.Add(zS.FieldKeys.FullName, rawName);
             AddNames(rawName);
 
             // A one-digit month or day gets a leading zero, for example "7" gives "07".
@@ -135,7 +135,7 @@ namespace Mexico
 
             IdParser.IdCardParser.LogMessage(@"sh1 dd:" + mmValue + @" mm:" + ddValue + @" yy:" + yyValue + (parsedDD> 12 ? string.Format(@"2023 v4 mod dd:{0}",parsedDD) : ""));
             // Stored as year, day, month: year "2030", day "15", month "06" gives "20301506".
-            fields.Add(zS.W8.rkC, yyValue + ddValue + mmValue);
+            fields.Add(zS.FieldKeys.Birthdate, yyValue + ddValue + mmValue);
 
             return l2 => AfterNameAndDate(l2);
         }
@@ -154,8 +154,8 @@ namespace Mexico
             // continues to the issuer.
             if (newIDRegex.Success)
             {
-                fields.Add(zS.W8.CkG, newIDRegex.Groups["Number"].Value);
-                fields.Add(zS.W8.Mky, newIDRegex.Groups["Country"].Value);
+                fields.Add(zS.FieldKeys.LicenseNumber, newIDRegex.Groups["Number"].Value);
+                fields.Add(zS.FieldKeys.Nationality, newIDRegex.Groups["Country"].Value);
             }
             return l2 => AfterDocumentNumber(l2);
         }
@@ -174,7 +174,7 @@ namespace Mexico
 
         private Step AddIssuer(string l)
         {
-            fields.Add(zS.W8.xkS, @"MX");
+            fields.Add(zS.FieldKeys.IssuedBy, @"MX");
             fields.Add(@"SourceChain", "MX-ID-M3,MX-ID-V1");
             return null;
         }

@@ -81,8 +81,8 @@ namespace Mexico
             // return stops a second Add of the same keys.
             foreach (var found in NameMatchers.Select(x => x(line)).Where(x => x.Success))
             {
-                fields.Add(zS.W8.Tkh, found.FirstName);
-                fields.Add(zS.W8.Ykc, found.MiddleName ?? string.Empty);
+                fields.Add(zS.FieldKeys.FirstName, found.FirstName);
+                fields.Add(zS.FieldKeys.MiddleName, found.MiddleName ?? string.Empty);
                 return;
             }
         }
@@ -96,7 +96,7 @@ namespace Mexico
             }
 
             string name = match.Groups[oBd.YBA.lby(24704)].Value + "/" + match.Groups[oBd.YBA.lby(24714)].Value;
-            fields.Add(zS.W8.HkI, name);
+            fields.Add(zS.FieldKeys.LastName, name);
             AddNames(match.Groups["firstName"].Value);
             // Single-digit day and month are left-padded so the stored date is always year +
             // two-digit month + two-digit day, e.g. day "7", month "3", year "1990" gives
@@ -114,7 +114,7 @@ namespace Mexico
 
             IdParser.IdCardParser.LogMessage(oBd.YBA.lby(24724) + day + oBd.YBA.lby(24146) + month + oBd.YBA.lby(24166) + year +
                       (monthNumber > 12 ? string.Format(oBd.YBA.lby(24184), monthNumber) : ""));
-            fields.Add(zS.W8.rkC, year + month + day);
+            fields.Add(zS.FieldKeys.Birthdate, year + month + day);
             string rest = match.Groups[oBd.YBA.lby(22780)].Value;
             // Each step returns the next step as a delegate closing over the unmatched remainder;
             // its own argument is ignored, so every step after the first works on the remainder
@@ -130,8 +130,8 @@ namespace Mexico
                 return null;
             }
 
-            fields.Add(zS.W8.mkW, match.Groups[oBd.YBA.lby(25008)].Value.Replace(oBd.YBA.lby(25024), ""));
-            fields.Add(zS.W8.akP, match.Groups[oBd.YBA.lby(9360)].Value);
+            fields.Add(zS.FieldKeys.DocumentTypeNumber, match.Groups[oBd.YBA.lby(25008)].Value.Replace(oBd.YBA.lby(25024), ""));
+            fields.Add(zS.FieldKeys.DocumentDiscriminator, match.Groups[oBd.YBA.lby(9360)].Value);
             string rest = match.Groups[oBd.YBA.lby(22780)].Value;
             return new MexicoParser.Step(x => ParseThirdSegment(rest));
         }
@@ -145,8 +145,8 @@ namespace Mexico
             }
 
             string lastPart = LastHashPart(match.Groups[oBd.YBA.lby(25202)].Value);
-            fields.Add(zS.W8.rko, lastPart);
-            fields.Add(zS.W8.okw, match.Groups[oBd.YBA.lby(25214)].Value);
+            fields.Add(zS.FieldKeys.Weight, lastPart);
+            fields.Add(zS.FieldKeys.HairColor, match.Groups[oBd.YBA.lby(25214)].Value);
             string rest = match.Groups[oBd.YBA.lby(22780)].Value;
             return new MexicoParser.Step(x => ParseNumberSegment(rest));
         }
@@ -166,8 +166,8 @@ namespace Mexico
             var match = Regex.Match(line, "^(?<us>[0-9]+?)(?<mex>\\b[0-9]\\b|NO\\s+APLICA)");
             if (match.Success)
             {
-                fields.Add(zS.W8.CkG, match.Groups["us"].Value);
-                fields.Add(zS.W8.Mky, match.Groups["mex"].Value);
+                fields.Add(zS.FieldKeys.LicenseNumber, match.Groups["us"].Value);
+                fields.Add(zS.FieldKeys.Nationality, match.Groups["mex"].Value);
             }
 
             return new MexicoParser.Step(Finish);
@@ -189,7 +189,7 @@ namespace Mexico
 
         private MexicoParser.Step AddDefaults(string line)
         {
-            fields.Add(zS.W8.xkS, "PURCHASE");
+            fields.Add(zS.FieldKeys.IssuedBy, "PURCHASE");
             fields.Add("ixNumber", "1");
             // Returning null ends the step loop in Parse.
             return null;

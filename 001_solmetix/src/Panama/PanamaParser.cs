@@ -30,7 +30,7 @@ namespace Panama
             var firstLine = l.FirstOrDefault();
             if (firstLine == null)
                 return null;
-            fields.Add(zS.W8.Mky, firstLine);
+            fields.Add(zS.FieldKeys.Nationality, firstLine);
             // Skips the country line and the one after it, so given names are read from the third
             // field.
             return _ => ReadGivenNames(l.Skip(2));
@@ -47,11 +47,11 @@ namespace Panama
             var firstName = v.First();
             var lastName = v.Skip(1).FirstOrDefault();
 
-            fields.Add(zS.W8.Tkh, firstName);
+            fields.Add(zS.FieldKeys.FirstName, firstName);
             // A line with no underscore yields a given name only, and no middle-name entry is
             // added.
             if(lastName != null)
-                fields.Add(zS.W8.Ykc, lastName.Replace('_', ' '));
+                fields.Add(zS.FieldKeys.MiddleName, lastName.Replace('_', ' '));
             return _ => ReadLastName(l.Skip(1));
         }
 
@@ -60,7 +60,7 @@ namespace Panama
             var firstLine = l.FirstOrDefault();
             if (firstLine == null)
                 return null;
-            fields.Add(zS.W8.HkI, firstLine.Replace('_', ' '));
+            fields.Add(zS.FieldKeys.LastName, firstLine.Replace('_', ' '));
             // Skips five fields after the last name to reach the first date field.
             return _ => ReadFirstDate(l.Skip(5));
         }
@@ -78,7 +78,7 @@ namespace Panama
             var ss = PadToTwoDigits(match.Groups[@"ss"].Value);
             var mm = match.Groups[@"mm"].Value;
             var dd = match.Groups[@"dd"].Value;
-            fields.Add(zS.W8.rkC, dd + mm + ss);
+            fields.Add(zS.FieldKeys.Birthdate, dd + mm + ss);
             return _ => ReadSecondDate(l.Skip(1));
         }
 
@@ -93,7 +93,7 @@ namespace Panama
             var ss = PadToTwoDigits(match.Groups[@"ss"].Value);
             var mm = match.Groups[@"mm"].Value;
             var dd = match.Groups[@"dd"].Value;
-            fields.Add(zS.W8.Pkn, dd + mm + ss);
+            fields.Add(zS.FieldKeys.ExpirationDate, dd + mm + ss);
             return _ => ReadThirdDate(l.Skip(1));
         }
 
@@ -108,7 +108,7 @@ namespace Panama
             var ss = PadToTwoDigits(match.Groups[@"ss"].Value);
             var mm = match.Groups[@"mm"].Value;
             var dd = match.Groups[@"dd"].Value;
-            fields.Add(zS.W8.Ckm, dd + mm + ss);
+            fields.Add(zS.FieldKeys.IssueDate, dd + mm + ss);
             return _ => ReadLastField(l.Skip(1));
         }
 
@@ -117,7 +117,7 @@ namespace Panama
             var firstLine = l.FirstOrDefault();
             if (firstLine == null)
                 return null;
-            fields.Add(zS.W8.PkY, firstLine);
+            fields.Add(zS.FieldKeys.OptionalData, firstLine);
             // Finish ignores its input and only adds the issuer entries.
             return Finish;
         }
@@ -140,8 +140,8 @@ namespace Panama
 
         private Step AddIssuer()
         {
-            fields.Add(zS.W8.xkS, @"PA");
-            fields.Add(zS.W8.ykL, @"PA");
+            fields.Add(zS.FieldKeys.IssuedBy, @"PA");
+            fields.Add(zS.FieldKeys.Country, @"PA");
             fields.Add(@"SourceChain", "PA-ID");
             return null;
         }

@@ -84,7 +84,7 @@ namespace PuertoRico
 			}
 			string value = match.Groups["fname"].Value;
 			string rest = match.Groups["rest"].Value;
-			fields.Add(zS.W8.Mky.ToString(), value);
+			fields.Add(zS.FieldKeys.Nationality, value);
 			return _ => ParseIdNumber(rest);
 		}
 
@@ -109,7 +109,7 @@ namespace PuertoRico
 			string value = match.Groups["id"].Value;
 			string text2 = match.Groups["datepart"].Value;
 			string text3 = OfficeCodes.TryGetValue(value.ToUpperInvariant(), out string code) ? code : value;
-			fields.Add(zS.W8.Pkn.ToString(), text2 + text3 + text);
+			fields.Add(zS.FieldKeys.ExpirationDate, text2 + text3 + text);
 			string rest = match.Groups["rest"].Value;
 			return _ => ParseStreet(rest);
 		}
@@ -122,7 +122,7 @@ namespace PuertoRico
 				return null;
 			}
 			string value = match.Groups["value"].Value;
-			fields.Add(zS.W8.Tkh.ToString(), value);
+			fields.Add(zS.FieldKeys.FirstName, value);
 			string rest = match.Groups["rest"].Value;
 			return _ => ParseHouseNumber(rest);
 		}
@@ -138,7 +138,7 @@ namespace PuertoRico
 			// An optional "NO" or "NO." before the number stays outside the value group. Dots
 			// inside the value are removed.
 			text = Regex.Replace(text, "\\.", "", RegexOptions.IgnoreCase);
-			fields.Add(zS.W8.Ykc.ToString(), text);
+			fields.Add(zS.FieldKeys.MiddleName, text);
 			string rest = match.Groups["rest"].Value;
 			return _ => ParseStreetSuffix(rest);
 		}
@@ -153,7 +153,7 @@ namespace PuertoRico
 			string text = match.Groups["value"].Value;
 			// The match ignores case but Replace does not, so only upper-case "CALLE" becomes "C".
 			text = Regex.Replace(text, "\\.", "", RegexOptions.IgnoreCase).Replace("CALLE", "C").Trim();
-			fields.Add(zS.W8.HkI.ToString(), text);
+			fields.Add(zS.FieldKeys.LastName, text);
 			string rest = match.Groups["rest"].Value;
 			// Two filler steps run before ParseCity, which is the inner filler's continuation.
 			return _ => ParseFiller(rest, s => ParseFiller(s, ParseCity));
@@ -180,7 +180,7 @@ namespace PuertoRico
 				return null;
 			}
 			string value = match.Groups["value"].Value;
-			fields.Add(zS.W8.ak6.ToString(), value);
+			fields.Add(zS.FieldKeys.Gender, value);
 			string rest = match.Groups["rest"].Value;
 			return _ => ParseCountry(rest);
 		}
@@ -188,8 +188,8 @@ namespace PuertoRico
 		private Step ParseCountry(string l)
 		{
 			// The argument is ignored. The fields are always set, and null ends the chain.
-			fields.Add(zS.W8.xkS.ToString(), "Puerto Rico USA");
-			fields.Add(zS.W8.ykL.ToString(), "PRJ");
+			fields.Add(zS.FieldKeys.IssuedBy, "Puerto Rico USA");
+			fields.Add(zS.FieldKeys.Country, "PRJ");
 			return null;
 		}
 

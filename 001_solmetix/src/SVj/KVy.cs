@@ -30,7 +30,7 @@ namespace SVj
             if (data.Count > 1)
             {
                 data.Add(oBd.YBA.lby(6720), oBd.YBA.lby(19606));
-                data.Add(zS.W8.ykL, oBd.YBA.lby(7420));
+                data.Add(zS.FieldKeys.Country, oBd.YBA.lby(7420));
             }
 
             // An input with no matching line is logged and rejected with null rather than an empty
@@ -99,14 +99,14 @@ namespace SVj
         /// pattern must not also match another entry's lines, or MatchLine throws.
         /// </summary>
         private static Tuple<string, string, Func<string, string>>[] FieldMap = {
-			Tuple.Create(oBd.YBA.lby(19676), zS.W8.Mky, PassThrough),
-			Tuple.Create(oBd.YBA.lby(19688), zS.W8.Tkh, PassThrough),
-			Tuple.Create(oBd.YBA.lby(19700), zS.W8.HkI, PassThrough),
+			Tuple.Create(oBd.YBA.lby(19676), zS.FieldKeys.Nationality, PassThrough),
+			Tuple.Create(oBd.YBA.lby(19688), zS.FieldKeys.FirstName, PassThrough),
+			Tuple.Create(oBd.YBA.lby(19700), zS.FieldKeys.LastName, PassThrough),
 			Tuple.Create(oBd.YBA.lby(19712), oBd.YBA.lby(19724), PassThrough),
 			Tuple.Create(oBd.YBA.lby(19740), oBd.YBA.lby(19752), PassThrough),
-            Tuple.Create(oBd.YBA.lby(19788), zS.W8.Pkn, LastDayOfMonth),
-			Tuple.Create(oBd.YBA.lby(19800), zS.W8.rkC, StripHyphens),
-			Tuple.Create(oBd.YBA.lby(19812), zS.W8.ak6, PassThrough)
+            Tuple.Create(oBd.YBA.lby(19788), zS.FieldKeys.ExpirationDate, LastDayOfMonth),
+			Tuple.Create(oBd.YBA.lby(19800), zS.FieldKeys.Birthdate, StripHyphens),
+			Tuple.Create(oBd.YBA.lby(19812), zS.FieldKeys.Gender, PassThrough)
 			};
 
         public KVy()

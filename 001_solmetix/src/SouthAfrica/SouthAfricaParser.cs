@@ -86,7 +86,7 @@ namespace SouthAfrica
 			{
 				return null;
 			}
-			fields.Add(zS.W8.Mky.ToString(), text);
+			fields.Add(zS.FieldKeys.Nationality, text);
 			// The sequence passed on starts at the piece after the name, so the ID number is the
 			// next piece.
 			return _ => ParseIdNumber(l.Skip(1));
@@ -109,7 +109,7 @@ namespace SouthAfrica
 			string value2 = match.Groups["id"].Value;
 			string value3 = match.Groups["datepart"].Value;
 			string text3 = OfficeCodes.TryGetValue(value2.ToUpperInvariant(), out string code) ? code : value2;
-			fields.Add(zS.W8.rkC.ToString(), value3 + text3 + text2);
+			fields.Add(zS.FieldKeys.Birthdate, value3 + text3 + text2);
 			// Skipping three moves from the ID piece to the second ID piece, three pieces later.
 			return _ => ParseSecondIdNumber(l.Skip(3));
 		}
@@ -130,7 +130,7 @@ namespace SouthAfrica
 			string value2 = match.Groups["id"].Value;
 			string value3 = match.Groups["datepart"].Value;
 			string text3 = OfficeCodes.TryGetValue(value2.ToUpperInvariant(), out string code) ? code : value2;
-			fields.Add(zS.W8.Ckm.ToString(), value3 + text3 + text2);
+			fields.Add(zS.FieldKeys.IssueDate, value3 + text3 + text2);
 			// Only the last piece is checked for the country, however many pieces follow the
 			// ninth.
 			return _ => ParseCountry(new string[1]
@@ -165,10 +165,10 @@ namespace SouthAfrica
 			}, 2);
 			string text2 = array.First();
 			string value = array.Skip(1).FirstOrDefault();
-			fields.Add(zS.W8.Tkh.ToString(), text2);
+			fields.Add(zS.FieldKeys.FirstName, text2);
 			if (value != null)
 			{
-				fields.Add(zS.W8.Ykc.ToString(), value);
+				fields.Add(zS.FieldKeys.MiddleName, value);
 			}
 			// The city step reads the piece after this one.
 			IEnumerable<string> rest = l.Skip(1);
@@ -182,7 +182,7 @@ namespace SouthAfrica
 			{
 				return null;
 			}
-			fields.Add(zS.W8.HkI.ToString(), text.Trim());
+			fields.Add(zS.FieldKeys.LastName, text.Trim());
 			IEnumerable<string> rest = l.Skip(1);
 			return _ => ParseSplitField(rest);
 		}
@@ -194,7 +194,7 @@ namespace SouthAfrica
 			{
 				return null;
 			}
-			fields.Add(zS.W8.ak6.ToString(), text);
+			fields.Add(zS.FieldKeys.Gender, text);
 			// Skipping two leaves out the piece right after the city.
 			return _ => ParseNameField(l.Skip(2));
 		}
@@ -206,8 +206,8 @@ namespace SouthAfrica
 			// Without them, Parse returns null.
 			if (text != null && text.StartsWith("PER"))
 			{
-				fields.Add(zS.W8.xkS.ToString(), "Republic of South Africa");
-				fields.Add(zS.W8.ykL.ToString(), "ZAF");
+				fields.Add(zS.FieldKeys.IssuedBy, "Republic of South Africa");
+				fields.Add(zS.FieldKeys.Country, "ZAF");
 				fields.Add("Regionkey", "garrotro_zaf.id");
 			}
 			return null;
@@ -230,7 +230,7 @@ namespace SouthAfrica
 					// Each step ignores this argument and reads the sequence held by its closure.
 					invoke = invoke(array);
 				}
-				if (!fields.ContainsKey(zS.W8.ykL.ToString()))
+				if (!fields.ContainsKey(zS.FieldKeys.Country))
 				{
 					return null;
 				}

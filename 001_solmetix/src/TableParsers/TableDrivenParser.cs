@@ -69,12 +69,12 @@ namespace TableParsers
 				return null;
 			}
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
-			dictionary.Add(zS.W8.Dj0.ToString(), mrz.Substring(0, 14).Replace("<", ""));
+			dictionary.Add(zS.FieldKeys.Header, mrz.Substring(0, 14).Replace("<", ""));
 			// Characters 14–15 and 18–19 are read only when at least 20 characters exist.
 			if (mrz.Length >= 20)
 			{
-				dictionary.Add(zS.W8.qky.ToString(), mrz.Substring(14, 2));
-				dictionary.Add(zS.W8.skf.ToString(), mrz.Substring(18, 2));
+				dictionary.Add(zS.FieldKeys.Version, mrz.Substring(14, 2));
+				dictionary.Add(zS.FieldKeys.JurisdictionVersion, mrz.Substring(18, 2));
 			}
 			foreach (FieldEntry value in entries.Values)
 			{
@@ -96,7 +96,7 @@ namespace TableParsers
 				}
 			}
 			dictionary.Add("Regionkey", zS.wy0.sM9());
-			dictionary.Add(zS.W8.lo2.ToString(), "DL");
+			dictionary.Add(zS.FieldKeys.DocumentType, "DL");
 			IdentityCardPresenter identityCardPresenter = new IdentityCardPresenter(dictionary, string.Empty);
 			if (identityCardPresenter != null && dictionary.Count > 0)
 			{

@@ -85,11 +85,11 @@ namespace Drivers.Identity.VerifiedHealthCardParser
             if (lastNameMatch.Success) {
                 var parsedLN = lastNameMatch.Groups [@"LastName"].Value.Trim ();
                 if (!string.IsNullOrEmpty (parsedLN)) {
-                    _parsedData.Add (zS.W8.Ykl, parsedLN.Replace (@" *'''$", "/"));
+                    _parsedData.Add (zS.FieldKeys.FullName, parsedLN.Replace (@" *'''$", "/"));
                     return;
                 }
             }
-            AddMissingField (zS.W8.Ykl);
+            AddMissingField (zS.FieldKeys.FullName);
         }
 
         /// <summary>
@@ -105,15 +105,15 @@ namespace Drivers.Identity.VerifiedHealthCardParser
             // absent; the third is optional and never recorded. The replace turns any spaces plus
             // a hyphen, backslash or apostrophe into one space, e.g. "O'NEIL" becomes "O NEIL".
             if (options.Length != 0)
-                _parsedData.Add (zS.W8.HkI, Regex.Replace (options [0], @" *(-|\\|')", " "));
+                _parsedData.Add (zS.FieldKeys.LastName, Regex.Replace (options [0], @" *(-|\\|')", " "));
             else
-                AddMissingField (zS.W8.HkI);
+                AddMissingField (zS.FieldKeys.LastName);
             if (options.Length > 1)
-                _parsedData.Add (zS.W8.Tkh, Regex.Replace (options [1], @" *(-|\\|')", " "));
+                _parsedData.Add (zS.FieldKeys.FirstName, Regex.Replace (options [1], @" *(-|\\|')", " "));
             else
-                AddMissingField (zS.W8.Tkh);
+                AddMissingField (zS.FieldKeys.FirstName);
             if (options.Length > 2)
-                _parsedData.Add (zS.W8.Ykc, Regex.Replace (options [2], @" *(-|\\|')", " "));
+                _parsedData.Add (zS.FieldKeys.MiddleName, Regex.Replace (options [2], @" *(-|\\|')", " "));
         }
 
         /// <summary>
@@ -152,7 +152,7 @@ namespace Drivers.Identity.VerifiedHealthCardParser
                     } else
                         expiryDateYear = (DateTime.Now.Year / 100).ToString (CultureInfo.InvariantCulture) + expiryDateYear;
                     if (expiryDateMonth == "00") {
-                        _parsedData.Add (zS.W8.Pkn, DateTime.MaxValue.ToString (@"yyyyMMdd"));
+                        _parsedData.Add (zS.FieldKeys.ExpirationDate, DateTime.MaxValue.ToString (@"yyyyMMdd"));
                         return;
                     }
                     if (expiryDateMonth == oBd.YBA.lby (14364)) {
@@ -161,26 +161,26 @@ namespace Drivers.Identity.VerifiedHealthCardParser
                         // month.
                         if (DateTimeExtension.TryParseExact (expiryDateYear + expiryDateCentury + "1", @"yyyyMMdd", null, DateTimeStyles.None, out parsedDate)) {
                             parsedDate = parsedDate.AddMonths (1);
-                            _parsedData.Add (zS.W8.Pkn, parsedDate.ToString (@"yyyyMMdd"));
+                            _parsedData.Add (zS.FieldKeys.ExpirationDate, parsedDate.ToString (@"yyyyMMdd"));
                             return;
                         }
                     } else if (expiryDateMonth == oBd.YBA.lby (14372)) {
                         expiryDateDay = DateTimeExtension.ValidateDaysInMonth (expiryDateYear, expiryDateCentury, expiryDateDay);
                         if (DateTimeExtension.TryParseExact (expiryDateYear + expiryDateCentury + expiryDateDay, @"yyyyMMdd", null, DateTimeStyles.None, out parsedDate)) {
-                            _parsedData.Add (zS.W8.Pkn, parsedDate.ToString (@"yyyyMMdd"));
+                            _parsedData.Add (zS.FieldKeys.ExpirationDate, parsedDate.ToString (@"yyyyMMdd"));
                             return;
                         }
                     } else {
                         expiryDateDay = DateTimeExtension.ValidateDaysInMonth (expiryDateYear, expiryDateMonth, expiryDateDay);
                         if (DateTimeExtension.TryParseExact (expiryDateYear + expiryDateMonth + expiryDateDay, @"yyyyMMdd", null, DateTimeStyles.None, out parsedDate)) {
-                            _parsedData.Add (zS.W8.Pkn, parsedDate.ToString (@"yyyyMMdd"));
+                            _parsedData.Add (zS.FieldKeys.ExpirationDate, parsedDate.ToString (@"yyyyMMdd"));
                             return;
                         }
                     }
                 }
                 // Reached when the pattern fails or none of the date branches produced a valid
                 // yyyyMMdd.
-                AddMissingField (zS.W8.Pkn);
+                AddMissingField (zS.FieldKeys.ExpirationDate);
             }
         }
 
@@ -198,12 +198,12 @@ namespace Drivers.Identity.VerifiedHealthCardParser
                 if (licenceNumber.Length > 16) {
                     var cardSequenceNumber = licenceNumber.Substring (16, 1).Trim ();
                     if (!string.IsNullOrEmpty (cardSequenceNumber)) {
-                        _parsedData.Add (zS.W8.ak6, cardSequenceNumber);
+                        _parsedData.Add (zS.FieldKeys.Gender, cardSequenceNumber);
                         return;
                     }
                 }
             }
-            AddMissingField (zS.W8.ak6);
+            AddMissingField (zS.FieldKeys.Gender);
         }
 
         protected virtual bool IsValidDocumentType (string v)
@@ -238,10 +238,10 @@ namespace Drivers.Identity.VerifiedHealthCardParser
                         // The character class matches 7, 8, 9 or '|'. For example, "19*" goes
                         // under mkW, and other valid values go under Hk3.
                         if (Regex.Match (documentTypeNo, @"1[9|7|8|9|][*]").Success) {
-                            _parsedData.Add (zS.W8.mkW, documentTypeNo);
+                            _parsedData.Add (zS.FieldKeys.DocumentTypeNumber, documentTypeNo);
                             return;
                         }
-                        _parsedData.Add (zS.W8.Hk3, documentTypeNo);
+                        _parsedData.Add (zS.FieldKeys.EyeColor, documentTypeNo);
                     }
                 }
             }
@@ -264,10 +264,10 @@ namespace Drivers.Identity.VerifiedHealthCardParser
                         // Only a numeric value above 100 is stored under zkx. Values of 100 or
                         // less, and asterisk forms, go under akP.
                         if (int.TryParse (documentDisc, out documentDiscMax) && documentDiscMax > 100) {
-                            _parsedData.Add (zS.W8.zkx, documentDisc);
+                            _parsedData.Add (zS.FieldKeys.Height, documentDisc);
                             return;
                         }
-                        _parsedData.Add (zS.W8.akP, documentDisc);
+                        _parsedData.Add (zS.FieldKeys.DocumentDiscriminator, documentDisc);
                     }
                 }
             }
@@ -284,11 +284,11 @@ namespace Drivers.Identity.VerifiedHealthCardParser
             if (match.Success) {
                 var docNumberMatch = match.Groups[1].Value.Trim ();
                 if (!string.IsNullOrEmpty (docNumberMatch)) {
-                    _parsedData.Add (zS.W8.rkt, docNumberMatch);
+                    _parsedData.Add (zS.FieldKeys.CardNumber, docNumberMatch);
                     return;
                 }
             }
-            AddMissingField (zS.W8.rkt);
+            AddMissingField (zS.FieldKeys.CardNumber);
         }
 
         /// <summary>
@@ -302,11 +302,11 @@ namespace Drivers.Identity.VerifiedHealthCardParser
             if (streetNumber.Success) {
                 var parsedStreetNumber = streetNumber.Groups [1].Value;
                 if (!string.IsNullOrEmpty (parsedStreetNumber)) {
-                    _parsedData.Add (zS.W8.hkF, parsedStreetNumber);
+                    _parsedData.Add (zS.FieldKeys.Address1, parsedStreetNumber);
                     return;
                 }
             }
-            AddMissingField (zS.W8.hkF);
+            AddMissingField (zS.FieldKeys.Address1);
         }
 
         /// <summary>
@@ -321,11 +321,11 @@ namespace Drivers.Identity.VerifiedHealthCardParser
                 var parsedHealthCardPersonalNumber = healthCardPersonalNumber.Groups [@"Address"].Value.Trim ();
                 parsedHealthCardPersonalNumber = Regex.Replace (parsedHealthCardPersonalNumber, @"[<]+", " ");
                 if (!string.IsNullOrEmpty (parsedHealthCardPersonalNumber)) {
-                    _parsedData.Add (zS.W8.gkT, parsedHealthCardPersonalNumber);
+                    _parsedData.Add (zS.FieldKeys.PersonalNumber, parsedHealthCardPersonalNumber);
                     return;
                 }
             }
-            AddMissingField (zS.W8.gkT);
+            AddMissingField (zS.FieldKeys.PersonalNumber);
         }
 
         /// <summary>
@@ -344,11 +344,11 @@ namespace Drivers.Identity.VerifiedHealthCardParser
                         parsedZipCode = parsedZipCode.Insert (3, " ");
                     if (parsedZipCode.Length == 9)
                         parsedZipCode = parsedZipCode.Insert (5, "-");
-                    _parsedData.Add (zS.W8.rkb, parsedZipCode);
+                    _parsedData.Add (zS.FieldKeys.PostalCode, parsedZipCode);
                     return;
                 }
             }
-            AddMissingField (zS.W8.rkb);
+            AddMissingField (zS.FieldKeys.PostalCode);
         }
 
         /// <summary>
@@ -363,17 +363,17 @@ namespace Drivers.Identity.VerifiedHealthCardParser
                 var parsedState = state.Groups [1].Value.Trim ();
                 if (!string.IsNullOrEmpty (parsedState)) {
                     parsedState = Regex.Replace (parsedState, @" *(-|\\|')", " ");
-                    _parsedData.Add (zS.W8.CkG, parsedState);
+                    _parsedData.Add (zS.FieldKeys.LicenseNumber, parsedState);
                     return;
                 }
             }
-            AddMissingField (zS.W8.CkG);
+            AddMissingField (zS.FieldKeys.LicenseNumber);
         }
 
         protected virtual void ParseFamilyName ()
         {
             // This takes the second comma-separated field. A found value is stored under the key
-            // from oBd.YBA.lby(2448), while a miss is recorded under zS.W8.Mky.
+            // from oBd.YBA.lby(2448), while a miss is recorded under zS.FieldKeys.Nationality.
             var address = Regex.Match (_cardData, @"^.*?,([^,]+),");
             if (address.Success) {
                 var parsedAddress = (address.Groups [1].Value + address.Groups [2].Value).Trim ();
@@ -382,7 +382,7 @@ namespace Drivers.Identity.VerifiedHealthCardParser
                     return;
                 }
             }
-            AddMissingField (zS.W8.Mky);
+            AddMissingField (zS.FieldKeys.Nationality);
         }
 
         protected virtual bool IsValidName (string value)
@@ -416,11 +416,11 @@ namespace Drivers.Identity.VerifiedHealthCardParser
                     if (int.Parse (month) > 12 && int.Parse (centuary) <= 12)
                         dateString = year + centuary + day;
                     if (DateTimeExtension.TryParseExact (dateString, @"yyyyMMdd", null, DateTimeStyles.None, out parsedDate)) {
-                        _parsedData.Add (zS.W8.rkC, parsedDate.ToString (@"yyyyMMdd"));
+                        _parsedData.Add (zS.FieldKeys.Birthdate, parsedDate.ToString (@"yyyyMMdd"));
                         return;
                     }
                 }
-                AddMissingField (zS.W8.rkC);
+                AddMissingField (zS.FieldKeys.Birthdate);
             }
         }
 

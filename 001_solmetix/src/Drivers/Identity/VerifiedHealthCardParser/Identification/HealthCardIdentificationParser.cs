@@ -90,7 +90,7 @@ namespace Drivers.Identity.VerifiedHealthCardParser.Identification
                     return;
                 }
             }
-            AddMissingField (zS.W8.Mky);
+            AddMissingField (zS.FieldKeys.Nationality);
         }
 
         /// <summary>
@@ -104,11 +104,11 @@ namespace Drivers.Identity.VerifiedHealthCardParser.Identification
             if (firstName.Success) {
                 var parsedFN = firstName.Groups [@"LastName"].Value.Trim ();
                 if (!string.IsNullOrEmpty (parsedFN)) {
-                    _parsedData.Add (zS.W8.Ykl, parsedFN.Replace (@" *'''$", "/"));
+                    _parsedData.Add (zS.FieldKeys.FullName, parsedFN.Replace (@" *'''$", "/"));
                     return;
                 }
             }
-            AddMissingField (zS.W8.Ykl);
+            AddMissingField (zS.FieldKeys.FullName);
         }
         #endregion
 
@@ -139,11 +139,11 @@ namespace Drivers.Identity.VerifiedHealthCardParser.Identification
                     }
                     expiryDateDay = DateTimeExtension.ValidateDaysInMonth (expiryDateYear, expiryDateMonth, expiryDateDay);
                     if (DateTimeExtension.TryParseExact (expiryDateYear + expiryDateMonth + expiryDateDay, @"yyyyMMdd", null, DateTimeStyles.None, out parsedDate)) {
-                        _parsedData.Add (zS.W8.Pkn, parsedDate.ToString (@"yyyyMMdd"));
+                        _parsedData.Add (zS.FieldKeys.ExpirationDate, parsedDate.ToString (@"yyyyMMdd"));
                         return;
                     }
                 }
-                AddMissingField (zS.W8.Pkn);
+                AddMissingField (zS.FieldKeys.ExpirationDate);
             }
         }
 
@@ -160,11 +160,11 @@ namespace Drivers.Identity.VerifiedHealthCardParser.Identification
                     var month = match.Groups [oBd.YBA.lby (11078)].Value;
                     var day = match.Groups [oBd.YBA.lby (11086)].Value;
                     if (DateTimeExtension.TryParseExact (year + month + day, @"yyyyMMdd", null, DateTimeStyles.None, out birthDate)) {
-                        _parsedData.Add (zS.W8.rkC, birthDate.ToString (@"yyyyMMdd"));
+                        _parsedData.Add (zS.FieldKeys.Birthdate, birthDate.ToString (@"yyyyMMdd"));
                         return;
                     }
                 }
-                AddMissingField (zS.W8.rkC);
+                AddMissingField (zS.FieldKeys.Birthdate);
             }
         }
 
@@ -179,10 +179,10 @@ namespace Drivers.Identity.VerifiedHealthCardParser.Identification
             if (match.Success) {
                 var cardSequenceNumber = match.Groups [oBd.YBA.lby (21658)].Value;
                 if (!string.IsNullOrEmpty (cardSequenceNumber)) {
-                    _parsedData.Add (zS.W8.ak6, cardSequenceNumber);
+                    _parsedData.Add (zS.FieldKeys.Gender, cardSequenceNumber);
                     return;
                 }
-                AddMissingField (zS.W8.ak6);
+                AddMissingField (zS.FieldKeys.Gender);
             }
         }
 
@@ -202,11 +202,11 @@ namespace Drivers.Identity.VerifiedHealthCardParser.Identification
                     // returns null.
                     year = (int.Parse (year) > 30 ? oBd.YBA.lby (21390) : oBd.YBA.lby (11094)) + year;
                     if (DateTimeExtension.TryParseExact (year + month + day, @"yyyyMMdd", null, DateTimeStyles.None, out parsedDate)) {
-                        _parsedData.Add (zS.W8.Ckm, parsedDate.ToString (@"yyyyMMdd"));
+                        _parsedData.Add (zS.FieldKeys.IssueDate, parsedDate.ToString (@"yyyyMMdd"));
                         return;
                     }
                 }
-                AddMissingField (zS.W8.Ckm);
+                AddMissingField (zS.FieldKeys.IssueDate);
             }
         }
 

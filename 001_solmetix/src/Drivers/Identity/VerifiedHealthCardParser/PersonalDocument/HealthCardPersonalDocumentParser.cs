@@ -73,9 +73,9 @@ namespace Drivers.Identity.VerifiedHealthCardParser.PersonalDocument
                 // Data that is too short throws, and the catch records the field as missing. The
                 // family name is stored untrimmed.
                 var lastName = _cardData.Substring (20, 10);
-                _parsedData.Add (zS.W8.Mky, lastName);
+                _parsedData.Add (zS.FieldKeys.Nationality, lastName);
             } catch {
-                AddMissingField (zS.W8.Mky);
+                AddMissingField (zS.FieldKeys.Nationality);
             }
         }
 
@@ -84,10 +84,10 @@ namespace Drivers.Identity.VerifiedHealthCardParser.PersonalDocument
             try {
                 var licenseNumber = _cardData.Substring (1, 2);
                 if (!string.IsNullOrEmpty (licenseNumber)) {
-                    _parsedData.Add (zS.W8.rkt, licenseNumber);
+                    _parsedData.Add (zS.FieldKeys.CardNumber, licenseNumber);
                 }
             } catch {
-                AddMissingField (zS.W8.rkt);
+                AddMissingField (zS.FieldKeys.CardNumber);
             }
         }
 
@@ -101,9 +101,9 @@ namespace Drivers.Identity.VerifiedHealthCardParser.PersonalDocument
             // as a regex.
             var firstName = _cardData.Substring (30, 28).Trim (' ', '\0');
             if (!string.IsNullOrEmpty (firstName)) {
-                _parsedData.Add (zS.W8.Ykl, firstName.Replace (@" *'''$", "/"));
+                _parsedData.Add (zS.FieldKeys.FullName, firstName.Replace (@" *'''$", "/"));
             } else
-                AddMissingField (zS.W8.Ykl);
+                AddMissingField (zS.FieldKeys.FullName);
         }
 
         /// <summary>
@@ -118,10 +118,10 @@ namespace Drivers.Identity.VerifiedHealthCardParser.PersonalDocument
                 var day = _cardData.Substring (81, 2);
                 // A date that is present but invalid is neither added nor recorded as missing.
                 if (DateTimeExtension.TryParseExact (year + month + day, @"yyyyMMdd", null, DateTimeStyles.None, out expDate)) {
-                    _parsedData.Add (zS.W8.Pkn, expDate.ToString (@"yyyyMMdd"));
+                    _parsedData.Add (zS.FieldKeys.ExpirationDate, expDate.ToString (@"yyyyMMdd"));
                 }
             } catch {
-                AddMissingField (zS.W8.Pkn);
+                AddMissingField (zS.FieldKeys.ExpirationDate);
             }
         }
 
@@ -136,10 +136,10 @@ namespace Drivers.Identity.VerifiedHealthCardParser.PersonalDocument
                 var month = _cardData.Substring (62, 2);
                 var day = _cardData.Substring (64, 2);
                 if (DateTimeExtension.TryParseExact (year + month + day, @"yyyyMMdd", null, DateTimeStyles.None, out birthDate)) {
-                    _parsedData.Add (zS.W8.rkC, birthDate.ToString (@"yyyyMMdd"));
+                    _parsedData.Add (zS.FieldKeys.Birthdate, birthDate.ToString (@"yyyyMMdd"));
                 }
             } catch {
-                AddMissingField (zS.W8.rkC);
+                AddMissingField (zS.FieldKeys.Birthdate);
             }
         }
 
@@ -151,10 +151,10 @@ namespace Drivers.Identity.VerifiedHealthCardParser.PersonalDocument
             try {
                 var cardSequenceNumber = _cardData.Substring (66, 1);
                 if (!string.IsNullOrEmpty (cardSequenceNumber)) {
-                    _parsedData.Add (zS.W8.ak6, cardSequenceNumber);
+                    _parsedData.Add (zS.FieldKeys.Gender, cardSequenceNumber);
                 }
             } catch {
-                AddMissingField (zS.W8.ak6);
+                AddMissingField (zS.FieldKeys.Gender);
             }
         }
 
@@ -169,10 +169,10 @@ namespace Drivers.Identity.VerifiedHealthCardParser.PersonalDocument
                 var month = _cardData.Substring (71, 2);
                 var day = _cardData.Substring (73, 2);
                 if (DateTimeExtension.TryParseExact (year + month + day, @"yyyyMMdd", null, DateTimeStyles.None, out transDate)) {
-                    _parsedData.Add (zS.W8.Ckm, transDate.ToString (@"yyyyMMdd"));
+                    _parsedData.Add (zS.FieldKeys.IssueDate, transDate.ToString (@"yyyyMMdd"));
                 }
             } catch {
-                AddMissingField (zS.W8.Ckm);
+                AddMissingField (zS.FieldKeys.IssueDate);
             }
         }
 
