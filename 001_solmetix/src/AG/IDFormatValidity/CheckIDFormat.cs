@@ -18,9 +18,9 @@ namespace AG.IDFormatValidity
 	/// </summary>
 	public class CheckIDFormat
 	{
-		private readonly List<IH> records;
+		private readonly List<IDFormat> records;
 
-		private readonly List<otO> validators;
+		private readonly List<NamedChecker> validators;
 
 		private string detail;
 
@@ -43,21 +43,21 @@ namespace AG.IDFormatValidity
 		/// parameterless constructor and cast to ILicenseChecker. It is paired with its short type
 		/// name, which table rows refer to.
 		/// </summary>
-		private List<otO> LoadValidators()
+		private List<NamedChecker> LoadValidators()
 		{
 			return (from p in (from type in Assembly.GetExecutingAssembly().GetTypes()
 			select new TypeAttributePair<Type, CountryRuleAttribute>(type, (CountryRuleAttribute)Attribute.GetCustomAttribute(type, typeof(CountryRuleAttribute))))
 			where p.GetAttribute() != null && p.type.FullName != null
-			select new otO((ILicenseChecker)Assembly.GetExecutingAssembly().CreateInstance(p.type.FullName), p.type.Name)).ToList();
+			select new NamedChecker((ILicenseChecker)Assembly.GetExecutingAssembly().CreateInstance(p.type.FullName), p.type.Name)).ToList();
 		}
 
 		/// <summary>
 		/// The first row after splitting is skipped. Rows are tab-separated, and a row with fewer
 		/// than five columns is dropped.
 		/// </summary>
-		private List<IH> LoadRecords()
+		private List<IDFormat> LoadRecords()
 		{
-			List<IH> list = new List<IH>();
+			List<IDFormat> list = new List<IDFormat>();
 			string[] array = MessageStrings.Message20().Split(new string[2]
 			{
 				ResourceStrings.TvA(3588),
@@ -65,28 +65,26 @@ namespace AG.IDFormatValidity
 			}, StringSplitOptions.RemoveEmptyEntries).Skip(1)
 				.Where((string x) => !string.IsNullOrEmpty(x))
 				.ToArray();
-			string[] array2 = array;
-			foreach (string state in array2)
+			foreach (string state in array)
 			{
 				string[] columns = state.Split('\t');
 				if (columns.Length >= 5)
 				{
 					// A year column that is not a number gives null instead of throwing.
-					int? num = ((!int.TryParse(columns[1].Trim(), out int result)) ? ((int?)null) : new int?(result));
-					int? year = num;
+					int? year = int.TryParse(columns[1].Trim(), out int result) ? result : (int?)null;
 					string documentIdentifier = columns[3].Replace(ResourceStrings.TvA(6996), "").Replace(ResourceStrings.TvA(3496), "")
 						.Trim();
 					// The fifth column is matched, ignoring case, against the checkers loaded
 					// earlier. No match leaves the row without a checker.
-					otO validator = validators.FirstOrDefault((otO e) => e.GR9().Equals(columns[4].Trim(), StringComparison.InvariantCultureIgnoreCase));
-					IH record = new IH
+					NamedChecker validator = validators.FirstOrDefault((NamedChecker e) => e.GetName().Equals(columns[4].Trim(), StringComparison.InvariantCultureIgnoreCase));
+					IDFormat record = new IDFormat
 					{
 						JC = columns[0].Trim()
 					};
-					record.rCq(year);
+					record.SetYear(year);
 					record.DocumentType = columns[2].Trim();
-					record.KCe(documentIdentifier);
-					record.lCX(validator);
+					record.SetFormat(documentIdentifier);
+					record.SetValidator(validator);
 					list.Add(record);
 				}
 			}
@@ -126,17 +124,17 @@ namespace AG.IDFormatValidity
 			{
 				return null;
 			}
-			IH[] array = null;
+			IDFormat[] array = null;
 			switch (checkType)
 			{
 			case TypeCheckFormatNumber.Both:
-				array = IH.zCm(records, text2, text3, fields.DocumentType.Value);
+				array = IDFormat.FindByIssuerAndJurisdiction(records, text2, text3, fields.DocumentType.Value);
 				break;
 			case TypeCheckFormatNumber.OnlyIssueBy:
-				array = IH.eCY(records, text2, fields.DocumentType.Value);
+				array = IDFormat.FindByIssuer(records, text2, fields.DocumentType.Value);
 				break;
 			case TypeCheckFormatNumber.OnlyJuresdictionCode:
-				array = IH.uC1(records, text3, fields.DocumentType.Value);
+				array = IDFormat.FindByJurisdiction(records, text3, fields.DocumentType.Value);
 				break;
 			}
 			if (array.Length == 0)
@@ -145,10 +143,10 @@ namespace AG.IDFormatValidity
 			}
 			// A checker returning null counts as not passed. Any() always yields a value, so
 			// num.Value below cannot throw.
-			bool? num = array.Select((IH e) => e.UCg().JRQ()?.Check(fields)).Any((bool? e) => e.HasValue && e.Value);
+			bool? num = array.Select((IDFormat e) => e.GetValidator().GetChecker()?.Check(fields)).Any((bool? e) => e.HasValue && e.Value);
 			// Only rows without a special checker take part in pattern matching.
-			List<IH> iDsValidators = (from e in (from e in array
-					where e.UCg().JRQ() == null
+			List<IDFormat> iDsValidators = (from e in (from e in array
+					where e.GetValidator().GetChecker() == null
 					select e).ToList()
 				select e).ToList();
 			bool value = num.Value;
@@ -164,12 +162,12 @@ namespace AG.IDFormatValidity
 		/// The same two separator strings as in the table are removed first. Only patterns of equal
 		/// length are compared position by position. The result is never null.
 		/// </summary>
-		private bool? MatchesAnyPattern(string licenseNumber, IEnumerable<IH> candidates)
+		private bool? MatchesAnyPattern(string licenseNumber, IEnumerable<IDFormat> candidates)
 		{
 			string expected = licenseNumber.Replace(ResourceStrings.TvA(6996), "").Replace(ResourceStrings.TvA(3496), "");
-			return candidates.Where((IH e) => e.pCd().Length == expected.Length).Select(delegate(IH e)
+			return candidates.Where((IDFormat e) => e.GetFormat().Length == expected.Length).Select(delegate(IDFormat e)
 			{
-				IEnumerable<char> first = e.pCd();
+				IEnumerable<char> first = e.GetFormat();
 				char[] array = expected.ToCharArray();
 				return first.Zip(array, Tuple.Create);
 			}).Any(IsPatternMatch);

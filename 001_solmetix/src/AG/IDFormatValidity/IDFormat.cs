@@ -8,40 +8,40 @@ namespace AG.IDFormatValidity
 	/// One row of the number-format table: issuer code, year, document type, number pattern and
 	/// the row's own checker, if it names one.
 	/// </summary>
-	internal class IH
+	internal class IDFormat
 	{
 		private int? year;
 		private string pattern;
-		private otO validator;
+		private NamedChecker validator;
 
 		public string JC { get; set; }
 
 		public string DocumentType { get; set; }
 
-		public void rCq(int? value) { year = value; }
+		public void SetYear(int? value) { year = value; }
 
-		public void KCe(string value) { pattern = value; }
+		public void SetFormat(string value) { pattern = value; }
 
-		public void lCX(otO value) { validator = value; }
+		public void SetValidator(NamedChecker value) { validator = value; }
 
-		public otO UCg() { return validator; }
+		public NamedChecker GetValidator() { return validator; }
 
-		public string pCd() { return pattern; }
+		public string GetFormat() { return pattern; }
 
 		/// <summary>
 		/// Rows of the document type whose code is both the issuer and the jurisdiction code.
 		/// </summary>
-		public static IH[] zCm(List<IH> records, string issuedBy, string jurisdictionCode, string documentType)
+		public static IDFormat[] FindByIssuerAndJurisdiction(List<IDFormat> records, string issuedBy, string jurisdictionCode, string documentType)
 		{
 			return records.Where(r => r.JC == issuedBy && r.JC == jurisdictionCode && r.DocumentType == documentType).ToArray();
 		}
 
-		public static IH[] eCY(List<IH> records, string issuedBy, string documentType)
+		public static IDFormat[] FindByIssuer(List<IDFormat> records, string issuedBy, string documentType)
 		{
 			return records.Where(r => r.JC == issuedBy && r.DocumentType == documentType).ToArray();
 		}
 
-		public static IH[] uC1(List<IH> records, string jurisdictionCode, string documentType)
+		public static IDFormat[] FindByJurisdiction(List<IDFormat> records, string jurisdictionCode, string documentType)
 		{
 			return records.Where(r => r.JC == jurisdictionCode && r.DocumentType == documentType).ToArray();
 		}

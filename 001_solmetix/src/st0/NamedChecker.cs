@@ -3,32 +3,32 @@ using LicenseChecking;
 
 namespace st0
 {
-    internal struct otO
+    internal struct NamedChecker
     {
         private readonly string label;
 
         private readonly ILicenseChecker value;
 
-        static otO()
+        static NamedChecker()
         {
-            LicenseManager.Validate(typeof(otO));
+            LicenseManager.Validate(typeof(NamedChecker));
         }
 
         /// <summary>
         /// Parameters come in value-then-label order, the reverse of the field declarations.
         /// </summary>
-        public otO(ILicenseChecker value, string label)
+        public NamedChecker(ILicenseChecker value, string label)
         {
             this.value = value;
             this.label = label;
         }
 
-        public string GR9()
+        public string GetName()
         {
             return this.label;
         }
 
-        public ILicenseChecker JRQ()
+        public ILicenseChecker GetChecker()
         {
             return value;
         }
