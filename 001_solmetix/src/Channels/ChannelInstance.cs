@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 using System.Text.RegularExpressions;
-using Kpm;
 
 namespace Channels
 {
@@ -34,7 +33,7 @@ namespace Channels
 		/// <summary>
 		/// Mode of the channel.
 		/// </summary>
-		private Gpe mode;
+		private ChannelMode mode;
 
 		public ChannelInstance()
 		{
@@ -65,7 +64,7 @@ namespace Channels
 			set { this.channelOpen = value; }
 		}
 
-		public Gpe Mode
+		public ChannelMode Mode
 		{
 			get { return this.mode; }
 			set { this.mode = value; }
@@ -123,7 +122,7 @@ namespace Channels
 			// it was.
 			bool open = default(bool);
 			int code = default(int);
-			Gpe channelMode = default(Gpe);
+			ChannelMode channelMode = default(ChannelMode);
 
 			Match match = Regex.Match(settings, oBd.YBA.lby(40562), RegexOptions.Compiled);
 			if (match.Success)
@@ -133,7 +132,7 @@ namespace Channels
 				// int.Parse and Enum.Parse throw on text the pattern lets through but that cannot
 				// be converted, including overflowing numbers and unknown mode names.
 				code = int.Parse(match.Groups[oBd.YBA.lby(40658)].Value);
-				channelMode = ((Gpe)Enum.Parse(typeof(Gpe), match.Groups[oBd.YBA.lby(11588)].Value));
+				channelMode = ((ChannelMode)Enum.Parse(typeof(ChannelMode), match.Groups[oBd.YBA.lby(11588)].Value));
 
 				instance.ChannelOpen = open;
 				instance.ChannelCode = code;

@@ -10,7 +10,7 @@ using cWP;
 namespace SVj
 {
     [System.ComponentModel.LicenseProviderAttribute(typeof(TALNOZO.jBN))]
-    [aVn.iVC("Quebec insurance card", Priority = 1, Guid = "{473CA65E-8BFD-4175-B2AF-7DD53E08BF83}")]
+    [aVn.HealthCardParser("Quebec insurance card", Priority = 1, Guid = "{473CA65E-8BFD-4175-B2AF-7DD53E08BF83}")]
     internal sealed class KVy : zz
     {
         /// <summary>

@@ -9,19 +9,19 @@ namespace aVn
     [global::System.AttributeUsage(AttributeTargets.Class, Inherited = false, AllowMultiple = false)]
     [System.ComponentModel.LicenseProviderAttribute(typeof(TALNOZO.jBN))]
 
-    sealed class iVC : Attribute, IParserAttribute
+    sealed class HealthCardParserAttribute : Attribute, IParserAttribute
     {
         readonly string _Version;
-        public iVC(String Version)
+        public HealthCardParserAttribute(String Version)
         {
             EBU.TBZ.SLV0fFIsptsZtjvFft17();
 
             _Version = Version;
         }
 
-        static iVC()
+        static HealthCardParserAttribute()
         {
-            System.ComponentModel.LicenseManager.Validate(typeof(iVC));
+            System.ComponentModel.LicenseManager.Validate(typeof(HealthCardParserAttribute));
         }
 
         public string Version => _Version;
