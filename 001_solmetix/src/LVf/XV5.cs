@@ -13,11 +13,11 @@ namespace LVf
     [DriverLicenseMagneticStripeParser("AAMVA DL/ID 2000", Priority = 2, Guid = "{C6314828-E84B-4DEC-AD3D-59E0242E085F}")]
     [System.ComponentModel.LicenseProviderAttribute(typeof(TALNOZO.jBN))]
 
-    internal sealed class XV5 : WVp.lVt, cWP.zz
+    internal sealed class XV5 : WVp.AbstractDLParser, cWP.zz
     {
         public ParserResult Parse(string rawText, string path)
         {
-            m9d();
+            ValidateDebugLevel();
 
             try
             {
@@ -32,46 +32,46 @@ namespace LVf
 
                 // Exactly one meaningful segment is accepted. Several segments, or one that fails
                 // the header check, reject the whole input.
-                if (segments.Length > 1 || !N9h(segments))
+                if (segments.Length > 1 || !IsValidRawData(segments))
                 {
                     IdParser.IdCardParser.LogMessage(string.Format(oBd.YBA.lby(18850), GetType().FullName, segments.Length));
                     return null;
                 }
 
-                V1c = segments[0];
+                m_class2Type = segments[0];
 
-                // Each extractor reads V1c and adds at most one entry to R1T. A throw from any of
-                // them, such as int.Parse on non-digits, falls to the catch and discards the whole
-                // result.
-                K5X();
-                m9I();
-                T95();
-                D5P();
-                j5r();
-                Y5n();
-                c5M();
-                r99();
-                c5j();
-                j9i();
-                P9q();
-                H9z();
-                s53();
-                O9S();
-                N9Y();
-                u92();
-                r9e();
+                // Each extractor reads m_class2Type and adds at most one entry to
+                // m_rawItemDictionary. A throw from any of them, such as int.Parse on non-digits,
+                // falls to the catch and discards the whole result.
+                DoLicenseNumber();
+                ParseJurisdictionHeader();
+                DoCountryResidence();
+                DoDOB();
+                DoCardNumber();
+                DoAddressStreet();
+                DoAddress();
+                DoExpirationDate();
+                DoPostalCode();
+                DoGender();
+                DoLastName();
+                DoFirstName();
+                DoOptionalData();
+                DoEyeColor();
+                DoHeight();
+                DoHairColor();
+                DoWeight();
 
-                return m54();
+                return GetParserResult();
             }
             catch (Exception ex)
             {
                 IdParser.IdCardParser.LogMessage(string.Format(oBd.YBA.lby(15444), GetType().FullName, ex));
-                j1g(System.Diagnostics.Debug.IndentLevel, ex);
+                LogParseException(System.Diagnostics.Debug.IndentLevel, ex);
                 return null;
             }
         }
 
-        protected override bool N9h(string[] segments)
+        protected override bool IsValidRawData(string[] segments)
         {
             if (segments.Length < 1)
             {
@@ -79,7 +79,7 @@ namespace LVf
                 return false;
             }
 
-            // The first segment must begin with the same prefix that j5r stores as its code.
+            // The first segment must begin with the same prefix that DoCardNumber stores as its code.
             if (!segments[0].StartsWith(oBd.YBA.lby(18940)))
                 return false;
 
@@ -89,10 +89,10 @@ namespace LVf
 
         #region parsers
 
-        protected override void r99()
+        protected override void DoExpirationDate()
         {
             //date of expiry
-            var match = Regex.Match(V1c, oBd.YBA.lby(19046));
+            var match = Regex.Match(m_class2Type, oBd.YBA.lby(19046));
 
             if(match.Success)
             {
@@ -130,7 +130,7 @@ namespace LVf
             {
                 // This marker means no expiry, recorded as DateTime.MaxValue in the shared date
                 // format.
-                R1T.Add(FieldKeys.ExpirationDate, DateTime.MaxValue.ToString(oBd.YBA.lby(7002)));
+                m_rawItemDictionary.Add(FieldKeys.ExpirationDate, DateTime.MaxValue.ToString(oBd.YBA.lby(7002)));
                 return;
             }
             else if(month == oBd.YBA.lby(14364))
@@ -140,7 +140,7 @@ namespace LVf
                 {
                     // The date is pushed one month past the parsed year and altMonth.
                     dt = dt.AddMonths(1);
-                    R1T.Add(FieldKeys.ExpirationDate, dt.ToString(oBd.YBA.lby(7002)));
+                    m_rawItemDictionary.Add(FieldKeys.ExpirationDate, dt.ToString(oBd.YBA.lby(7002)));
                     return;
                 }
             }
@@ -153,7 +153,7 @@ namespace LVf
                 DateTime dt;
                 if (DateTimeExtension.TryParseExact(year + altMonth + day, oBd.YBA.lby(7002), null, System.Globalization.DateTimeStyles.None, out dt))
                 {
-                    R1T.Add(FieldKeys.ExpirationDate, dt.ToString(oBd.YBA.lby(7002)));
+                    m_rawItemDictionary.Add(FieldKeys.ExpirationDate, dt.ToString(oBd.YBA.lby(7002)));
                     return;
                 }
                 }
@@ -164,7 +164,7 @@ namespace LVf
                     DateTime dt;
                     if (DateTimeExtension.TryParseExact(year + month + day, oBd.YBA.lby(7002), null, System.Globalization.DateTimeStyles.None, out dt))
                     {
-                        R1T.Add(FieldKeys.ExpirationDate, dt.ToString(oBd.YBA.lby(7002)));
+                        m_rawItemDictionary.Add(FieldKeys.ExpirationDate, dt.ToString(oBd.YBA.lby(7002)));
                         return;
                     }
                 }
@@ -173,13 +173,13 @@ namespace LVf
 
             // This is reached only when no branch stored a date, which marks the expiry as
             // missing.
-            g9O(FieldKeys.ExpirationDate);
+            LogTELTAVANParsing_ParseError(FieldKeys.ExpirationDate);
         }
 
-        protected override void j9i()
+        protected override void DoGender()
         {
             //Gender
-            Match match = Regex.Match(V1c, oBd.YBA.lby(19148));
+            Match match = Regex.Match(m_class2Type, oBd.YBA.lby(19148));
 
             if (match.Success)
             {
@@ -193,110 +193,110 @@ namespace LVf
                     var val = field.Substring(18, 1).Trim();
                             if (!string.IsNullOrEmpty(val))
                     {
-                                R1T.Add(FieldKeys.Gender, val);
+                                m_rawItemDictionary.Add(FieldKeys.Gender, val);
                         return;
                     }
                 }
             }
 
-            g9O(FieldKeys.Gender);
+            LogTELTAVANParsing_ParseError(FieldKeys.Gender);
         }
 
-        protected override void O9S()
+        private void DoEyeColor()
         {
             //eyes
-            Match match = Regex.Match(V1c, oBd.YBA.lby(19148));
+            Match match = Regex.Match(m_class2Type, oBd.YBA.lby(19148));
 
             if (match.Success)
             {
-                // Eye colour is read from offsets 19 to 21 and must pass H9t. Unlike sex, a
-                // missing value here is not reported through g9O.
+                // Eye colour is read from offsets 19 to 21 and must match the colour pattern. Unlike sex, a
+                // missing value here is not reported through LogTELTAVANParsing_ParseError.
                 string field = match.Groups[oBd.YBA.lby(14714)].Value;
 
                 if (field.Length > 19)
                 {
                     var val = field.Substring(19,3).Trim();
 
-                    if (!string.IsNullOrEmpty(val) && H9t(val))
+                    if (!string.IsNullOrEmpty(val) && Regex.IsMatch(val, FieldValueValidator.ColorRegex))
                     {
-                        R1T.Add(FieldKeys.EyeColor, val);
+                        m_rawItemDictionary.Add(FieldKeys.EyeColor, val);
                         return;
                     }
                 }
             }
         }
 
-        protected override void N9Y()
+        private void DoHeight()
         {
             //Height
-            Match match = Regex.Match(V1c, oBd.YBA.lby(19148));
+            Match match = Regex.Match(m_class2Type, oBd.YBA.lby(19148));
 
             if (match.Success)
             {
-                // Height is read from offsets 22 to 24 and must pass D97. It is not reported as
+                // Height is read from offsets 22 to 24 and must be digits. It is not reported as
                 // missing when absent.
                 string field = match.Groups[oBd.YBA.lby(14714)].Value;
 
                 if (field.Length > 22)
                 {
                     var val = field.Substring(22, 3).Trim();
-                    if (!string.IsNullOrEmpty(val) && D97(val))
+                    if (!string.IsNullOrEmpty(val) && Regex.IsMatch(val, FieldValueValidator.DigitalGroupRegex))
                     {
-                        R1T.Add(FieldKeys.Height, val);
+                        m_rawItemDictionary.Add(FieldKeys.Height, val);
                         return;
                     }
                 }
             }
         }
 
-        protected override void u92()
+        protected override void DoHairColor()
         {
             //Hair
-            Match match = Regex.Match(V1c, oBd.YBA.lby(19148));
+            Match match = Regex.Match(m_class2Type, oBd.YBA.lby(19148));
 
             if (match.Success)
             {
-                // Hair colour is read from offsets 28 to 30 and must pass C9Q.
+                // Hair colour is read from offsets 28 to 30 and must match the colour pattern.
                 string field = match.Groups[oBd.YBA.lby(14714)].Value;
 
                 if (field.Length > 28)
                 {
                     var val = field.Substring(28, 3).Trim();
-                    if (!string.IsNullOrEmpty(val) && C9Q(val))
+                    if (!string.IsNullOrEmpty(val) && IsValidHairColor(val))
                     {
-                        R1T.Add(FieldKeys.HairColor, val);
+                        m_rawItemDictionary.Add(FieldKeys.HairColor, val);
                         return;
                     }
                 }
             }
         }
 
-        protected override void r9e()
+        protected override void DoWeight()
         {
             //Weight
-            Match match = Regex.Match(V1c, oBd.YBA.lby(19148));
+            Match match = Regex.Match(m_class2Type, oBd.YBA.lby(19148));
 
             if (match.Success)
             {
-                // Weight is read from offsets 25 to 27 and must pass X9W.
+                // Weight is read from offsets 25 to 27 and must be digits.
                 string field = match.Groups[oBd.YBA.lby(14714)].Value;
 
                 if (field.Length > 25)
                 {
                     var val = field.Substring(25, 3).Trim();
-                    if (!string.IsNullOrEmpty(val) && X9W(val))
+                    if (!string.IsNullOrEmpty(val) && Regex.IsMatch(val, FieldValueValidator.DigitalGroupRegex))
                     {
-                        R1T.Add(FieldKeys.Weight, val);
+                        m_rawItemDictionary.Add(FieldKeys.Weight, val);
                         return;
                     }
                 }
             }
         }
 
-        protected override void P9q()
+        protected override void DoLastName()
         {
             //last name
-            Match match = Regex.Match(V1c, oBd.YBA.lby(19148));
+            Match match = Regex.Match(m_class2Type, oBd.YBA.lby(19148));
 
             if (match.Success)
             {
@@ -309,17 +309,17 @@ namespace LVf
 
                     if (!string.IsNullOrEmpty(val))
                     {
-                        R1T.Add(FieldKeys.LastName, val);
+                        m_rawItemDictionary.Add(FieldKeys.LastName, val);
                         return;
                     }
                 }
             }
         }
 
-        protected override void H9z()
+        protected override void DoFirstName()
         {
             //first name
-            Match match = Regex.Match(V1c, oBd.YBA.lby(19148));
+            Match match = Regex.Match(m_class2Type, oBd.YBA.lby(19148));
 
             if (match.Success)
             {
@@ -332,16 +332,16 @@ namespace LVf
 
                     if(!string.IsNullOrEmpty(val))
                     {
-                        R1T.Add(FieldKeys.FirstName, val);
+                        m_rawItemDictionary.Add(FieldKeys.FirstName, val);
                             return;
                     }
                 }
             }
         }
 
-        protected override void s53()
+        private void DoOptionalData()
         {
-            Match match = Regex.Match(V1c, oBd.YBA.lby(19148));
+            Match match = Regex.Match(m_class2Type, oBd.YBA.lby(19148));
 
             if (match.Success)
             {
@@ -356,35 +356,35 @@ namespace LVf
                     if (!string.IsNullOrEmpty(val))
 
                     {
-                        R1T.Add(FieldKeys.OptionalData, val);
+                        m_rawItemDictionary.Add(FieldKeys.OptionalData, val);
                         return;
                     }
                 }
             }
 
-            g9O(FieldKeys.OptionalData);
+            LogTELTAVANParsing_ParseError(FieldKeys.OptionalData);
         }
 
-        protected override void K5X()
+        private void DoLicenseNumber()
         {
-            Match match = Regex.Match(V1c, oBd.YBA.lby(19250));
+            Match match = Regex.Match(m_class2Type, oBd.YBA.lby(19250));
 
             if (match.Success)
             {
                 var value = match.Groups[1].Value.Trim();
                 if (!string.IsNullOrEmpty(value))
                 {
-                    R1T.Add(oBd.YBA.lby(2448), value);
+                    m_rawItemDictionary.Add(oBd.YBA.lby(2448), value);
                     return;
                 }
             }
 
-            g9O(FieldKeys.Nationality);
+            LogTELTAVANParsing_ParseError(FieldKeys.Nationality);
         }
 
-        protected override void c5M()
+        private void DoAddress()
         {
-            Match match = Regex.Match(V1c, oBd.YBA.lby(19318));
+            Match match = Regex.Match(m_class2Type, oBd.YBA.lby(19318));
 
             if (match.Success)
             {
@@ -392,17 +392,17 @@ namespace LVf
 
                 if (!string.IsNullOrEmpty(value))
                 {
-                    R1T.Add(FieldKeys.Address1, value);
+                    m_rawItemDictionary.Add(FieldKeys.Address1, value);
                     return;
                 }
             }
 
-            g9O(FieldKeys.Address1);
+            LogTELTAVANParsing_ParseError(FieldKeys.Address1);
         }
 
-        protected override void c5j()
+        protected override void DoPostalCode()
         {
-                Match match = Regex.Match(V1c, oBd.YBA.lby(19358));
+                Match match = Regex.Match(m_class2Type, oBd.YBA.lby(19358));
 
                 if (match.Success)
                 {
@@ -416,32 +416,32 @@ namespace LVf
                     if (postalCode.Length == 9)
                         postalCode = postalCode.Insert(5, oBd.YBA.lby(6996) /*probably a valid zip, insert hyphen for consistency*/);
 
-                    R1T.Add(FieldKeys.PostalCode, postalCode);
+                    m_rawItemDictionary.Add(FieldKeys.PostalCode, postalCode);
                         return;
                         }
                 }
 
-                g9O(FieldKeys.PostalCode);
+                LogTELTAVANParsing_ParseError(FieldKeys.PostalCode);
         }
 
-        protected override void j5r()
+        private void DoCardNumber()
         {
-            // The code stored here is the same prefix that N9h requires, so it is present on every
+            // The code stored here is the same prefix that IsValidRawData requires, so it is present on every
             // record that reaches this point.
-            if (V1c.StartsWith(oBd.YBA.lby(18940)))
+            if (m_class2Type.StartsWith(oBd.YBA.lby(18940)))
             {
                 string code = oBd.YBA.lby(18940);
-                R1T.Add(FieldKeys.CardNumber, code);
+                m_rawItemDictionary.Add(FieldKeys.CardNumber, code);
                 return;
             }
 
-            g9O(FieldKeys.CardNumber);
+            LogTELTAVANParsing_ParseError(FieldKeys.CardNumber);
         }
 
-        protected override void D5P()
+        protected override void DoDOB()
         {
             //date of birth
-            Match match = Regex.Match(V1c, oBd.YBA.lby(19462));
+            Match match = Regex.Match(m_class2Type, oBd.YBA.lby(19462));
 
             if (match.Success)
             {
@@ -460,12 +460,12 @@ namespace LVf
                 //Try to parse the extracted raw date
                 if (DateTimeExtension.TryParseExact(rawDate, oBd.YBA.lby(7002), null, System.Globalization.DateTimeStyles.None, out output))
                 {
-                    R1T.Add(FieldKeys.Birthdate, output.ToString(oBd.YBA.lby(7002)));
+                    m_rawItemDictionary.Add(FieldKeys.Birthdate, output.ToString(oBd.YBA.lby(7002)));
                     return;
                 }
             }
 
-            g9O(FieldKeys.Birthdate);
+            LogTELTAVANParsing_ParseError(FieldKeys.Birthdate);
         }
 
         #endregion
