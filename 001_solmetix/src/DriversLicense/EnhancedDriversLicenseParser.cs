@@ -198,13 +198,13 @@ namespace DriversLicense
                     {
                         var gregorianCalendar = new GregorianCalendar();
 
-                        // The window comes from IdCardParser.GetPriority() only when it lies in
+                        // The window comes from IdCardParser.GetTwoDigitYearMax() only when it lies in
                         // 99..9999, which is the range GregorianCalendar.TwoDigitYearMax accepts.
                         // Outside that range the calendar keeps its default. With 2049, year 49
                         // becomes 2049 and 50 becomes 1950.
-                        if (IdCardParser.GetPriority() >= 99 && IdCardParser.GetPriority() <= 9999)
+                        if (IdCardParser.GetTwoDigitYearMax() >= 99 && IdCardParser.GetTwoDigitYearMax() <= 9999)
                         {
-                            gregorianCalendar.TwoDigitYearMax = IdCardParser.GetPriority();
+                            gregorianCalendar.TwoDigitYearMax = IdCardParser.GetTwoDigitYearMax();
                         }
 
                         sYear = gregorianCalendar.ToFourDigitYear(year).ToString();

@@ -19,7 +19,7 @@ namespace IdParser
         private static ParserType activeParserType;
         private static bool debugEnabled;
         internal static Logger Logger;
-        private static int priority;
+        private static int twoDigitYearMax;
         private static bool strictMode;
         private static object syncRoot;
 
@@ -27,7 +27,7 @@ namespace IdParser
         {
             System.ComponentModel.LicenseManager.Validate(typeof(IdCardParser));
             IdCardParser.debugEnabled = false;
-            IdCardParser.priority = 0;
+            IdCardParser.twoDigitYearMax = 0;
             IdCardParser.strictMode = false;
             IdCardParser.syncRoot = new object();
             // Parsers are discovered once per process through reflection on this assembly. Types
@@ -144,8 +144,8 @@ namespace IdParser
             return new List<string>();
         }
 
-        public static int GetPriority() { return IdCardParser.priority; }
-        public static void SetPriority(int value) { IdCardParser.priority = value; }
+        public static int GetTwoDigitYearMax() { return IdCardParser.twoDigitYearMax; }
+        public static void SetTwoDigitYearMax(int value) { IdCardParser.twoDigitYearMax = value; }
         public static bool IsStrictMode() { return IdCardParser.strictMode; }
         public static void SetStrictMode(bool value) { IdCardParser.strictMode = value; }
 

@@ -115,8 +115,8 @@ namespace LVf
                 // ToFourDigitYear follows TwoDigitYearMax. With 2049, "49" becomes 2049 and "50"
                 // becomes 1950. The override is applied only within 99 to 9999, the range the
                 // calendar accepts.
-                if (IdParser.IdCardParser.GetPriority() >= 99 && IdParser.IdCardParser.GetPriority() <= 9999)
-                    cal.TwoDigitYearMax = IdParser.IdCardParser.GetPriority();
+                if (IdParser.IdCardParser.GetTwoDigitYearMax() >= 99 && IdParser.IdCardParser.GetTwoDigitYearMax() <= 9999)
+                    cal.TwoDigitYearMax = IdParser.IdCardParser.GetTwoDigitYearMax();
                 int fullYear = cal.ToFourDigitYear(year2);
                 year = fullYear.ToString();
             }

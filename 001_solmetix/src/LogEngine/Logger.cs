@@ -2,7 +2,7 @@ namespace LogEngine
 {
     /// <summary>
     /// The dispatcher's log and two-digit-year window (IdParser.IdCardParser.LogMessage and
-    /// GetPriority) for the DLParsers family.
+    /// GetTwoDigitYearMax) for the DLParsers family.
     /// </summary>
     internal static class Logger
     {
@@ -13,7 +13,7 @@ namespace LogEngine
 
         internal static int GetTwoDigitYearMax()
         {
-            return IdParser.IdCardParser.GetPriority();
+            return IdParser.IdCardParser.GetTwoDigitYearMax();
         }
     }
 }

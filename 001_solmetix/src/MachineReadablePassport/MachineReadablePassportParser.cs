@@ -168,7 +168,7 @@ namespace MachineReadablePassport
 
         /// <summary>
         /// Year-month-day from the second line, widened by the calendar window. The window is set
-        /// from IdCardParser.GetPriority() only within 99..9999, the range TwoDigitYearMax accepts.
+        /// from IdCardParser.GetTwoDigitYearMax() only within 99..9999, the range TwoDigitYearMax accepts.
         /// </summary>
         private void ParseCalendarDate()
         {
@@ -188,9 +188,9 @@ namespace MachineReadablePassport
                     {
                         var gregorianCalendar = new GregorianCalendar();
 
-                        if (IdCardParser.GetPriority() >= 99 && IdCardParser.GetPriority() <= 9999)
+                        if (IdCardParser.GetTwoDigitYearMax() >= 99 && IdCardParser.GetTwoDigitYearMax() <= 9999)
                         {
-                            gregorianCalendar.TwoDigitYearMax = IdCardParser.GetPriority();
+                            gregorianCalendar.TwoDigitYearMax = IdCardParser.GetTwoDigitYearMax();
                         }
 
                         sYear = gregorianCalendar.ToFourDigitYear(year).ToString();

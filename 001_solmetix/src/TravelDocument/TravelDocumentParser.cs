@@ -129,7 +129,7 @@ namespace TravelDocument
         }
 
         /// <summary>
-        /// The two-digit year is widened with the calendar window. GetPriority() is applied only
+        /// The two-digit year is widened with the calendar window. GetTwoDigitYearMax() is applied only
         /// within 99..9999, otherwise the calendar default stays.
         /// </summary>
         private void ParseCalendarDate()
@@ -150,9 +150,9 @@ namespace TravelDocument
                     {
                         var gregorianCalendar = new GregorianCalendar();
 
-                        if (IdCardParser.GetPriority() >= 99 && IdCardParser.GetPriority() <= 9999)
+                        if (IdCardParser.GetTwoDigitYearMax() >= 99 && IdCardParser.GetTwoDigitYearMax() <= 9999)
                         {
-                            gregorianCalendar.TwoDigitYearMax = IdCardParser.GetPriority();
+                            gregorianCalendar.TwoDigitYearMax = IdCardParser.GetTwoDigitYearMax();
                         }
 
                         sYear = gregorianCalendar.ToFourDigitYear(year).ToString();

@@ -2,7 +2,7 @@ namespace Yn
 {
     /// <summary>
     /// The dispatcher's log and two-digit-year window (IdParser.IdCardParser.LogMessage and
-    /// GetPriority) for the AAMVA 2000 magnetic-stripe parsers.
+    /// GetTwoDigitYearMax) for the AAMVA 2000 magnetic-stripe parsers.
     /// </summary>
     internal static class Configure
     {
@@ -13,7 +13,7 @@ namespace Yn
 
         internal static int GetTeltavanYearBucket()
         {
-            return IdParser.IdCardParser.GetPriority();
+            return IdParser.IdCardParser.GetTwoDigitYearMax();
         }
     }
 }

@@ -2,7 +2,7 @@ namespace AAMVA.License.Parsers
 {
     /// <summary>
     /// The dispatcher's log and two-digit-year window (IdParser.IdCardParser.LogMessage and
-    /// GetPriority) for the AAMVA.License parsers.
+    /// GetTwoDigitYearMax) for the AAMVA.License parsers.
     /// </summary>
     internal static class ParserSettings
     {
@@ -13,7 +13,7 @@ namespace AAMVA.License.Parsers
 
         internal static int GetTwoDigitYearMax()
         {
-            return IdParser.IdCardParser.GetPriority();
+            return IdParser.IdCardParser.GetTwoDigitYearMax();
         }
     }
 }

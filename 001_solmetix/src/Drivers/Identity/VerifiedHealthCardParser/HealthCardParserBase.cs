@@ -146,8 +146,8 @@ namespace Drivers.Identity.VerifiedHealthCardParser
                         // TwoDigitYearMax is overridden only when Isy lies in the 99..9999 range
                         // that GregorianCalendar accepts. ToFourDigitYear then maps a two-digit
                         // year into the hundred-year window ending at that maximum.
-                        if (IdParser.IdCardParser.GetPriority () >= 99 && IdParser.IdCardParser.GetPriority () <= 9999)
-                            gregorianCalendar.TwoDigitYearMax = IdParser.IdCardParser.GetPriority ();
+                        if (IdParser.IdCardParser.GetTwoDigitYearMax () >= 99 && IdParser.IdCardParser.GetTwoDigitYearMax () <= 9999)
+                            gregorianCalendar.TwoDigitYearMax = IdParser.IdCardParser.GetTwoDigitYearMax ();
                         expiryDateYear = gregorianCalendar.ToFourDigitYear (parsedExpiryDateYear).ToString ();
                     } else
                         expiryDateYear = (DateTime.Now.Year / 100).ToString (CultureInfo.InvariantCulture) + expiryDateYear;

@@ -152,8 +152,8 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 					if (int.TryParse(year, out num))
 					{
 						GregorianCalendar gc = new GregorianCalendar();
-						if (IdParser.IdCardParser.GetPriority() >= 99 && IdParser.IdCardParser.GetPriority() <= 9999)
-							gc.TwoDigitYearMax = IdParser.IdCardParser.GetPriority();
+						if (IdParser.IdCardParser.GetTwoDigitYearMax() >= 99 && IdParser.IdCardParser.GetTwoDigitYearMax() <= 9999)
+							gc.TwoDigitYearMax = IdParser.IdCardParser.GetTwoDigitYearMax();
 
 						// ToFourDigitYear uses TwoDigitYearMax as the upper bound of a 100-year
 						// window. With a maximum of 2049, "49" becomes 2049 and "50" becomes 1950.

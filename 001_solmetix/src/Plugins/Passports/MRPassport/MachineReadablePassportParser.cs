@@ -156,8 +156,8 @@ namespace Plugins.Passports.MRPassport
 					if (int.TryParse(year, out num))
 					{
 						GregorianCalendar gc = new GregorianCalendar();
-						if (IdParser.IdCardParser.GetPriority() >= 99 && IdParser.IdCardParser.GetPriority() <= 9999)
-							gc.TwoDigitYearMax = IdParser.IdCardParser.GetPriority();
+						if (IdParser.IdCardParser.GetTwoDigitYearMax() >= 99 && IdParser.IdCardParser.GetTwoDigitYearMax() <= 9999)
+							gc.TwoDigitYearMax = IdParser.IdCardParser.GetTwoDigitYearMax();
 
 						// With TwoDigitYearMax set to 2049, "30" becomes 2030 and "75" becomes
 						// 1975. The maximum is applied only when Isy() is between 99 and 9999.

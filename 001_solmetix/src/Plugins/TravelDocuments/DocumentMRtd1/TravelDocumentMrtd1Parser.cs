@@ -129,8 +129,8 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 					if (int.TryParse(year, out num))
 					{
 						GregorianCalendar gc = new GregorianCalendar();
-						if (IdParser.IdCardParser.GetPriority() >= 99 && IdParser.IdCardParser.GetPriority() <= 9999)
-							gc.TwoDigitYearMax = IdParser.IdCardParser.GetPriority();
+						if (IdParser.IdCardParser.GetTwoDigitYearMax() >= 99 && IdParser.IdCardParser.GetTwoDigitYearMax() <= 9999)
+							gc.TwoDigitYearMax = IdParser.IdCardParser.GetTwoDigitYearMax();
 
 						// With TwoDigitYearMax set to 2049, "45" becomes 2045 and "60" becomes
 						// 1960. Non-numeric years take the literal "19" prefix below instead.

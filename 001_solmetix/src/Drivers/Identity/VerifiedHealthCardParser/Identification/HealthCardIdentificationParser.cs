@@ -129,8 +129,8 @@ namespace Drivers.Identity.VerifiedHealthCardParser.Identification
                     int expiryDateYearTwoDigitFormat;
                     if (int.TryParse (expiryDateYear, out expiryDateYearTwoDigitFormat)) {
                         var gregorianCalendar = new GregorianCalendar ();
-                        if (IdParser.IdCardParser.GetPriority () >= 99 && IdParser.IdCardParser.GetPriority () <= 9999)
-                            gregorianCalendar.TwoDigitYearMax = IdParser.IdCardParser.GetPriority ();
+                        if (IdParser.IdCardParser.GetTwoDigitYearMax () >= 99 && IdParser.IdCardParser.GetTwoDigitYearMax () <= 9999)
+                            gregorianCalendar.TwoDigitYearMax = IdParser.IdCardParser.GetTwoDigitYearMax ();
                         expiryDateYear = gregorianCalendar.ToFourDigitYear (expiryDateYearTwoDigitFormat).ToString ();
                     } else {
                         // A year above 30 gets the lby(21390) prefix; otherwise it gets

@@ -136,12 +136,12 @@ namespace MRZ.Parser.ReaderOnly.TD2
                 if (int.TryParse(year, out int shortYear))
                 {
                     GregorianCalendar gregorianCalendar = new GregorianCalendar();
-                    // A TwoDigitYearMax from IdParser.IdCardParser.GetPriority() is used only when it lies in 99..9999,
+                    // A TwoDigitYearMax from IdParser.IdCardParser.GetTwoDigitYearMax() is used only when it lies in 99..9999,
                     // the range GregorianCalendar accepts. Otherwise the calendar default applies.
                     // With a maximum of 2049, 49 becomes 2049 and 50 becomes 1950.
-                    if (IdParser.IdCardParser.GetPriority() >= 99 && IdParser.IdCardParser.GetPriority() <= 9999)
+                    if (IdParser.IdCardParser.GetTwoDigitYearMax() >= 99 && IdParser.IdCardParser.GetTwoDigitYearMax() <= 9999)
                     {
-                        gregorianCalendar.TwoDigitYearMax = IdParser.IdCardParser.GetPriority();
+                        gregorianCalendar.TwoDigitYearMax = IdParser.IdCardParser.GetTwoDigitYearMax();
                     }
 
                     year = gregorianCalendar.ToFourDigitYear(shortYear).ToString();

@@ -158,11 +158,11 @@ namespace MRZ.Parser.ReaderOnly.TD3
                 var day = match.Groups[3].Value;
 
                 GregorianCalendar gregorianCalendar = new GregorianCalendar();
-                // IdParser.IdCardParser.GetPriority() becomes the two-digit year limit only inside 99..9999. With a limit
+                // IdParser.IdCardParser.GetTwoDigitYearMax() becomes the two-digit year limit only inside 99..9999. With a limit
                 // of 2049, 30 becomes 2030 and 60 becomes 1960.
-                if (IdParser.IdCardParser.GetPriority() >= 99 && IdParser.IdCardParser.GetPriority() <= 9999)
+                if (IdParser.IdCardParser.GetTwoDigitYearMax() >= 99 && IdParser.IdCardParser.GetTwoDigitYearMax() <= 9999)
                 {
-                    gregorianCalendar.TwoDigitYearMax = IdParser.IdCardParser.GetPriority();
+                    gregorianCalendar.TwoDigitYearMax = IdParser.IdCardParser.GetTwoDigitYearMax();
                 }
 
                 if (int.TryParse(year, out int shortYear))
