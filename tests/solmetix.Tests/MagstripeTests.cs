@@ -83,7 +83,7 @@ namespace solmetix.Tests
         {
             Licensed.Grant();
             string text = Track1 + "\n" + Track2("2512") + "\n" + Track3;
-            Assert.All(new DocumentParsing.IDocumentParser[] { new iVJ.Aamva2000Parser(), new nVL.Aamva2000SplitParser(), new hVk.Aamva2000CanadaParser(), new YVA.Aamva2000DocumentParser(), new sVY.Aamva2000HeaderParser(), new LVf.XV5() },
+            Assert.All(new DocumentParsing.IDocumentParser[] { new MagneticStripe.Aamva2000Parser(), new MagneticStripe.Aamva2000SplitParser(), new MagneticStripe.Aamva2000CanadaParser(), new MagneticStripe.Aamva2000DocumentParser(), new MagneticStripe.Aamva2000HeaderParser(), new MagneticStripe.Aamva2000TrackParser() },
                 parser => Assert.Null(parser.Parse(text, text)));
         }
     }

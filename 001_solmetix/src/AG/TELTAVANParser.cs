@@ -1,8 +1,9 @@
 namespace AG
 {
     /// <summary>
-    /// Dictionary keys of the AAMVA 2000 magnetic-stripe parsers (iVJ, hVk, YVA): AAMVA DL/ID
-    /// element ids, or the presenter's readable key where the standard has none.
+    /// Dictionary keys of the AAMVA 2000 magnetic-stripe parsers (Aamva2000Parser,
+    /// Aamva2000CanadaParser, Aamva2000DocumentParser): AAMVA DL/ID element ids, or the
+    /// presenter's readable key where the standard has none.
     /// </summary>
     internal static class TELTAVANParser
     {

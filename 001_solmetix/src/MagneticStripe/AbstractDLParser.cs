@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using AG;
 using Yn;
 
-namespace WVp
+namespace MagneticStripe
 {
     /// <summary>
     /// Base of the AAMVA DL/ID 2000 parsers that split the stripe into m_class2Type (track 1:

@@ -3,13 +3,12 @@ using System.Diagnostics;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using AG;
-using WVp;
 using Yn;
 using cWP;
 using zS;
 using oBd;
 
-namespace YVA
+namespace MagneticStripe
 {
     /// <summary>
     /// Parser for AAMVA DL/ID 2000 format

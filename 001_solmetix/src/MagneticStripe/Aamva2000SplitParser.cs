@@ -4,12 +4,11 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using AG;
-using WVp;
 using Yn;
 using cWP;
 using oBd;
 
-namespace nVL
+namespace MagneticStripe
 {
     /// <summary>
     /// Parser for AAMVA DL/ID 2000 format only

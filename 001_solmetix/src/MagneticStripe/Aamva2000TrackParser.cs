@@ -8,12 +8,12 @@ using Yn;
 using zS;
 
 
-namespace LVf
+namespace MagneticStripe
 {
     [DriverLicenseMagneticStripeParser("AAMVA DL/ID 2000", Priority = 2, Guid = "{C6314828-E84B-4DEC-AD3D-59E0242E085F}")]
     [System.ComponentModel.LicenseProviderAttribute(typeof(TALNOZO.jBN))]
 
-    internal sealed class XV5 : WVp.AbstractDLParser, cWP.zz
+    internal sealed class Aamva2000TrackParser : AbstractDLParser, cWP.zz
     {
         public ParserResult Parse(string rawText, string path)
         {
@@ -470,14 +470,14 @@ namespace LVf
 
         #endregion
 
-        public XV5()
+        public Aamva2000TrackParser()
         {
             EBU.TBZ.SLV0fFIsptsZtjvFft17();
         }
 
-        static XV5()
+        static Aamva2000TrackParser()
         {
-            System.ComponentModel.LicenseManager.Validate(typeof(XV5));
+            System.ComponentModel.LicenseManager.Validate(typeof(Aamva2000TrackParser));
         }
     }
 }

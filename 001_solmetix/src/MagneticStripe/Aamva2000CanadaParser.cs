@@ -4,13 +4,12 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using AG;
-using WVp;
 using Yn;
 using cWP;
 using zS;
 using oBd;
 
-namespace hVk
+namespace MagneticStripe
 {
     /// <summary>
     /// Parser for AAMVA DL/ID 2000 format only

@@ -3,12 +3,11 @@ using System.Diagnostics;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using AG;
-using WVp;
 using Yn;
 using cWP;
 using oBd;
 
-namespace sVY
+namespace MagneticStripe
 {
     /// <summary>
     /// Parser for AAMVA DL/ID 2000 format
