@@ -8,7 +8,7 @@ namespace Guatemala
 {
     [Drivers.Identity.VerifiedHealthCardParser.Attributes.ParserInfo("Guatemala", Priority = 1, Guid = "{7F5356D8-0AEB-40FA-AD73-9916337A21B1}", CountryCode = "GTM")]
     [LicenseProviderAttribute(typeof(TALNOZO.jBN))]
-    internal partial class GuatemalaParser : cWP.zz
+    internal partial class GuatemalaParser : DocumentParsing.IDocumentParser
     {
         /// <summary>
         /// Dictionary.Add throws on a repeated key; each Parse call starts with a fresh dictionary.

@@ -13,7 +13,7 @@ namespace MagneticStripe
     [DriverLicenseMagneticStripeParser("AAMVA DL/ID 2000", Priority = 2, Guid = "{C6314828-E84B-4DEC-AD3D-59E0242E085F}")]
     [System.ComponentModel.LicenseProviderAttribute(typeof(TALNOZO.jBN))]
 
-    internal sealed class Aamva2000TrackParser : AbstractDLParser, cWP.zz
+    internal sealed class Aamva2000TrackParser : AbstractDLParser, DocumentParsing.IDocumentParser
     {
         public ParserResult Parse(string rawText, string path)
         {

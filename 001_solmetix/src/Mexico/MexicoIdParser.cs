@@ -3,14 +3,13 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using AG;
-using cWP;
 using Mexico;
 using Drivers.Identity.VerifiedHealthCardParser.Attributes;
 
 namespace Mexico
 {
     [ParserInfo("Mexico", Priority = 1, Guid = "{D8116F01-B3D2-463A-B5E1-85EED5B12502}", CountryCode = "MEX")]
-    internal partial class MexicoIdParser : zz
+    internal partial class MexicoIdParser : DocumentParsing.IDocumentParser
     {
         /// <summary>
         /// Order matters. AddNames keeps only the first extractor that succeeds, so the labelled

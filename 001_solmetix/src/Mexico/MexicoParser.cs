@@ -8,7 +8,7 @@ namespace Mexico
 {
     [Drivers.Identity.VerifiedHealthCardParser.Attributes.ParserInfo("Mexico", Priority = 1, Guid = "{8A54A4F3-A2DD-439F-9E9E-A0E1977C3515}", CountryCode = "MEX")]
     [LicenseProviderAttribute(typeof(TALNOZO.jBN))]
-    internal partial class MexicoParser : cWP.zz
+    internal partial class MexicoParser : DocumentParsing.IDocumentParser
     {
         /// <summary>
         /// Filled by the step chain during one Parse call; Dictionary.Add throws on a repeated key,

@@ -3,13 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using AG;
-using cWP;
 using Drivers.Identity.VerifiedHealthCardParser.Attributes;
 
 namespace Panama
 {
     [ParserInfo("Panama", Priority = 1, Guid = "{6A6E1C22-18F2-4F9A-8E11-82B1642339FA}", CountryCode = "PAN")]
-    internal partial class PanamaParser : zz
+    internal partial class PanamaParser : DocumentParsing.IDocumentParser
     {
         protected Dictionary<string, string> fields;
 

@@ -3,13 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using AG;
-using cWP;
 using Drivers.Identity.VerifiedHealthCardParser.Attributes;
 
 namespace PuertoRico
 {
 	[ParserInfo("Puerto Rico", Priority = 1, Guid = "{3514F605-395C-47AB-AC79-ABAB67E3DB0D}", CountryCode = "PRI")]
-	internal partial class PuertoRicoParser : zz
+	internal partial class PuertoRicoParser : DocumentParsing.IDocumentParser
 	{
 		protected Dictionary<string, string> fields = new Dictionary<string, string>();
 

@@ -5,13 +5,12 @@ using System.Text.RegularExpressions;
 
 using zS;
 using AG;
-using cWP;
 
 namespace SVj
 {
     [System.ComponentModel.LicenseProviderAttribute(typeof(TALNOZO.jBN))]
     [aVn.HealthCardParser("Quebec insurance card", Priority = 1, Guid = "{473CA65E-8BFD-4175-B2AF-7DD53E08BF83}")]
-    internal sealed class KVy : zz
+    internal sealed class KVy : DocumentParsing.IDocumentParser
     {
         /// <summary>
         /// Any line that matches more than one field pattern makes SingleOrDefault in MatchLine

@@ -3,13 +3,12 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using AG;
-using cWP;
 using Drivers.Identity.VerifiedHealthCardParser.Attributes;
 
 namespace SouthAfrica
 {
 	[ParserInfo("Republic of South Africa", Priority = 1, Guid = "{F2CE5D6D-BF13-4432-8BF7-EC4E649BEAFD}", CountryCode = "ZAF")]
-	internal partial class SouthAfricaParser : zz
+	internal partial class SouthAfricaParser : DocumentParsing.IDocumentParser
 	{
 		/// <summary>
 		/// Filled by the steps of one Parse call. Dictionary.Add throws if a key is already

@@ -3,12 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using AG;
-using cWP;
 using FieldTables;
 
 namespace TableParsers
 {
-	internal abstract class TableDrivenParser : zz
+	internal abstract class TableDrivenParser : DocumentParsing.IDocumentParser
 	{
 		private readonly Dictionary<string, FieldEntry> entries;
 

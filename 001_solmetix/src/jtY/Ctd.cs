@@ -9,7 +9,7 @@ namespace jtY
 {
     [Drivers.Identity.VerifiedHealthCardParser.Attributes.ParserInfo("Bermuda", Priority = 1, Guid = "{111356D8-0AEB-40FA-AD73-9916337A21B1}", CountryCode = "BMU")]
     [LicenseProviderAttribute(typeof(TALNOZO.jBN))]
-    internal class Ctd : ipP.Jtz, cWP.zz
+    internal class Ctd : ipP.Jtz, DocumentParsing.IDocumentParser
     {
         private static readonly Dictionary<string, string> FieldMap;
 

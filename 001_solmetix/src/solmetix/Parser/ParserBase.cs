@@ -4,11 +4,10 @@ using System.Diagnostics;
 using System.Linq;
 using System.Text.RegularExpressions;
 using AG;
-using cWP;
 
 namespace solmetix.Parser
 {
-    internal abstract class ParserBase : zz
+    internal abstract class ParserBase : DocumentParsing.IDocumentParser
     {
         internal bool active;
         protected Dictionary<string, string> fields;

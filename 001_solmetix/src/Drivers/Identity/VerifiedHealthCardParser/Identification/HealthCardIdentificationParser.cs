@@ -11,7 +11,7 @@ namespace Drivers.Identity.VerifiedHealthCardParser.Identification
     /// </summary>
     [LicenseProvider (typeof (TALNOZO.jBN))]
     [aVn.HealthCardParser (@"Health Card", Priority = 1, Guid = "{388C5B41-3587-49DA-AFE3-FC24B2EBBDFB}")]
-    internal sealed class HealthCardIdentificationParser : HealthCardParserBase, cWP.zz
+    internal sealed class HealthCardIdentificationParser : HealthCardParserBase, DocumentParsing.IDocumentParser
     {
         #region IParser member functions
 

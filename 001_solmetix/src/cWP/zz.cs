@@ -1,9 +1,0 @@
-namespace cWP
-{
-    /// <summary>
-    /// Another name of <see cref="DocumentParsing.IDocumentParser"/>, the one parser interface.
-    /// </summary>
-    internal interface zz : DocumentParsing.IDocumentParser
-    {
-    }
-}
