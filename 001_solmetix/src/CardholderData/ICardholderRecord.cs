@@ -1,5 +1,3 @@
-using KR;
-
 namespace CardholderData
 {
     /// <summary>

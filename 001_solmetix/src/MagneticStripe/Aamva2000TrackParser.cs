@@ -3,7 +3,6 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using AG;
-using aVn;
 using Yn;
 using zS;
 

@@ -1,5 +1,3 @@
-using cg;
-using Fe;
 using System;
 using System.Collections.Generic;
 using System.Text;

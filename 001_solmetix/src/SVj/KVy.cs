@@ -9,7 +9,7 @@ using AG;
 namespace SVj
 {
     [System.ComponentModel.LicenseProviderAttribute(typeof(TALNOZO.jBN))]
-    [aVn.HealthCardParser("Quebec insurance card", Priority = 1, Guid = "{473CA65E-8BFD-4175-B2AF-7DD53E08BF83}")]
+    [Drivers.Identity.VerifiedHealthCardParser.Attributes.HealthCardParser("Quebec insurance card", Priority = 1, Guid = "{473CA65E-8BFD-4175-B2AF-7DD53E08BF83}")]
     internal sealed class KVy : DocumentParsing.IDocumentParser
     {
         /// <summary>

@@ -3,7 +3,6 @@ using LicenseChecking;
 using Messages;
 using Metadata2;
 using StringPool;
-using st0;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using st0;
 
 namespace AG.IDFormatValidity
 {

@@ -10,7 +10,7 @@ namespace Drivers.Identity.VerifiedHealthCardParser.Identification
     /// Parser for Type 5-6 format Health Card Parser Class
     /// </summary>
     [LicenseProvider (typeof (TALNOZO.jBN))]
-    [aVn.HealthCardParser (@"Health Card", Priority = 1, Guid = "{388C5B41-3587-49DA-AFE3-FC24B2EBBDFB}")]
+    [Drivers.Identity.VerifiedHealthCardParser.Attributes.HealthCardParser (@"Health Card", Priority = 1, Guid = "{388C5B41-3587-49DA-AFE3-FC24B2EBBDFB}")]
     internal sealed class HealthCardIdentificationParser : HealthCardParserBase, DocumentParsing.IDocumentParser
     {
         #region IParser member functions

@@ -9,7 +9,7 @@ namespace Drivers.Identity.VerifiedHealthCardParser.PersonalDocument
     /// Parser for the personal document data of a Health Card
     /// </summary>
     [LicenseProvider (typeof (TALNOZO.jBN))]
-    [aVn.HealthCardParser (@"Health Card", Priority = 1, Guid = "{3F05EA55-033E-4AE6-8BF0-05DE24DF5E32}")]
+    [Drivers.Identity.VerifiedHealthCardParser.Attributes.HealthCardParser (@"Health Card", Priority = 1, Guid = "{3F05EA55-033E-4AE6-8BF0-05DE24DF5E32}")]
     internal sealed class HealthCardPersonalDocumentParser : HealthCardParserBase, DocumentParsing.IDocumentParser
     {
         #region IParser member functions

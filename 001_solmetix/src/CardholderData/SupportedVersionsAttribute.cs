@@ -1,6 +1,6 @@
 using System;
 
-namespace KR
+namespace CardholderData
 {   
     /// <summary>
     /// Specifies a specific version (or versions) of the parent product that the attributed member is compatible with.

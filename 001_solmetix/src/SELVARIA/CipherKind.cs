@@ -1,4 +1,4 @@
-namespace cg
+namespace SELVARIA
 {
 	/// <summary>
 	/// Which way Encryption scatters the characters of its text.

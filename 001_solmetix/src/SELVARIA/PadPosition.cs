@@ -1,4 +1,4 @@
-namespace Fe
+namespace SELVARIA
 {
 	/// <summary>
 	/// Where Encryption puts its random padding.

@@ -1,7 +1,7 @@
 using System;
 using AG;
 
-namespace aVn
+namespace Drivers.Identity.VerifiedHealthCardParser.Attributes
 {
     /// <summary>
     /// Allows at most one per class, and subclasses do not inherit it.

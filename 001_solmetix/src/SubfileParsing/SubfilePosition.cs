@@ -1,4 +1,4 @@
-namespace VCI
+namespace SubfileParsing
 {
     /// <summary>
     /// The three-letter class at the end of an element descriptor ("S012MAN"): whether the AAMVA

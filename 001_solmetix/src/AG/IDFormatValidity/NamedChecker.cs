@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using LicenseChecking;
 
-namespace st0
+namespace AG.IDFormatValidity
 {
     internal struct NamedChecker
     {
