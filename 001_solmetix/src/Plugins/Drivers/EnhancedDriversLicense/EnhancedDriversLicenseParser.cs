@@ -89,7 +89,7 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 			if (match.Success)
 			{
 				String fname = match.Groups["fname"].Value.Replace("<", " ");
-				this.parsedValues.Add(dVD.MrzFieldKeys.IdNumber, fname);
+				this.parsedValues.Add(MrzFieldKeys.IdNumber, fname);
 			}
 		}
 
@@ -106,9 +106,9 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 					String lname = match.Groups["lname"].Value.Trim(new char[] { '<' }).Replace("<", " ");
 					lnameb = Regex.Replace(lnameb, "<", " ");
 
-					this.parsedValues.Add(dVD.MrzFieldKeys.LastName, lnameb);
-					this.parsedValues.Add(dVD.MrzFieldKeys.FirstName, fname);
-					this.parsedValues.Add(dVD.MrzFieldKeys.MiddleName, lname);
+					this.parsedValues.Add(MrzFieldKeys.LastName, lnameb);
+					this.parsedValues.Add(MrzFieldKeys.FirstName, fname);
+					this.parsedValues.Add(MrzFieldKeys.MiddleName, lname);
 					return;
 				}
 
@@ -119,9 +119,9 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 					String fname = match.Groups["fname"].Value;
 					String lname = match.Groups["lname"].Value.Trim(new char[] { '<' }).Replace("<", " ");
 
-					this.parsedValues.Add(dVD.MrzFieldKeys.LastName, lnameb);
-					this.parsedValues.Add(dVD.MrzFieldKeys.FirstName, fname);
-					this.parsedValues.Add(dVD.MrzFieldKeys.MiddleName, lname);
+					this.parsedValues.Add(MrzFieldKeys.LastName, lnameb);
+					this.parsedValues.Add(MrzFieldKeys.FirstName, fname);
+					this.parsedValues.Add(MrzFieldKeys.MiddleName, lname);
 					return;
 				}
 			}
@@ -133,7 +133,7 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 			if (match.Success)
 			{
 				String idnumber = match.Groups["IDGBRNUMBER"].Value.Replace("<", " ");
-				this.parsedValues.Add(dVD.MrzFieldKeys.LicenseNumber, idnumber);
+				this.parsedValues.Add(MrzFieldKeys.LicenseNumber, idnumber);
 			}
 		}
 
@@ -171,7 +171,7 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 
 					// The expiry is stored as yyyy + MM + dd text with no date validation.
 					String cardExpiryDate = year + month + day;
-					this.parsedValues.Add(dVD.MrzFieldKeys.ExpirationDate, cardExpiryDate);
+					this.parsedValues.Add(MrzFieldKeys.ExpirationDate, cardExpiryDate);
 				}
 			}
 		}
@@ -184,7 +184,7 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 				string value = match.Groups["FirstName"].Value.Trim(new char[] { '<' });
 				if (!string.IsNullOrEmpty(value))
 				{
-					parsedValues.Add(dVD.MrzFieldKeys.OptionalData, value);
+					parsedValues.Add(MrzFieldKeys.OptionalData, value);
 				}
 			}
 
@@ -211,7 +211,7 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 					if (DateTime.Now.Year - cYear > 100)
 						cYear = 2000 + birthYear;
 					String dateb = cYear.ToString() + month + day;
-					this.parsedValues.Add(dVD.MrzFieldKeys.Birthdate, dateb);
+					this.parsedValues.Add(MrzFieldKeys.Birthdate, dateb);
 				}
 			}
 		}
@@ -235,7 +235,7 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 							lname = lname + lnameb;
 						}
 					}
-					this.parsedValues.Add(dVD.MrzFieldKeys.PreviousLastName, lname);
+					this.parsedValues.Add(MrzFieldKeys.PreviousLastName, lname);
 				}
 			}
 		}
@@ -247,7 +247,7 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 			{
 				String lname = match.Groups["ln"].Value.Replace("<", " ");
 
-				this.parsedValues.Add(dVD.MrzFieldKeys.FullName, lname);
+				this.parsedValues.Add(MrzFieldKeys.FullName, lname);
 			}
 		}
 
@@ -264,7 +264,7 @@ namespace Plugins.Drivers.EnhancedDriversLicense
 					// The stored country joins countryb and then countrya, in that order. The card
 					// type checks below depend on the same order: GBR followed by GBD means
 					// enhanced, and the reverse means detailed.
-					this.parsedValues.Add(dVD.MrzFieldKeys.Country, countryb + countrya);
+					this.parsedValues.Add(MrzFieldKeys.Country, countryb + countrya);
 
 					var pair = new { b = countryb, a = countrya };
 					if (pair.b == "GBR" && pair.a == "GBD")

@@ -94,9 +94,9 @@ namespace Plugins.Passports.MRPassport
 					String lname = match.Groups["lnamea"].Value.Replace("<", " ");
 					String fname = match.Groups["fname"].Value;
 					String mname = match.Groups["lnameb"].Value.Trim(new char[] { '<' }).Replace("<", " ");
-					this.parsedValues.Add(dVD.MrzFieldKeys.LastName, lname);
-					this.parsedValues.Add(dVD.MrzFieldKeys.FirstName, fname);
-					this.parsedValues.Add(dVD.MrzFieldKeys.MiddleName, mname);
+					this.parsedValues.Add(MrzFieldKeys.LastName, lname);
+					this.parsedValues.Add(MrzFieldKeys.FirstName, fname);
+					this.parsedValues.Add(MrzFieldKeys.MiddleName, mname);
 					return;
 				}
 
@@ -108,9 +108,9 @@ namespace Plugins.Passports.MRPassport
 					String fname = match.Groups["fname"].Value;
 					String mname = match.Groups["lnameb"].Value.Trim(new char[] { '<' }).Replace("<", " ");
 
-					this.parsedValues.Add(dVD.MrzFieldKeys.LastName, lname);
-					this.parsedValues.Add(dVD.MrzFieldKeys.FirstName, fname);
-					this.parsedValues.Add(dVD.MrzFieldKeys.MiddleName, mname);
+					this.parsedValues.Add(MrzFieldKeys.LastName, lname);
+					this.parsedValues.Add(MrzFieldKeys.FirstName, fname);
+					this.parsedValues.Add(MrzFieldKeys.MiddleName, mname);
 					return;
 				}
 
@@ -123,9 +123,9 @@ namespace Plugins.Passports.MRPassport
 					String fname = match.Groups["fname"].Value;
 					String mname = match.Groups["lnameb"].Value.Trim(new char[] { '<' }).Replace("<", " ");
 
-					this.parsedValues.Add(dVD.MrzFieldKeys.LastName, lname);
-					this.parsedValues.Add(dVD.MrzFieldKeys.FirstName, fname);
-					this.parsedValues.Add(dVD.MrzFieldKeys.MiddleName, mname);
+					this.parsedValues.Add(MrzFieldKeys.LastName, lname);
+					this.parsedValues.Add(MrzFieldKeys.FirstName, fname);
+					this.parsedValues.Add(MrzFieldKeys.MiddleName, mname);
 				}
 			}
 		}
@@ -136,7 +136,7 @@ namespace Plugins.Passports.MRPassport
 			if (match.Success)
 			{
 				String lname = match.Groups["ln"].Value.Replace("<", " ");
-				this.parsedValues.Add(dVD.MrzFieldKeys.LicenseNumber, lname);
+				this.parsedValues.Add(MrzFieldKeys.LicenseNumber, lname);
 			}
 		}
 
@@ -170,7 +170,7 @@ namespace Plugins.Passports.MRPassport
 					}
 
 					String cardExpiryDate = year + month + day;
-					this.parsedValues.Add(dVD.MrzFieldKeys.ExpirationDate, cardExpiryDate);
+					this.parsedValues.Add(MrzFieldKeys.ExpirationDate, cardExpiryDate);
 				}
 			}
 		}
@@ -183,7 +183,7 @@ namespace Plugins.Passports.MRPassport
 				string value = match.Groups["FirstName"].Value.Trim(new char[] { '<' });
 				if (!string.IsNullOrEmpty(value))
 				{
-					parsedValues.Add(dVD.MrzFieldKeys.OptionalData, value);
+					parsedValues.Add(MrzFieldKeys.OptionalData, value);
 				}
 			}
 		}
@@ -206,7 +206,7 @@ namespace Plugins.Passports.MRPassport
 					if (DateTime.Now.Year - cYear > 100)
 						cYear = 2000 + birthYear;
 					String dateb = cYear.ToString() + month + day;
-					this.parsedValues.Add(dVD.MrzFieldKeys.Birthdate, dateb);
+					this.parsedValues.Add(MrzFieldKeys.Birthdate, dateb);
 
 				}
 			}
@@ -231,7 +231,7 @@ namespace Plugins.Passports.MRPassport
 							name = name + addname;
 						}
 					}
-					this.parsedValues.Add(dVD.MrzFieldKeys.PreviousLastName, name);
+					this.parsedValues.Add(MrzFieldKeys.PreviousLastName, name);
 				}
 			}
 		}
@@ -242,7 +242,7 @@ namespace Plugins.Passports.MRPassport
 			if (match.Success)
 			{
 				String lname = match.Groups["ln"].Value.Replace("<", " ");
-				this.parsedValues.Add(dVD.MrzFieldKeys.FullName, lname);
+				this.parsedValues.Add(MrzFieldKeys.FullName, lname);
 			}
 		}
 
@@ -255,7 +255,7 @@ namespace Plugins.Passports.MRPassport
 			{
 				string countryb = match.Groups["countryb"].Value;
 				string countrya = match.Groups["countrya"].Value;
-				this.parsedValues.Add(dVD.MrzFieldKeys.Country, countryb + countrya);
+				this.parsedValues.Add(MrzFieldKeys.Country, countryb + countrya);
 			}
 			else
 			{

@@ -81,9 +81,9 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 					String lnameb = match.Groups["lnamea"].Value.Replace("<", " ");
 					String fname = match.Groups["fname"].Value;
 					String lname = match.Groups["lnameb"].Value.Trim(new char[] { '<' }).Replace("<", " ");
-					this.parsedValues.Add(dVD.MrzFieldKeys.LastName, lnameb);
-					this.parsedValues.Add(dVD.MrzFieldKeys.FirstName, fname);
-					this.parsedValues.Add(dVD.MrzFieldKeys.MiddleName, lname);
+					this.parsedValues.Add(MrzFieldKeys.LastName, lnameb);
+					this.parsedValues.Add(MrzFieldKeys.FirstName, fname);
+					this.parsedValues.Add(MrzFieldKeys.MiddleName, lname);
 					return;
 				}
 
@@ -94,9 +94,9 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 					String fname = match.Groups["fname"].Value;
 					String mname = match.Groups["lnameb"].Value.Trim(new char[] { '<' }).Replace("<", " ");
 
-					this.parsedValues.Add(dVD.MrzFieldKeys.LastName, lname);
-					this.parsedValues.Add(dVD.MrzFieldKeys.FirstName, fname);
-					this.parsedValues.Add(dVD.MrzFieldKeys.MiddleName, mname);
+					this.parsedValues.Add(MrzFieldKeys.LastName, lname);
+					this.parsedValues.Add(MrzFieldKeys.FirstName, fname);
+					this.parsedValues.Add(MrzFieldKeys.MiddleName, mname);
 
 				}
 			}
@@ -109,7 +109,7 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 			{
 				String idnumber = match.Groups["IDGBRNUMBER"].Value.Replace("<", " ");
 
-				this.parsedValues.Add(dVD.MrzFieldKeys.LicenseNumber, idnumber);
+				this.parsedValues.Add(MrzFieldKeys.LicenseNumber, idnumber);
 
 			}
 		}
@@ -143,7 +143,7 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 					}
 
 					String cardExpiryDate = year + month + day;
-					this.parsedValues.Add(dVD.MrzFieldKeys.ExpirationDate, cardExpiryDate);
+					this.parsedValues.Add(MrzFieldKeys.ExpirationDate, cardExpiryDate);
 
 				}
 			}
@@ -157,7 +157,7 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 				string value = match.Groups["FirstName"].Value.Trim(new char[] { '<' });
 				if (!string.IsNullOrEmpty(value))
 				{
-					parsedValues.Add(dVD.MrzFieldKeys.OptionalData, value);
+					parsedValues.Add(MrzFieldKeys.OptionalData, value);
 				}
 			}
 		}
@@ -180,7 +180,7 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 					if (DateTime.Now.Year - cYear > 100)
 						cYear = 2000 + birthYear;
 					String dateb = cYear.ToString() + month + day;
-					this.parsedValues.Add(dVD.MrzFieldKeys.Birthdate, dateb);
+					this.parsedValues.Add(MrzFieldKeys.Birthdate, dateb);
 
 				}
 			}
@@ -205,7 +205,7 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 							name = name + addname;
 						}
 					}
-					this.parsedValues.Add(dVD.MrzFieldKeys.PreviousLastName, name);
+					this.parsedValues.Add(MrzFieldKeys.PreviousLastName, name);
 				}
 			}
 
@@ -218,7 +218,7 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 			if (match.Success)
 			{
 				String lname = match.Groups["ln"].Value.Replace("<", " ");
-				this.parsedValues.Add(dVD.MrzFieldKeys.FullName, lname);
+				this.parsedValues.Add(MrzFieldKeys.FullName, lname);
 			}
 
 		}
@@ -237,7 +237,7 @@ namespace Plugins.TravelDocuments.DocumentMRtd1
 					string countrya = match.Groups["countrya"].Value;
 
 
-					this.parsedValues.Add(dVD.MrzFieldKeys.Country, countryb + countrya);
+					this.parsedValues.Add(MrzFieldKeys.Country, countryb + countrya);
 					this.parsedValues.Add(IdentityProperties.IDENTITY_PROPERTY_KEY_CARD_TYPE_ID, IdentityCardType.ACUITY_CARD_TYPE_DRIVERS_LICENSE_DETAILED);
 					IdParser.IdCardParser.LogMessage(GetType().FullName + " : docType> ACUITY_CARD_TYPE_TRAVEL_DOCUMENT_MRTD1");
 				}

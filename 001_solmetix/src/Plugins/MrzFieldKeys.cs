@@ -1,4 +1,4 @@
-namespace dVD
+namespace Plugins
 {
     /// <summary>
     /// Dictionary keys of the MRZ plugin parsers: AAMVA DL/ID element ids, or a readable key where
