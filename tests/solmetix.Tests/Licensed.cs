@@ -2,6 +2,10 @@ using System;
 using System.Reflection;
 using TALNOZO;
 
+// Mono's runtime can crash (SIGSEGV in its metadata loader) when several test classes load
+// the library's types on different threads at once, so the tests run one class at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace solmetix.Tests
 {
     /// <summary>
