@@ -16,6 +16,13 @@ namespace solmetix.Tests
             Assert.Equal("ZAF", card.Country);
         }
 
+        // A type 5-6 health card: the name after the family name becomes the full name.
+        [Fact]
+        public void HealthCardGivesTheName()
+        {
+            Assert.Equal("JOHN", Licensed.Extract("@%>A1SMITH^JOHN^PAUL^\n;123456\n;789").FullName);
+        }
+
         // A Puerto Rico card: one step per line (name, number, street, house number, suffix, two fillers, city).
         [Fact]
         public void PuertoRicoCardGivesItsSteps()

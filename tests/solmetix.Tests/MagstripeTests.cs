@@ -58,7 +58,7 @@ namespace solmetix.Tests
         }
 
         // The DLParsers family reads the tracks behind the PDF417 header, track 2 on the "DL" line
-        // and track 3 on the "DA" line.
+        // and track 3 on the "DA" line; the AR variant also wants a phone number before them.
         [Fact]
         public void DLParsersReadTheTracksBehindTheHeader()
         {
@@ -66,6 +66,13 @@ namespace solmetix.Tests
             Assert.Equal(new[] { "ANYTOWN", "123 MAIN ST", "90210" }, new[] { card.City.Value, card.Address1.Value, card.PostalCode.Value });
             Assert.Equal(new DateTime(1990, 1, 15), card.Birthdate.Value);
             Assert.Equal(new DateTime(2025, 12, 15), card.ExpirationDate.Value);
+            card = Card<DLParsers.Parsers.AAMVA_DLID_2000_AR_Parser>("@\n\x1e\r" + Track1 + "\n555-123-4567\nDL" + Track2("2512") + "\nDA" + Track3);
+            Assert.Equal("90210", card.PostalCode.Value);
+            // A short track 3 is read as far as it goes; an issue date with month and day swapped
+            // is put back in order.
+            card = Card<DLParsers.Parsers.AAMVA_DL_ID_2000_Parser>("@\n\x1e\r" + Track1 + "\nDL" + Track2("2512") + "\nDBD20202503\nDA%0190210?");
+            Assert.Equal("ANYTOWN", card.City.Value);
+            Assert.Equal(new DateTime(2020, 3, 25), card.IssueDate.Value);
         }
 
         // The AG parsers split on subfile tags and read the piece starting ";636".

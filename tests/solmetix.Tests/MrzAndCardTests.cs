@@ -40,6 +40,16 @@ namespace solmetix.Tests
             Assert.Equal(new DateTime(2029, 9, 30).ToString(), card.ExpirationDate);
         }
 
+        // A number shorter than nine is padded with fillers, and a nationality may hold fillers; a
+        // longer TD2 number goes on in the optional data of line 2, after a filler in the check place.
+        [Fact]
+        public void DocumentNumbersOfOtherLengths()
+        {
+            Assert.Equal("X1234567", Licensed.Extract("P<UTOSMITH<<JOHN<PAUL<<<<<<<<<<<<<<<<<<<<<<<\nX1234567<8UTO8503150M2812313<<<<<<<<<<<<<<04").LicenseNumber);
+            Assert.Equal("D1234567", Licensed.Extract("I<UTOJONES<<MARY<ANN<<<<<<<<<<<<<<<<\r\nD1234567<6D<<9207042F2909303<<<<<<<8").LicenseNumber);
+            Assert.Equal("D23145890AB1", Licensed.Extract("I<UTOJONES<<MARY<ANN<<<<<<<<<<<<<<<<\r\nD23145890<UTO9207042F2909303AB12<<<8").LicenseNumber);
+        }
+
         // A Panama card: pipe-separated fields, given names joined by "_", dates as yyyyMMddHHmmss.
         [Fact]
         public void PanamaCardGivesNamesIssuerAndDates()

@@ -56,6 +56,16 @@ namespace solmetix.Tests
             Assert.Equal(new DateTime(2023, 1, 15), DateTime.Parse(card.IssueDate));
         }
 
+        // With no separators between the elements, the text is split before each known element id.
+        [Fact]
+        public void BarcodeWithoutSeparatorsIsSplitAtItsKeys()
+        {
+            var card = Licensed.Extract("@ \x1e\rANSI 636014030002DL00410278DLDAQD1234567DCSDOEDACJANEDBB19900831" +
+                "DBA20280831DAG100 MAIN STDAISACRAMENTODAJCADAK95814");
+            Assert.Equal(new[] { "D1234567", "DOE", "JANE", "100 MAIN ST", "SACRAMENTO" },
+                new[] { card.LicenseNumber, card.LastName, card.FirstName, card.Address1, card.City });
+        }
+
         // Without the compliance indicator '@' no PDF417 parser takes the text, the
         // fixed-offset header parser takes versions 07 to 99 only, and AAMVACommon leaves the
         // standard header to the others.

@@ -81,6 +81,9 @@ namespace solmetix.Tests
             Licensed.Grant();
             Assert.True(new CheckRestrictionCodes().Run(Card("DCB", "B E"), "V1", ValidationType.StrictVerification).IsValid);
             Assert.False(new CheckRestrictionCodes().Run(Card("DCB", "Q"), "V1", ValidationType.StrictVerification).IsValid);
+            // A code of two characters is found inside a run of codes.
+            NPI.BarcodeRegistry.States[NPI.BarcodeRegistry.getIndexState("ZZ")].RestrictionCodes = new List<string> { "B", "E", "B1" };
+            Assert.True(new CheckRestrictionCodes().Run(Card("DCB", "B1E", "DAJ", "ZZ"), "V1", ValidationType.StrictVerification).IsValid);
         }
 
         [Fact]

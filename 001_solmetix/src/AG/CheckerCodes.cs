@@ -130,10 +130,10 @@ namespace AG
                 if (!_codes.Contains(code[i].ToString()))
                 {
                     isContain = false;
-                    // Only characters at index _maxLengthCode or later are rebuilt and recorded;
-                    // an earlier character that fails sets the result to false but is not
-                    // recorded. With max length 2, "XB" can still pass at 'B' if "XB" is a code.
-                    if (i - _maxLengthCode >= 0)
+                    // Only characters with _maxLengthCode-1 characters before them are rebuilt and
+                    // recorded; an earlier character that fails sets the result to false but is
+                    // not recorded. With max length 2, "XB" can still pass at 'B' if "XB" is a code.
+                    if (i - _maxLengthCode + 1 >= 0)
                     {
                         var sb = new StringBuilder(code[i].ToString());
                         for (int j = 1; j < _maxLengthCode; j++)

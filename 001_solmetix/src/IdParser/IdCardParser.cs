@@ -322,9 +322,7 @@ namespace IdParser
             normalized = DecodeHexGroups(normalized);
             if (Regex.IsMatch(normalized, "\\/[aA-zZ0-9]{1,4}\\/"))
             {
-                // This replaces from the original input, not from the text already cleaned, so the
-                // bracket removal and hex decoding above are lost on this path.
-                normalized = Regex.Replace(input, "\\/[aA-zZ0-9]{1,4}\\/", "");
+                normalized = Regex.Replace(normalized, "\\/[aA-zZ0-9]{1,4}\\/", "");
                 MatchEvaluator hexDecoder = match => Convert.ToChar(int.Parse(match.Groups[1].Value, NumberStyles.HexNumber)).ToString(CultureInfo.InvariantCulture);
                 normalized = Regex.Replace(normalized, @"&#x([a-fA-F\d]{1,3});?", hexDecoder);
             }
@@ -342,7 +340,7 @@ namespace IdParser
         {
             // Puts a space and a line break after a three-digit code followed by one character,
             // when a letter-digit-letter run comes right after it.
-            return Regex.Replace(input, @"((^|\n)\d{3}([a-l]|di)?.)[a-l]?[a-l]\d{3}[a-l]", "$1 \n");
+            return Regex.Replace(input, @"((^|\n)\d{3}([a-l]|di)?.)(?=[a-l]?[a-l]\d{3}[a-l])", "$1 \n");
         }
 
         private static string DecodeHexGroups(string input)
@@ -363,12 +361,12 @@ namespace IdParser
             if (exactMatch)
             {
                 // In exact mode the class name must match exactly. Find returns null when nothing
-                // matches, and the dereference on the next lines then throws.
+                // matches, and then no instance is created.
                 var match = IdCardParser.parsers.Find(p => p.GetClassName() == classNameFilter);
                 results.AddLast(new TestResult());
-                results.Last.Value.Messages.AddLast("Number of elements " + match.GetClassName() + "\n\n");
-                results.Last.Value.ClassName = match.GetClassName();
-                var parser = (IDocumentParser)Assembly.GetExecutingAssembly().CreateInstance(match.GetClassName());
+                results.Last.Value.Messages.AddLast("Number of elements " + match?.GetClassName() + "\n\n");
+                results.Last.Value.ClassName = match?.GetClassName();
+                var parser = match == null ? null : (IDocumentParser)Assembly.GetExecutingAssembly().CreateInstance(match.GetClassName());
 
                 if (parser != null)
                 {

@@ -322,14 +322,14 @@ namespace AG.AamvaPDF417
         }
 
         /// <summary>
-        /// Puts "\r" in front of each known three-letter key that follows a newline, so
-        /// CreateDictionary can split on the terminator even when the data has no other separators.
+        /// Puts "\r\n" in front of each known three-letter key, so CreateDictionary can split on
+        /// the terminator even when the data has no other separators.
         /// </summary>
         private string ReplaceSymbolsSplitters(string new_items)
         {
             foreach (string key in mandatory.Keys)
             {
-                new_items = new_items.Replace("\n" + key, "\r\n" + key);
+                new_items = new_items.Replace(key, "\r\n" + key);
             }
             return new_items;
         }

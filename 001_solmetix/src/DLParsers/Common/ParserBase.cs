@@ -404,13 +404,12 @@ namespace DLParsers.Common
             if (m.Success)
             {
                 var l1 = m.Groups["ElementIDStr"].Value;
-                // Each fixed-position field is offset by offsetAfterHeaders. The Length > index
-                // guard does not cover the full width, so Substring(index, 3) throws when fewer
-                // than 3 characters follow index.
+                // Each fixed-position field is offset by offsetAfterHeaders. A field cut short by
+                // the end of the string is read as far as it goes.
                 var index = 17 + offsetAfterHeaders;
                 if (l1.Length > index)
                 {
-                    var outStr = l1.Substring(index, 3);
+                    var outStr = l1.Substring(index, Math.Min(3, l1.Length - index));
 
                     if (!string.IsNullOrEmpty(outStr) && IssueDateCheck(outStr))
                     {
@@ -435,7 +434,7 @@ namespace DLParsers.Common
                 var index = 20 + offsetAfterHeaders;
                 if (l1.Length > index)
                 {
-                    var outStr = l1.Substring(index, 3);
+                    var outStr = l1.Substring(index, Math.Min(3, l1.Length - index));
 
                     if (!string.IsNullOrEmpty(outStr) && BirthDateCheck(outStr))
                     {
@@ -471,7 +470,7 @@ namespace DLParsers.Common
                     // Positions 23..25 in the next method are stored as hair colour. Both checks
                     // use the same ColorRegex, so the result is the same whichever check is
                     // called.
-                    var outStr = l1.Substring(index, 3).Trim();
+                    var outStr = l1.Substring(index, Math.Min(3, l1.Length - index)).Trim();
 
                     if (!string.IsNullOrEmpty(outStr) && HairColourCheck(outStr))
                     {
@@ -493,7 +492,7 @@ namespace DLParsers.Common
                 var index = 23 + offsetAfterHeaders;
                 if (l1.Length > index)
                 {
-                    var outStr = l1.Substring(index, 3).Trim();
+                    var outStr = l1.Substring(index, Math.Min(3, l1.Length - index)).Trim();
 
                     if (!string.IsNullOrEmpty(outStr) && EyeColourCheck(outStr))
                     {
@@ -515,9 +514,8 @@ namespace DLParsers.Common
                 var index = 12 + offsetAfterHeaders;
                 if (l1.Length > index)
                 {
-                    // The postal code is 4 characters starting at position 12 + offset. The length
-                    // guard only proves index 12 exists, so a shorter string throws.
-                    var outStr = l1.Substring(index, 4).Trim();
+                    // The postal code is up to 4 characters starting at position 12 + offset.
+                    var outStr = l1.Substring(index, Math.Min(4, l1.Length - index)).Trim();
                     if (!string.IsNullOrEmpty(outStr))
                     {
                         dict.Add(DLKeyValuesStrings.DLKeyPostalCode, outStr);
@@ -538,9 +536,9 @@ namespace DLParsers.Common
                 var index = 2 + offsetAfterHeaders;
                 if (l1.Length > index)
                 {
-                    // The address is read as 10 characters from position 2 + offset. The city code
-                    // below takes positions 0..1, so the two do not overlap.
-                    var outStr = l1.Substring(index, 10).Trim();
+                    // The address is read as up to 10 characters from position 2 + offset. The city
+                    // code below takes positions 0..1, so the two do not overlap.
+                    var outStr = l1.Substring(index, Math.Min(10, l1.Length - index)).Trim();
                     if (!string.IsNullOrEmpty(outStr))
                     {
                         dict.Add(DLKeyValuesStrings.DLKeyAddress, outStr);
@@ -561,7 +559,7 @@ namespace DLParsers.Common
                 var index = offsetAfterHeaders;
                 if (l1.Length > index)
                 {
-                    var outStr = l1.Substring(index, 2).Trim();
+                    var outStr = l1.Substring(index, Math.Min(2, l1.Length - index)).Trim();
                     if (!string.IsNullOrEmpty(outStr))
                     {
                         dict.Add(DLKeyValuesStrings.DLKeyCityCode, outStr);
@@ -630,11 +628,11 @@ namespace DLParsers.Common
                 var dateString = yearStr + mountStr + data;
 
                 // A month above 12 combined with a day of 12 or less is taken as swapped fields.
-                // For example, month 25 with day 03 becomes month 03. int.Parse throws if either
-                // group is not numeric.
+                // For example, month 25 with day 03 becomes month 03 and day 25. int.Parse throws
+                // if either group is not numeric.
                 if (int.Parse(mountStr) > 12 && int.Parse(dayStr) <= 12)
                 {
-                    dateString = yearStr + dayStr + data;
+                    dateString = yearStr + dayStr + mountStr;
                 }
 
                 DateTime date;

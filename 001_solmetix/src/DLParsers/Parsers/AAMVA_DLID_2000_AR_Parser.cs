@@ -39,9 +39,7 @@ namespace DLParsers.Parsers
                 if (matchResult.Success)
                 {
                     mainOne = matchResult.Groups[1].Value;
-                    // The first two characters become "DL", so the ';' check in Validate reads
-                    // index 0 of "DL" and fails.
-                    mainTwo = "DL" + matchResult.Groups[2].Value.Substring(2);
+                    mainTwo = matchResult.Groups[2].Value;
                     mainThree = matchResult.Groups[3].Value;
                 }
                 else

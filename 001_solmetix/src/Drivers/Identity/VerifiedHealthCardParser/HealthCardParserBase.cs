@@ -81,7 +81,7 @@ namespace Drivers.Identity.VerifiedHealthCardParser
         protected virtual void ParseLastName ()
         {
             // The match is anchored at the start and covers the text before the first comma.
-            var lastNameMatch = Regex.Match (_cardData, @"^([^,]+)");
+            var lastNameMatch = Regex.Match (_cardData, @"^(?<LastName>[^,]+)");
             if (lastNameMatch.Success) {
                 var parsedLN = lastNameMatch.Groups [@"LastName"].Value.Trim ();
                 if (!string.IsNullOrEmpty (parsedLN)) {

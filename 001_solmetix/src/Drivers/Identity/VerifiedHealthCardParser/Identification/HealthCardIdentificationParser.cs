@@ -102,7 +102,7 @@ namespace Drivers.Identity.VerifiedHealthCardParser.Identification
             // for a match.
             var firstName = Regex.Match (_cardData, @"%[><O]A.[^\\^]+(?>\^(?<FirstName>[^^]+)\^(?<SecondName>[^^]+))", RegexOptions.IgnoreCase);
             if (firstName.Success) {
-                var parsedFN = firstName.Groups [@"LastName"].Value.Trim ();
+                var parsedFN = firstName.Groups [@"FirstName"].Value.Trim ();
                 if (!string.IsNullOrEmpty (parsedFN)) {
                     _parsedData.Add (zS.FieldKeys.FullName, parsedFN.Replace (@" *'''$", "/"));
                     return;

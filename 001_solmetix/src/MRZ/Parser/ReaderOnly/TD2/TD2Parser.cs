@@ -195,18 +195,18 @@ namespace MRZ.Parser.ReaderOnly.TD2
         private void ParseDocumentNumberPart()
         {
             // The nine characters of line 2 are the number, then its check position, then three
-            // letters.
-            var match = Regex.Match(_line2, @"^([\d\w]{9})(\d|\<)([a-zA-Z]{3})");
+            // letters or fillers.
+            var match = Regex.Match(_line2, @"^([\w<]{9})(\d|\<)([a-zA-Z<]{3})");
             if (match.Success)
             {
                 var documentCode = match.Groups[1].Value.Trim('<');
 
                 var check = match.Groups[2].Value;
-                // A filler in the check position means the number continues elsewhere. The text of
-                // line 1 after its first five characters, with fillers trimmed, is appended to it.
+                // A filler in the check position means the number continues in the optional data
+                // of line 2: the rest of the number, then its check digit, then a filler.
                 if (check == "<")
                 {
-                    match = System.Text.RegularExpressions.Regex.Match(_line1, @"^[\w<]{5}([\w<]{0,30}[\w])");
+                    match = System.Text.RegularExpressions.Regex.Match(_line2, @"^[\w<]{28}(\w*)(\d)<");
                     if (match.Success)
                     {
                         var extraSymbol = match.Groups[1].Value.Trim('<');

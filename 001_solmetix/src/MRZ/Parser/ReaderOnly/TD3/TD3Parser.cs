@@ -204,16 +204,16 @@ namespace MRZ.Parser.ReaderOnly.TD3
 
         private void ParseDocumentNumberPart()
         {
-            var match = Regex.Match(_line2, @"^([\d\w]{9})(\d|\<)([a-zA-Z]{3})");
+            var match = Regex.Match(_line2, @"^([\w<]{9})(\d|\<)([a-zA-Z<]{3})");
             if (match.Success)
             {
                 string documentNumber = match.Groups[1].Value.Trim('<');
                 string check = match.Groups[2].Value;
-                // When the check position holds a filler, the number is continued with the
-                // characters of line 1 after the first five, with fillers trimmed.
+                // When the check position holds a filler, the number is continued in the optional
+                // data of line 2: the rest of the number, then its check digit, then a filler.
                 if (check == "<")
                 {
-                    match = System.Text.RegularExpressions.Regex.Match(_line1, @"^[\w<]{5}([\w<]{0,30}[\w])");
+                    match = System.Text.RegularExpressions.Regex.Match(_line2, @"^[\w<]{28}(\w*)(\d)<");
                     if (match.Success)
                     {
                         string extraSymbol = match.Groups[1].Value.Trim('<');
