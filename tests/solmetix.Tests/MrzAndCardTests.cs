@@ -48,6 +48,7 @@ namespace solmetix.Tests
             Assert.Equal("X1234567", Licensed.Extract("P<UTOSMITH<<JOHN<PAUL<<<<<<<<<<<<<<<<<<<<<<<\nX1234567<8UTO8503150M2812313<<<<<<<<<<<<<<04").LicenseNumber);
             Assert.Equal("D1234567", Licensed.Extract("I<UTOJONES<<MARY<ANN<<<<<<<<<<<<<<<<\r\nD1234567<6D<<9207042F2909303<<<<<<<8").LicenseNumber);
             Assert.Equal("D23145890AB1", Licensed.Extract("I<UTOJONES<<MARY<ANN<<<<<<<<<<<<<<<<\r\nD23145890<UTO9207042F2909303AB12<<<8").LicenseNumber);
+            Assert.Equal("X12345678AB1", Licensed.Extract("P<UTOSMITH<<JOHN<PAUL<<<<<<<<<<<<<<<<<<<<<<<\nX12345678<D<<8503150M2812313AB12<<<<<<<<<<04").LicenseNumber);
         }
 
         // A Panama card: pipe-separated fields, given names joined by "_", dates as yyyyMMddHHmmss.
